@@ -1,0 +1,12 @@
+/*
+ * Empty MonoBehaviour: its Start and Update do nothing.
+ */
+using UnityEngine;
+
+public class BlockBullet : MonoBehaviour {
+	void Start () {
+	}
+
+	void Update () {
+	}
+}

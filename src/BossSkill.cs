@@ -1,0 +1,11 @@
+using UnityEngine;
+
+[System.Serializable]
+public class BossSkill
+{
+    public string Description;
+    public float Speed;
+    public float DamageEffect;
+    public float Duration;
+    public float TimeAlive;
+}

@@ -1,0 +1,65 @@
+using DG.Tweening;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class BulletAsheSkill6 : MonoBehaviour
+{
+    private float TimeLive;
+    private SkillModelData sp = new SkillModelData();
+
+    Dictionary<IDamage, float> listTarget = new Dictionary<IDamage, float>();
+    GameObject soundEffect;
+    public void SetUpSkillData(SkillModelData sp)
+    {
+        soundEffect = SoundController.Instance.PlaySound(AssetBundleController.Instance.LoadFromBundleSound("0_AsheSkill6_1"), true);
+        this.sp = ToolsHelper.Clone(sp);
+        TimeLive = sp.Duration;
+        StartCoroutine(DelayDestroy());
+    }
+
+    private IEnumerator DelayDestroy()
+    {
+        yield return new WaitForSeconds(TimeLive);
+        SmartPool.Instance.Despawn(gameObject);
+        SmartPool.Instance.Despawn(soundEffect);
+    }
+
+    public void OnTriggerEnter2D(Collider2D target)
+    {
+        if (target.gameObject.tag == "Enemy" && target.tag == "Enemy")
+        {
+            IDamage controller = target.gameObject.GetComponent<IDamage>();
+            if (controller != null && !listTarget.ContainsKey(controller))
+            {
+                listTarget.Add(controller, 0);
+                controller.OnSlow(0.7f);
+            }
+        }
+    }
+
+    public void OnTriggerExit2D(Collider2D target)
+    {
+        if (target.tag == "Enemy")
+        {
+            EnemyController controller = target.gameObject.GetComponent<EnemyController>();
+            if (controller != null && listTarget.ContainsKey(controller))
+            {
+                listTarget.Remove(controller);
+                controller.UnOnSlow(0.7f);
+            }
+        }
+    }
+    public void Update()
+    {
+        foreach (var item in new List<IDamage>(listTarget.Keys))
+        {
+            listTarget[item] += (sp.Damage / sp.Duration) * Time.deltaTime;
+            if(listTarget[item] > 15f)
+            {
+                item.Onhit(listTarget[item], true);
+                listTarget[item] = 0;
+            }    
+        }
+    }
+}

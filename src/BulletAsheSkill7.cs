@@ -1,0 +1,123 @@
+using DG.Tweening;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class BulletAsheSkill7 : MonoBehaviour
+{
+    protected Rigidbody2D _bulletrb;
+    protected float Damage = 25;
+    protected float _timedestroy;
+    protected float TimeLive;
+    public Transform target;
+    public GameObject Explosion;
+    public float FollowTime = 2;
+    private float turn = 2.5f;
+    private Vector3 pos;
+    private float lastTurn;
+    private SkillModelData sp = new SkillModelData();
+
+    private float countTime;
+    private bool isReflect;
+    Collider2D c2D;
+
+    public void Awake()
+    {
+        _bulletrb = GetComponent<Rigidbody2D>();
+    }
+    private void Start()
+    {
+        Transform t = gameObject.transform.GetChild(0);
+        t.localPosition = Vector3.zero;
+    }
+    public void OnTriggerEnter2D(Collider2D target)
+    {
+        if (target.gameObject.GetComponent<Collider2D>())
+        {
+            if (target.gameObject.tag == "Enemy")
+            {
+                ExcuteDamage(target);
+            }
+        }
+    }
+    public virtual void ExcuteDamage(Collider2D target)
+    {
+        IDamage target2 = target.GetComponent<IDamage>();
+        if (target2 != null && target2.Onhit(sp.Damage* GamePlayController.Instance.CurrentHero.GetDame(), true))
+        {
+            target2.OnStuned(2);
+        }
+        SmartPool.Instance.Spawn(Explosion, target.gameObject.transform.position, Quaternion.identity);
+        SmartPool.Instance.Despawn(gameObject);
+        TrailRenderer trailRenderer = gameObject.GetComponentInChildren<TrailRenderer>();
+        if (trailRenderer != null)
+        {
+            trailRenderer.Clear();
+        }
+    }
+    private void OnEnable()
+    {
+        StopAllCoroutines();
+        target = GamePlayController.Instance.CurrentHero.gameObject.transform;
+    }
+    public void SetUpSkillData(SkillModelData sp, Transform target = null)
+    {
+        this.target = target;
+        this.sp = sp;
+        TimeLive = 10;
+        StartCoroutine(DelayDestroy());
+        countTime = 0;
+        isReflect = true;
+        FollowTime = 10;
+        DOVirtual.DelayedCall(0.3f, () =>
+        {
+            isReflect = false;
+            if (target != null)
+            {
+                _bulletrb.velocity = Vector2.zero;
+            }
+        });
+        _bulletrb.AddForce(transform.up * sp.BulletSpeed, ForceMode2D.Force);
+        if (target != null)
+            c2D = target.GetComponent<Collider2D>();
+    }
+    private IEnumerator DelayDestroy()
+    {
+
+        yield return new WaitForSeconds(TimeLive);
+        SmartPool.Instance.Despawn(gameObject);
+    }
+    private void Update()
+    {
+        if (!isReflect)
+        {
+            if (target == null || !target.gameObject.activeSelf || !c2D.enabled)
+            {
+                countTime = FollowTime;
+            }
+            if (countTime < FollowTime)
+            {
+                pos = target.position;
+
+                Quaternion targetRotation = Quaternion.LookRotation(transform.position - pos, Vector3.forward);
+                targetRotation.x = 0;
+                targetRotation.y = 0;
+                transform.rotation = Quaternion.Slerp(transform.rotation, targetRotation, Time.deltaTime * turn);
+                _bulletrb.velocity = transform.up * sp.BulletSpeed;
+                if (turn < 40f)
+
+                {
+                    lastTurn += Time.deltaTime * Time.deltaTime * 50;
+                    turn += lastTurn;
+
+                }
+                countTime += Time.deltaTime;
+
+            }
+            else
+            {
+                _bulletrb.velocity = transform.up * sp.BulletSpeed;
+            }
+        }
+    }
+}

@@ -1,0 +1,3 @@
+public class ButttonIntEvent : UnityEngine.Events.UnityEvent<System.Int32>
+{
+}

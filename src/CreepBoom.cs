@@ -1,0 +1,82 @@
+using UnityEngine;
+using Spine;
+
+public class CreepBoom : EnemyController
+{
+    public GameObject bulletKobold;
+
+    private const string boneShoot = "bone20";
+
+    public void Start()
+    {
+        if (!isMiniBoss)
+        {
+            enemyType = Enemy_TYPE.GoblinBom;
+        }
+        else
+        {
+            enemyType = Enemy_TYPE.MiniBossGoblinBom;
+        }
+
+    }
+    public override void State_Complete(TrackEntry trackEntry)
+    {
+        switch (EnemyState)
+        {
+            case ENEMY_STATE.Income:  
+                SetState(ENEMY_STATE.Patrol);
+                break;
+
+            case ENEMY_STATE.Hurt:
+                SetState(ENEMY_STATE.FindPlayer);
+                break;
+            case ENEMY_STATE.Die:
+                EnemyDie();
+                break;
+            case ENEMY_STATE.AttackPlayer:
+                if (!isPlayerInSeekZone)
+                {
+                    SetState(ENEMY_STATE.Patrol);
+                }
+                else
+                {
+                    SetState(ENEMY_STATE.FindPlayer);
+                }
+                break;
+        }
+    }
+
+    public override void HandleEvent(TrackEntry trackEntry, Spine.Event eventShoot)
+    {
+        switch (eventShoot.Data.Name)
+        {
+
+            case "onatk":
+                switch (EnemyState)
+                {
+                    case ENEMY_STATE.AttackPlayer:
+                        Shoot();
+                        break;
+                }
+                break;
+        }
+    }
+
+    public override void AttackPlayer()
+    {
+        base.AttackPlayer();
+    }
+
+    public override void EnemyHurt()
+    {
+        SetState(ENEMY_STATE.Hurt);
+    }
+
+    void Shoot()
+    {       
+        Bone bone;
+        bone = OnGetBoneByName(boneShoot);
+        GameObject bullet = SmartPool.Instance.Spawn(bulletKobold, transform.TransformPoint(bone.WorldX, bone.WorldY, 0), transform.rotation);
+        bullet.GetComponent<BulletCreepBoom>().SetupBullet(damage,10, bulletSpeed, false);
+    }
+}

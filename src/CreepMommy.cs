@@ -1,0 +1,197 @@
+using DG.Tweening;
+using Spine;
+using UnityEngine;
+
+public class CreepMommy : EnemyController, IMeleHero
+{
+	private EnemySwordController Sword;
+
+	private LayerMask layerDashObstacle;
+
+	private bool attacking;
+
+	private void Start()
+	{
+		enemyType = Enemy_TYPE.Mommy;
+		layerDashObstacle.value = (1 << LayerMask.NameToLayer("Stone") | 1 << LayerMask.NameToLayer("Tree") | 1 << LayerMask.NameToLayer("Waters") | 1 << LayerMask.NameToLayer("Abyss"));
+	}
+
+	public override void StartEnemy()
+	{
+		base.StartEnemy();
+		if (Sword == null)
+		{
+			Sword = GetComponentInChildren<EnemySwordController>();
+			Sword.SetupData();
+			Sword.gameObject.SetActive(false);
+		}
+	}
+
+	public override void HandleEvent(TrackEntry trackEntry, Spine.Event e)
+	{
+		if (e.Data.name == "onatk")
+		{
+			Sword.gameObject.SetActive(true);
+		}
+	}
+
+	public override void State_Complete(TrackEntry trackEntry)
+	{
+		switch (EnemyState)
+		{
+		case ENEMY_STATE.Income:
+			SetState(ENEMY_STATE.Patrol);
+			break;
+		case ENEMY_STATE.Hurt:
+			attacking = false;
+			SetState(ENEMY_STATE.FindPlayer);
+			break;
+		case ENEMY_STATE.Die:
+			EnemyDie();
+			break;
+		case ENEMY_STATE.AttackPlayer:
+		{
+			string name = trackEntry.animation.Name;
+			if (name == atk)
+			{
+				attacking = false;
+				if (!isPlayerInSeekZone)
+				{
+					SetState(ENEMY_STATE.Patrol);
+				}
+				else
+				{
+					SetState(ENEMY_STATE.FindPlayer);
+				}
+			}
+			break;
+		}
+		}
+	}
+
+	protected override void FixedUpdate()
+	{
+		if (GamePlayController.Instance.gameState != GamePlayController.GAME_STATE.PLAY)
+		{
+			SetState(ENEMY_STATE.Idle);
+		}
+		else if (!isStuned)
+		{
+			if (isKnockBack)
+			{
+				DoKnockBack();
+				return;
+			}
+			switch (EnemyState)
+			{
+			case ENEMY_STATE.FindPlayer:
+				TrackAndAttack();
+				return;
+			case ENEMY_STATE.Patrol:
+				EnemyPatrol();
+				break;
+			case ENEMY_STATE.Idle:
+				EnemyIdle();
+				break;
+			}
+			if (EnemyState == ENEMY_STATE.AttackPlayer)
+			{
+				ChasePlayer();
+			}
+		}
+	}
+
+	public override void SetState(ENEMY_STATE state)
+	{
+		if (EnemyState == ENEMY_STATE.Die)
+		{
+			return;
+		}
+		if (state == EnemyState)
+		{
+			return;
+		}
+		EnemyState = state;
+		switch (state)
+		{
+		case ENEMY_STATE.Idle:
+			OnPlayAnimation(idle, true);
+			break;
+		case ENEMY_STATE.Patrol:
+			OnPlayAnimation(run, true);
+			break;
+		case ENEMY_STATE.FindPlayer:
+			OnPlayAnimation(run, true);
+			break;
+		case ENEMY_STATE.AttackPlayer:
+			break;
+		case ENEMY_STATE.Hurt:
+			Sword.gameObject.SetActive(false);
+			OnPlayAnimation(hurt, false);
+			break;
+		case ENEMY_STATE.Income:
+			OnPlayAnimation(income, false);
+			break;
+		case ENEMY_STATE.Die:
+			OnPlayAnimation(die, false);
+			break;
+		}
+	}
+
+	private void ChasePlayer()
+	{
+		Vector3 val = GamePlayController.Instance.CurrentHero.transform.position - base.transform.position;
+		if (!attacking)
+		{
+			if (val.magnitude > 0.8f)
+			{
+				val.Normalize();
+				posPatrol.x = base.transform.position.x + val.x * Time.deltaTime * maxSpeed * 1.5f;
+				posPatrol.y = base.transform.position.y + val.y * Time.deltaTime * maxSpeed * 1.5f;
+				posPatrol.z = 0f;
+				base.transform.position = Vector3.MoveTowards(base.transform.position, posPatrol, Time.deltaTime * maxSpeed * 1.5f);
+			}
+			else
+			{
+				attacking = true;
+				OnPlayAnimation(atk, false);
+			}
+		}
+		val = base.transform.InverseTransformDirection(val);
+		float num = Mathf.Atan2(val.y, val.x) * 57.29578f;
+		Quaternion val2 = Quaternion.Euler(0f, 0f, num - 90f);
+		val2 = Quaternion.RotateTowards(Quaternion.identity, val2, 25f);
+		base.transform.rotation = val2 * base.transform.rotation;
+	}
+
+	public void OnStopAttackPlayer()
+	{
+		rigidbodyPresent.velocity = Vector2.zero;
+		Sword.gameObject.SetActive(false);
+	}
+
+	public override void AttackPlayer()
+	{
+		base.AttackPlayer();
+	}
+
+	public override void OnStuned(float time)
+	{
+		Sword.gameObject.SetActive(false);
+		skeletonAnimation.timeScale = 0f;
+		AutoDespawnAfterFinishAnimation component = GamePlayController.Instance.ShowEffectEnemyStun(base.transform.position, Quaternion.identity).GetComponent<AutoDespawnAfterFinishAnimation>();
+		component.delay = time;
+		component.PlayAnimation();
+		isStuned = true;
+		DOVirtual.DelayedCall(time, delegate
+		{
+			skeletonAnimation.timeScale = 1f;
+			isStuned = false;
+		});
+	}
+
+	public override void EnemyHurt()
+	{
+		SetState(ENEMY_STATE.Hurt);
+	}
+}

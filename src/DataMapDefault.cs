@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+[CreateAssetMenu]
+public class DataMapDefault : ScriptableObject
+{
+    public Sprite lockSprite;
+    public List<DataMapModel> DataMapManager;
+}

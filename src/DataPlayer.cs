@@ -1,0 +1,11 @@
+using UnityEngine;
+
+[CreateAssetMenuAttribute]
+public class DataPlayer : ScriptableObject
+{
+
+    #region PLAYER DATA
+    public PlayerDataModel PlayerData;
+    #endregion
+
+}

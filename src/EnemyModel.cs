@@ -1,0 +1,4 @@
+public class EnemyModel
+{
+    public Enemy_TYPE type;
+}

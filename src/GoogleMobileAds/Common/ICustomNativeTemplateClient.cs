@@ -1,0 +1,23 @@
+/*
+ * Contract for reading a loaded custom template ad's assets by key name and for reporting its
+ * clicks and impressions.
+ */
+using System.Collections.Generic;
+
+namespace GoogleMobileAds.Common
+{
+    public interface ICustomNativeTemplateClient
+    {
+        string GetTemplateId();
+
+        byte[] GetImageByteArray(string key);
+
+        List<string> GetAvailableAssetNames();
+
+        string GetText(string key);
+
+        void PerformClick(string assetName);
+
+        void RecordImpression();
+    }
+}

@@ -1,0 +1,10 @@
+using SimpleJSON;
+
+	public class ItemAdvanceTransmuteModel 
+	{
+
+		public ItemAdvanceTransmuteModel()
+		{
+
+		}
+	}

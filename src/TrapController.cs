@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class TrapController : MonoBehaviour {
+    
+	void Start () {
+        
+	}
+	
+	void Update () {
+		
+	}
+
+}
