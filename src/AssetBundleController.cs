@@ -394,20 +394,15 @@ public class AssetBundleController : MonoBehaviour
                 List<SaveDataEndgame> listSaveDataFormPrefs =
                     JsonConvert.DeserializeObject<List<SaveDataEndgame>>(
                         PlayerPrefs.GetString("PP_SAVE_DATA_END_GAME"));
-                int indexRemove = int.MaxValue;
                 for (int i = 0; i < listSaveDataFormPrefs.Count; i++)
                 {
                     if (DataManager.Instance.PlayerData.PlayerName == listSaveDataFormPrefs[i].UserName)
                     {
                         RequestData.Instance.SendSaveResult2Server(listSaveDataFormPrefs[i]);
-                        indexRemove = i;
                     }
                 }
 
-                if (indexRemove != int.MaxValue)
-                {
-                    listSaveDataFormPrefs.RemoveAt(indexRemove);
-                }
+                listSaveDataFormPrefs.RemoveAll(data => data.UserName == DataManager.Instance.PlayerData.PlayerName);
 
                 PlayerPrefs.SetString("PP_SAVE_DATA_END_GAME", JsonConvert.SerializeObject(listSaveDataFormPrefs));
             }

@@ -78,7 +78,7 @@ public GameObject skillEffect2;
 
 	protected virtual void FixedUpdate()
 	{
-		if(GamePlayController.Instance.gameState == EGameState.Playing)
+		if(GamePlayController.Instance.gameState == GAME_STATE.playing)
 		{
 			if (statePresent != BOSS_STATE.DIE)
 			{
@@ -579,7 +579,7 @@ public GameObject skillEffect2;
 		else
 		{
 			BossAnimation.gameObject.GetComponent<MeshRenderer>().sortingLayerName = "Enemy";
-			if (GlobalData.ModeGame == MODE_GAME.CHALLENGE)
+			if (GlobalData.ModeGame == MODE_GAME.CAMPAIGN)
 			{
 				bossCamp.OnBossDie();
 			}

@@ -120,7 +120,7 @@ public class BossController : MonoBehaviour, IDamage
 
     public virtual bool Onhit(float dam, bool showLostHp = true)
     {
-        if (GamePlayController.Instance.gameState == GAME_STATE.STATE_PLAYING)
+        if (GamePlayController.Instance.gameState == GAME_STATE.playing)
         {
             if (hp > dam)
             {
@@ -141,7 +141,7 @@ public class BossController : MonoBehaviour, IDamage
 
     public virtual bool OnhitCrit(float dam, bool showLostHp = true)
     {
-        if (GamePlayController.Instance.gameState == GAME_STATE.STATE_PLAYING)
+        if (GamePlayController.Instance.gameState == GAME_STATE.playing)
         {
             if (hp > dam)
             {

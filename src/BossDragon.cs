@@ -316,7 +316,7 @@ public class BossDragon : BossController
         }
         else
         {
-            if (GlobalData.ModeGame == MODE_GAME.NORMAL)
+            if (GlobalData.ModeGame == MODE_GAME.CAMPAIGN)
             {
                 bossCamp.OnBossDie();
             }

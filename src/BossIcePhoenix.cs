@@ -583,7 +583,7 @@ public class BossIcePhoenix : BossController
         {
             // Die
             this.BossAnimation.gameObject.GetComponent<MeshRenderer>().sortingLayerName = "Enemy";
-            if (GlobalData.ModeGame == MODE_GAME.KILLBOSS)
+            if (GlobalData.ModeGame == MODE_GAME.CAMPAIGN)
             {
                 this.bossCamp.OnBossDie();
             }

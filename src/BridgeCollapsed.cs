@@ -8,6 +8,7 @@ public class BridgeCollapsed : MonoBehaviour
     public int BridgeId;
     private SkeletonAnimation bridge;
     private bool animBreak;
+    private bool breaking;
     private const string breakAnim = "break";
     private const string idle = "idle";
 
@@ -20,6 +21,7 @@ public class BridgeCollapsed : MonoBehaviour
     }
     private void OnEnable()
     {
+        breaking = false;
         gameObject.GetComponent<BoxCollider2D>().enabled = true;
         gameObject.GetComponent<SkeletonAnimation>().state.SetAnimation(0, idle, true);
     }
@@ -42,7 +44,11 @@ public class BridgeCollapsed : MonoBehaviour
                 GamePlayController.Instance.currentBridgeCollapsedID = BridgeId;
             }
             target.gameObject.GetComponent<CircleCollider2D>().isTrigger = true;
-            StartCoroutine(SetAnimBreak());
+            if (!breaking)
+            {
+                breaking = true;
+                StartCoroutine(SetAnimBreak());
+            }
         }
     }
 

@@ -82,7 +82,7 @@ public class CreepMinion : EnemyController, IMeleHero
 
 	protected override void FixedUpdate()
 	{
-		if (GamePlayController.Instance.gameState != GamePlayController.GAME_STATE.PLAY)
+		if (GamePlayController.Instance.gameState != GAME_STATE.playing)
 		{
 			SetState(ENEMY_STATE.Idle);
 		}

@@ -71,7 +71,7 @@ public class CreepMommy : EnemyController, IMeleHero
 
 	protected override void FixedUpdate()
 	{
-		if (GamePlayController.Instance.gameState != GamePlayController.GAME_STATE.PLAY)
+		if (GamePlayController.Instance.gameState != GAME_STATE.playing)
 		{
 			SetState(ENEMY_STATE.Idle);
 		}

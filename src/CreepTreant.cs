@@ -67,7 +67,7 @@ public class CreepTreant : EnemyController, IMeleHero
 
     protected override void FixedUpdate()
     {
-        if (GamePlayController.Instance.gameState == GAMEPLAY_STATE.PLAYING)
+        if (GamePlayController.Instance.gameState == GAME_STATE.playing)
         {
             if (!isStuned)
             {

@@ -70,7 +70,7 @@ public class Fading : MonoBehaviour
     }
 
 
-    public void SetFading(int direction,bool active)
+    public void SetFading(int direction,bool active = true)
     {
         this.gameObject.transform.SetAsLastSibling();
         this.gameObject.SetActive(true);

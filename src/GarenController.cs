@@ -462,6 +462,9 @@ public class GarenController : HeroController
 					OnPlayAnimationBody (Animation_GarenAttack1, false, true);
 				
 				heroState = state;
+			} else if (state == HERO_STATE.reborn) {
+				heroState = HERO_STATE.income;
+				OnPlayAnimationBody (Animation_GarenIncome, false, true);
 			}
 		}
 	}

@@ -271,7 +271,7 @@ public class HeroController : MonoBehaviour
 
 	public virtual void OnHit(float damage, bool canBeMissed = false)
 	{
-		if (GamePlayController.Instance.gameState == GAME_STATE.GAMEPLAY && !DataManager.Instance.immortal) {
+		if (GamePlayController.Instance.gameState == GAME_STATE.playing && !DataManager.Instance.immortal) {
 			if (canBeMissed && ((UnityEngine.Random.Range (0, 10000) < ((currentHeroParameter.EvasionRate) * 10000)))) {
 				//Miss
 				GamePlayController.Instance.ShowTextMiss (this.gameObject.transform);
@@ -736,7 +736,7 @@ public class HeroController : MonoBehaviour
 
 	private void FixedUpdate()
 	{
-		if (GamePlayController.Instance.gameState == GAME_STATE.GAMEPLAY) {
+		if (GamePlayController.Instance.gameState == GAME_STATE.playing) {
 			if (!isDashing)
 			{
 				if (!isKnockBack)

@@ -378,6 +378,11 @@ public class InvokerController : HeroController
         {
             OnPlayAnimationBody(Animation_Attack, false, true);
         }
+        else if (state == HERO_STATE.reborn)
+        {
+            heroState = HERO_STATE.income;
+            OnPlayAnimationBody(Animation_Spawn, false, true);
+        }
 
 
     }

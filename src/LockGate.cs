@@ -1,15 +1,6 @@
 using Spine.Unity;
 using System.Collections.Generic;
 using UnityEngine;
-public enum LOckGateType
-{
-    OpentLeft,
-    OpentRight,
-    OpentUp,
-    OpentDown,
-    HLock,
-    VLock
-}
 public class LockGate : MonoBehaviour, IActiveable
 {
     public LOckGateType OpentDirection;
@@ -211,5 +202,10 @@ public class LockGate : MonoBehaviour, IActiveable
 
     public void OnDeactive()
     {
+    }
+
+    void OnTriggerEnter2D(Collider2D target)
+    {
+        if (target.tag == "Player") OnActive();
     }
 }

@@ -175,6 +175,7 @@ public class ObjLever : MonoBehaviour, IActiveable
                     if (m.GetComponent<LockGate>())
                     {
                         m.GetComponent<LockGate>().Status = LOckGateType.Unlocked;
+                        m.GetComponent<LockGate>().CheckDirectionOpent();
                         switch (Direction)
                         {
                             case LeverState.Left:

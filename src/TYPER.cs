@@ -163,12 +163,6 @@ public enum MODE_GAME
     ASTROLOGY
 }
 
-public enum TargetPositionType
-{
-    ActiveEnamyCamp,
-    ActiveDash
-}
-
 public interface ISubcribeText
 {
     void OnUpdateGoldText();
@@ -411,6 +405,17 @@ public enum TRAPCROSSBOW
     atk41,
     atk42,
     atkall,
+}
+/// <summary>
+/// The state of an explosive barrel (Barrel): standing, hit, breaking. Idle is first, so a barrel
+/// that was never hit counts as standing. Declared here because a file named BARREL.cs would clash
+/// with Barrel.cs where file names are compared without case.
+/// </summary>
+public enum BARREL
+{
+    Idle,
+    Hurt,
+    Break
 }
 public enum TRAPCANNON
 {

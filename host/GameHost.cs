@@ -1,0 +1,155 @@
+// The start: does the Unity player's part and no more. It declares what each scene holds (Scenes.cs) and what the asset
+// bundles hold (Bundles.cs), runs the frames, and turns typed commands into touches.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+public static class GameHost
+{
+    /// <summary>Boots scene 0 and runs until it has left the login scene (or the time runs out).</summary>
+    public static void Start(float seconds = 120f)
+    {
+        EngineLoop.Reset();
+        Bundles.Declare();
+        EngineLoop.SceneBuilder = Scenes.Build;
+        EngineLoop.SceneBuilt = Scenes.Built;
+        EngineLoop.LoadSceneNow(0);
+        EngineLoop.RunUntil(() => EngineLoop.ActiveScene != 0, seconds);
+        EngineLoop.Run(3f);
+    }
+
+    public static GameObject Find(string path)
+    {
+        var parts = path.Split('/');
+        var root = EngineLoop.Roots().FirstOrDefault(g => g.name == parts[0]);
+        if (root == null) return null;
+        if (parts.Length == 1) return root.gameObject;
+        var t = root.transform;
+        foreach (var part in parts.Skip(1))
+        {
+            t = t.Cast<Transform>().FirstOrDefault(c => c.name == part);
+            if (t == null) return null;
+        }
+        return t.gameObject;
+    }
+
+    static GameObject Need(string path)
+    {
+        var go = Find(path);
+        if (go == null) throw new ArgumentException("nothing at " + path);
+        return go;
+    }
+
+    static PointerEventData Pointer(Vector2 position)
+    {
+        return new PointerEventData(null) { position = position };
+    }
+
+    /// <summary>Presses and releases the button or pointer handler on the object at the path.</summary>
+    public static void Tap(string path)
+    {
+        var go = Need(path);
+        if (!go.activeInHierarchy) throw new ArgumentException(path + " is hidden");
+        var at = Pointer(new Vector2(go.transform.position.x, go.transform.position.y));
+        foreach (var h in go.GetComponents<IPointerDownHandler>()) h.OnPointerDown(at);
+        foreach (var h in go.GetComponents<IPointerUpHandler>()) h.OnPointerUp(at);
+        foreach (var h in go.GetComponents<IPointerClickHandler>()) h.OnPointerClick(at);
+        EngineLoop.Step();
+    }
+
+    /// <summary>Holds and drags the handler at the path by (dx, dy) for the given seconds, then lets go.</summary>
+    public static void Drag(string path, float dx, float dy, float seconds)
+    {
+        var go = Need(path);
+        var start = new Vector2(go.transform.position.x, go.transform.position.y);
+        foreach (var h in go.GetComponents<IPointerDownHandler>()) h.OnPointerDown(Pointer(start));
+        for (float t = 0; t < seconds; t += EngineLoop.FrameLength)
+        {
+            float k = Mathf.Clamp01(t / Math.Max(seconds / 4f, EngineLoop.FrameLength));
+            var p = Pointer(start + new Vector2(dx * k, dy * k));
+            foreach (var h in go.GetComponents<IDragHandler>()) h.OnDrag(p);
+            EngineLoop.Step();
+        }
+        foreach (var h in go.GetComponents<IPointerUpHandler>()) h.OnPointerUp(Pointer(start + new Vector2(dx, dy)));
+        EngineLoop.Step();
+    }
+
+    /// <summary>Sets an input field's text, as typing and leaving the field would.</summary>
+    public static void Type(string path, string text)
+    {
+        Need(path).GetComponent<InputField>().text = text;
+        EngineLoop.Step();
+    }
+
+    public static void Key(string name)
+    {
+        Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), name, true));
+        EngineLoop.Step();
+    }
+
+    public static void Wait(float seconds) { EngineLoop.Run(seconds); }
+
+    /// <summary>Calls a public handler of the live component of the given type, as an inspector-wired event would.</summary>
+    public static object Call(string typeAndMethod, params string[] args)
+    {
+        int dot = typeAndMethod.LastIndexOf('.');
+        var type = typeof(DataManager).Assembly.GetType(typeAndMethod.Substring(0, dot))
+            ?? throw new ArgumentException("no type " + typeAndMethod.Substring(0, dot));
+        var target = UnityEngine.Object.FindObjectOfType(type) ?? throw new ArgumentException("no live " + type.Name);
+        var method = type.GetMethods(BindingFlags.Public | BindingFlags.Instance)
+            .First(m => m.Name == typeAndMethod.Substring(dot + 1) && m.GetParameters().Length == args.Length);
+        var values = method.GetParameters().Select((p, i) => Convert(args[i], p.ParameterType)).ToArray();
+        var result = method.Invoke(target, values);
+        EngineLoop.Step();
+        return result;
+    }
+
+    static object Convert(string text, System.Type type)
+    {
+        if (type.IsEnum) return Enum.Parse(type, text);
+        return System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
+    }
+
+    static string PathOf(Transform t)
+    {
+        return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+    }
+
+    /// <summary>The active texts and buttons, one a line.</summary>
+    public static List<string> Screen()
+    {
+        var lines = new List<string>();
+        foreach (var root in EngineLoop.Roots().Where(r => r.activeInHierarchy))
+        {
+            foreach (var text in root.GetComponentsInChildren<Text>())
+                if (text.enabled && !string.IsNullOrEmpty(text.text)) lines.Add("text   " + PathOf(text.transform) + " = " + text.text);
+            foreach (var button in root.GetComponentsInChildren<UIButton>())
+                if (button.enabled) lines.Add("button " + PathOf(button.transform));
+        }
+        return lines;
+    }
+
+    /// <summary>Runs one typed command.</summary>
+    public static void Command(string line)
+    {
+        var words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0) return;
+        float F(int i) => float.Parse(words[i], CultureInfo.InvariantCulture);
+        switch (words[0])
+        {
+            case "tap": Tap(words[1]); break;
+            case "call": Call(words[1], words.Skip(2).ToArray()); break;
+            case "type": Type(words[1], string.Join(" ", words.Skip(2))); break;
+            case "drag": Drag(words[1], F(2), F(3), F(4)); break;
+            case "key": Key(words[1]); break;
+            case "wait": Wait(F(1)); break;
+            case "screen": break;
+            default: throw new ArgumentException("unknown command " + words[0]);
+        }
+    }
+}

@@ -1,0 +1,7 @@
+/*
+ * Hero class filter of the transmute list; its name is compared with the items' class names.
+ */
+public enum Class
+{
+    All
+}

@@ -1,0 +1,37 @@
+/*
+ * A tile of the shop's in-app packs with its icon, name and price; a click shows the pack in the
+ * shop's detail.
+ */
+using UnityEngine;
+using UnityEngine.UI;
+
+public class ItemIAP : MonoBehaviour
+{
+    public Image BackGroundItem;
+    public Image Icon;
+    public Text TxtName;
+    public Text TxtPrice;
+    public UIButton BtnItem;
+
+    public ItemIAPModel itemIAPModel;
+
+    void Awake()
+    {
+        BtnItem.SetUpEvent(OnBtnItemClick, false);
+    }
+
+    public void SetData(ItemIAPModel item)
+    {
+        itemIAPModel = item;
+        Icon.sprite = AssetBundleController.Instance.LoadFromBundleItem(item.shortCode);
+        TxtName.text = Language.GetKey(item.shortCode);
+        TxtPrice.text = item.price.ToString();
+    }
+
+    public void OnBtnItemClick()
+    {
+        UIShopManager shop = UIMainMenu.Instance.UIShopManager;
+        shop.FillDataItemDetailIAPShop(itemIAPModel);
+        BackGroundItem.sprite = shop.bgItemOn;
+    }
+}

@@ -1,0 +1,48 @@
+using Xunit;
+using UnityEngine;
+using GameSparks.Core;
+
+public class BootTests
+{
+    [Fact]
+    public void ReturningPlayerLogsInLoadsTheDataAndReachesTheMenu()
+    {
+        Play.Start();
+        Assert.Equal(1, EngineLoop.ActiveScene);
+        Assert.Equal("Tester", DataManager.Instance.PlayerData.PlayerName);
+        Assert.Equal(1000, DataManager.Instance.GetPlayerGold());
+        Assert.NotEmpty(DataManager.Instance.ListHeroUnlockModel);
+        Assert.NotEmpty(DataManager.Instance.ListDataMap);
+        Assert.NotNull(DataManager.Instance.dataGameConfig);
+    }
+
+    [Fact]
+    public void NewPlayerGoesStraightIntoTheTutorialLevel()
+    {
+        Play.Start(0);
+        Assert.Equal(2, EngineLoop.ActiveScene);
+        Assert.Equal("0_MapTutorial", DataManager.Instance.CurrentMap.name);
+    }
+
+    [Fact]
+    public void OfflineLoginShowsTheNetworkErrorAndItsRetryGetsThroughOnceBack()
+    {
+        Play.Start(offline: true);
+        Assert.Equal(0, EngineLoop.ActiveScene);
+        var login = Object.FindObjectOfType<UILogin>();
+        Assert.True(login.NetworkError.activeSelf);
+        GameSparksServer.Offline = false;
+        GameHost.Tap("UILogin/btnNetworkErrorOk");
+        Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveScene == 1, 60f));
+    }
+
+    [Fact]
+    public void QueuedOfflineResultsAreAllSentOnceAndRemoved()
+    {
+        var queued = "[{\"Level\":1,\"Result\":1,\"Gold\":10,\"Items\":\"[]\",\"Star\":3,\"UserName\":\"Tester\",\"isCampainGame\":true},"
+            + "{\"Level\":2,\"Result\":1,\"Gold\":20,\"Items\":\"[]\",\"Star\":2,\"UserName\":\"Tester\",\"isCampainGame\":true}]";
+        Play.Start(savedPrefs: Newtonsoft.Json.JsonConvert.SerializeObject(new { PP_SAVE_DATA_END_GAME = queued }));
+        Assert.Equal(2, GameSparksServer.Requests.FindAll(r => r.Key == "UPDATE_RESULT_CAMPAIGN").Count);
+        Assert.Equal("[]", PlayerPrefs.GetString("PP_SAVE_DATA_END_GAME"));
+    }
+}
