@@ -60,19 +60,20 @@ public static class Bundles
         AssetBundle.Declare("bundle://ui", () => Bundle("ui"));
         AssetBundle.Declare("bundle://item", () => Bundle("item")
             .Add("Hero_card", () => EngineLoop.NewPrefab("Hero_card")));
-        AssetBundle.Declare("bundle://config", () => Bundle("config")
+        AssetBundle.Declare("bundle://config", () => TutorialPrefabs.Config(Bundle("config"))
             .Add("DataBossDefault", Data<DataBossDefault>("DataBossDefault"))
             .Add("DataEnemyDefault", Data<DataEnemyDefault>("DataEnemyDefault"))
             .Add("DataGameConfig", Data<DataGameConfig>("DataGameConfig"))
             .Add("GamePlayResource", Prefabs.GamePlayResource));
         AssetBundle.Declare("bundle://hero/0", () => Prefabs.Heroes(Bundle("hero")));
-        AssetBundle.Declare("bundle://enemy/0", () => Prefabs.Enemies(Bundle("enemy")));
-        AssetBundle.Declare("bundle://boss/0", () => Prefabs.Bosses(Bundle("boss")));
-        for (int i = 0; i < 4; i++)
+        AssetBundle.Declare("bundle://enemy/0", () => EnemyPrefabs.Enemies(Bundle("enemy")));
+        AssetBundle.Declare("bundle://boss/0", () => EnemyPrefabs.Bosses(TutorialPrefabs.Bosses(Bundle("boss"))));
+        AssetBundle.Declare("bundle://map/0", () => TutorialPrefabs.Map(Bundle("map0")));
+        for (int i = 1; i < 4; i++)
         {
             int chapter = i;
-            AssetBundle.Declare("bundle://map/" + i, () => Prefabs.Maps(Bundle("map" + chapter), chapter));
+            AssetBundle.Declare("bundle://map/" + i, () => MapPrefabs.Maps(Bundle("map" + chapter), chapter));
         }
-        AssetBundle.Declare("bundle://astrology/0", () => Prefabs.Astrology(Bundle("astrology")));
+        AssetBundle.Declare("bundle://astrology/0", () => AstrologyPrefabs.Astrology(Bundle("astrology")));
     }
 }

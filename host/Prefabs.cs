@@ -57,25 +57,4 @@ public static class Prefabs
             .Add("Graves", () => Hero("Graves", typeof(GravesController)))
             .Add("Invoker", () => Hero("Invoker", typeof(InvokerController)));
     }
-
-    public static AssetBundle Enemies(AssetBundle bundle)
-    {
-        return bundle;
-    }
-
-    public static AssetBundle Bosses(AssetBundle bundle)
-    {
-        return bundle;
-    }
-
-    public static AssetBundle Maps(AssetBundle bundle, int chapter)
-    {
-        if (chapter == 0) bundle.Add("0_MapTutorial", () => EngineLoop.NewPrefab("0_MapTutorial"));
-        return bundle;
-    }
-
-    public static AssetBundle Astrology(AssetBundle bundle)
-    {
-        return bundle;
-    }
 }

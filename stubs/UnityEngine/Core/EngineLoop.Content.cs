@@ -176,8 +176,8 @@ namespace UnityEngine
         }
         static void FillNested(object v, Component owner)
         {
-            if (v is Object || v is string || v is IList || v.GetType().IsPrimitive || v.GetType().IsEnum || v is Delegate) return;
-            if (!v.GetType().IsDefined(typeof(SerializableAttribute)) || v.GetType().IsValueType) return;
+            if (v is Object && !(v is ScriptableObject) || v is string || v is IList || v.GetType().IsPrimitive || v.GetType().IsEnum || v is Delegate) return;
+            if (!(v is ScriptableObject) && (!v.GetType().IsDefined(typeof(SerializableAttribute)) || v.GetType().IsValueType)) return;
             foreach (var f in InstanceFields(v.GetType(), null))
                 if (Serialized(f) && f.GetValue(v) == null)
                 {
@@ -211,6 +211,7 @@ namespace UnityEngine
                 if (type.IsAbstract) return null;
                 var so = ScriptableObject.CreateInstance(type);
                 so.name = name;
+                FillNested(so, owner);
                 return so;
             }
             if (typeof(Object).IsAssignableFrom(type))
