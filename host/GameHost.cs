@@ -12,14 +12,18 @@ using UnityEngine.UI;
 public static class GameHost
 {
     /// <summary>Boots scene 0 and runs until it has left the login scene (or the time runs out).</summary>
-    public static void Start(float seconds = 120f)
+    public static void Start(float seconds = 120f, Action everySecond = null)
     {
         EngineLoop.Reset();
         Bundles.Declare();
         EngineLoop.SceneBuilder = Scenes.Build;
         EngineLoop.SceneBuilt = Scenes.Built;
         EngineLoop.LoadSceneNow(0);
-        EngineLoop.RunUntil(() => EngineLoop.ActiveScene != 0, seconds);
+        for (float t = 0; t < seconds && EngineLoop.ActiveScene == 0; t++)
+        {
+            EngineLoop.Run(1f);
+            everySecond?.Invoke();
+        }
         EngineLoop.Run(3f);
     }
 

@@ -24,7 +24,7 @@ public static class Program
     public static int Main()
     {
         Console.WriteLine("== booting scene 0");
-        GameHost.Start();
+        GameHost.Start(everySecond: () => Show(false));
         Console.WriteLine("== scene " + EngineLoop.ActiveScene);
         Show(false);
         string line;

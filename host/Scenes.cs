@@ -25,8 +25,10 @@ public static class Scenes
                 Root("UILogin", typeof(UILogin));
                 break;
             case 1:
-                Root("Fading", typeof(Fading));
+                // UIMainMenu first: its fields make the panels under it.
                 Root("UIMainMenu", typeof(UIMainMenu));
+                Root("Fading", typeof(Fading));
+                Root("CountDownTime", typeof(CountDownTime));
                 break;
             case 2:
                 Root("SmoothCamera2D", typeof(SmoothCamera2D));
@@ -54,6 +56,46 @@ public static class Scenes
                 data.GamePlayResource = null;
                 data.dataTutorial.SpritesLoading = new[] { new Sprite(), new Sprite(), new Sprite(), new Sprite() };
                 break;
+            case 1:
+                MainMenu(Object.FindObjectOfType<UIMainMenu>());
+                break;
         }
+    }
+
+    static void Under(GameObject parent, params Component[] children)
+    {
+        foreach (var c in children) c.transform.SetParent(parent.transform, false);
+    }
+
+    // Scene 1, the menu's frame: the home buttons, the dialogs and the panels that start hidden. UIInventory, UIAstrology,
+    // UITransmute, LoadingSceneController, Fading and the tutorial start active and hide themselves.
+    static void MainMenu(UIMainMenu menu)
+    {
+        Under(menu.BottomLeftObject, menu.BtnHero, menu.BtnCampaign, menu.BtnInventory, menu.BtnShop, menu.BtnTransmute,
+            menu.BtnAstrology, menu.BtnSetting, menu.BtnFirstRecharge);
+        Under(menu.DialogYesNo, menu.TxtDialogYesNo, menu.btnYes, menu.btnNo);
+        Under(menu.DialogOk, menu.TxtDialogOk, menu.btnOk);
+        Under(menu.PanelFirstRecharge, menu.BtnCloseFirstRecharge, menu.ToolTipFirstRecharge);
+        var setting = menu.UISetting;
+        Under(setting.Credits, setting.BtnCloseCredits, setting.BtnCloseCredits2, setting.BtnCloseCredits3);
+        Under(setting.ChangeAvatar, setting.BtnHideChangeAvatar, setting.BtnHideChangeAvatar2, setting.BtnApplyChangeAvatar,
+            setting.ChangeAvatarContainer, setting.BtnChangeGold, setting.BtnChangeDiamond, setting.BtnChangeFree);
+        menu.uiTutorial.BtnHero = menu.BtnHero.gameObject;
+        menu.uiTutorial.BtnCampain = menu.BtnCampaign.gameObject;
+        menu.UISelectHero.type = HOME_PANEL_UI.hero;
+        menu.UICampaign.type = HOME_PANEL_UI.campaign;
+        menu.UIInventory.type = HOME_PANEL_UI.inventory;
+        menu.UIShopManager.type = HOME_PANEL_UI.shop;
+        menu.UITransmute.type = HOME_PANEL_UI.transmute;
+        menu.UIAstrology.type = HOME_PANEL_UI.astrology;
+        foreach (var go in new[] { menu.UISelectHero.gameObject, menu.UICampaign.gameObject, menu.UIShopManager.gameObject,
+            menu.uiLevelDetail.gameObject, menu.UISetting.gameObject, menu.OpenChestAnimation.gameObject, menu.PanelReward.gameObject,
+            menu.PanelLoading, menu.DialogYesNo, menu.DialogOk, menu.PanelFirstRecharge, menu.uiTutorial.uiChangeName.gameObject,
+            menu.uiTutorial.NPC, menu.uiTutorial.hand.gameObject, menu.uiTutorial.PanelMask,
+            menu.UISelectHero.PanelSkillDetail.gameObject, menu.UISelectHero.uiEquipItemSlot.gameObject,
+            menu.UISelectHero.UpdatePromoteDetail.gameObject, menu.UIInventory.PanelSellItem, menu.UIInventory.PanelConfirmOpenChest,
+            menu.UITransmute.panelToolTip, menu.UITransmute.UITransmuteItemDetail.gameObject, menu.UISetting.Credits,
+            menu.UISetting.ChangeAvatar })
+            Hide(go);
     }
 }

@@ -46,3 +46,20 @@ public class BootTests
         Assert.Equal("[]", PlayerPrefs.GetString("PP_SAVE_DATA_END_GAME"));
     }
 }
+
+public class DebugComponentTests
+{
+    [Fact]
+    public void DebugComponentsSendTheirRequestsToTheServer()
+    {
+        Play.Start();
+        var debug = EngineLoop.NewObject("Debug", null, typeof(LoadingResource), typeof(TestGetDataGS)).GetComponent<TestGetDataGS>();
+        GameHost.Wait(0.5f);
+        debug.InventoryBtnClick();
+        debug.HeroBtnClick();
+        debug.AddBtnClick();
+        GameHost.Wait(0.5f);
+        Assert.Equal(3, GameSparksServer.Requests.FindAll(r => r.Key == "GET_CONFIG_GAME").Count);
+        Assert.True(Play.Sent("INVENTORY") && Play.Sent("GET_HEROES") && Play.Sent("ADD_HERO"));
+    }
+}

@@ -238,6 +238,7 @@ namespace UnityEngine
             if (parent != null) go.transform.SetParent(parent, false);
             foreach (var t in components) go.Attach(t, false);
             if (!sceneBuilding) foreach (var c in go.components.ToArray()) FillPlaceholders(c);
+            if (!sceneBuilding && go.IsLive) Wake(Tree(go));
             return go;
         }
         /// <summary>A prefab (asset) object: it takes no messages until instantiated.</summary>
