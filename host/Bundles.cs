@@ -32,7 +32,7 @@ public static class Bundles
     }
 
     /// <summary>Skeleton data: each animation's length and the events it fires, as "name:length:event@time,...".</summary>
-    static Func<UnityEngine.Object> Skeleton(params string[] animations)
+    public static Func<UnityEngine.Object> Skeleton(params string[] animations)
     {
         return () =>
         {

@@ -36,7 +36,9 @@ public static class GameHost
         var t = root.transform;
         foreach (var part in parts.Skip(1))
         {
-            t = t.Cast<Transform>().FirstOrDefault(c => c.name == part);
+            // "name#N" is the N-th (from 0) of the children so named, for lists of clones.
+            var name = part.Split('#');
+            t = t.Cast<Transform>().Where(c => c.name == name[0]).Skip(name.Length > 1 ? int.Parse(name[1]) : 0).FirstOrDefault();
             if (t == null) return null;
         }
         return t.gameObject;

@@ -363,7 +363,7 @@ public class AssetBundleController : MonoBehaviour
         PlayerPrefs.Save();
 
         DataManager.Instance.LoadAsset();
-        StartCoroutine(PrepareAssetBundleTutorialMap());
+        yield return StartCoroutine(PrepareAssetBundleTutorialMap());
         SceneManager.LoadScene(2);
     }
 
@@ -411,7 +411,7 @@ public class AssetBundleController : MonoBehaviour
         }
         else
         {
-            StartCoroutine(PrepareAssetBundleTutorialMap());
+            yield return StartCoroutine(PrepareAssetBundleTutorialMap());
             SceneManager.LoadScene(2);
         }
 

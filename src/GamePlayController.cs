@@ -1382,10 +1382,10 @@ public class GamePlayController : MonoBehaviour
                         break;
                     case MODE_GAME.ASTROLOGY:
                         {
-                            // Astrology reads ListLevelAstrology directly by the level id.
-                            for (int i = 0; i < DataManager.Instance.ListLevelAstrology[GlobalData.IDLevelAstrology].ListItem.Count; i++)
+                            // Astrology looks the level up by its number.
+                            for (int i = 0; i < DataManager.Instance.GetLevelAstrologyModelByID(GlobalData.IDLevelAstrology).ListItem.Count; i++)
                             {
-                                r2 += DataManager.Instance.ListLevelAstrology[GlobalData.IDLevelAstrology].ListItem[i].Percent;
+                                r2 += DataManager.Instance.GetLevelAstrologyModelByID(GlobalData.IDLevelAstrology).ListItem[i].Percent;
 
                                 if (r2 > r1)
                                 {
@@ -1393,7 +1393,7 @@ public class GamePlayController : MonoBehaviour
                                     break;
                                 }
                             }
-                            SpawnItem(DataManager.Instance.ListLevelAstrology[GlobalData.IDLevelAstrology].ListItem[index].ItemType, pos);
+                            SpawnItem(DataManager.Instance.GetLevelAstrologyModelByID(GlobalData.IDLevelAstrology).ListItem[index].ItemType, pos);
                         }
                         break;
                 }

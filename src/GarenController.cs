@@ -144,6 +144,24 @@ public class GarenController : HeroController
 		} 
 	}
 
+	public override bool OnSkill (SkillID skillID) {
+		switch (skillID) {
+			case SkillID.GarenSkill1: return OnSkill1 ();
+			case SkillID.GarenSkill2: return OnSkill2 ();
+			case SkillID.GarenSkill3: return OnSkill3 ();
+			default: return false;
+		}
+	}
+
+	public override bool OnAutoCastSkill (SkillID skillID) {
+		switch (skillID) {
+			case SkillID.GarenSkill1: return OnAutoCastSkill1 ();
+			case SkillID.GarenSkill2: return OnAutoCastSkill2 ();
+			case SkillID.GarenSkill3: return OnAutoCastSkill3 ();
+			default: return false;
+		}
+	}
+
 	public bool OnSkill1 () {
 		SkillModelData skill = heroUsingModel.GetSkillModelDataById (SkillID.GarenSkill1);
 		if (currentHeroParameter.Mana >= skill.ManaCost && CanDoSkill ()) {

@@ -12,7 +12,7 @@ public static class GlobalData
     public static int IDLevelAstrology;
 
     /// <summary>
-    /// Read by LevelAstrologyDetail to grey out levels above the player's; nothing sets it.
+    /// Read by LevelAstrologyDetail to grey out levels above the player's; set from the GET_LEVEL_ASTROLOGY reply.
     /// </summary>
     public static bool isUnLockLevelAstrology;
 }

@@ -18,6 +18,7 @@ public class GravesController : HeroController
 	const string Animation_Skill1 = "skill1";
 	const string Animation_Skill2 = "skill2";
 	const string Animation_Skill3 = "skill3";
+	const string Animation_Income = "income";
 	
 #endregion
 
@@ -149,7 +150,10 @@ public class GravesController : HeroController
 				OnSetHeroAnimation(HERO_STATE.idle, true);
 			}
 			break;
-
+		case Animation_Income:
+			UIGamePlayController.Instance.OnShowAllControllButton();
+			OnSetHeroAnimation(HERO_STATE.idle, true);
+			break;
 		}
 	}
 
@@ -203,7 +207,7 @@ public class GravesController : HeroController
 	#region Execute Result
 
 	void ExecuteAttack () {
-		SmartPool.Instance.Spawn (_bullet, pointShoot.position, transform.rotation);
+		SmartPool.Instance.Spawn (_bullet, pointShoot.position, transform.rotation).GetComponent<NormalHeroBullet>().SetupBullet(GetDame(), 1, heroUsingModel.heroParameter.BulletSpeed, false);
 	}
 
 	void ExecuteSkill1 () {

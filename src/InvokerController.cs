@@ -76,6 +76,28 @@ public class InvokerController : HeroController
         }
     }
 
+    public override bool OnSkill(SkillID skillID)
+    {
+        switch (skillID)
+        {
+            case SkillID.InvokerSkill1: return OnSkill1();
+            case SkillID.InvokerSkill2: return OnSkill2();
+            case SkillID.InvokerSkill3: return OnSkill3();
+            default: return false;
+        }
+    }
+
+    public override bool OnAutoCastSkill(SkillID skillID)
+    {
+        switch (skillID)
+        {
+            case SkillID.InvokerSkill1: return OnAutoCastSkill1();
+            case SkillID.InvokerSkill2: return OnAutoCastSkill2();
+            case SkillID.InvokerSkill3: return OnAutoCastSkill3();
+            default: return false;
+        }
+    }
+
     public bool OnSkill1()
     {
         var _skill = heroUsingModel.GetSkillModelDataById(SkillID.InvokerSkill1);

@@ -69,6 +69,12 @@ public class LoadDataFromJson : MonoBehaviour
         StartCoroutine(RequestData.Instance.GetEquipmentByHero());
 
         RequestData.Instance.GetAvaiableAvatar();
+
+        RequestData.Instance.GetLevelAstrology();
+
+        RequestData.Instance.GetCashShop();
+
+        RequestData.Instance.GetListTransmuteNormal();
     }
 
     private void LoadChestRate()

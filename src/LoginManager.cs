@@ -26,7 +26,11 @@ public class LoginManager : MonoBehaviour
                 UILogin.Instance.ShowNetworkError(UILogin.Instance.OntryToReLogin, true, "DISCONNECT");
                 return;
             }
-            PlayerPrefs.SetInt("PP_LOGIN", 1);
+            // A linked account (2 Facebook, 3 Google, recorded by the settings) stays recorded.
+            if (!PlayerPrefs.HasKey("PP_LOGIN"))
+            {
+                PlayerPrefs.SetInt("PP_LOGIN", 1);
+            }
             FetchDataAsync();
         });
     }

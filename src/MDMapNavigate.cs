@@ -18,7 +18,7 @@ public class MDMapNavigate : MonoBehaviour {
 		
         lv = Level - 1;
 		Icon.sprite = UITransmute.Instance.materialDetail.mapIcon[chapter - 1];
-		Name.text = ToolsHelper.GetMapDisplayName (lv) + ": " + Language.GetKey ("lv" + lv.ToString () + "_NAME");
+		Name.text = ToolsHelper.GetMapDisplayName (lv) + ": " + Language.GetKey ("lv" + Level.ToString () + "_NAME");
 
 		Debug.Log (Level);
 		if (lv > DataManager.Instance.GetCurrentUnlockMap ()) {

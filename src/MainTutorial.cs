@@ -280,7 +280,7 @@ public class MainTutorial : MonoBehaviour
             StopAllCoroutines();
             isShowingText = false;
 
-            if (DataManager.Instance.TutorialChap == 2 && textCount == 0)
+            if ((DataManager.Instance.TutorialChap == 2 || DataManager.Instance.TutorialChap == 17 || DataManager.Instance.TutorialChap == 18) && textCount == 0)
             {
                 txtDialog.text = string.Format(Language.GetKey(DisplayText[0]), DataManager.Instance.GetPlayerName());
             }

@@ -104,8 +104,11 @@ public class RequestData : MonoBehaviour
                 Debug.LogError(response.Errors.JSON);
                 return;
             }
-            // The tutorial level is over: the menu's guided chapters start at 1.
-            DataManager.Instance.TutorialChap = 1;
+            // The tutorial level is over: the menu's guided chapters start at 1 (Skip has already ended them).
+            if (DataManager.Instance.TutorialChap == 0)
+            {
+                DataManager.Instance.TutorialChap = 1;
+            }
             StartCoroutine(GoToMainMenu());
         });
     }
@@ -134,7 +137,10 @@ public class RequestData : MonoBehaviour
         });
     }
 
-    /// <summary>Reloads the player's data after a level; counts one step of GamePlayController.countLoad.</summary>
+    /// <summary>
+    /// Reloads the player's data at a level's end, before the result's reply; the campaign maps
+    /// are brought up to date by that reply (GamePlayController.UpdateResultCampaign).
+    /// </summary>
     public IEnumerator LoadPlayerData(bool isWin)
     {
         bool done = false;
@@ -144,7 +150,6 @@ public class RequestData : MonoBehaviour
             done = true;
         });
         yield return new WaitUntil(() => done);
-        LoadDataFromJson.Instance.LoadLevelCampaign();
     }
 
     public IEnumerator LoadPlayerDataAstrology(bool isWin)
@@ -172,19 +177,27 @@ public class RequestData : MonoBehaviour
 
     #region Heroes and skills
 
+    /// <summary>The hero a reply brings becomes the selected one; the equipped hero's data follows when it is that hero.</summary>
+    private void SetHeroSelected(HeroUsingModel hero)
+    {
+        DataManager.Instance.HeroSelected = hero;
+        if (hero.type == DataManager.Instance.HeroUsed.type)
+        {
+            DataManager.Instance.HeroUsed = hero;
+        }
+    }
+
+    /// <summary>isRefresh false: the player browsed to the hero, whose detail and equipment the hero screen shows.</summary>
     public void GetDetailHeroSelect(HERO_TYPE type, bool isRefresh)
     {
         Send(Event("GET_DETAIL_HERO").SetEventAttribute("shortCode", type.ToString()), (node) =>
         {
             HeroUsingModel hero = new HeroUsingModel(node["hero"]);
-            DataManager.Instance.HeroSelected = hero;
-            if (hero.type == DataManager.Instance.HeroUsed.type)
-            {
-                DataManager.Instance.HeroUsed = hero;
-            }
+            SetHeroSelected(hero);
             if (!isRefresh && UIMainMenu.Instance != null)
             {
                 UIMainMenu.Instance.UISelectHero.SetHeroUnlockDetail(hero);
+                UIEquipment.Instance.SetDataEquipment(hero);
             }
         });
     }
@@ -194,7 +207,7 @@ public class RequestData : MonoBehaviour
         Send(Event("UPGRADE_HERO").SetEventAttribute("shortCode", type.ToString()), (node) =>
         {
             UpdateMoney(node);
-            DataManager.Instance.HeroSelected = new HeroUsingModel(node["hero"]);
+            SetHeroSelected(new HeroUsingModel(node["hero"]));
             UIMainMenu.Instance.UISelectHero.EffectUpgradeHero.SetActive(true);
             UIMainMenu.Instance.UISelectHero.SetHeroUnlockDetail(DataManager.Instance.HeroSelected);
         });
@@ -207,7 +220,8 @@ public class RequestData : MonoBehaviour
             UpdateMoney(node);
             HeroUsingModel oldHero = DataManager.Instance.HeroSelected;
             HeroUsingModel newHero = new HeroUsingModel(node["hero"]);
-            DataManager.Instance.HeroSelected = newHero;
+            SetHeroSelected(newHero);
+            UIMainMenu.Instance.UISelectHero.SetHeroUnlockDetail(newHero);
             UIMainMenu.Instance.UISelectHero.UpdatePromoteDetail.SetUpData(oldHero, newHero);
             UIMainMenu.Instance.UISelectHero.ResetUiAfterProtmoteHero(newHero);
         });
@@ -217,18 +231,28 @@ public class RequestData : MonoBehaviour
     {
         Send(Event("USING_HERO").SetEventAttribute("shortCode", type.ToString()), (node) =>
         {
+            // The list and the Use button read the equipped flag when the screen opens again.
+            DataManager.Instance.HeroUsed.equiped = 0;
+            DataManager.Instance.HeroSelected.equiped = 1;
+            DataManager.Instance.ListHeroUnlockModel.ForEach((hero) => hero.equiped = hero.type == type ? 1 : 0);
             DataManager.Instance.HeroUsed = DataManager.Instance.HeroSelected;
             UIMainMenu.Instance.UISelectHero.UpdateLabelUsed(type);
             UIMainMenu.Instance.UISelectHero.CheckButtonUse(1);
         });
     }
 
+    /// <summary>The detail of a learned skill: this level, the next, the upgrade's gold and pieces.</summary>
+    private void ShowSkillDetail(JSONNode node, bool isHeroLock)
+    {
+        UIMainMenu.Instance.UISelectHero.PanelSkillDetail.SetData(new SkillModelData(node["skill"]), new SkillModelData(node["nextSkill"]),
+            node["requireGold"].AsLong, node["availablePiece"].AsInt, node["requirePiece"].AsInt, isHeroLock);
+    }
+
     public void GetDetailSkill(string hero, string skillID, SkillModelData skill, bool isHeroLock)
     {
         Send(Event("GET_DETAIL_SKILL").SetEventAttribute("hero", hero).SetEventAttribute("skillID", skillID), (node) =>
         {
-            UIMainMenu.Instance.UISelectHero.PanelSkillDetail.SetData(new SkillModelData(node["skill"]), new SkillModelData(node["nextSkill"]),
-                node["requireGold"].AsLong, node["availablePiece"].AsInt, node["requirePiece"].AsInt, isHeroLock);
+            ShowSkillDetail(node, isHeroLock);
         });
     }
 
@@ -246,6 +270,8 @@ public class RequestData : MonoBehaviour
         {
             UIMainMenu.Instance.UISelectHero.UnlockSkill(skillID);
             UIMainMenu.Instance.UISelectHero.ResetUIAfterUnlockSkill(skillID);
+            // The learned skill's detail replaces its lock page, with Upgrade and Use (the tutorial's next steps).
+            ShowSkillDetail(node, isHeroLock);
         });
     }
 
@@ -363,6 +389,9 @@ public class RequestData : MonoBehaviour
         });
     }
 
+    /// <summary>
+    /// The player's free items for one slot; an empty slot comes as null and is shown as an item with no shortCode.
+    /// </summary>
     public void GetEqipmentByStack(string stack, HeroEquipItemModel current)
     {
         Send(Event("GET_EQUIPMENT_BY_STACK").SetEventAttribute("stack", stack), (node) =>
@@ -372,43 +401,107 @@ public class RequestData : MonoBehaviour
             {
                 DataManager.Instance.ListTmpEquipItem.Add(new HeroEquipItemModel(node["equipments"][i]));
             }
-            UIMainMenu.Instance.UISelectHero.uiEquipItemSlot.OnShow(current, stack);
+            UIMainMenu.Instance.UISelectHero.uiEquipItemSlot.OnShow(current ?? new HeroEquipItemModel(), stack);
         });
     }
 
+    /// <summary>
+    /// A sale (number below 0, the gold earned) or a purchase (number above 0, the gold or diamond paid as negative
+    /// values). Once the server takes it, the player's gold, diamond and count of the item change by what was sent.
+    /// </summary>
     public void UpdateSellBuyItemInventory(string shortCode, int number, long gold, long diamond, string kind, string idItem)
     {
         Send(Event("SELL_BUY_ITEM").SetEventAttribute("shortCode", shortCode).SetEventAttribute("number", number)
                 .SetEventAttribute("gold", gold).SetEventAttribute("diamond", diamond).SetEventAttribute("kind", kind)
                 .SetEventAttribute("id", idItem), (node) =>
         {
-            UpdateMoney(node);
-            if (UIInventory.Instance == null)
+            PlayerDataModel player = DataManager.Instance.PlayerData;
+            if (gold != 0)
             {
-                return;
+                player.SetPlayerGold(player.Gold.get() + gold);
+                UIMainMenu.Instance.OnUpdateGoldText();
+            }
+            if (diamond != 0)
+            {
+                player.SetPlayerDiamon(player.Diamond.get() + diamond);
+                UIMainMenu.Instance.OnUpdateDiamondText();
             }
             if (kind == "SellEquipment")
             {
+                DataManager.Instance.ListItemInventory.RemoveAll((item) => item.idItem == idItem);
                 UIInventory.Instance.UpdateListEquipment(shortCode, idItem);
+            }
+            else if (kind == "SellInventory")
+            {
+                UpdateInventoryNumber(shortCode, number);
             }
             else
             {
-                UIInventory.Instance.UpdateNumberInventory(shortCode, number);
+                // A bought item is for use in a level: it joins the shop's row of the items the player takes in.
+                ItemCashShopModel bought = DataManager.Instance.ListItemCashShop.Find((item) => item.shortCode == shortCode);
+                if (bought != null && bought.type == "Item")
+                {
+                    UIMainMenu.Instance.UIShopManager.UpdateChestInGame(shortCode, AddNumber(DataManager.Instance.ListItemInventoryInGame, shortCode, number));
+                }
             }
         });
     }
 
-    public void UpdateOpenChest(List<ItemIngame> drops, string codeA, string codeB, int number)
+    /// <summary>Adds to the count of an item in the list (a new entry if it has none, removed at 0) and returns the count.</summary>
+    private int AddNumber(List<InventoryModel> list, string shortCode, int number)
     {
-        Send(Event("OPEN_CHEST").SetEventAttribute("codeA", codeA).SetEventAttribute("codeB", codeB)
+        InventoryModel item = list.Find((i) => i.shortCode == shortCode);
+        if (item == null)
+        {
+            item = new InventoryModel { shortCode = shortCode };
+            list.Add(item);
+        }
+        item.number += number;
+        if (item.number <= 0)
+        {
+            list.Remove(item);
+        }
+        return item.number;
+    }
+
+    /// <summary>Changes the count of an inventory item and shows it; the screen's list drops the item at 0, as the data does.</summary>
+    private void UpdateInventoryNumber(string shortCode, int number)
+    {
+        UIInventory.Instance.UpdateNumberInventory(shortCode, AddNumber(DataManager.Instance.ListItemInventory, shortCode, number));
+    }
+
+    /// <summary>
+    /// Opens number chests with as many keys, the drops rolled by the caller. The rewarded video opens the copper chest
+    /// without a key: that call gives the chest in the key's place and no chest.
+    /// </summary>
+    public void UpdateOpenChest(List<ItemIngame> drops, string keyCode, string chestCode, int number)
+    {
+        if (string.IsNullOrEmpty(chestCode))
+        {
+            chestCode = keyCode;
+            keyCode = string.Empty;
+        }
+        Send(Event("OPEN_CHEST").SetEventAttribute("keyCode", keyCode).SetEventAttribute("chestCode", chestCode)
                 .SetEventAttribute("number", number).SetEventAttribute("Items", JsonConvert.SerializeObject(drops)), (node) =>
         {
-            UpdateMoney(node);
             UIMainMenu.Instance.OpenChestAnimation.SetUpData(node["type"].AsInt, drops);
-            UIInventory.Instance.UpdateNumberInventory(codeA, -number);
-            if (!string.IsNullOrEmpty(codeB))
+            UpdateInventoryNumber(chestCode, -number);
+            if (keyCode != string.Empty)
             {
-                UIInventory.Instance.UpdateNumberInventory(codeB, -number);
+                UpdateInventoryNumber(keyCode, -number);
+            }
+        });
+    }
+
+    /// <summary>The cash shop's items, loaded with the player's data; the shop builds its tiles from them when it opens.</summary>
+    public void GetCashShop()
+    {
+        Send(Event("GET_CASH_SHOP"), (node) =>
+        {
+            DataManager.Instance.ListItemCashShop = new List<ItemCashShopModel>();
+            for (int i = 0; i < node["CashShop"].Count; i++)
+            {
+                DataManager.Instance.ListItemCashShop.Add(new ItemCashShopModel(node["CashShop"][i]));
             }
         });
     }
@@ -417,6 +510,30 @@ public class RequestData : MonoBehaviour
 
     #region Transmute
 
+    /// <summary>The items the normal transmute crafts, and those whose materials the player holds (the list's badges).</summary>
+    public void GetListTransmuteNormal()
+    {
+        Send(Event("GET_LIST_TRANSMUTE"), (node) =>
+        {
+            DataManager.Instance.ListItemNormalTransmuteModel = new List<ItemNormalTransmuteModel>();
+            for (int i = 0; i < node["items"].Count; i++)
+            {
+                DataManager.Instance.ListItemNormalTransmuteModel.Add(new ItemNormalTransmuteModel(node["items"][i]));
+            }
+            SetEnoughMaterial(node["enoughMaterial"]);
+        });
+    }
+
+    private void SetEnoughMaterial(JSONNode array)
+    {
+        DataManager.Instance.ListItemEnoughMaterial = new List<string>();
+        for (int i = 0; i < array.Count; i++)
+        {
+            DataManager.Instance.ListItemEnoughMaterial.Add(array[i].Value);
+        }
+    }
+
+    /// <summary>The materials held for the item, in the order of its recipe; flag 0: not enough to craft it.</summary>
     public void GetMaterialNormalTransmute(string shortCode)
     {
         Send(Event("GET_MATERIAL_TRANSMUTE").SetEventAttribute("shortCode", shortCode), (node) =>
@@ -432,6 +549,11 @@ public class RequestData : MonoBehaviour
             UpdateMoney(node);
             UITransmute.Instance.ApplyNormalTransmuteSuccess(node["coolDown"].AsFloat);
             UITransmute.Instance.UpdateRemainMaterial(ParseMaterials(node["materials"]));
+            UITransmute.Instance.ShowTransmuteFinish();
+            // The materials spent may leave other items without enough: the badges follow.
+            SetEnoughMaterial(node["enoughMaterial"]);
+            UITransmute.Instance.HideAllNotification();
+            UITransmute.Instance.ShowAllNotification();
         });
     }
 
@@ -474,6 +596,8 @@ public class RequestData : MonoBehaviour
         Send(Event("SET_AVATAR").SetEventAttribute("avatarId", avatarID), (node) =>
         {
             UpdateMoney(node);
+            UIMainMenu.Instance.OnUpdateGoldText();
+            UIMainMenu.Instance.OnUpdateDiamondText();
             DataManager.Instance.PlayerData.avataType = avatarID;
             UIMainMenu.Instance.UISetting.RefreshUIAfterSetAvatar(avatarID);
         });
@@ -488,6 +612,9 @@ public class RequestData : MonoBehaviour
             {
                 DataManager.Instance.ListLevelAstrology.Add(new LevelAstrologyModel(node["levels"][i]));
             }
+            // The player's progress: rows above this index are locked while the server's rule is on.
+            SaveDataInfo.LevelAstrologyID = node["LevelAstrologyID"].AsInt;
+            GlobalData.isUnLockLevelAstrology = node["isUnLockLevelAstrology"].AsBool;
         });
     }
 
@@ -497,6 +624,7 @@ public class RequestData : MonoBehaviour
         {
             UpdateMoney(node);
             DataManager.Instance.PlayerData.Chance.set(node["Chance"].AsInt);
+            DataManager.Instance.PlayerData.TurnBuyAstrology.set(node["BuyAstrology"].AsInt);
             UIMainMenu.Instance.UIAstrology.OnUpdateChance();
         });
     }

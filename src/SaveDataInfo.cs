@@ -1,6 +1,6 @@
 /*
  * Saved progress that LevelAstrologyDetail compares against: the highest astrology level index
- * unlocked. Nothing in the game writes it.
+ * unlocked, from the GET_LEVEL_ASTROLOGY reply (RequestData.GetLevelAstrology).
  */
 public static class SaveDataInfo
 {

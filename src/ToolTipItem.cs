@@ -276,7 +276,7 @@ public class ToolTipItem : MonoBehaviour, UnityEngine.EventSystems.IPointerEnter
             if(soLuogSetIten >= SortListBonusSetNameModel[i].number)
             {
                 Color newCol;
-                if (ColorUtility.TryParseHtmlString("3CE210FF", out newCol))
+                if (ColorUtility.TryParseHtmlString("#3CE210FF", out newCol))
                 {
                     listText[i].color = newCol;
                 }
@@ -285,7 +285,7 @@ public class ToolTipItem : MonoBehaviour, UnityEngine.EventSystems.IPointerEnter
                     listText[i].color = Color.green;
                 }
 
-                if (ColorUtility.TryParseHtmlString("FFDE78FF", out newCol))
+                if (ColorUtility.TryParseHtmlString("#FFDE78FF", out newCol))
                 {
                     listTextValue[i].color = newCol;
                 }

@@ -72,7 +72,12 @@ public class UIAstrology : UIControler
     public void InitListLevelAstrology()
     {
         txtChance.text = DataManager.Instance.PlayerData.Chance.get() + "/" + 2;
+        DataManager.Instance.currentLevel = DataManager.Instance.GetPlayerLevel();
         DataManager.Instance.ListLevelAstrology.Sort();
+        foreach (Transform child in levelHoroParent)
+        {
+            Destroy(child.gameObject);
+        }
 
         ListItem = new List<GameObject>();
         for (int i = 0; i < DataManager.Instance.ListLevelAstrology.Count; i++)

@@ -296,7 +296,7 @@ public class UIInventory : UIControler
         }
         if (itemInventortParameter.Speed > 0)
         {
-            sb.Append("Speed: " + "+" + itemInventortParameter.Speed.ToString());
+            sb.Append("Speed: " + "+" + itemInventortParameter.Speed.ToString() + "\n");
         }
         if (itemInventortParameter.setname != string.Empty)
         {

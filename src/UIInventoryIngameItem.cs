@@ -28,7 +28,7 @@ public class UIInventoryIngameItem : MonoBehaviour
 
     public void OnItemClick()
     {
-        if (im.number >= 1)
+        if (im.number >= 1 && CanClick)
         {
             OnActiveItem();
             if (im.number == 1)

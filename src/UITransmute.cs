@@ -317,6 +317,7 @@ public class UITransmute : UIControler
     {
         CenterCraftEffect.SetActive(false);
         CenterCraftEffect.SetActive(true);
+        StartCoroutine(ShowHideEffectSuccess());
         DOVirtual.DelayedCall(1, () =>
         {
             UITransmuteItemDetail.SetupData(SelectedItem);
@@ -498,13 +499,15 @@ public class UITransmute : UIControler
 
         UpdateFlag(flag);
 
-        tooltipTransmuteItemCenter.SetupData(new HeroEquipItemModel(nodeInfo), string.Empty);
+        SelectedItem = new HeroEquipItemModel(nodeInfo);
+        tooltipTransmuteItemCenter.SetupData(SelectedItem, string.Empty);
     }
 
     public void UpdateFlag(int flag)
     {
         if (flag == 0)
         {
+            btnApply.enabled = false;
             btnApply.OnDisableButton();
         }
         else

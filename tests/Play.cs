@@ -29,3 +29,29 @@ public static class Play
 
     public static bool Sent(string key) { return GameSparksServer.Requests.Any(r => r.Key == key); }
 }
+
+public static class PlayLevel
+{
+    /// <summary>Boots a returning player whose server holds one campaign level, map `map` with the given enemy types
+    /// (a boss among them on a boss map), opens the campaign, starts that map and runs until the hero is in.</summary>
+    public static HeroController Start(int map, params string[] enemies)
+    {
+        var data = Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(GameSparksServer.DataPath));
+        data["GET_LEVEL_CAMPAIGN"] = Newtonsoft.Json.Linq.JObject.FromObject(new System.Collections.Generic.Dictionary<string, object> { ["0"] = new
+        {
+            TotalLevel = 44, levels = new { level = map + 1, stars = 0, exp = 10, Stamina = 5, Chapter = ToolsHelper.GetMapChapter(map),
+                isWin = 0, TypeEnemy = enemies, Item = new[] { "gold_100" }, BonusBasic = new[] { "gold_100" }, FirstBonus = new[] { "gold_200" } }
+        } });
+        var file = Path.Combine(Path.GetTempPath(), "server-" + Guid.NewGuid() + ".json");
+        File.WriteAllText(file, data.ToString());
+        Environment.SetEnvironmentVariable(GameSparksServer.DataFileVariable, file);
+        try { Play.Start(); }
+        finally { Environment.SetEnvironmentVariable(GameSparksServer.DataFileVariable, null); }
+        GameHost.Tap("UIMainMenu/BottomLeftObject/BtnCampaign");
+        GameHost.Wait(2);
+        GameHost.Call("UICampaign.LoadMap", map.ToString());
+        EngineLoop.RunUntil(() => EngineLoop.ActiveScene == 2, 30);
+        GameHost.Wait(3);
+        return GamePlayController.Instance.CurrentHero;
+    }
+}

@@ -1,5 +1,5 @@
 // Stand-in for Unity's UnityEngine.Rigidbody2D, ForceMode2D, Collision2D and RaycastHit2D: a body that Physics2D moves
-// by its velocity each fixed step (no gravity: the game is top-down; mass 1, no drag), and what contacts and rays report.
+// by its velocity each fixed step (no gravity: the game is top-down; mass 1 unless a prefab sets it, no drag), and what contacts and rays report.
 namespace UnityEngine
 {
     public enum ForceMode2D { Force = 0 }
@@ -8,7 +8,7 @@ namespace UnityEngine
     {
         static Rigidbody2D() { Physics2D.Hook(); }
 
-        const float mass = 1f;
+        public float mass = 1f;
 
         public Vector2 velocity;
         Vector2 pendingForce;

@@ -4,6 +4,7 @@ namespace UnityEngine
 {
     public class Renderer : Component
     {
+        public Renderer() { Visibility.Hook(); }
         public bool enabled = true;
         public string sortingLayerName = "Default";
         public int sortingOrder;

@@ -1,0 +1,183 @@
+using System;
+using System.IO;
+using System.Linq;
+using GameSparks.Core;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class AstrologyTests
+{
+    /// <summary>Boots a player whose LOAD_DATA_PLAYER reply has these fields changed and opens the astrology panel.</summary>
+    static UIAstrology Open(string player = "{}")
+    {
+        var data = JObject.Parse(File.ReadAllText(GameSparksServer.DataPath));
+        ((JObject)data["LOAD_DATA_PLAYER"]).Merge(JObject.Parse(player));
+        var file = Path.Combine(Path.GetTempPath(), "server-" + Guid.NewGuid() + ".json");
+        File.WriteAllText(file, data.ToString());
+        Environment.SetEnvironmentVariable(GameSparksServer.DataFileVariable, file);
+        try { Play.Start(); }
+        finally { Environment.SetEnvironmentVariable(GameSparksServer.DataFileVariable, null); }
+        GameHost.Tap("UIMainMenu/BottomLeftObject/BtnAstrology");
+        GameHost.Wait(2);
+        return UIAstrology.Instance;
+    }
+
+    /// <summary>Taps the level row at this place of the list (the rows share one name).</summary>
+    static void TapRow(int index)
+    {
+        UIAstrology.Instance.ListItem[index].GetComponent<UIButton>().OnPointerClick(null);
+        EngineLoop.Step();
+    }
+
+    /// <summary>Starts level 1 from its row and runs until the hero is on its map.</summary>
+    static HeroController StartLevel()
+    {
+        Open();
+        TapRow(0);
+        EngineLoop.RunUntil(() => EngineLoop.ActiveScene == 2, 30);
+        GameHost.Wait(3);
+        return GamePlayController.Instance.CurrentHero;
+    }
+
+    static void StandAt(HeroController hero, string mapChild, float seconds)
+    {
+        hero.transform.position = MapAstrologyController.Instance.transform.Find(mapChild).position;
+        GameHost.Wait(seconds);
+    }
+
+    [Fact]
+    public void TheListShowsEachLevelsStarsTheChancesAndTheLocks()
+    {
+        var astrology = Open();
+        Assert.Equal("2/2", astrology.txtChance.text);
+        var rows = astrology.ListItem.Select(r => r.GetComponent<LevelAstrologyDetail>()).ToList();
+        Assert.Equal(new[] { 1, 2, 3 }, rows.Select(r => r.levelAstrologyModel.level));
+        Assert.Equal("/5", rows[1].txtRequiredStar.text);
+        Assert.Equal("3", rows[1].txtcurrentStar.text);
+        // Level 3 asks for player level 10, and stands above the player's progress (index 1).
+        Assert.True(rows[2].BgRequiredLevel.activeSelf);
+        Assert.False(rows[2].GetComponent<UIButton>().enabled);
+        Assert.Equal(Color.grey, rows[2].GetComponent<Image>().color);
+        Assert.True(rows[1].GetComponent<UIButton>().enabled && rows[1].GetComponent<Button>().enabled);
+        // Opened again, the panel shows the levels once.
+        GameHost.Tap("UIMainMenu/UIAstrology/btnBack");
+        GameHost.Wait(2);
+        GameHost.Tap("UIMainMenu/BottomLeftObject/BtnAstrology");
+        GameHost.Wait(2);
+        Assert.Equal(3, astrology.levelHoroParent.childCount);
+    }
+
+    [Fact]
+    public void ARowWithAChanceAndEnoughStarsStartsItsTempleMap()
+    {
+        StartLevel();
+        Assert.Equal(MODE_GAME.ASTROLOGY, GlobalData.ModeGame);
+        Assert.Equal("Astrology1", DataManager.Instance.CurrentMap.name);
+        Assert.NotNull(MapAstrologyController.Instance);
+    }
+
+    [Fact]
+    public void ARowWithoutAChanceOffersOneAndBuysItWithDiamonds()
+    {
+        var astrology = Open("{\"Chance\":0}");
+        TapRow(0);
+        Assert.True(Play.Shows("No chances left. Buy one for <color=#00FF02FF><b>10</b></color> diamonds?"));
+        GameHost.Tap("UIMainMenu/DialogYesNo/btnYes");
+        GameHost.Wait(0.5f);
+        Assert.Equal("10", GameSparksServer.Requests.Single(r => r.Key == "BUY_CHANCE").Attributes["price"].ToString());
+        Assert.Equal("1/2", astrology.txtChance.text);
+        Assert.Equal(40, DataManager.Instance.GetPlayerDiamond());
+        Assert.Equal(0, DataManager.Instance.PlayerData.TurnBuyAstrology.get());
+        Assert.Equal(1, EngineLoop.ActiveScene);
+    }
+
+    [Fact]
+    public void ARowShortOfStarsBuysThemWithGold()
+    {
+        var astrology = Open();
+        TapRow(1);
+        Assert.True(Play.Shows("You need <color=#00FF02FF><b>2</b></color> more stars"));
+        GameHost.Tap("UIMainMenu/DialogYesNo/btnYes");
+        GameHost.Wait(0.5f);
+        var request = GameSparksServer.Requests.Single(r => r.Key == "BUY_STAR_GOLD");
+        Assert.Equal("400 2", request.Attributes["gold"] + " " + request.Attributes["level"]);
+        Assert.All(astrology.ListItem, r => Assert.Equal("5", r.GetComponent<LevelAstrologyDetail>().txtcurrentStar.text));
+        Assert.Equal(600, DataManager.Instance.GetPlayerGold());
+    }
+
+    [Theory]
+    [InlineData("{\"Chance\":0,\"player_Data\":{\"Diamond\":5}}", "Not enough diamonds")]
+    [InlineData("{\"Chance\":0,\"BuyAstrology\":0}", "No more chances can be bought today")]
+    [InlineData("{\"player_Data\":{\"Gold\":100}}", "Not enough gold")]
+    public void TooFewDiamondsNoTurnLeftOrTooLittleGoldIsRefused(string player, string refusal)
+    {
+        Open(player);
+        TapRow(player.Contains("Gold") ? 1 : 0);
+        GameHost.Tap("UIMainMenu/DialogYesNo/btnYes");
+        GameHost.Wait(0.5f);
+        Assert.True(Play.Shows(refusal));
+        Assert.False(Play.Sent("BUY_CHANCE") || Play.Sent("BUY_STAR_GOLD"));
+    }
+
+    [Fact]
+    public void TemplesHeldFiveSecondsLightAndTheLastOpensTheGate()
+    {
+        var hero = StartLevel();
+        var map = MapAstrologyController.Instance;
+        StandAt(hero, "Temple0", 3);
+        StandAt(hero, "Temple1", 3);
+        Assert.Equal(0, map.CountTempActive());
+        StandAt(hero, "Temple0", 5.2f);
+        Assert.True(map.listAstrologyTemp[0].isActive);
+        Assert.True(map.ActiveLockgate.transform.GetChild(1).gameObject.activeSelf);
+        StandAt(hero, "Temple1", 5.2f);
+        Assert.Equal(2, map.CountTempActive());
+        Assert.True(Play.Shows("2 / 2"));
+        Assert.False(map.ActiveLockgate.transform.GetChild(1).gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void AnAltarOpensItsBarrierAndTheLastRevealsTheBoss()
+    {
+        var hero = StartLevel();
+        var barrier = UnityEngine.Object.FindObjectOfType<BarrierAstrologyScript>();
+        var boss = MapAstrologyController.Instance.transform.Find("BossObject");
+        StandAt(hero, "Altar0", 2);
+        Assert.False(barrier.GetComponent<BoxCollider2D>().enabled);
+        Assert.False(boss.gameObject.activeSelf);
+        StandAt(hero, "Altar1", 2);
+        Assert.True(boss.gameObject.activeSelf);
+    }
+
+    [Theory]
+    [InlineData(0, 3)]
+    [InlineData(100, 2)]
+    [InlineData(190, 1)]
+    public void KillingTheBossWinsWithStarsForTheTimeTaken(float seconds, int stars)
+    {
+        var hero = StartLevel();
+        GameHost.Wait(seconds);
+        StandAt(hero, "Altar1", 2);
+        var played = new System.Collections.Generic.List<string>();
+        UIGamePlayController.Instance.skeletonAnimationVictory.AnimationState.Start += e => played.Add(e.Animation.Name);
+        var boss = UnityEngine.Object.FindObjectOfType<BossController>();
+        boss.Onhit(boss.hp);
+        GameHost.Wait(5);
+        Assert.Equal(GAME_STATE.gameVictory, GamePlayController.Instance.gameState);
+        Assert.Equal("1", GameSparksServer.Requests.Single(r => r.Key == "UPDATE_RESULT_ASTROLOGY").Attributes["level"].ToString());
+        Assert.Contains("victory_" + stars + "star", played);
+    }
+
+    [Fact]
+    public void DropsComeFromTheLevelPlayedNotTheNextOne()
+    {
+        StartLevel();
+        for (int i = 0; i < 20; i++) GamePlayController.Instance.SpawnIngameItem(100, Vector3.zero);
+        var level1 = DataManager.Instance.GetLevelAstrologyModelByID(1).ListItem.Select(d => d.ItemType).ToList();
+        var dropped = UnityEngine.Object.FindObjectsOfType<Item>().Select(i => i.item.itemType).ToList();
+        Assert.NotEmpty(dropped);
+        Assert.All(dropped, t => Assert.Contains(t, level1));
+    }
+}

@@ -1,0 +1,89 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+public class BossTests
+{
+    static List<BarrierScript> Walls() { return BarrierScript.GetListBarrierByID(2); }
+
+    /// <summary>Starts the boss map and walks the hero into the boss camp.</summary>
+    static HeroController EnterBossCamp(int map, string boss)
+    {
+        var hero = PlayLevel.Start(map, boss);
+        hero.transform.position = new Vector3(0, 18, 0);
+        GameHost.Wait(0.2f);
+        return hero;
+    }
+
+    [Theory]
+    [InlineData(9, "Boss1")]
+    [InlineData(24, "Boss2")]
+    [InlineData(43, "Boss3")]
+    public void TheBossCampWarnsBringsTheBossThatFightsAndItsDeathOpensTheWallsAndDrops(int map, string boss)
+    {
+        var hero = EnterBossCamp(map, boss);
+        Assert.Equal(0, Time.timeScale);
+        Assert.NotNull(GameHost.Find("UIGamePlayController/UIWarning" + boss + "(Clone)"));
+        Assert.All(Walls(), w => Assert.True(w.GetComponent<BoxCollider2D>().enabled));
+        GameHost.Wait(2);
+        var b = Object.FindObjectOfType<BossController>();
+        Assert.Equal(boss + "(Clone)", b.name);
+        float max = b.hp;
+        Assert.True(Play.Shows("txtBossHP = " + max + "/" + max));
+        hero.transform.position = new Vector3(0, 21, 0);
+        for (int i = 0; i < 20 && (b.hp == max || Play.Shows("PlayerHp = 500/500")); i++)
+        {
+            GameHost.Call("AsheController.OnAttack");
+            GameHost.Wait(1);
+        }
+        Assert.False(Play.Shows("PlayerHp = 500/500"));
+        Assert.True(Play.Shows("txtBossHP = " + (int)b.hp + "/" + max) && b.hp < max);
+        b.Onhit(b.hp);
+        Assert.True(EngineLoop.RunUntil(() => Walls().All(w => !w.GetComponent<BoxCollider2D>().enabled), 10));
+        Assert.NotEmpty(Object.FindObjectsOfType<Item>());
+    }
+
+    static HashSet<string> DragonAnimations(float hpShare)
+    {
+        EnterBossCamp(9, "Boss1");
+        GameHost.Wait(2);
+        var dragon = Object.FindObjectOfType<BossDragon>();
+        dragon.hp *= hpShare;
+        var states = new HashSet<string>();
+        for (int i = 0; i < 400; i++)
+        {
+            GameHost.Wait(0.05f);
+            states.Add(dragon.GetComponent<Spine.Unity.SkeletonAnimation>().AnimationName);
+        }
+        return states;
+    }
+
+    [Fact]
+    public void TheDragonFliesToItsEightWayShotAtFullHpAndFlapsItsWingsAtLowHp()
+    {
+        var full = DragonAnimations(1);
+        Assert.Contains("skill1", full);
+        Assert.DoesNotContain("skill3_l", full);
+        var low = DragonAnimations(0.3f);
+        Assert.Contains("skill4_on", low);
+        Assert.Contains("skill3_l", low);
+        Assert.DoesNotContain("skill1", low);
+    }
+
+    [Fact]
+    public void ABossTakesNoHitsWhileTheGameIsPaused()
+    {
+        EnterBossCamp(43, "Boss3");
+        GameHost.Wait(2);
+        var anubis = Object.FindObjectOfType<BossAnubis>();
+        GamePlayController.Instance.gameState = GAME_STATE.pause;
+        anubis.Onhit(500);
+        Assert.Equal(8000, anubis.hp);
+        GamePlayController.Instance.gameState = GAME_STATE.playing;
+        anubis.Onhit(500);
+        Assert.Equal(7500, anubis.hp);
+    }
+}

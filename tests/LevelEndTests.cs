@@ -1,0 +1,136 @@
+using System.Linq;
+using Xunit;
+using UnityEngine;
+using GameSparks.Core;
+
+public class LevelEndTests
+{
+    const string End = "UIGamePlayController/UIEndGame/";
+
+    /// <summary>Walks the hero down into the test map's victory gate.</summary>
+    static void WalkIntoTheGate()
+    {
+        GameHost.Drag("UIGamePlayController/BottomLeft/joystick", 0, -100, 2f);
+        GameHost.Wait(1);
+    }
+
+    static GameSparksServer.Request Last(string key)
+    {
+        return GameSparksServer.Requests.Last(r => r.Key == key);
+    }
+
+    [Fact]
+    public void ClearingTheLevelSendsTheResultShowsLevelUpAndVictoryAndNextGoesToTheNextMap()
+    {
+        Level.Enter();
+        WalkIntoTheGate();
+        var sent = Last("UPDATE_RESULT_CAMPAIGN").Attributes;
+        Assert.Equal(1, System.Convert.ToInt32(sent["level"]));
+        Assert.Equal(1, System.Convert.ToInt32(sent["result"]));
+        Assert.Equal("Ashe", sent["heroShortCode"]);
+        Assert.Equal(10, System.Convert.ToInt32(sent["gold"]));
+        GameHost.Wait(1);
+        Assert.True(Play.Shows("txtLevelUpLevel = 2"));
+        GameHost.Tap(End + "UILevelUp/btnLevelUpOk");
+        GameHost.Wait(4);
+        Assert.True(Level.UI.Victory.activeInHierarchy);
+        Assert.True(Play.Shows("txtVictoryGold = 10"));
+        Assert.True(Play.Shows("txtVictoryCurrentExp = 10/200"));
+        Assert.True(Play.Shows("txtVictoryHeroEXP = 10/150"));
+        GameHost.Tap(End + "Victory/ListButtonVictoryCampain/btnVictoryNext");
+        Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveScene == 1, 10));
+        Assert.Equal(1, GameManager.Instance.CurrentSelectedMap);
+        Assert.Equal(MapStatus.Unlock, DataManager.Instance.ListDataMap[1].MapStatus);
+    }
+
+    [Fact]
+    public void RestartSpendsTheMapsStaminaAndPlaysAgain()
+    {
+        Level.Enter();
+        WalkIntoTheGate();
+        GameHost.Tap(End + "UILevelUp/btnLevelUpOk");
+        GameHost.Wait(3);
+        var before = GamePlayController.Instance;
+        GameHost.Tap(End + "Victory/ListButtonVictoryCampain/btnVictoryRestart");
+        Assert.Equal(-5, System.Convert.ToInt32(Last("UPDATE_STAMINA").Attributes["stamina"]));
+        Assert.True(EngineLoop.RunUntil(() => GamePlayController.Instance != null && GamePlayController.Instance != before, 10));
+        Assert.Equal(2, EngineLoop.ActiveScene);
+    }
+
+    [Fact]
+    public void TheDoubleRewardVideoAddsItsGoldAndExp()
+    {
+        Level.Enter();
+        WalkIntoTheGate();
+        GameHost.Tap(End + "UILevelUp/btnLevelUpOk");
+        GameHost.Wait(3);
+        var exp = DataManager.Instance.PlayerData.PlayerExp.get();
+        GameHost.Tap(End + "Victory/btnVictoryVideoAds");
+        GameHost.Tap("UIGamePlayController/DialogYesNo/btnYes");
+        GameHost.Wait(0.5f);
+        Assert.True(Play.Shows("txtVictoryGold = 60"));
+        Assert.Equal(exp + 5, DataManager.Instance.PlayerData.PlayerExp.get());
+    }
+
+    [Theory]
+    [InlineData(HERO_TYPE.Ashe)]
+    [InlineData(HERO_TYPE.Garen)]
+    [InlineData(HERO_TYPE.Invoker)]
+    public void TenDiamondsReviveTheDeadHeroAndPlayGoesOn(HERO_TYPE type)
+    {
+        var hero = Level.Enter(type);
+        hero.OnHit(10000);
+        GameHost.Wait(1.5f);
+        Assert.True(Level.UI.DialogReborn.activeSelf);
+        GameHost.Tap("UIGamePlayController/DialogReborn/btnDiamon");
+        GameHost.Wait(1.5f);
+        Assert.Equal(-10, System.Convert.ToInt32(Last("UPDATE_DIAMOND").Attributes["diamond"]));
+        Assert.False(Level.UI.DialogReborn.activeSelf);
+        Assert.Equal(GAME_STATE.playing, GamePlayController.Instance.gameState);
+        Assert.True(hero.OnGetPercentCurrentHP() > 0.3f);
+        GameHost.Drag("UIGamePlayController/BottomLeft/joystick", 100, 0, 1);
+        Assert.True(hero.transform.position.x > 2);
+        GameHost.Wait(5);
+        Assert.False(Level.UI.UIEndGame.activeSelf);
+    }
+
+    [Fact]
+    public void AWatchedVideoRevivesTheHero()
+    {
+        var hero = Level.Enter();
+        hero.OnHit(10000);
+        GameHost.Wait(1.5f);
+        GameHost.Tap("UIGamePlayController/DialogReborn/btnVideos");
+        GameHost.Wait(1.5f);
+        Assert.True(hero.gameObject.activeSelf);
+        Assert.Equal(HERO_STATE.idle, hero.heroState);
+        Assert.False(Play.Sent("UPDATE_DIAMOND"));
+    }
+
+    [Fact]
+    public void LettingTheOfferRunOutShowsGameOverSendsTheLossAndHomeReturns()
+    {
+        var hero = Level.Enter();
+        hero.OnHit(10000);
+        GameHost.Wait(8);
+        Assert.False(Level.UI.DialogReborn.activeSelf);
+        Assert.True(Level.UI.Lose.activeInHierarchy);
+        Assert.Equal(0, System.Convert.ToInt32(Last("UPDATE_RESULT_CAMPAIGN").Attributes["result"]));
+        GameHost.Tap(End + "Lose/ListButtonLoseCampain/btnLoseHome");
+        Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveScene == 1, 10));
+    }
+
+    [Fact]
+    public void AWinOffLineIsQueuedAndSentAtTheNextStart()
+    {
+        Level.Enter();
+        GameSparksServer.Offline = true;
+        WalkIntoTheGate();
+        Assert.False(Play.Sent("UPDATE_RESULT_CAMPAIGN"));
+        Assert.True(Level.UI.PosUpErrorNetWork.activeSelf);
+        var queued = PlayerPrefs.GetString("PP_SAVE_DATA_END_GAME");
+        Assert.Contains("\"Result\":1", queued);
+        Play.Start(savedPrefs: Newtonsoft.Json.JsonConvert.SerializeObject(new { PP_SAVE_DATA_END_GAME = queued }));
+        Assert.Equal(1, System.Convert.ToInt32(Last("UPDATE_RESULT_CAMPAIGN").Attributes["level"]));
+    }
+}

@@ -1,0 +1,195 @@
+using System.Collections.Generic;
+using GameSparks.Core;
+using UnityEngine;
+using Xunit;
+
+public class MenuTests
+{
+    const string Home = "UIMainMenu/BottomLeftObject/";
+
+    static UIMainMenu Menu { get { return UIMainMenu.Instance; } }
+
+    [Fact]
+    public void HomeShowsThePlayersFiguresFromTheServer()
+    {
+        Play.Start();
+        Assert.True(Play.Shows("txtPlayerName = Tester"));
+        Assert.True(Play.Shows("txtPlayerLevel = 1"));
+        Assert.True(Play.Shows("txtGold = 1000"));
+        Assert.True(Play.Shows("txtDiamond = 50"));
+        Assert.True(Play.Shows("txtStamina = 30/30"));
+        Assert.Equal("avatar1_on", Menu.PlayerAvatar.sprite.name);
+    }
+
+    [Fact]
+    public void StaminaTextFollowsTheMinuteCountdown()
+    {
+        Play.Start();
+        GameSparksServer.SetReply("UPDATE_STAMINA", "{\"Stamina\":12}");
+        GameHost.Wait(61f);
+        Assert.True(Play.Shows("txtStamina = 12/30"));
+    }
+
+    [Theory]
+    [InlineData("BtnHero", "UISelectHero", HOME_PANEL_UI.hero)]
+    [InlineData("BtnCampaign", "UICampaign", HOME_PANEL_UI.campaign)]
+    [InlineData("BtnInventory", "UIInventory", HOME_PANEL_UI.inventory)]
+    [InlineData("BtnShop", "UIShopManager", HOME_PANEL_UI.shop)]
+    [InlineData("BtnTransmute", "UITransmute", HOME_PANEL_UI.transmute)]
+    [InlineData("BtnAstrology", "UIAstrology", HOME_PANEL_UI.astrology)]
+    public void EachPanelOpensFromHomeAndItsBackButtonBringsHomeBack(string button, string panel, HOME_PANEL_UI type)
+    {
+        Play.Start();
+        GameHost.Tap(Home + button);
+        GameHost.Wait(1.5f);
+        Assert.True(GameHost.Find("UIMainMenu/" + panel).activeSelf);
+        Assert.False(Menu.BottomLeftObject.activeSelf);
+        Assert.Equal(type, Menu.CurrentUI.Peek());
+
+        GameHost.Tap("UIMainMenu/" + panel + "/btnBack");
+        GameHost.Wait(1.5f);
+        Assert.False(GameHost.Find("UIMainMenu/" + panel).activeSelf);
+        Assert.True(Menu.BottomLeftObject.activeSelf);
+        Assert.Equal(new[] { HOME_PANEL_UI.home }, Menu.CurrentUI.ToArray());
+    }
+
+    [Fact]
+    public void YesNoDialogClosesOnNoAndRunsItsActionOnYes()
+    {
+        Play.Start();
+        Menu.ShowPopupYesNo("NOT_ENOUGH_LEVEL", Menu.ShowCampaign);
+        Assert.True(Play.Shows("TxtDialogYesNo = NOT_ENOUGH_LEVEL"));
+        GameHost.Tap("UIMainMenu/DialogYesNo/btnNo");
+        Assert.False(Menu.DialogYesNo.activeSelf);
+        Assert.False(Menu.UICampaign.gameObject.activeSelf);
+
+        Menu.ShowPopupYesNo("NOT_ENOUGH_LEVEL", Menu.ShowCampaign);
+        GameHost.Tap("UIMainMenu/DialogYesNo/btnYes");
+        GameHost.Wait(1.5f);
+        Assert.False(Menu.DialogYesNo.activeSelf);
+        Assert.True(Menu.UICampaign.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void AddGoldFromADialogOpensTheShopOnItsInAppTab()
+    {
+        Play.Start();
+        Menu.ShowPopupYesNo("NOT_ENOUGH_GOLD", Menu.AddGold);
+        GameHost.Tap("UIMainMenu/DialogYesNo/btnYes");
+        GameHost.Wait(1.5f);
+        Assert.False(Menu.DialogYesNo.activeSelf);
+        Assert.Equal(HOME_PANEL_UI.shop, Menu.CurrentUI.Peek());
+        Assert.Equal(TYPE_SHOP.TYPE_IAP, Menu.CurrentTypeShop);
+    }
+
+    [Fact]
+    public void LostServerShowsDisconnectAndItsOkGoesBackToLogin()
+    {
+        Play.Start();
+        Menu.ShowPopupYesNo("NOT_ENOUGH_GOLD", Menu.AddGold);
+        GameSparksServer.Offline = true;
+        EngineLoop.Step();
+        Assert.True(Play.Shows("TxtDialogOk = " + Language.GetKey("DISCONNECT")));
+        Assert.False(Menu.DialogYesNo.activeSelf);
+        GameHost.Tap("UIMainMenu/DialogOk/btnOk");
+        Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveScene == 0, 2f));
+    }
+
+    [Fact]
+    public void BackKeyClosesTheDialogFirstThenThePanelAndNothingWhileSuspended()
+    {
+        Play.Start();
+        GameHost.Tap(Home + "BtnHero");
+        GameHost.Wait(1.5f);
+        Menu.ShowPopupYesNo("NOT_ENOUGH_GOLD", Menu.AddGold);
+
+        GameHost.Key("Escape");
+        Assert.False(Menu.DialogYesNo.activeSelf);
+        Assert.True(Menu.UISelectHero.gameObject.activeSelf);
+
+        Menu.SuspendBack = true;
+        GameHost.Key("Escape");
+        GameHost.Wait(1.5f);
+        Assert.True(Menu.UISelectHero.gameObject.activeSelf);
+
+        Menu.SuspendBack = false;
+        GameHost.Key("Escape");
+        GameHost.Wait(1.5f);
+        Assert.False(Menu.UISelectHero.gameObject.activeSelf);
+        Assert.True(Menu.BottomLeftObject.activeSelf);
+    }
+
+    [Fact]
+    public void FirstRechargeShowsItsPackEquipmentFetchedOnceAndCloses()
+    {
+        Play.Start();
+        Assert.True(Menu.EffectFirstRecharge.activeSelf);
+        GameHost.Tap(Home + "BtnFirstRecharge");
+        GameHost.Tap("UIMainMenu/PanelFirstRecharge/BtnCloseFirstRecharge");
+        GameHost.Tap(Home + "BtnFirstRecharge");
+        Assert.True(Menu.ToolTipFirstRecharge.PanelToolTip.activeSelf);
+        Assert.Single(GameSparksServer.Requests.FindAll(r => r.Key == "GET_ITEM_BY_SHORTCODE"));
+        Assert.Equal(1, Menu.ToolTipFirstRecharge.Contain.childCount);
+        Assert.True(Play.Shows("strName = smallpotion"));
+
+        GameHost.Tap("UIMainMenu/PanelFirstRecharge/BtnCloseFirstRecharge");
+        Assert.False(Menu.PanelFirstRecharge.activeSelf);
+        Assert.Equal(new[] { HOME_PANEL_UI.home }, Menu.CurrentUI.ToArray());
+    }
+
+    [Fact]
+    public void RewardPanelListsItsItemsAnewEachTimeAndItsConfirmClosesIt()
+    {
+        Play.Start();
+        foreach (var items in new[] { new List<ItemIngame> { new ItemIngame("gold", 50), new ItemIngame("smallpotion", 2) },
+            new List<ItemIngame> { new ItemIngame("smallpotion", 3) } })
+        {
+            Menu.PanelReward.gameObject.SetActive(true);
+            Menu.PanelReward.InitItem(items);
+            EngineLoop.Step();
+            Assert.Equal(items.Count, Menu.PanelReward.Content.transform.childCount);
+            GameHost.Tap("UIMainMenu/PanelReward/BtnConfirm");
+            Assert.False(Menu.PanelReward.gameObject.activeSelf);
+        }
+        Assert.Equal(new[] { HOME_PANEL_UI.home }, Menu.CurrentUI.ToArray());
+    }
+
+    // A scene object with the component, woken as a scene wakes it once its fields are set.
+    static T SceneObject<T>(System.Action<T> setup = null) where T : Component
+    {
+        var go = EngineLoop.NewObject(typeof(T).Name);
+        go.SetActive(false);
+        var component = go.AddComponent<T>();
+        setup?.Invoke(component);
+        go.SetActive(true);
+        return component;
+    }
+
+    [Fact]
+    public void LoaderComponentLoadsTheMenuShowingItsProgress()
+    {
+        Play.Start();
+        var loader = SceneObject<LoadSceneMenu>();
+        EngineLoop.Step();
+        Assert.Equal("100%", loader.LoadingText.text);
+        Assert.Equal(1, EngineLoop.ActiveScene);
+        Assert.NotNull(UIMainMenu.Instance);
+    }
+
+    [Fact]
+    public void OnlyAScreenTwiceAsWideAsHighScalesTheUiDown()
+    {
+        Play.Start();
+        int width = Screen.width;
+        try
+        {
+            var ui = EngineLoop.NewObject("Canvas").transform;
+            SceneObject<ResolutionUI>(r => r.UIChange = new[] { ui });
+            Assert.Equal(Vector3.one, ui.localScale);
+            Screen.width = 2 * Screen.height;
+            SceneObject<ResolutionUI>(r => r.UIChange = new[] { ui });
+            Assert.Equal(new Vector3(0.85f, 0.85f, 0.85f), ui.localScale);
+        }
+        finally { Screen.width = width; }
+    }
+}

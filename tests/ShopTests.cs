@@ -1,0 +1,84 @@
+using System.Linq;
+using GameSparks.Core;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class ShopTests
+{
+    static UIShopManager OpenShop()
+    {
+        Play.Start();
+        GameHost.Tap("UIMainMenu/BottomLeftObject/BtnShop");
+        GameHost.Wait(2);
+        return UIMainMenu.Instance.UIShopManager;
+    }
+
+    static string Detail() { return UIMainMenu.Instance.UIShopManager.NameDetail.text; }
+
+    static ItemCashShop Tile(string shortCode)
+    {
+        return UIMainMenu.Instance.UIShopManager.ListItemCashShop.Single(t => t.itemCashModel.shortCode == shortCode);
+    }
+
+    [Fact]
+    public void TheTabsShowTheirItemsAndATileShowsItsDetail()
+    {
+        var shop = OpenShop();
+        Assert.Equal(4, DataManager.Instance.ListItemCashShop.Count);
+        Assert.Equal("smallpotion", Detail());
+        Assert.False(Tile("common_ironore").gameObject.activeSelf);
+        GameHost.Tap("UIMainMenu/UIShopManager/TabMaterial");
+        Assert.Equal("common_ironore", Detail());
+        Assert.False(Tile("smallpotion").gameObject.activeSelf);
+        GameHost.Tap("UIMainMenu/UIShopManager/TabCashShop");
+        Tile("mediummana").OnBtnItemClick();
+        Assert.Equal("mediummana_DES\nMana: +40\n", shop.DescriptionDetail.text);
+        Assert.Equal(shop.bgItemOn, Tile("mediummana").BackGroundItem.sprite);
+        GameHost.Tap("UIMainMenu/UIShopManager/TabIAP");
+        Assert.Equal("IAP_1", Detail());
+        Assert.Equal(Vector3.zero, shop.ScrollPanel[0].localScale);
+    }
+
+    [Fact]
+    public void BuyingWithGoldPaysItAndTheItemJoinsTheChestRow()
+    {
+        var shop = OpenShop();
+        Tile("smallpotion").BtnBuy.OnPointerClick(null);
+        Assert.Equal("Buy smallpotion for 100 gold?", UIMainMenu.Instance.TxtDialogYesNo.text);
+        GameHost.Tap("UIMainMenu/DialogYesNo/btnYes");
+        Assert.Equal(900, DataManager.Instance.GetPlayerGold());
+        Assert.Equal("900", UIMainMenu.Instance.txtGold.text);
+        var chest = Assert.Single(shop.ParentChest.GetComponentsInChildren<ItemChest>());
+        Assert.Equal("smallpotion", chest.shortCode);
+        Assert.Equal("1", chest.Number.text);
+    }
+
+    [Fact]
+    public void TooLittleGoldIsRefusedAndLeadsToThePacks()
+    {
+        OpenShop();
+        Tile("largepotion").BtnBuy.OnPointerClick(null);
+        GameHost.Tap("UIMainMenu/DialogYesNo/btnYes");
+        Assert.Equal("Not enough gold. Get more?", UIMainMenu.Instance.TxtDialogYesNo.text);
+        Assert.False(Play.Sent("SELL_BUY_ITEM"));
+        Assert.Equal(1000, DataManager.Instance.GetPlayerGold());
+        GameHost.Tap("UIMainMenu/DialogYesNo/btnYes");
+        GameHost.Wait(3);
+        Assert.Equal(TYPE_SHOP.TYPE_IAP, UIMainMenu.Instance.CurrentTypeShop);
+        Assert.Equal("IAP_1", Detail());
+    }
+
+    [Fact]
+    public void TheTransmuteScreensShopLinkOpensTheMaterialAndAsksToBuyIt()
+    {
+        Play.Start();
+        UIMainMenu.Instance.StartCoroutine(UIMainMenu.Instance.ShowShopFromTransmuteUI("common_ironore"));
+        GameHost.Wait(3);
+        Assert.Equal("common_ironore", Detail());
+        Assert.Equal("Buy common_ironore for 200 gold?", UIMainMenu.Instance.TxtDialogYesNo.text);
+        GameHost.Tap("UIMainMenu/DialogYesNo/btnYes");
+        Assert.Equal("1", GameSparksServer.Requests.Last().Attributes["number"].ToString());
+        Assert.Equal(800, DataManager.Instance.GetPlayerGold());
+    }
+}

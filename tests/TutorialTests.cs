@@ -1,0 +1,54 @@
+using Xunit;
+using UnityEngine;
+
+public class TutorialTests
+{
+    const string Next = "UIGamePlayController/map1Tutorial/btnNext";
+
+    static void NextLines(int count)
+    {
+        for (int i = 0; i < count; i++) GameHost.Tap(Next);
+    }
+
+    [Fact]
+    public void NewPlayerPlaysTheTutorialLevelFromTheBossToTheHerosDeathAndArrivesInTheMenuAtChapter1()
+    {
+        Play.Start(0);
+        Assert.Null(GamePlayController.Instance.CurrentHero);
+        NextLines(2);
+        var hero = GamePlayController.Instance.CurrentHero;
+        GameHost.Wait(2);
+        GameHost.Drag("UIGamePlayController/BottomLeft/joystick", 0, 100, 4);
+        Assert.Equal(0f, Time.timeScale);
+        GameHost.Wait(6);
+        var boss = Object.FindObjectOfType<BossDragonTutorial>();
+        Assert.True(Play.Shows("txtDialog = The dragon is here!"));
+        NextLines(2);
+        Assert.Equal(1f, Time.timeScale);
+        GameHost.Call("BossDragonTutorial.Onhit", "10000", "true");
+        GameHost.Wait(1);
+        Assert.Equal(0f, Time.timeScale);
+        Assert.True(Play.Shows("txtDialog = It is weakened..."));
+        NextLines(2);
+        Assert.Equal(1f, boss.hp);
+        GameHost.Wait(4);
+        Assert.Equal(HERO_STATE.die, hero.heroState);
+        Assert.True(Play.Shows("txtDialog = You fell..."));
+        NextLines(1);
+        Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveScene == 1, 30));
+        GameHost.Wait(3);
+        Assert.Equal(1, DataManager.Instance.TutorialChap);
+        Assert.True(Play.Shows("uiTutorial/txtDialog = You are safe now, in the camp."));
+    }
+
+    [Fact]
+    public void SkipInTheTutorialLevelEndsTheTutorialAndGoesToTheMenu()
+    {
+        Play.Start(0);
+        GameHost.Call("UIGamePlayController.OnBtnSkipClick");
+        Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveScene == 1, 30));
+        GameHost.Wait(3);
+        Assert.Equal(int.MaxValue, DataManager.Instance.TutorialChap);
+        Assert.False(UIMainMenu.Instance.uiTutorial.NPC.activeInHierarchy);
+    }
+}
