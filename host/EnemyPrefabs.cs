@@ -52,7 +52,8 @@ public static class EnemyPrefabs
         ("Mommy", typeof(CreepMommy), null, null),
     };
 
-    /// <summary>A creep: skeleton, body, seek zone, sword (melee), HP bar, then its script; tag and layer come from it.</summary>
+    /// <summary>A creep: skeleton, body, seek zone, sword (melee), then its script (its HP bar "ehb" is filled in as the
+    /// child named after the field); tag and layer come from the script.</summary>
     static GameObject Creep(string name, Type script, string shot, Type bullet, bool miniBoss)
     {
         var creep = EngineLoop.NewPrefab(name);
@@ -72,11 +73,11 @@ public static class EnemyPrefabs
             box.size = new Vector2(1.6f, 1.6f);
             sword.AddComponent<EnemySwordController>();
         }
-        Child(creep, "ehb", typeof(EnemyHpBar));
         var controller = (EnemyController)creep.AddComponent(script);
         controller.isMiniBoss = miniBoss;
-        controller.ehb = creep.transform.Find("ehb").GetComponent<EnemyHpBar>();
-        if (shot != null) Set(controller, shot, Bullet(shot, bullet));
+        if (shot == null) return creep;
+        UnityEngine.Object.DestroyImmediate(creep.transform.Find(shot).gameObject);
+        Set(controller, shot, Bullet(shot, bullet));
         return creep;
     }
 

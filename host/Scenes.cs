@@ -76,11 +76,23 @@ public static class Scenes
                 AstrologyPanel(Object.FindObjectOfType<UIMainMenu>().UIAstrology);
                 CampaignPanel(Object.FindObjectOfType<UIMainMenu>());
                 TransmutePanel(Object.FindObjectOfType<UIMainMenu>().UITransmute);
+                TutorialButtons(Object.FindObjectOfType<UIMainMenu>());
                 break;
             case 2:
                 Level(Object.FindObjectOfType<UIGamePlayController>(), Object.FindObjectOfType<GamePlayController>());
+                KeyRow(Object.FindObjectOfType<UIGamePlayController>());
                 break;
         }
+    }
+
+    // Map objects (keys and locked gates): the HUD's key row holds only the keys picked up, as LockGate finds a key's
+    // icon there by its number.
+    static void KeyRow(UIGamePlayController ui)
+    {
+        var row = new GameObject("DoorKeyConten").transform;
+        row.SetParent(ui.DoorKeyConten.parent, false);
+        Object.DestroyImmediate(ui.DoorKeyConten.gameObject);
+        ui.DoorKeyConten = row;
     }
 
     static void Under(GameObject parent, params Component[] children)
@@ -298,6 +310,19 @@ public static class Scenes
         select.ListLevelPromote = Sprites(6, "LevelPromote");
         Under(New<Image>("LevelBg", button.transform).gameObject, select.txtLevel);
         hero.PrefabUiHero = button;
+    }
+
+    // The menu tutorial's hand targets: the hero panel's buttons that its chapters point at (skill 2 and its slot).
+    static void TutorialButtons(UIMainMenu menu)
+    {
+        var t = menu.uiTutorial;
+        var hero = menu.UISelectHero;
+        t.BtnUpgradeHero = hero.btnUpGradeHero.gameObject;
+        t.BtnTapSkill = hero.TabSkill.gameObject;
+        t.BtnSkillHero2 = hero.listSkill[1].gameObject;
+        t.BtnLearnSkill2 = hero.PanelSkillDetail.BtnLearn.gameObject;
+        t.BtnUseSkill2 = hero.PanelSkillDetail.BtnUse.gameObject;
+        t.BtnSelectSlotUseSkill2 = hero.listSlotSkill2[1].gameObject;
     }
 
     // The tutorial's dialog lines (DataTutorial): the level's steps 0-4 (TutorialText1-5), then the menu's chapters;

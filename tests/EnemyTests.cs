@@ -59,11 +59,12 @@ public class EnemyTests
     }
 
     [Fact]
-    public void AHitCreepShowsItsLostHpAndDeadLeavesASoulThatGivesExp()
+    public void AHitCreepShowsItsLostHpAndHpBarAndDeadLeavesASoulThatGivesExp()
     {
         EnterCamp("Goblin");
         var creep = Creeps()[0];
         Assert.True(FightUntil(() => creep.OnGetPercentHp() < 1));
+        Assert.True(creep.ehb.bar.activeSelf);
         Assert.NotEmpty(Object.FindObjectsOfType<LostHpDisplay>());
         Assert.True(FightUntil(() => GamePlayController.Instance.exp > 0));
         Assert.True(Play.Shows("txtNumberEnemy = 1 / 2") || Play.Shows("txtNumberEnemy = 2 / 2"));

@@ -44,8 +44,7 @@ public class MapObjectTests
 
     static bool Opened(GameObject map)
     {
-        var gate = map.transform.Find("Gate") ?? map.transform.Find("Lever").Find("Gate");
-        return !gate.GetChild(0).gameObject.activeSelf;
+        return !map.GetComponentInChildren<LockGate>().transform.GetChild(0).gameObject.activeSelf;
     }
 
     [Fact]
@@ -64,9 +63,26 @@ public class MapObjectTests
     }
 
     [Fact]
+    public void AMiniCannonInSightShootsTheHeroOnItsPattern()
+    {
+        Build(m =>
+        {
+            var cannon = Child(m, "Cannon", -3, 3, typeof(MeshRenderer));
+            Skin(cannon, "up_atk:0.5:onatk@0.2");
+            Box(cannon, 0.5f, 0.5f, false);
+            var trap = cannon.AddComponent<TrapCannonMini>();
+            trap.trapCannonMini = TRAPCANNONMINI.UpAtk;
+            trap.bullet = EnemyPrefabs.Bullet("Ball", typeof(BulletTrapCannon));
+        });
+        Walk(-3, 5);
+        GameHost.Wait(5);
+        Assert.True(HeroHp() < 500);
+    }
+
+    [Fact]
     public void AHitBarrelBreaksAndItsBlastHurtsTheHeroNearby()
     {
-        var map = Build(m =>
+        Build(m =>
         {
             var barrel = Child(m, "Barrel", 0, -5, typeof(MeshRenderer));
             barrel.tag = "ObjBarrel";
@@ -78,7 +94,7 @@ public class MapObjectTests
         GameHost.Call("Barrel.ExplosionAniamtion", "Hurt");
         GameHost.Wait(2);
         Assert.True(HeroHp() < 500);
-        Assert.Null(map.transform.Find("Barrel"));
+        Assert.Empty(Object.FindObjectsOfType<Barrel>());
     }
 
     [Fact]
@@ -134,7 +150,7 @@ public class MapObjectTests
             objLever.Direction = LeverState.Left;
         });
         Walk(-5, 0);
-        Assert.NotNull(hero.activeItem);
+        Assert.False(Opened(map));
         GameHost.Call("AsheController.OnAttack");
         GameHost.Wait(2);
         Assert.True(Opened(map));
@@ -152,13 +168,14 @@ public class MapObjectTests
         });
         GameHost.Wait(0.5f);
         int pair = map.GetComponentInChildren<LockGate>().KeyPairID;
+        Walk(-5, 5);
+        Assert.False(Opened(map));
         Walk(-2, 5);
         Assert.NotNull(UIGamePlayController.Instance.DoorKeyConten.Find(pair.ToString()));
         Assert.False(Opened(map));
         Walk(-5, 5);
-        foreach (Transform t in UIGamePlayController.Instance.DoorKeyConten) Console.WriteLine("ICON " + t.name + " " + t.gameObject.activeSelf + " pair " + pair);
         Assert.True(Opened(map));
-        Assert.False(UIGamePlayController.Instance.DoorKeyConten.Find(pair.ToString()).gameObject.activeSelf);
+        Assert.Null(UIGamePlayController.Instance.DoorKeyConten.Find(pair.ToString()));
     }
 
     [Fact]
@@ -191,6 +208,32 @@ public class MapObjectTests
         Walk(5, 5);
         GameHost.Wait(1);
         Assert.True(Vector3.Distance(hero.transform.position, new Vector3(30, 5, 0)) < 1);
+    }
+
+    static void Door(GameObject map, string name, float x, int code, int target)
+    {
+        var door = Child(map, name, x, -5);
+        door.AddComponent<SpriteRenderer>().sprite = new Sprite { name = "door_down" };
+        Box(door, 0.4f, 0.4f, true);
+        var port = door.AddComponent<TeleportScript>();
+        port.type = TELEPORT_TYPE.type_dungeon;
+        port.Code = code;
+        port.TargetCode = target;
+    }
+
+    [Fact]
+    public void ADungeonDoorTakesTheHeroInAndItsPairOut()
+    {
+        Build(m =>
+        {
+            Door(m, "DoorIn", 5, 1, 2);
+            Door(m, "DoorOut", 40, 2, 1);
+        });
+        Walk(5, -5);
+        Assert.Equal(new Vector3(39.3f, -5, 0), hero.transform.position);
+        Assert.True(TeleportScript.inDungeon);
+        Walk(40, -5);
+        Assert.Equal(new Vector3(4.3f, -5, 0), hero.transform.position);
     }
 
     [Fact]

@@ -51,4 +51,65 @@ public class TutorialTests
         Assert.Equal(int.MaxValue, DataManager.Instance.TutorialChap);
         Assert.False(UIMainMenu.Instance.uiTutorial.NPC.activeInHierarchy);
     }
+
+    const string Hand = "UIMainMenu/hand/uIButtonHand";
+
+    static void NextMenuLines(int count)
+    {
+        for (int i = 0; i < count; i++)
+        {
+            GameHost.Wait(2);
+            GameHost.Call("MainTutorial.OnSkipTextClick");
+        }
+    }
+
+    [Fact]
+    public void MenuTutorialGuidesFromTheNameThroughTheFirstMapToTheHerosWeaponSlot()
+    {
+        Play.Start(1);
+        GameHost.Wait(3);
+        Assert.True(Play.Shows("uiTutorial/txtDialog = You are safe now, in the camp."));
+        NextMenuLines(3);
+        GameHost.Type("UIMainMenu/uiTutorial/uiChangeName/InputField", "Hero");
+        GameHost.Tap("UIMainMenu/uiTutorial/uiChangeName/btnOk");
+        Assert.Equal(2, DataManager.Instance.TutorialChap);
+        NextMenuLines(4);
+        GameHost.Tap(Hand);
+        GameHost.Wait(2);
+        Assert.True(UIMainMenu.Instance.UICampaign.gameObject.activeSelf);
+        GameHost.Tap(Hand);
+        GameHost.Wait(2);
+        GameHost.Tap("UIMainMenu/uiLevelDetail/BtnStart");
+        Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveScene == 2, 30));
+        GameHost.Wait(3);
+        Assert.Equal(0, GameManager.Instance.CurrentSelectedMap);
+        GamePlayController.Instance.StartCoroutine(GamePlayController.Instance.OnVictory());
+        GameHost.Wait(8);
+        GameHost.Tap("UIGamePlayController/UIEndGame/UILevelUp/btnLevelUpOk");
+        GameHost.Wait(5);
+        Assert.Equal(3, DataManager.Instance.TutorialChap);
+        GameHost.Tap("UIGamePlayController/UIEndGame/Victory/ListButtonVictoryCampain/btnVictoryHome");
+        Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveScene == 1, 30));
+        NextMenuLines(2);
+        GameHost.Tap(Hand);
+        GameHost.Wait(3);
+        Assert.True(UIMainMenu.Instance.UISelectHero.gameObject.activeSelf);
+        NextMenuLines(1);
+        Assert.Equal(14, DataManager.Instance.TutorialChap);
+        Assert.True(UIMainMenu.Instance.uiTutorial.hand.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void AtChapter15TheHandLeadsToTheHeroAndItsUpgrade()
+    {
+        Play.Start(15);
+        GameHost.Wait(3);
+        NextMenuLines(1);
+        GameHost.Tap(Hand);
+        GameHost.Wait(3);
+        NextMenuLines(1);
+        Assert.Equal(16, DataManager.Instance.TutorialChap);
+        GameHost.Tap(Hand);
+        Assert.True(Play.Sent("UPGRADE_HERO"));
+    }
 }
