@@ -234,6 +234,7 @@ public class MapObjectTests
         Assert.True(TeleportScript.inDungeon);
         Walk(40, -5);
         Assert.Equal(new Vector3(4.3f, -5, 0), hero.transform.position);
+        TeleportScript.inDungeon = false;
     }
 
     [Fact]

@@ -1,5 +1,8 @@
 using Xunit;
 using UnityEngine;
+using System.IO;
+using GameSparks.Core;
+using Newtonsoft.Json.Linq;
 
 public class TutorialTests
 {
@@ -111,5 +114,54 @@ public class TutorialTests
         Assert.Equal(16, DataManager.Instance.TutorialChap);
         GameHost.Tap(Hand);
         Assert.True(Play.Sent("UPGRADE_HERO"));
+    }
+
+    /// <summary>Boots at the chapter with the server's data changed as given; the changed replies hold for the test.</summary>
+    static void StartWith(int chapter, System.Action<JObject> change)
+    {
+        var data = JObject.Parse(File.ReadAllText(GameSparksServer.DataPath));
+        change(data);
+        var file = Path.Combine(Path.GetTempPath(), "server-" + System.Guid.NewGuid() + ".json");
+        File.WriteAllText(file, data.ToString());
+        System.Environment.SetEnvironmentVariable(GameSparksServer.DataFileVariable, file);
+        try { Play.Start(chapter); }
+        finally { System.Environment.SetEnvironmentVariable(GameSparksServer.DataFileVariable, null); }
+        foreach (var key in data.Properties()) GameSparksServer.SetReply(key.Name, key.Value.ToString());
+    }
+
+    [Fact]
+    public void AtChapter14TheHandEquipsTheNoviceSwordAndLeadsToMap2WhoseVictoryIsChapter15()
+    {
+        StartWith(14, data =>
+        {
+            data["GET_ALL_HEROES_OF_PLAYER"]["detailUsingHero"]["listEquippedEquipments"] = new JArray();
+            data["GET_EQUIPMENT_BY_STACK"]["equipments"][0]["shortCode"] = "common_novicesword";
+        });
+        GameHost.Wait(3);
+        GameHost.Tap("UIMainMenu/BottomLeftObject/BtnHero");
+        GameHost.Wait(3);
+        GameHost.Tap("UIMainMenu/UISelectHero/UIEquipment/Weapon");
+        GameHost.Wait(2);
+        foreach (var l in GameHost.Screen()) System.Console.WriteLine(l);
+        GameHost.Tap(Hand);
+        GameHost.Wait(1);
+        GameHost.Tap(Hand);
+        GameHost.Wait(2);
+        Assert.True(Play.Sent("EQUIP_ITEM"));
+        GameHost.Tap("UIMainMenu/UISelectHero/btnBack");
+        GameHost.Wait(3);
+        GameHost.Tap(Hand);
+        GameHost.Wait(2);
+        GameHost.Tap(Hand);
+        GameHost.Wait(2);
+        GameHost.Tap("UIMainMenu/uiLevelDetail/BtnStart");
+        Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveScene == 2, 30));
+        GameHost.Wait(3);
+        Assert.Equal(1, GameManager.Instance.CurrentSelectedMap);
+        GamePlayController.Instance.StartCoroutine(GamePlayController.Instance.OnVictory());
+        GameHost.Wait(8);
+        GameHost.Tap("UIGamePlayController/UIEndGame/UILevelUp/btnLevelUpOk");
+        GameHost.Wait(5);
+        Assert.Equal(15, DataManager.Instance.TutorialChap);
     }
 }

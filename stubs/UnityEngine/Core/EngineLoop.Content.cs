@@ -88,7 +88,7 @@ namespace UnityEngine
         }
         static bool Serialized(FieldInfo f)
         {
-            if (f.IsInitOnly || f.IsNotSerialized || f.IsDefined(typeof(NonSerializedAttribute))) return false;
+            if (f.IsInitOnly || (f.Attributes & FieldAttributes.NotSerialized) != 0) return false;
             return f.IsPublic || f.IsDefined(typeof(SerializeField));
         }
         static Type StopType(Type t)
@@ -136,7 +136,7 @@ namespace UnityEngine
                 ? Activator.CreateInstance(type, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
             if (!type.IsValueType) map[v] = copy;
             foreach (var f in InstanceFields(type, null))
-                if (!f.IsNotSerialized) f.SetValue(copy, CopyValue(f.GetValue(v), map, game && !(v is IList)));
+                if ((f.Attributes & FieldAttributes.NotSerialized) == 0) f.SetValue(copy, CopyValue(f.GetValue(v), map, game && !(v is IList)));
             return copy;
         }
 

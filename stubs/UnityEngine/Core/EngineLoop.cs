@@ -154,6 +154,7 @@ namespace UnityEngine
         public static void Step(float unscaled)
         {
             Time.BeginFrame(unscaled);
+            foreach (var b in Behaviours()) if (!b.started && !b.destroyed) { b.started = true; Call(b, "Start"); }
             fixedAccumulator += Time.deltaTime;
             while (fixedAccumulator >= Time.fixedDeltaTime)
             {
