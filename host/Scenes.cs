@@ -208,7 +208,13 @@ public static class Scenes
         picker.PrefabEquipItemSlot = EquipItemRows(Prefab<EquipItemSlot>("EquipItemSlot")).gameObject;
 
         // The level detail's pooled item: its icon first (GetChild(0)), holding the item tooltip with its three panels.
-        var tip = EngineLoop.NewObject("Icon", menu.uiLevelDetail.LevelDetailItem.transform, typeof(Image), typeof(ToolTipItem)).GetComponent<ToolTipItem>();
+        ItemTooltip(menu.uiLevelDetail.LevelDetailItem.transform);
+    }
+
+    /// <summary>An item's icon holding the item tooltip with its three panels.</summary>
+    static void ItemTooltip(Transform item)
+    {
+        var tip = EngineLoop.NewObject("Icon", item, typeof(Image), typeof(ToolTipItem)).GetComponent<ToolTipItem>();
         EngineLoop.FillPlaceholders(tip);
         Under(tip.Full, tip.txtName, tip.levelRequire, tip.txtSetName);
         Under(tip.Noset, tip.NosettxtName, tip.NosetlevelRequire);
@@ -427,6 +433,9 @@ public static class Scenes
             ui.imgStarCollect[1].gameObject, ui.imgStarCollect[2].gameObject, ui.VictoryUIItem, ui.BuffCoolDown, ui.PrefabKeyUI,
             ui.UIInventoryIngameItemPrefab })
             Hide(go);
+        // A reward item of the victory screen: its icon carries the item's tooltip.
+        ui.VictoryUIItem.AddComponent<VictoryUIItem>();
+        ItemTooltip(ui.VictoryUIItem.transform);
     }
 
     static void Put(GameObject parent, params GameObject[] children)

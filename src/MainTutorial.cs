@@ -390,6 +390,7 @@ public class MainTutorial : MonoBehaviour
         BtnSelectSlotUseSkill2.transform.SetParent(btnParrent);
         BtnSelectSlotUseSkill2.transform.SetSiblingIndex(1);
         PanelMask.SetActive(false);
+        hand.gameObject.SetActive(false);
         FirebaseAnalytics.LogEvent("finish_tutorial", "number", 1);
     }
     #region Tutorial Hand

@@ -23,6 +23,7 @@ public class LevelEndTests
     public void ClearingTheLevelSendsTheResultShowsLevelUpAndVictoryAndNextGoesToTheNextMap()
     {
         Level.Enter();
+        DataManager.Instance.ListDataMap[0].ListBonusBasicItem.Add(new DropItem("smallpotion", "2"));
         WalkIntoTheGate();
         var sent = Last("UPDATE_RESULT_CAMPAIGN").Attributes;
         Assert.Equal(1, System.Convert.ToInt32(sent["level"]));
@@ -37,6 +38,8 @@ public class LevelEndTests
         Assert.True(Play.Shows("txtVictoryGold = 10"));
         Assert.True(Play.Shows("txtVictoryCurrentExp = 10/200"));
         Assert.True(Play.Shows("txtVictoryHeroEXP = 10/150"));
+        Assert.True(Play.Shows("VictoryUIItem(Clone)/number = 2"));
+        Assert.True(Level.UI.btnVictoryVideoAds.gameObject.activeInHierarchy);
         GameHost.Tap(End + "Victory/ListButtonVictoryCampain/btnVictoryNext");
         Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveScene == 1, 10));
         Assert.Equal(1, GameManager.Instance.CurrentSelectedMap);

@@ -125,7 +125,7 @@ public class TutorialTests
         File.WriteAllText(file, data.ToString());
         System.Environment.SetEnvironmentVariable(GameSparksServer.DataFileVariable, file);
         try { Play.Start(chapter); }
-        finally { System.Environment.SetEnvironmentVariable(GameSparksServer.DataFileVariable, null); }
+        finally { System.Environment.SetEnvironmentVariable(GameSparksServer.DataFileVariable, null); File.Delete(file); }
         foreach (var key in data.Properties()) GameSparksServer.SetReply(key.Name, key.Value.ToString());
     }
 
@@ -136,18 +136,15 @@ public class TutorialTests
         {
             data["GET_ALL_HEROES_OF_PLAYER"]["detailUsingHero"]["listEquippedEquipments"] = new JArray();
             data["GET_EQUIPMENT_BY_STACK"]["equipments"][0]["shortCode"] = "common_novicesword";
+            data["GET_LEVEL_CAMPAIGN"]["1"]["levels"]["FirstBonus"] = new JArray("gold_200");
         });
         GameHost.Wait(3);
         GameHost.Tap("UIMainMenu/BottomLeftObject/BtnHero");
         GameHost.Wait(3);
         GameHost.Tap("UIMainMenu/UISelectHero/UIEquipment/Weapon");
-        GameHost.Wait(2);
-        foreach (var l in GameHost.Screen()) System.Console.WriteLine(l);
         GameHost.Tap(Hand);
-        GameHost.Wait(1);
         GameHost.Tap(Hand);
-        GameHost.Wait(2);
-        Assert.True(Play.Sent("EQUIP_ITEM"));
+        Assert.Contains(DataManager.Instance.HeroSelected.listEquip, e => e.shortCode == "common_novicesword");
         GameHost.Tap("UIMainMenu/UISelectHero/btnBack");
         GameHost.Wait(3);
         GameHost.Tap(Hand);
@@ -163,5 +160,33 @@ public class TutorialTests
         GameHost.Tap("UIGamePlayController/UIEndGame/UILevelUp/btnLevelUpOk");
         GameHost.Wait(5);
         Assert.Equal(15, DataManager.Instance.TutorialChap);
+    }
+
+    [Fact]
+    public void AtChapter17TheHandLeadsToLearnTheLockedSkill2AndPutItInASlot()
+    {
+        StartWith(17, data =>
+        {
+            var hero = data["GET_ALL_HEROES_OF_PLAYER"]["detailUsingHero"];
+            hero["attribute"]["levelUpgrade"] = 2;
+            hero["skill"][1]["StatusLock"] = hero["skill"][1]["Slot"] = 0;
+            data["UNLOCK_SKILL"]["skill"]["SkillID"] = data["UNLOCK_SKILL"]["nextSkill"]["SkillID"] = "AsheSkill2";
+        });
+        GameHost.Wait(3);
+        NextMenuLines(1);
+        GameHost.Tap(Hand);
+        NextMenuLines(1);
+        GameHost.Tap(Hand);
+        GameHost.Tap(Hand);
+        GameHost.Wait(2);
+        Assert.Equal(18, DataManager.Instance.TutorialChap);
+        GameHost.Tap(Hand);
+        NextMenuLines(2);
+        GameHost.Tap(Hand);
+        GameHost.Tap(Hand);
+        GameHost.Wait(2);
+        Assert.Equal(19, DataManager.Instance.TutorialChap);
+        Assert.Equal("AsheSkill2", UIMainMenu.Instance.UISelectHero.listSlotSkill2[1].SkillID);
+        Assert.False(UIMainMenu.Instance.uiTutorial.hand.gameObject.activeSelf);
     }
 }
