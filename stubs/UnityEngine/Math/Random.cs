@@ -3,7 +3,9 @@ namespace UnityEngine
 {
     public static class Random
     {
-        static readonly System.Random rng = new System.Random();
+        // Seeded anew at each EngineLoop.Reset, so that a run repeats itself.
+        static System.Random rng = new System.Random(0);
+        static Random() { EngineLoop.Resetting += () => rng = new System.Random(0); }
 
         // Integer form: max is exclusive (min when max <= min).
         public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
