@@ -207,15 +207,12 @@ public static class Scenes
         EquipItemRows(picker.EquipItemSlotDefault);
         picker.PrefabEquipItemSlot = EquipItemRows(Prefab<EquipItemSlot>("EquipItemSlot")).gameObject;
 
-        // The level detail's pooled item: its icon first (GetChild(0)), holding the item tooltip with its three panels.
-        ItemTooltip(menu.uiLevelDetail.LevelDetailItem.transform);
     }
 
-    /// <summary>An item's icon holding the item tooltip with its three panels.</summary>
-    static void ItemTooltip(Transform item)
+    /// <summary>An item's child holding the item tooltip with its three panels.</summary>
+    static ToolTipItem ItemTooltip(Transform item, string name, params System.Type[] components)
     {
-        var tip = EngineLoop.NewObject("Icon", item, typeof(Image), typeof(ToolTipItem)).GetComponent<ToolTipItem>();
-        EngineLoop.FillPlaceholders(tip);
+        var tip = EngineLoop.NewObject(name, item, components).AddComponent<ToolTipItem>();
         Under(tip.Full, tip.txtName, tip.levelRequire, tip.txtSetName);
         Under(tip.Noset, tip.NosettxtName, tip.NosetlevelRequire);
         Under(tip.Normal, tip.NormaltxtName, tip.NormallevelRequire);
@@ -224,6 +221,7 @@ public static class Scenes
         tip.listText = new System.Collections.Generic.List<Text>(Rows(tip.Full.transform, 3, "Text"));
         tip.listTextValue = tip.listText.ConvertAll(t => EngineLoop.NewObject("Value", t.transform.parent, typeof(Text)).GetComponent<Text>());
         foreach (var panel in new[] { tip.Full, tip.Noset, tip.Normal }) Hide(panel);
+        return tip;
     }
 
     static T Prefab<T>(string name) where T : Component
@@ -435,7 +433,7 @@ public static class Scenes
             Hide(go);
         // A reward item of the victory screen: its icon carries the item's tooltip.
         ui.VictoryUIItem.AddComponent<VictoryUIItem>();
-        ItemTooltip(ui.VictoryUIItem.transform);
+        ItemTooltip(ui.VictoryUIItem.transform, "Icon", typeof(Image));
     }
 
     static void Put(GameObject parent, params GameObject[] children)
@@ -491,16 +489,7 @@ public static class Scenes
 
         var item = EngineLoop.NewPrefab("LevelDetailItem", typeof(Image));
         EngineLoop.NewObject("Icon", item.transform, typeof(Image));
-        var tip = EngineLoop.NewObject("ToolTip", item.transform, typeof(ToolTipItem)).GetComponent<ToolTipItem>();
-        EngineLoop.FillPlaceholders(tip);
-        Under(tip.Full, tip.txtName, tip.levelRequire, tip.txtSetName);
-        Under(tip.Noset, tip.NosettxtName, tip.NosetlevelRequire);
-        Under(tip.Normal, tip.NormaltxtName, tip.NormallevelRequire);
-        tip.txtAttribute = Rows(tip.Full.transform, 6, "Value");
-        tip.NosettxtAttribute = Rows(tip.Noset.transform, 6, "Value");
-        tip.listText = new System.Collections.Generic.List<Text>(Rows(tip.Full.transform, 3, "Text"));
-        tip.listTextValue = tip.listText.ConvertAll(t => EngineLoop.NewObject("Value", t.transform.parent, typeof(Text)).GetComponent<Text>());
-        foreach (var go in new[] { tip.Full, tip.Noset, tip.Normal, tip.panelTooltip }) Hide(go);
+        Hide(ItemTooltip(item.transform, "ToolTip").panelTooltip);
         Object.DestroyImmediate(menu.uiLevelDetail.LevelDetailItem);
         menu.uiLevelDetail.LevelDetailItem = item;
     }
