@@ -577,6 +577,18 @@ public class RequestData : MonoBehaviour
 
     #endregion
 
+    /// <summary>Grants a paid in-app pack as the server answers: diamond, gold, stamina and items.</summary>
+    public void BuyIAP(string shortCode)
+    {
+        Send(Event("BUY_IAP").SetEventAttribute("shortCode", shortCode), (node) =>
+        {
+            UpdateMoney(node);
+            DataManager.Instance.PlayerData.SetPlayerStamina(node["Stamina"].AsFloat);
+            DataManager.Instance.PlayerData.NumberBuyIAP.set(node["NumberBuyIAP"].AsInt);
+            GetInventory();
+        });
+    }
+
     #region Avatar and astrology
 
     public void GetAvaiableAvatar()

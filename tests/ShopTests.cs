@@ -81,4 +81,36 @@ public class ShopTests
         Assert.Equal("1", GameSparksServer.Requests.Last().Attributes["number"].ToString());
         Assert.Equal(800, DataManager.Instance.GetPlayerGold());
     }
+
+    static ItemIAP Pack(string shortCode)
+    {
+        GameHost.Tap("UIMainMenu/UIShopManager/TabIAP");
+        return Object.FindObjectsOfType<ItemIAP>().Single(t => t.itemIAPModel.shortCode == shortCode);
+    }
+
+    [Fact]
+    public void AnUnpaidPackIsNotGrantedAndThePlayerIsToldSo()
+    {
+        OpenShop();
+        Pack("IAP_1").BtnBuy.OnPointerClick(null);
+        Assert.Equal("The purchase was not paid.", UIMainMenu.Instance.TxtDialogOk.text);
+        Assert.False(Play.Sent("BUY_IAP"));
+        Assert.Equal(50, DataManager.Instance.GetPlayerDiamond());
+    }
+
+    [Fact]
+    public void APaidPackIsGrantedAsTheServerAnswers()
+    {
+        OpenShop();
+        Billing.AppStore.Paid = true;
+        try
+        {
+            Pack("IAP_1").BtnBuy.OnPointerClick(null);
+            GameHost.Wait(0.5f);
+        }
+        finally { Billing.AppStore.Paid = false; }
+        Assert.Equal("IAP_1", GameSparksServer.Requests.Last(r => r.Key == "BUY_IAP").Attributes["shortCode"]);
+        Assert.Equal(110, DataManager.Instance.GetPlayerDiamond());
+        Assert.Equal(1, DataManager.Instance.PlayerData.NumberBuyIAP.get());
+    }
 }
