@@ -126,7 +126,8 @@ public static class GameHost
         return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
     }
 
-    /// <summary>The active texts and buttons, one a line.</summary>
+    /// <summary>The active texts and buttons, the bars and cooldowns part filled, and the bodies that move in a level
+    /// (heroes, creeps, bullets) with their positions, one a line.</summary>
     public static List<string> Screen()
     {
         var lines = new List<string>();
@@ -136,6 +137,13 @@ public static class GameHost
                 if (text.enabled && !string.IsNullOrEmpty(text.text)) lines.Add("text   " + PathOf(text.transform) + " = " + text.text);
             foreach (var button in root.GetComponentsInChildren<UIButton>())
                 if (button.enabled) lines.Add("button " + PathOf(button.transform));
+            foreach (var bar in root.GetComponentsInChildren<Image>())
+                if (bar.enabled && bar.fillAmount < 1f) lines.Add("bar    " + PathOf(bar.transform) + " = " + bar.fillAmount.ToString("0.00", CultureInfo.InvariantCulture));
+            foreach (var body in root.GetComponentsInChildren<Rigidbody2D>())
+            {
+                var p = body.transform.position;
+                lines.Add(string.Format(CultureInfo.InvariantCulture, "body   {0} at ({1:0.0}, {2:0.0})", PathOf(body.transform), p.x, p.y));
+            }
         }
         return lines;
     }
