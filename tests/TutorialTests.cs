@@ -136,7 +136,6 @@ public class TutorialTests
         {
             data["GET_ALL_HEROES_OF_PLAYER"]["detailUsingHero"]["listEquippedEquipments"] = new JArray();
             data["GET_EQUIPMENT_BY_STACK"]["equipments"][0]["shortCode"] = "common_novicesword";
-            data["GET_LEVEL_CAMPAIGN"]["1"]["levels"]["FirstBonus"] = new JArray("gold_200");
         });
         GameHost.Wait(3);
         GameHost.Tap("UIMainMenu/BottomLeftObject/BtnHero");
