@@ -41,7 +41,6 @@ namespace UnityEngine
         public static AssetBundle LoadFromMemory(byte[] binary) { return binary == null ? null : Resolve(Encoding.UTF8.GetString(binary)); }
 
         public bool Contains(string assetName) { return !destroyed && contents.ContainsKey(assetName); }
-        public string[] GetAllAssetNames() { return contents.Keys.ToArray(); }
 
         public Object LoadAsset(string assetName) { return LoadAsset(assetName, typeof(Object)); }
         public T LoadAsset<T>(string assetName) where T : Object { return LoadAsset(assetName, typeof(T)) as T; }

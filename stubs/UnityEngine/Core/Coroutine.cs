@@ -37,8 +37,6 @@ namespace UnityEngine
                 case null: return !endOfFrame && Time.frameCount > startFrame;
                 case WaitForEndOfFrame _: return endOfFrame;
                 case WaitForSeconds _: return !endOfFrame && Time.time >= waitUntil;
-                case WaitForSecondsRealtime _: return !endOfFrame && Time.unscaledTime >= waitUntil;
-                case WaitForFixedUpdate _: return !endOfFrame && Time.frameCount > startFrame;
                 case Coroutine c: return c.done;
                 case CustomYieldInstruction y: return !endOfFrame && !y.keepWaiting;
                 case AsyncOperation a: return a.isDone;
@@ -59,7 +57,6 @@ namespace UnityEngine
                 if (y is IEnumerator nested) y = owner.StartCoroutine(nested);
                 waitingOn = y;
                 if (y is WaitForSeconds w) waitUntil = Time.time + w.seconds;
-                if (y is WaitForSecondsRealtime r) waitUntil = Time.unscaledTime + r.waitTime;
                 if (y is Coroutine c && c.done) continue;
                 return;
             }
@@ -72,7 +69,6 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
 
     public abstract class CustomYieldInstruction : IEnumerator
     {
@@ -80,13 +76,6 @@ namespace UnityEngine
         public object Current { get { return null; } }
         public bool MoveNext() { return keepWaiting; }
         public void Reset() { }
-    }
-    public sealed class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        public float waitTime;
-        readonly float until;
-        public WaitForSecondsRealtime(float time) { waitTime = time; until = Time.unscaledTime + time; }
-        public override bool keepWaiting { get { return Time.unscaledTime < until; } }
     }
     public sealed class WaitUntil : CustomYieldInstruction
     {

@@ -8,11 +8,8 @@ namespace UnityEngine
         public static bool Quiet = Environment.GetEnvironmentVariable("UNITY_LOG") == "0";
         static void Write(string kind, object message) { if (!Quiet) Console.Error.WriteLine(kind + message); }
         public static void Log(object message) { Write("", message); }
-        public static void LogFormat(string format, params object[] args) { Write("", string.Format(format, args)); }
-        public static void LogWarning(object message) { Write("warning: ", message); }
         public static void LogError(object message) { Write("error: ", message); }
         public static void LogException(Exception e) { Write("exception: ", e); }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
     }
 }

@@ -130,14 +130,5 @@ namespace UnityEngine
         {
             return EngineLoop.LiveObjects().FirstOrDefault(g => g.activeInHierarchy && g.name == name);
         }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            return EngineLoop.LiveObjects().FirstOrDefault(g => g.activeInHierarchy && g.tag == tag);
-        }
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return EngineLoop.LiveObjects().Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
-        }
     }
 }

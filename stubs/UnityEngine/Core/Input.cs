@@ -17,23 +17,22 @@ namespace UnityEngine
     public static class Input
     {
         static readonly List<Touch> touches = new List<Touch>();
-        static readonly HashSet<KeyCode> keysUp = new HashSet<KeyCode>(), keysDown = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> keysUp = new HashSet<KeyCode>();
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 
         public static int touchCount { get { return touches.Count; } }
         public static Touch GetTouch(int index) { return touches[index]; }
         public static bool GetKeyUp(KeyCode key) { return keysUp.Contains(key); }
-        public static bool GetKeyDown(KeyCode key) { return keysDown.Contains(key); }
         public static float GetAxis(string axisName) { return axes.TryGetValue(axisName, out var v) ? v : 0f; }
 
         /// <summary>Host side: a key pressed and released in the coming frame.</summary>
-        public static void PressKey(KeyCode key) { keysDown.Add(key); keysUp.Add(key); }
+        public static void PressKey(KeyCode key) { keysUp.Add(key); }
         /// <summary>Host side: an axis value held until changed.</summary>
         public static void SetAxis(string axisName, float value) { axes[axisName] = value; }
         /// <summary>Host side: a touch for the coming frame.</summary>
         public static void AddTouch(Touch touch) { touches.Add(touch); }
 
-        internal static void EndFrame() { touches.Clear(); keysUp.Clear(); keysDown.Clear(); }
+        internal static void EndFrame() { touches.Clear(); keysUp.Clear(); }
         internal static void Clear() { EndFrame(); axes.Clear(); }
     }
 }

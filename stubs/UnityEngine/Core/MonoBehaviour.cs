@@ -57,9 +57,5 @@ namespace UnityEngine
         }
         public void CancelInvoke() { invokes.Clear(); }
         public void CancelInvoke(string methodName) { invokes.RemoveAll(i => i.method == methodName); }
-        public bool IsInvoking(string methodName) { return invokes.Exists(i => i.method == methodName); }
-        public bool IsInvoking() { return invokes.Count > 0; }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 }

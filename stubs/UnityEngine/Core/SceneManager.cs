@@ -2,16 +2,9 @@
 // at the end of the frame, destroying what is not DontDestroyOnLoad.
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        public int buildIndex;
-        public string name { get { return "Scene" + buildIndex; } }
-    }
-
     public static class SceneManager
     {
         public static void LoadScene(int sceneBuildIndex) { EngineLoop.RequestScene(sceneBuildIndex); }
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return EngineLoop.RequestScene(sceneBuildIndex); }
-        public static Scene GetActiveScene() { return new Scene { buildIndex = EngineLoop.ActiveScene }; }
     }
 }

@@ -10,10 +10,8 @@ namespace UnityEngine
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float realtimeSinceStartup { get { return unscaledTime; } }
-        public static float timeSinceLevelLoad { get { return time; } }
         public static float deltaTime { get { return inFixedStep ? fixedDeltaTime : scaledDelta; } }
         public static float unscaledDeltaTime { get { return unscaledDelta; } }
-        public static float fixedTime { get { return time; } }
         public static int frameCount { get; private set; }
 
         internal static void BeginFrame(float unscaled)
