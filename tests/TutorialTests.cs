@@ -66,6 +66,21 @@ public class TutorialTests
         }
     }
 
+    /// <summary>Taps the hand on the campaign's map button, starts that map and wins it.</summary>
+    static void WinTheMapTheHandPointsAt(int map)
+    {
+        GameHost.Tap(Hand);
+        GameHost.Wait(2);
+        GameHost.Tap("UIMainMenu/uiLevelDetail/BtnStart");
+        Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveScene == 2, 30));
+        GameHost.Wait(3);
+        Assert.Equal(map, GameManager.Instance.CurrentSelectedMap);
+        GamePlayController.Instance.StartCoroutine(GamePlayController.Instance.OnVictory());
+        GameHost.Wait(8);
+        GameHost.Tap("UIGamePlayController/UIEndGame/UILevelUp/btnLevelUpOk");
+        GameHost.Wait(5);
+    }
+
     [Fact]
     public void MenuTutorialGuidesFromTheNameThroughTheFirstMapToTheHerosWeaponSlot()
     {
@@ -80,16 +95,7 @@ public class TutorialTests
         GameHost.Tap(Hand);
         GameHost.Wait(2);
         Assert.True(UIMainMenu.Instance.UICampaign.gameObject.activeSelf);
-        GameHost.Tap(Hand);
-        GameHost.Wait(2);
-        GameHost.Tap("UIMainMenu/uiLevelDetail/BtnStart");
-        Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveScene == 2, 30));
-        GameHost.Wait(3);
-        Assert.Equal(0, GameManager.Instance.CurrentSelectedMap);
-        GamePlayController.Instance.StartCoroutine(GamePlayController.Instance.OnVictory());
-        GameHost.Wait(8);
-        GameHost.Tap("UIGamePlayController/UIEndGame/UILevelUp/btnLevelUpOk");
-        GameHost.Wait(5);
+        WinTheMapTheHandPointsAt(0);
         Assert.Equal(3, DataManager.Instance.TutorialChap);
         GameHost.Tap("UIGamePlayController/UIEndGame/Victory/ListButtonVictoryCampain/btnVictoryHome");
         Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveScene == 1, 30));
@@ -148,16 +154,7 @@ public class TutorialTests
         GameHost.Wait(3);
         GameHost.Tap(Hand);
         GameHost.Wait(2);
-        GameHost.Tap(Hand);
-        GameHost.Wait(2);
-        GameHost.Tap("UIMainMenu/uiLevelDetail/BtnStart");
-        Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveScene == 2, 30));
-        GameHost.Wait(3);
-        Assert.Equal(1, GameManager.Instance.CurrentSelectedMap);
-        GamePlayController.Instance.StartCoroutine(GamePlayController.Instance.OnVictory());
-        GameHost.Wait(8);
-        GameHost.Tap("UIGamePlayController/UIEndGame/UILevelUp/btnLevelUpOk");
-        GameHost.Wait(5);
+        WinTheMapTheHandPointsAt(1);
         Assert.Equal(15, DataManager.Instance.TutorialChap);
     }
 
