@@ -15,13 +15,6 @@ public static class AstrologyPrefabs
         (3, "Boss3", 3, 2),
     };
 
-    static GameObject Child(GameObject parent, string name, float x, float y, params Type[] components)
-    {
-        var go = EngineLoop.NewObject(name, parent.transform, components);
-        go.transform.localPosition = new Vector3(x, y, 0);
-        return go;
-    }
-
     static void Skin(SkeletonAnimation skeleton, params string[] animations)
     {
         skeleton.skeletonDataAsset = (SkeletonDataAsset)Bundles.Skeleton(animations)();
@@ -36,7 +29,7 @@ public static class AstrologyPrefabs
 
         for (int i = 0; i < temples; i++)
         {
-            var temple = Child(map, "Temple" + i, -4 + 8f * i / (temples - 1), 3, typeof(SkeletonAnimation), typeof(MeshRenderer));
+            var temple = MapPrefabs.Child(map, "Temple" + i, -4 + 8f * i / (temples - 1), 3, typeof(SkeletonAnimation), typeof(MeshRenderer));
             Skin(temple.GetComponent<SkeletonAnimation>(), "idle_off:1", "active:1", "idle_on:1");
             temple.AddComponent<CircleCollider2D>().radius = 0.8f;
             temple.AddComponent<AstrologyTemp>().countDownBar.SetActive(false);
@@ -47,15 +40,15 @@ public static class AstrologyPrefabs
         gate.LockDirection = LOckGateType.VLock;
         gate.OpentDirection = LOckGateType.OpentUp;
         Skin(gate.gameObject.AddComponent<SkeletonAnimation>(), "v_idle_off:1", "v_idle_on:1", "v_open_up:0.8");
-        Child(gate.gameObject, "HLock", 0, 0).AddComponent<BoxCollider2D>().size = new Vector2(4, 0.5f);
-        Child(gate.gameObject, "VLock", 0, 0).AddComponent<BoxCollider2D>().size = new Vector2(4, 0.5f);
+        MapPrefabs.Child(gate.gameObject, "HLock", 0, 0).AddComponent<BoxCollider2D>().size = new Vector2(4, 0.5f);
+        MapPrefabs.Child(gate.gameObject, "VLock", 0, 0).AddComponent<BoxCollider2D>().size = new Vector2(4, 0.5f);
         gate.transform.GetChild(0).gameObject.SetActive(false);
         gate.transform.GetChild(1).gameObject.SetActive(false);
 
         for (int k = 0; k <= barriers; k++)
         {
             float y = 9 + 4 * k;
-            var altar = Child(map, "Altar" + k, 0, y, typeof(CircleCollider2D));
+            var altar = MapPrefabs.Child(map, "Altar" + k, 0, y, typeof(CircleCollider2D));
             altar.GetComponent<CircleCollider2D>().isTrigger = true;
             altar.GetComponent<CircleCollider2D>().radius = 1;
             var put = altar.AddComponent<AstrologyPutStar>();
@@ -70,14 +63,14 @@ public static class AstrologyPrefabs
                 put.BossObject.SetActive(false);
                 continue;
             }
-            var barrier = Child(map, "Barrier" + k, 0, y + 2, typeof(BoxCollider2D));
+            var barrier = MapPrefabs.Child(map, "Barrier" + k, 0, y + 2, typeof(BoxCollider2D));
             barrier.GetComponent<BoxCollider2D>().size = new Vector2(4, 0.5f);
             var wall = barrier.AddComponent<BarrierAstrologyScript>();
             wall.CampID = k + 1;
             Skin(wall.animationSkeleton, "idle_close:1", "up:0.5", "down:0.5", "idle_open:1");
         }
 
-        var camp = Child(map, "EnemyCamp", 8, 0, typeof(BoxCollider2D));
+        var camp = MapPrefabs.Child(map, "EnemyCamp", 8, 0, typeof(BoxCollider2D));
         camp.GetComponent<BoxCollider2D>().isTrigger = true;
         camp.GetComponent<BoxCollider2D>().size = new Vector2(3, 3);
         var enemyCamp = camp.AddComponent<EnemyCamp>();

@@ -5,11 +5,6 @@ using UnityEngine;
 
 public static class EnemyPrefabs
 {
-    static GameObject Child(GameObject parent, string name, params Type[] components)
-    {
-        return EngineLoop.NewObject(name, parent.transform, components);
-    }
-
     /// <summary>A skeleton on the object, with its animations as "name:length:event@time".</summary>
     static SkeletonAnimation Skin(GameObject go, params string[] animations)
     {
@@ -61,13 +56,13 @@ public static class EnemyPrefabs
             "skill_pre:0.5", "skill_on:0.5", "skill:1:onskill@0.5");
         creep.AddComponent<Rigidbody2D>();
         creep.AddComponent<CircleCollider2D>().radius = 0.3f;
-        var seek = Child(creep, "SeekZone");
+        var seek = Prefabs.Child(creep, "SeekZone");
         seek.layer = 12;
         seek.AddComponent<CircleCollider2D>().isTrigger = true;
         seek.AddComponent<SeekzoneEnemy>();
         if (typeof(IMeleHero).IsAssignableFrom(script))
         {
-            var sword = Child(creep, "Sword");
+            var sword = Prefabs.Child(creep, "Sword");
             var box = sword.AddComponent<BoxCollider2D>();
             box.isTrigger = true;
             box.size = new Vector2(1.6f, 1.6f);
@@ -113,7 +108,7 @@ public static class EnemyPrefabs
                 "skill3_l:0.6:onatk@0.3", "skill3_r:0.6:onatk@0.3", "skill4_pre:0.5", "skill4_on:1" },
             ("BulletSkill1", typeof(BossBullet)), ("BulletSkill2L", typeof(BulletNormal)),
             ("BulletSkill2R", typeof(BulletNormal)), ("bulletNormal", typeof(BulletNormal)));
-        var breath = Child(dragon, "Breath", typeof(LineRenderer), typeof(BossLaser));
+        var breath = Prefabs.Child(dragon, "Breath", typeof(LineRenderer), typeof(BossLaser));
         breath.transform.SetSiblingIndex(0);
         breath.SetActive(false);
         return dragon;

@@ -5,7 +5,7 @@ using UnityEngine;
 
 public static class Prefabs
 {
-    static GameObject Child(GameObject parent, string name, params Type[] components)
+    public static GameObject Child(GameObject parent, string name, params Type[] components)
     {
         return EngineLoop.NewObject(name, parent.transform, components);
     }

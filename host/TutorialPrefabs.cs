@@ -6,13 +6,6 @@ using UnityEngine;
 
 public static class TutorialPrefabs
 {
-    static GameObject Child(GameObject parent, string name, float x, float y, params Type[] components)
-    {
-        var go = EngineLoop.NewObject(name, parent.transform, components);
-        go.transform.localPosition = new Vector3(x, y, 0);
-        return go;
-    }
-
     static void Trigger(GameObject go, float w, float h)
     {
         var box = go.AddComponent<BoxCollider2D>();
@@ -27,16 +20,16 @@ public static class TutorialPrefabs
         return bundle.Add("0_MapTutorial", () =>
         {
             var map = EngineLoop.NewPrefab("0_MapTutorial", typeof(Map0Tutorial));
-            var target = Child(map, "TargetPosition", 0, 1);
+            var target = MapPrefabs.Child(map, "TargetPosition", 0, 1);
             var arrows = new SkeletonAnimation[3];
-            for (int i = 0; i < 3; i++) arrows[i] = Child(target, "Arrow" + i, 0, 1 + 2 * i, typeof(SkeletonAnimation)).GetComponent<SkeletonAnimation>();
+            for (int i = 0; i < 3; i++) arrows[i] = MapPrefabs.Child(target, "Arrow" + i, 0, 1 + 2 * i, typeof(SkeletonAnimation)).GetComponent<SkeletonAnimation>();
             target.AddComponent<TargetPosition>().arrowAnimation = arrows;
-            var wall = Child(map, "Barrier", 0, 6);
+            var wall = MapPrefabs.Child(map, "Barrier", 0, 6);
             wall.AddComponent<BoxCollider2D>().size = new Vector2(8, 1);
-            Child(wall, "Skeleton", 0, 0, typeof(SkeletonAnimation));
+            MapPrefabs.Child(wall, "Skeleton", 0, 0, typeof(SkeletonAnimation));
             wall.AddComponent<BarrierScript>().CampID = 1;
-            var camp = Child(map, "BossCampTutorial", 0, 8);
-            Child(camp, "SpawnPos", 0, 6);
+            var camp = MapPrefabs.Child(map, "BossCampTutorial", 0, 8);
+            MapPrefabs.Child(camp, "SpawnPos", 0, 6);
             Trigger(camp, 8, 1);
             camp.AddComponent<BossCampTutorial>().CampID = 1;
             return map;
@@ -50,7 +43,7 @@ public static class TutorialPrefabs
         return bundle.Add("Boss1Tutorial", () =>
         {
             var boss = EngineLoop.NewPrefab("Boss1Tutorial");
-            Child(boss, "BulletSkill2", 0, 0).SetActive(false);
+            MapPrefabs.Child(boss, "BulletSkill2", 0, 0).SetActive(false);
             var data = ScriptableObject.CreateInstance<SkeletonDataAsset>();
             data.AddAnimation("income", 2f);
             foreach (var attack in new[] { "atk3", "skill1", "skill3_l", "skill3_r" }) data.AddAnimation(attack, 0.8f, ("onatk", 0.4f));
