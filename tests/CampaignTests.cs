@@ -25,7 +25,7 @@ public class CampaignTests
         Assert.Equal("1-1", won.GetComponentInChildren<Text>().text);
         Assert.Same(UICampaign.Instance.StarOn, won.star2.GetComponent<Image>().sprite);
         Assert.True(GameHost.Find(Map + "1").GetComponent<BtnSelectMap>().effect.activeSelf);
-        Assert.True(GameHost.Find(Map + "2").GetComponent<BtnSelectMap>().objectLocked.activeSelf);
+        Assert.True(GameHost.Find(Map + "3").GetComponent<BtnSelectMap>().objectLocked.activeSelf);
         Assert.Equal("Chapter 1", Chapter());
 
         GameHost.Drag(Chapters, -400, 0, 0.5f);
@@ -98,7 +98,7 @@ public class CampaignTests
     public void ALockedMapOpensNothingAndOffLineAMapShowsTheDisconnectDialog()
     {
         OpenCampaign();
-        GameHost.Tap(Map + "2");
+        GameHost.Tap(Map + "3");
         Assert.False(UIMainMenu.Instance.uiLevelDetail.gameObject.activeSelf);
 
         GameSparksServer.Offline = true;

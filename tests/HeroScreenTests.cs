@@ -190,9 +190,9 @@ public class HeroScreenTests
         Assert.Equal(HOME_PANEL_UI.popUpDetailSkill, UIMainMenu.Instance.CurrentUI.Peek());
 
         Hero.PanelSkillDetail.OnHide();
-        GameHost.Tap(Panel + "PanelAttribute/Slot2/iconSkill");
+        GameHost.Tap(Panel + "PanelAttribute/Slot3/iconSkill");
         GameHost.Wait(0.1f);
-        Assert.Equal("AsheSkill2", GameSparksServer.Requests.Last(r => r.Key == "GET_DETAIL_SKILL").Attributes["skillID"]);
+        Assert.Equal("AsheSkill3", GameSparksServer.Requests.Last(r => r.Key == "GET_DETAIL_SKILL").Attributes["skillID"]);
         Assert.True(Hero.PanelSkillDetail.gameObject.activeSelf);
     }
 
@@ -201,14 +201,14 @@ public class HeroScreenTests
     {
         OpenHeroScreen();
         GameHost.Tap(Panel + "TabSkill");
-        GameHost.Tap(Panel + "PanelSkill/Skill3/imgLock/buttonUnlock");
+        GameHost.Tap(Panel + "PanelSkill/Skill1/imgLock/buttonUnlock");
         GameHost.Wait(0.1f);
         Assert.True(Play.Shows("BtnLearn/NumberBookUnlock = 1/1"));
         GameHost.Tap(Detail + "BtnLearn");
         GameHost.Wait(0.1f);
         Assert.True(Play.Sent("UNLOCK_SKILL"));
-        Assert.True(Play.Shows("Skill3/level/textLevel = 1"));
-        Assert.Equal(1, Hero.listSkill[3].SkillModel.skillLock);
+        Assert.True(Play.Shows("Skill1/level/textLevel = 1"));
+        Assert.Equal(1, Hero.listSkill[1].SkillModel.skillLock);
         Assert.True(Play.Shows("progressSkill/NumberItemSkill = 0/10"));
         Assert.False(Hero.PanelSkillDetail.BtnLearn.gameObject.activeSelf);
         Assert.True(Hero.PanelSkillDetail.BtnUse.gameObject.activeSelf);
@@ -261,7 +261,7 @@ public class HeroScreenTests
     {
         OpenHeroScreen();
         GameHost.Tap(Panel + "TabSkill");
-        GameHost.Tap(Panel + "PanelSkill/Skill3/imgLock/buttonUnlock");
+        GameHost.Tap(Panel + "PanelSkill/Skill1/imgLock/buttonUnlock");
         GameHost.Wait(0.1f);
         GameHost.Tap(Detail + "BtnLearn");
         GameHost.Wait(0.1f);
@@ -270,9 +270,9 @@ public class HeroScreenTests
         GameHost.Tap(Panel + "PanelSkill/Slot1/iconSkill");
         GameHost.Wait(0.1f);
         var pick = GameSparksServer.Requests.Single(r => r.Key == "PICK_SLOT_SKILL");
-        Assert.Equal("AsheSkill4", pick.Attributes["skillID"]);
-        Assert.Equal("AsheSkill4", Hero.listSlotSkill[0].SkillID);
-        Assert.True(Hero.listSkill[3].used.activeSelf);
+        Assert.Equal("AsheSkill2", pick.Attributes["skillID"]);
+        Assert.Equal("AsheSkill2", Hero.listSlotSkill[0].SkillID);
+        Assert.True(Hero.listSkill[1].used.activeSelf);
         Assert.False(Hero.listSkill[0].used.activeSelf);
     }
 }

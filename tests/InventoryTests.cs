@@ -105,9 +105,10 @@ public class InventoryTests
         Play.Start();
         GameHost.Tap("UIMainMenu/BottomLeftObject/BtnHero");
         GameHost.Wait(2);
+        DataManager.Instance.HeroSelected.listEquip.Add(new HeroEquipItemModel { shortCode = "common_novicebow", stack = "Weapon", setname = "novice" });
         GameHost.Tap("UIMainMenu/UISelectHero/UIEquipment/Armor");
         var picker = UIMainMenu.Instance.UISelectHero.uiEquipItemSlot;
-        var armor = Assert.Single(picker.listEquipItemSlot);
+        var armor = picker.listEquipItemSlot.Single(s => s.heim.shortCode == "common_novicearmor");
         armor.OnBtnClick();
         // HP 500 gains the armor's 50 and the novice set's 50 for two pieces.
         Assert.Equal("600(▲100)", UIMainMenu.Instance.UISelectHero.HeroHP.text);
@@ -115,11 +116,11 @@ public class InventoryTests
         GameHost.Wait(0.1f);
         Assert.Contains(DataManager.Instance.HeroSelected.listEquip, e => e.shortCode == "common_novicearmor");
         Assert.Equal("common_novicearmor", picker.EquipItemSlotDefault.strName.text);
-        Assert.Empty(picker.listEquipItemSlot);
+        Assert.DoesNotContain(picker.listEquipItemSlot, s => s.heim.shortCode == "common_novicearmor");
         picker.EquipItemSlotDefault.OnBtnUnEquipClick();
         GameHost.Wait(0.1f);
         Assert.DoesNotContain(DataManager.Instance.HeroSelected.listEquip, e => e.stack == "Armor");
-        Assert.Equal("common_novicearmor", Assert.Single(picker.listEquipItemSlot).heim.shortCode);
+        Assert.Contains(picker.listEquipItemSlot, s => s.heim.shortCode == "common_novicearmor");
     }
 
     [Fact]
@@ -141,6 +142,7 @@ public class InventoryTests
         GameSparksServer.SetReply("GET_ITEM_BY_SHORTCODE", "{\"item\":{\"number\":1,\"item\":{\"shortCode\":\"common_novicebow\",\"type\":\"Equipment\",\"setname\":\"novice\",\"requiredLevel\":1,\"Atk\":5}}}");
         DataManager.Instance.HeroSelected = DataManager.Instance.HeroUsed;
         DataManager.Instance.HeroSelected.listEquip.Add(new HeroEquipItemModel { shortCode = "common_novicearmor", stack = "Armor", setname = "novice" });
+        DataManager.Instance.HeroSelected.listEquip.Add(new HeroEquipItemModel { shortCode = "common_novicebow", stack = "Weapon", setname = "novice" });
         // A map's button opens its detail so.
         UIMainMenu.Instance.StartCoroutine(UIMainMenu.Instance.uiLevelDetail.SetupData(0));
         GameHost.Wait(1);

@@ -180,10 +180,10 @@ public class LevelPlayTests
     public void AnAimedSkillTurnsTheHeroWithItsStickAndCastsOnRelease()
     {
         var hero = Level.Enter();
-        var skill = hero.heroUsingModel.GetSkillModelDataBySlot(2);
-        GameHost.Drag("UIGamePlayController/BottomRight/BtnSkill2", 100, 0, 0.5f);
+        var skill = hero.heroUsingModel.GetSkillModelDataBySlot(3);
+        GameHost.Drag("UIGamePlayController/BottomRight/BtnSkill3", 100, 0, 0.5f);
         Assert.True(hero.transform.up.x > 0.9f);
-        Assert.Equal(skill.Cooldown, hero.cooldownSkill[1], 0);
+        Assert.Equal(skill.Cooldown, hero.cooldownSkill[2], 0);
         Assert.False(Level.UI.btnCancelSkill.gameObject.activeSelf);
     }
 

@@ -1,8 +1,5 @@
 using Xunit;
 using UnityEngine;
-using System.IO;
-using GameSparks.Core;
-using Newtonsoft.Json.Linq;
 
 public class TutorialTests
 {
@@ -109,7 +106,7 @@ public class TutorialTests
     }
 
     [Fact]
-    public void AtChapter15TheHandLeadsToTheHeroAndItsUpgrade()
+    public void AtChapter15TheHandLeadsThroughTheUpgradeMap3AndSkill2ToTheTutorialsEnd()
     {
         Play.Start(15);
         GameHost.Wait(3);
@@ -120,54 +117,14 @@ public class TutorialTests
         Assert.Equal(16, DataManager.Instance.TutorialChap);
         GameHost.Tap(Hand);
         Assert.True(Play.Sent("UPGRADE_HERO"));
-    }
-
-    /// <summary>Boots at the chapter with the server's data changed as given; the changed replies hold for the test.</summary>
-    static void StartWith(int chapter, System.Action<JObject> change)
-    {
-        var data = JObject.Parse(File.ReadAllText(GameSparksServer.DataPath));
-        change(data);
-        var file = Path.Combine(Path.GetTempPath(), "server-" + System.Guid.NewGuid() + ".json");
-        File.WriteAllText(file, data.ToString());
-        System.Environment.SetEnvironmentVariable(GameSparksServer.DataFileVariable, file);
-        try { Play.Start(chapter); }
-        finally { System.Environment.SetEnvironmentVariable(GameSparksServer.DataFileVariable, null); File.Delete(file); }
-        foreach (var key in data.Properties()) GameSparksServer.SetReply(key.Name, key.Value.ToString());
-    }
-
-    [Fact]
-    public void AtChapter14TheHandEquipsTheNoviceSwordAndLeadsToMap2WhoseVictoryIsChapter15()
-    {
-        StartWith(14, data =>
-        {
-            data["GET_ALL_HEROES_OF_PLAYER"]["detailUsingHero"]["listEquippedEquipments"] = new JArray();
-            data["GET_EQUIPMENT_BY_STACK"]["equipments"][0]["shortCode"] = "common_novicesword";
-        });
-        GameHost.Wait(3);
-        GameHost.Tap("UIMainMenu/BottomLeftObject/BtnHero");
-        GameHost.Wait(3);
-        GameHost.Tap("UIMainMenu/UISelectHero/UIEquipment/Weapon");
-        GameHost.Tap(Hand);
-        GameHost.Tap(Hand);
-        Assert.Contains(DataManager.Instance.HeroSelected.listEquip, e => e.shortCode == "common_novicesword");
         GameHost.Tap("UIMainMenu/UISelectHero/btnBack");
         GameHost.Wait(3);
         GameHost.Tap(Hand);
         GameHost.Wait(2);
-        WinTheMapTheHandPointsAt(1);
-        Assert.Equal(15, DataManager.Instance.TutorialChap);
-    }
-
-    [Fact]
-    public void AtChapter17TheHandLeadsToLearnTheLockedSkill2AndPutItInASlot()
-    {
-        StartWith(17, data =>
-        {
-            var hero = data["GET_ALL_HEROES_OF_PLAYER"]["detailUsingHero"];
-            hero["attribute"]["levelUpgrade"] = 2;
-            hero["skill"][1]["StatusLock"] = hero["skill"][1]["Slot"] = 0;
-            data["UNLOCK_SKILL"]["skill"]["SkillID"] = data["UNLOCK_SKILL"]["nextSkill"]["SkillID"] = "AsheSkill2";
-        });
+        WinTheMapTheHandPointsAt(2);
+        Assert.Equal(17, DataManager.Instance.TutorialChap);
+        GameHost.Tap("UIGamePlayController/UIEndGame/Victory/ListButtonVictoryCampain/btnVictoryHome");
+        Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveScene == 1, 30));
         GameHost.Wait(3);
         NextMenuLines(1);
         GameHost.Tap(Hand);
@@ -184,5 +141,24 @@ public class TutorialTests
         Assert.Equal(19, DataManager.Instance.TutorialChap);
         Assert.Equal("AsheSkill2", UIMainMenu.Instance.UISelectHero.listSlotSkill2[1].SkillID);
         Assert.False(UIMainMenu.Instance.uiTutorial.hand.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void AtChapter14TheHandEquipsTheNoviceSwordAndLeadsToMap2WhoseVictoryIsChapter15()
+    {
+        Play.Start(14);
+        GameHost.Wait(3);
+        GameHost.Tap("UIMainMenu/BottomLeftObject/BtnHero");
+        GameHost.Wait(3);
+        GameHost.Tap("UIMainMenu/UISelectHero/UIEquipment/Weapon");
+        GameHost.Tap(Hand);
+        GameHost.Tap(Hand);
+        Assert.Contains(DataManager.Instance.HeroSelected.listEquip, e => e.shortCode == "common_novicesword");
+        GameHost.Tap("UIMainMenu/UISelectHero/btnBack");
+        GameHost.Wait(3);
+        GameHost.Tap(Hand);
+        GameHost.Wait(2);
+        WinTheMapTheHandPointsAt(1);
+        Assert.Equal(15, DataManager.Instance.TutorialChap);
     }
 }
