@@ -60,9 +60,10 @@ public static class Scenes
                 data.dataTutorial.SpritesLoading = new[] { new Sprite(), new Sprite(), new Sprite(), new Sprite() };
                 TutorialTexts(data.dataTutorial);
                 HeroUiResources(data.uiResource);
-                // The tutorial's hero (DataManager.OnGetDataTutorial): Ashe at level 1.
+                // The tutorial's hero (DataManager.OnGetDataTutorial): Ashe at level 1, whose shots bring the tutorial's
+                // dragon (10000 hp) down in some twenty hits.
                 data.config_default_hero = "{\"type\":\"Ashe\",\"Name\":\"Ashe\",\"level\":1,\"numberSlotSkill\":3,\"RangeAtk\":4,"
-                    + "\"heroParameter\":{\"Name\":\"Ashe\",\"HeroClass\":\"Archer\",\"levelHero\":1,\"MinDamage\":30,\"MaxDamage\":40,"
+                    + "\"heroParameter\":{\"Name\":\"Ashe\",\"HeroClass\":\"Archer\",\"levelHero\":1,\"MinDamage\":400,\"MaxDamage\":500,"
                     + "\"Hp\":600,\"Def\":5,\"DefRegen\":1,\"Agi\":100,\"Crit\":10,\"CritValue\":1.5,\"Mana\":100,\"ManaRegen\":2,"
                     + "\"SeekRange\":4,\"BulletSpeed\":10}}";
                 // Settings: the avatars' art, "<avatarId>_on" and "_off".

@@ -25,8 +25,11 @@ public class TutorialTests
         Assert.True(Play.Shows("txtDialog = The dragon is here!"));
         NextLines(2);
         Assert.Equal(1f, Time.timeScale);
-        GameHost.Call("BossDragonTutorial.Onhit", "10000", "true");
-        GameHost.Wait(1);
+        for (int i = 0; i < 60 && Time.timeScale > 0; i++)
+        {
+            GameHost.Tap("UIGamePlayController/BottomRight/BtnAttack");
+            GameHost.Wait(0.5f);
+        }
         Assert.Equal(0f, Time.timeScale);
         Assert.True(Play.Shows("txtDialog = It is weakened..."));
         NextLines(2);
