@@ -109,6 +109,25 @@ public class TutorialTests
     }
 
     [Fact]
+    public void AtChapter14TheHandEquipsTheNoviceSwordAndLeadsToMap2WhoseVictoryIsChapter15()
+    {
+        Play.Start(14);
+        GameHost.Wait(3);
+        GameHost.Tap("UIMainMenu/BottomLeftObject/BtnHero");
+        GameHost.Wait(3);
+        GameHost.Tap("UIMainMenu/UISelectHero/UIEquipment/Weapon");
+        GameHost.Tap(Hand);
+        GameHost.Tap(Hand);
+        Assert.Contains(DataManager.Instance.HeroSelected.listEquip, e => e.shortCode == "common_novicesword");
+        GameHost.Tap("UIMainMenu/UISelectHero/btnBack");
+        GameHost.Wait(3);
+        GameHost.Tap(Hand);
+        GameHost.Wait(2);
+        WinTheMapTheHandPointsAt(1);
+        Assert.Equal(15, DataManager.Instance.TutorialChap);
+    }
+
+    [Fact]
     public void AtChapter15TheHandLeadsThroughTheUpgradeMap3AndSkill2ToTheTutorialsEnd()
     {
         Play.Start(15);
@@ -144,24 +163,5 @@ public class TutorialTests
         Assert.Equal(19, DataManager.Instance.TutorialChap);
         Assert.Equal("AsheSkill2", UIMainMenu.Instance.UISelectHero.listSlotSkill2[1].SkillID);
         Assert.False(UIMainMenu.Instance.uiTutorial.hand.gameObject.activeSelf);
-    }
-
-    [Fact]
-    public void AtChapter14TheHandEquipsTheNoviceSwordAndLeadsToMap2WhoseVictoryIsChapter15()
-    {
-        Play.Start(14);
-        GameHost.Wait(3);
-        GameHost.Tap("UIMainMenu/BottomLeftObject/BtnHero");
-        GameHost.Wait(3);
-        GameHost.Tap("UIMainMenu/UISelectHero/UIEquipment/Weapon");
-        GameHost.Tap(Hand);
-        GameHost.Tap(Hand);
-        Assert.Contains(DataManager.Instance.HeroSelected.listEquip, e => e.shortCode == "common_novicesword");
-        GameHost.Tap("UIMainMenu/UISelectHero/btnBack");
-        GameHost.Wait(3);
-        GameHost.Tap(Hand);
-        GameHost.Wait(2);
-        WinTheMapTheHandPointsAt(1);
-        Assert.Equal(15, DataManager.Instance.TutorialChap);
     }
 }
