@@ -154,13 +154,7 @@ public class RequestData : MonoBehaviour
 
     public IEnumerator LoadPlayerDataAstrology(bool isWin)
     {
-        bool done = false;
-        Send(Event("LOAD_DATA_PLAYER"), (node) =>
-        {
-            LoadDataFromJson.Instance.SetDataPlayer(node);
-            done = true;
-        });
-        yield return new WaitUntil(() => done);
+        yield return LoadPlayerData(isWin);
         GetLevelAstrology();
     }
 

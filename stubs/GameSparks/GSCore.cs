@@ -40,11 +40,6 @@ namespace GameSparks.Core
         }
 
         public int? GetInt(string name) { double? d = Number(name); return d.HasValue ? (int)d.Value : (int?)null; }
-        public long? GetLong(string name)
-        {
-            if (data[name] is JValue v && v.Type == JTokenType.Integer) return Convert.ToInt64(v.Value, CultureInfo.InvariantCulture);
-            double? d = Number(name); return d.HasValue ? (long)d.Value : (long?)null;
-        }
         public float? GetFloat(string name) { double? d = Number(name); return d.HasValue ? (float)d.Value : (float?)null; }
 
         double? Number(string name)
@@ -55,14 +50,6 @@ namespace GameSparks.Core
         }
 
         public GSData GetGSData(string name) { return data[name] is JObject o ? new GSData(o) : null; }
-
-        public List<GSData> GetGSDataList(string name)
-        {
-            if (!(data[name] is JArray a)) return null;
-            var list = new List<GSData>();
-            foreach (JToken t in a) if (t is JObject o) list.Add(new GSData(o));
-            return list;
-        }
 
         /// <summary>The list's items: objects as GSData, lists as List&lt;object&gt;, other values as themselves.</summary>
         public List<object> GetObjectList(string name) { return data[name] is JArray a ? (List<object>)Plain(a) : null; }

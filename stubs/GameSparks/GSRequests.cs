@@ -44,11 +44,7 @@ namespace GameSparks.Api.Requests
         protected override AuthenticationResponse Wrap(GSData reply) { return new AuthenticationResponse(reply); }
     }
 
-    public class DeviceAuthenticationRequest : AuthenticationRequestBase<DeviceAuthenticationRequest>
-    {
-        public DeviceAuthenticationRequest SetDeviceId(string deviceId) { return Set("deviceId", deviceId); }
-        public DeviceAuthenticationRequest SetDisplayName(string displayName) { return Set("displayName", displayName); }
-    }
+    public class DeviceAuthenticationRequest : AuthenticationRequestBase<DeviceAuthenticationRequest> { }
 
     public class FacebookConnectRequest : AuthenticationRequestBase<FacebookConnectRequest>
     {

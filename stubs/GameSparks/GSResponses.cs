@@ -14,9 +14,7 @@ namespace GameSparks.Api.Responses
     {
         public AuthenticationResponse(GSData data) : base(data) { }
 
-        public string UserId { get { return response.GetString("userId"); } }
         public string DisplayName { get { return response.GetString("displayName"); } }
-        public bool? NewPlayer { get { string s = response.GetString("newPlayer"); return s == null ? (bool?)null : bool.Parse(s); } }
     }
 
     public class AroundMeLeaderboardResponse : GSTypedResponse

@@ -16,16 +16,6 @@ namespace UnityEngine.Events
             listeners.Add(call);
         }
 
-        public void RemoveListener(UnityAction call)
-        {
-            if (listeners != null) listeners.Remove(call);
-        }
-
-        public void RemoveAllListeners()
-        {
-            if (listeners != null) listeners.Clear();
-        }
-
         public void Invoke()
         {
             if (listeners == null) return;
@@ -52,16 +42,6 @@ namespace UnityEngine.Events
         {
             if (listeners == null) listeners = new List<UnityAction<T0>>();
             listeners.Add(call);
-        }
-
-        public void RemoveListener(UnityAction<T0> call)
-        {
-            if (listeners != null) listeners.Remove(call);
-        }
-
-        public void RemoveAllListeners()
-        {
-            if (listeners != null) listeners.Clear();
         }
 
         public void Invoke(T0 arg0)

@@ -88,7 +88,7 @@ namespace UnityEngine
     }
 
     // A download from this machine: it takes a few frames, then hands over the declared bundle or an error.
-    public class WWW : CustomYieldInstruction, IDisposable
+    public class WWW : CustomYieldInstruction
     {
         const int Frames = 3;
         readonly int startFrame = Time.frameCount;
@@ -110,6 +110,5 @@ namespace UnityEngine
             if (!resolved) { bundle = AssetBundle.Resolve(url); resolved = true; }
             return bundle;
         }
-        public void Dispose() { }
     }
 }

@@ -1,4 +1,5 @@
-// Stand-in for Unity's UnityEngine.Input: touches, keys and axes as the host sets them for the coming frame.
+// Stand-in for Unity's UnityEngine.Input: keys as the host presses them for the coming frame; the host
+// sends no touches and sets no axis (the joystick is dragged through its pointer handlers).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -8,9 +9,7 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position;
-        public Vector2 deltaPosition;
         public TouchPhase phase;
     }
 
@@ -18,21 +17,16 @@ namespace UnityEngine
     {
         static readonly List<Touch> touches = new List<Touch>();
         static readonly HashSet<KeyCode> keysUp = new HashSet<KeyCode>();
-        static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 
         public static int touchCount { get { return touches.Count; } }
         public static Touch GetTouch(int index) { return touches[index]; }
         public static bool GetKeyUp(KeyCode key) { return keysUp.Contains(key); }
-        public static float GetAxis(string axisName) { return axes.TryGetValue(axisName, out var v) ? v : 0f; }
+        public static float GetAxis(string axisName) { return 0f; }
 
         /// <summary>Host side: a key pressed and released in the coming frame.</summary>
         public static void PressKey(KeyCode key) { keysUp.Add(key); }
-        /// <summary>Host side: an axis value held until changed.</summary>
-        public static void SetAxis(string axisName, float value) { axes[axisName] = value; }
-        /// <summary>Host side: a touch for the coming frame.</summary>
-        public static void AddTouch(Touch touch) { touches.Add(touch); }
 
         internal static void EndFrame() { touches.Clear(); keysUp.Clear(); }
-        internal static void Clear() { EndFrame(); axes.Clear(); }
+        internal static void Clear() { EndFrame(); }
     }
 }

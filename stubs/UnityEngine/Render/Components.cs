@@ -4,7 +4,6 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         bool looping = true;
-        int particleCount;
 
         // Like Unity's, a handle whose setters write through to its particle system.
         public struct MainModule
@@ -21,21 +20,14 @@ namespace UnityEngine
 
         public MainModule main => new MainModule(this);
 
-        public void Clear(bool withChildren)
-        {
-            particleCount = 0;
-            if (!withChildren) return;
-            foreach (var ps in GetComponentsInChildren<ParticleSystem>())
-                if (ps != this) ps.particleCount = 0;
-        }
+        // Nothing is emitted, so there are no particles to clear.
+        public void Clear(bool withChildren) { }
     }
 
     public class Animator : Behaviour
     {
-        // The last trigger set; there is no state machine to consume it.
-        string lastTrigger;
-
-        public void SetTrigger(string name) { lastTrigger = name; }
+        // No state machine: a trigger set has nothing to drive.
+        public void SetTrigger(string name) { }
     }
 
     public class AudioSource : Behaviour
@@ -44,9 +36,8 @@ namespace UnityEngine
         public float volume = 1f;
         public bool loop;
         public bool mute;
-        bool playing;
-
-        public void Play() { playing = clip != null; }
+        // Nothing is played.
+        public void Play() { }
     }
 
     public class Camera : Behaviour

@@ -20,13 +20,8 @@ namespace UnityEngine
 
     public class LineRenderer : Renderer
     {
-        Vector3[] positions = new Vector3[2];
-
-        public void SetPosition(int index, Vector3 position)
-        {
-            if (index >= positions.Length) System.Array.Resize(ref positions, index + 1);
-            positions[index] = position;
-        }
+        // Nothing is drawn: the line's points are not kept.
+        public void SetPosition(int index, Vector3 position) { }
     }
 
     public class TrailRenderer : Renderer
