@@ -122,6 +122,7 @@ public static class Prefabs
         Add<Rigidbody2D>(soul);
         Add<CircleCollider2D>(soul).isTrigger = true;
         soul.AddComponent<EnemySoul>();
+        Add<CircleCollider2D>(resource.InGameItem).isTrigger = true;
         return resource;
     }
 
