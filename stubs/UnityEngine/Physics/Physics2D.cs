@@ -1,5 +1,6 @@
 // Stand-in for Unity's UnityEngine.Physics2D: circle/box queries and ray casts with layer masks, and the fixed-step
-// simulation that moves Rigidbody2Ds and sends trigger and collision messages from overlap tests.
+// simulation that moves Rigidbody2Ds, stops them at solid colliders without a body, and sends trigger and collision
+// messages from overlap tests.
 using System;
 using System.Collections.Generic;
 
@@ -75,9 +76,8 @@ namespace UnityEngine
 
         // ---- geometry ----
 
-        static bool Overlap(Shape2D a, Shape2D b)
+        static bool Overlap(Shape2D a, Shape2D b, float eps = 1e-4f)
         {
-            const float eps = 1e-4f;
             if (a.circle && b.circle)
             {
                 float r = a.radius + b.radius + eps;
@@ -137,11 +137,58 @@ namespace UnityEngine
 
         static Dictionary<(int, int), Contact> contacts = new Dictionary<(int, int), Contact>();
 
+        // Solid colliders within this distance touch (Unity's default contact offset), so a body stopped at one collides.
+        const float ContactOffset = 0.01f;
+
+        // A body's move since the last step (by its velocity or its transform) stops where its solid colliders would first
+        // overlap an enabled solid collider without a body that they did not overlap before.
+        static void Hold(Rigidbody2D rb, List<Collider2D> walls, List<Shape2D> wallShapes)
+        {
+            Vector3 to = rb.transform.position, from = rb.placed ? rb.lastPosition : to;
+            if (from == to) return;
+            var own = new List<Shape2D>();
+            foreach (var c in rb.GetComponentsInChildren<Collider2D>())
+                if (c.Live && !c.isTrigger && c.attachedRigidbody == rb) own.Add(c.WorldShape());
+            var ahead = new List<Shape2D>();
+            for (int i = 0; i < walls.Count; i++)
+                if (!Hits(own, (Vector2)(from - to), wallShapes[i])) ahead.Add(wallShapes[i]);
+            bool Blocked(float t) { return ahead.Exists(w => Hits(own, (Vector2)(from - to) * (1 - t), w)); }
+            if (!Blocked(1)) return;
+            float lo = 0, hi = 1;
+            for (int k = 0; k < 12; k++)
+            {
+                float mid = (lo + hi) / 2;
+                if (Blocked(mid)) hi = mid; else lo = mid;
+            }
+            rb.transform.position = Vector3.Lerp(from, to, lo);
+        }
+
+        static bool Hits(List<Shape2D> own, Vector2 shift, Shape2D wall)
+        {
+            foreach (var s in own)
+            {
+                var moved = s;
+                moved.center += shift;
+                if (Overlap(moved, wall)) return true;
+            }
+            return false;
+        }
+
         static void Step()
         {
             float dt = Time.fixedDeltaTime;
+            var walls = new List<Collider2D>();
+            var wallShapes = new List<Shape2D>();
+            foreach (var c in Object.FindObjectsOfType<Collider2D>())
+                if (c.Live && !c.isTrigger && c.attachedRigidbody == null) { walls.Add(c); wallShapes.Add(c.WorldShape()); }
             foreach (var rb in Object.FindObjectsOfType<Rigidbody2D>())
-                if (rb != null) rb.Move(dt);
+            {
+                if (rb == null) continue;
+                rb.Move(dt);
+                Hold(rb, walls, wallShapes);
+                rb.lastPosition = rb.transform.position;
+                rb.placed = true;
+            }
 
             // Colliders on a body first, so every pair with at least one body is (i, j > i) with i a body collider.
             var colliders = new List<Collider2D>();
@@ -165,8 +212,8 @@ namespace UnityEngine
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
                     if (j < bodyCount && bodies[i] == bodies[j]) continue;
-                    if (!Overlap(shapes[i], shapes[j])) continue;
                     Collider2D a = colliders[i], b = colliders[j];
+                    if (!Overlap(shapes[i], shapes[j], a.isTrigger || b.isTrigger ? 1e-4f : ContactOffset)) continue;
                     if (a.GetInstanceID() > b.GetInstanceID()) { var t = a; a = b; b = t; }
                     now[(a.GetInstanceID(), b.GetInstanceID())] = new Contact { a = a, b = b, trigger = a.isTrigger || b.isTrigger };
                 }

@@ -13,6 +13,10 @@ namespace UnityEngine
         public Vector2 velocity;
         Vector2 pendingForce;
 
+        // Where the last physics step left the body, from which Physics2D holds its next move.
+        internal Vector3 lastPosition;
+        internal bool placed;
+
         // A continuous force, applied over the next fixed step.
         public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force) { pendingForce += force; }
 
