@@ -1,5 +1,7 @@
 using System;
+using System.IO;
 using System.Linq;
+using GameSparks.Core;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -61,7 +63,8 @@ public class MapObjectTests
         var tree = Object.FindObjectOfType<ExplosionTree>();
         for (int i = 0; i < 4; i++) { GameHost.Tap(Attack); GameHost.Wait(1); }
         Assert.True(tree.BurnEffect30.activeSelf || tree.BurnEffect60.activeSelf);
-        Assert.True(EngineLoop.RunUntil(() => { GameHost.Tap(Attack); return Object.FindObjectOfType<ExplosionTree>() == null; }, 20));
+        for (int i = 0; i < 10; i++) { GameHost.Tap(Attack); GameHost.Wait(1); }
+        Assert.Null(Object.FindObjectOfType<ExplosionTree>());
     }
 
     [Fact]
@@ -176,5 +179,33 @@ public class MapObjectTests
         StartOnRow(1);
         Walk(100, 0, 3.2f);
         Assert.Equal(0.5f, Object.FindObjectOfType<Grass>().GetComponent<SpriteRenderer>().color.a);
+    }
+
+    [Fact]
+    public void TheBossWallsHoldTheHeroUntilTheBossDiesAndItsDropIsPickedUpAndCountedAtTheVictory()
+    {
+        // A returning player whose hero in use hits hard enough to bring the dragon down in a few shots.
+        var data = Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(GameSparksServer.DataPath));
+        var stats = data["GET_ALL_HEROES_OF_PLAYER"]["detailUsingHero"]["attribute"]["hero"];
+        stats["MinDmg"] = stats["MaxDmg"] = 1000;
+        var file = Path.Combine(Path.GetTempPath(), "server-" + Guid.NewGuid() + ".json");
+        File.WriteAllText(file, data.ToString());
+        Environment.SetEnvironmentVariable(GameSparksServer.DataFileVariable, file);
+        hero = PlayLevel.Start(9, "Boss1");
+        Walk(0, 100, 5.5f);
+        GameHost.Wait(3);
+        Walk(100, 0, 0.6f);
+        Walk(0, 100, 3);
+        Assert.True(hero.transform.position.y < 24.5f);
+        Walk(-100, 0, 0.6f);
+        Walk(0, -100, 0.3f);
+        for (int i = 0; i < 5; i++) { GameHost.Tap(Attack); GameHost.Wait(1); }
+        Assert.True(Play.Shows("txtBossHP = 0/"));
+        Walk(0, -100, 1.5f);
+        Walk(0, 100, 3);
+        GameHost.Wait(5);
+        GameHost.Tap("UIGamePlayController/UIEndGame/UILevelUp/btnLevelUpOk");
+        GameHost.Wait(5);
+        Assert.True(Play.Shows("txtVictoryGold = 10"));
     }
 }
