@@ -1,7 +1,8 @@
 // The campaign maps of the map bundles 1 to 3: each map prefab built from the server's map data (GET_LEVEL_CAMPAIGN) when
 // it is loaded. The hero comes in at the origin; up the map stand the enemy camp with a wave a creep type of the map, its
 // walls, then on boss maps the boss camp of the boss the data names with its walls, and last the victory port, which
-// opens once every camp is passed (at once on a map without creeps).
+// opens once every camp is passed (at once on a map without creeps); that way is closed at its sides and top. The map
+// objects stand on the first three maps, beside and below the start.
 using System;
 using System.Collections.Generic;
 using Spine.Unity;
