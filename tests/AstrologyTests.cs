@@ -12,13 +12,7 @@ public class AstrologyTests
     /// <summary>Boots a player whose LOAD_DATA_PLAYER reply has these fields changed and opens the astrology panel.</summary>
     static UIAstrology Open(string player = "{}")
     {
-        var data = JObject.Parse(File.ReadAllText(GameSparksServer.DataPath));
-        ((JObject)data["LOAD_DATA_PLAYER"]).Merge(JObject.Parse(player));
-        var file = Path.Combine(Path.GetTempPath(), "server-" + Guid.NewGuid() + ".json");
-        File.WriteAllText(file, data.ToString());
-        Environment.SetEnvironmentVariable(GameSparksServer.DataFileVariable, file);
-        try { Play.Start(); }
-        finally { Environment.SetEnvironmentVariable(GameSparksServer.DataFileVariable, null); }
+        Play.StartWithServer(data => ((JObject)data["LOAD_DATA_PLAYER"]).Merge(JObject.Parse(player)));
         GameHost.Tap("UIMainMenu/BottomLeftObject/BtnAstrology");
         GameHost.Wait(2);
         return UIAstrology.Instance;

@@ -25,6 +25,18 @@ public static class Play
         GameHost.Start(offline ? 20f : 120f);
     }
 
+    /// <summary>Boots as Start does, the server answering from a temporary copy of its data file that `change` alters.</summary>
+    public static void StartWithServer(Action<Newtonsoft.Json.Linq.JObject> change)
+    {
+        var data = Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(GameSparksServer.DataPath));
+        change(data);
+        var file = Path.Combine(Path.GetTempPath(), "server-" + Guid.NewGuid() + ".json");
+        File.WriteAllText(file, data.ToString());
+        Environment.SetEnvironmentVariable(GameSparksServer.DataFileVariable, file);
+        try { Start(); }
+        finally { Environment.SetEnvironmentVariable(GameSparksServer.DataFileVariable, null); }
+    }
+
     public static bool Shows(string text) { return GameHost.Screen().Any(l => l.Contains(text)); }
 
     public static bool Sent(string key) { return GameSparksServer.Requests.Any(r => r.Key == key); }
@@ -36,17 +48,12 @@ public static class PlayLevel
     /// (a boss among them on a boss map), opens the campaign, starts that map and runs until the hero is in.</summary>
     public static HeroController Start(int map, params string[] enemies)
     {
-        var data = Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(GameSparksServer.DataPath));
-        data["GET_LEVEL_CAMPAIGN"] = Newtonsoft.Json.Linq.JObject.FromObject(new System.Collections.Generic.Dictionary<string, object> { ["0"] = new
+        Play.StartWithServer(data => data["GET_LEVEL_CAMPAIGN"] = Newtonsoft.Json.Linq.JObject.FromObject(
+            new System.Collections.Generic.Dictionary<string, object> { ["0"] = new
         {
             TotalLevel = 44, levels = new { level = map + 1, stars = 0, exp = 10, Stamina = 5, Chapter = ToolsHelper.GetMapChapter(map),
                 isWin = 0, TypeEnemy = enemies, Item = new[] { "gold_100" }, BonusBasic = new[] { "gold_100" }, FirstBonus = new[] { "gold_200" } }
-        } });
-        var file = Path.Combine(Path.GetTempPath(), "server-" + Guid.NewGuid() + ".json");
-        File.WriteAllText(file, data.ToString());
-        Environment.SetEnvironmentVariable(GameSparksServer.DataFileVariable, file);
-        try { Play.Start(); }
-        finally { Environment.SetEnvironmentVariable(GameSparksServer.DataFileVariable, null); }
+        } }));
         GameHost.Tap("UIMainMenu/BottomLeftObject/BtnCampaign");
         GameHost.Wait(2);
         GameHost.Call("UICampaign.LoadMap", map.ToString());
