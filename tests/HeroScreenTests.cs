@@ -14,18 +14,19 @@ public class HeroScreenTests
 
     static int Count(string key) { return GameSparksServer.Requests.Count(r => r.Key == key); }
 
-    static void OpenHeroScreen()
+    /// <summary>Boots a returning player, the server's data file changed by `server` if given, and opens the hero screen.</summary>
+    static void OpenHeroScreen(System.Action<JObject> server = null)
     {
-        Play.Start();
+        if (server == null) Play.Start();
+        else Play.StartWithServer(server);
         GameHost.Tap("UIMainMenu/BottomLeftObject/BtnHero");
         GameHost.Wait(1.5f);
     }
 
-    // The list buttons are clones of one prefab with one name: the one to tap is named after its hero.
+    // The list buttons are clones of one prefab with one name: the one to tap is found by its place in the list.
     static void TapHero(HERO_TYPE type)
     {
-        Hero.listHero.Find(b => b.type == type).name = type.ToString();
-        GameHost.Tap(Panel + "ParentListHero/" + type);
+        GameHost.Tap(Panel + "ParentListHero/" + Hero.PrefabUiHero.name + "(Clone)#" + Hero.listHero.FindIndex(b => b.type == type));
     }
 
     // The server's detail of Graves: the stored Ashe reply under Graves' name.
@@ -122,8 +123,7 @@ public class HeroScreenTests
     [InlineData("btnPromoteHero", "goldRequiredPromote", 0, null)]
     public void UpgradeAndPromoteAreCheckedLocallyBeforeAnythingIsSent(string button, string field, long value, string popup)
     {
-        OpenHeroScreen();
-        typeof(HeroUsingModel).GetField(field).SetValue(DataManager.Instance.HeroSelected, value);
+        OpenHeroScreen(data => data["GET_ALL_HEROES_OF_PLAYER"]["detailUsingHero"]["required"][field] = value);
         GameHost.Tap(Panel + button);
         GameHost.Wait(0.1f);
         Assert.False(Play.Sent("UPGRADE_HERO") || Play.Sent("PROMOTE_HERO"));
@@ -235,7 +235,7 @@ public class HeroScreenTests
     [Fact]
     public void SkillUpgradeWithoutPiecesDoesNothingAndWithoutGoldShowsThePopup()
     {
-        OpenHeroScreen();
+        OpenHeroScreen(data => data["LOAD_DATA_PLAYER"]["player_Data"]["Gold"] = 50);
         GameHost.Tap(Panel + "TabSkill");
         var reply = JObject.Parse(File.ReadAllText(GameSparksServer.DataPath))["GET_DETAIL_SKILL"];
         reply["requirePiece"] = 5;
@@ -246,8 +246,7 @@ public class HeroScreenTests
         Assert.False(UIMainMenu.Instance.DialogYesNo.activeSelf);
 
         GameSparksServer.SetReply("GET_DETAIL_SKILL", null);
-        DataManager.Instance.PlayerData.SetPlayerGold(50);
-        Hero.PanelSkillDetail.OnHide();
+        GameHost.Call("ShowInforSkill.OnHide");
         GameHost.Tap(Panel + "PanelSkill/Skill0/buttonInfo");
         GameHost.Wait(0.1f);
         GameHost.Tap(Detail + "BtnUpgrade");
