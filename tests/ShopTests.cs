@@ -69,19 +69,6 @@ public class ShopTests
         Assert.Equal("IAP_1", Detail());
     }
 
-    [Fact]
-    public void TheTransmuteScreensShopLinkOpensTheMaterialAndAsksToBuyIt()
-    {
-        Play.Start();
-        UIMainMenu.Instance.StartCoroutine(UIMainMenu.Instance.ShowShopFromTransmuteUI("common_ironore"));
-        GameHost.Wait(3);
-        Assert.Equal("common_ironore", Detail());
-        Assert.Equal("Buy common_ironore for 200 gold?", UIMainMenu.Instance.TxtDialogYesNo.text);
-        GameHost.Tap("UIMainMenu/DialogYesNo/btnYes");
-        Assert.Equal("1", GameSparksServer.Requests.Last().Attributes["number"].ToString());
-        Assert.Equal(800, DataManager.Instance.GetPlayerGold());
-    }
-
     static ItemIAP Pack(string shortCode)
     {
         GameHost.Tap("UIMainMenu/UIShopManager/TabIAP");

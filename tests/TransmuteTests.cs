@@ -145,7 +145,7 @@ public class TransmuteTests
     }
 
     [Fact]
-    public void AMaterialsShopLinkOpensTheShopAndAMaterialWithNoSourceSaysComingSoon()
+    public void AMaterialsShopLinkOpensTheShopOnItAndAsksToBuyItAndAMaterialWithNoSourceSaysComingSoon()
     {
         var t = OpenTransmute();
         GameHost.Tap(Panel + "NormalTransmuteParent/common_novicebow");
@@ -161,8 +161,13 @@ public class TransmuteTests
         GameHost.Wait(0.5f);
         Assert.False(t.materialDetail.comingSoon.activeSelf);
         GameHost.Tap(Panel + "panelToolTip/materialDetail/shopNavigate/goShop");
-        GameHost.Wait(2);
+        GameHost.Wait(3);
         Assert.True(UIMainMenu.Instance.UIShopManager.gameObject.activeSelf);
         Assert.Equal(TYPE_SHOP.TYPE_MATERIAL, UIMainMenu.Instance.CurrentTypeShop);
+        Assert.Equal("common_ironore", UIMainMenu.Instance.UIShopManager.NameDetail.text);
+        Assert.Equal("Buy common_ironore for 200 gold?", UIMainMenu.Instance.TxtDialogYesNo.text);
+        GameHost.Tap("UIMainMenu/DialogYesNo/btnYes");
+        Assert.Equal("1", GameSparksServer.Requests.Last().Attributes["number"].ToString());
+        Assert.Equal(800, DataManager.Instance.GetPlayerGold());
     }
 }
