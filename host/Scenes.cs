@@ -179,6 +179,9 @@ public static class Scenes
         inventory.TabButton = System.Array.ConvertAll(new[] { "0", "1", "2" },
             n => EngineLoop.NewObject(n, inventory.transform, typeof(UIButton), typeof(TabTopIventory)));
         Hide(inventory.PanelConfirmOpenChest.AddComponent<PanelUseChest>().txtNotEnoughKeyChest.gameObject);
+        // The sell panel's number field, wired in the inspector: a typed number is kept within what the player holds.
+        var sell = inventory.PanelSellItem.AddComponent<PanelSellItem>();
+        sell.Number.onValueChanged.AddListener(text => sell.OnValueChange());
 
         var shop = menu.UIShopManager;
         shop.ButtonTab = System.Array.ConvertAll(new[] { "TabCashShop", "TabIAP", "TabMaterial" },

@@ -63,7 +63,6 @@ public class InventoryTests
         for (int i = 0; i < 4; i++) GameHost.Tap("UIMainMenu/UIInventory/PanelSellItem/BtnNext");
         Assert.Equal("3", GameHost.Find("UIMainMenu/UIInventory/PanelSellItem/Number").GetComponent<InputField>().text);
         GameHost.Type("UIMainMenu/UIInventory/PanelSellItem/Number", "9");
-        GameHost.Call("PanelSellItem.OnValueChange");
         Assert.Equal("3", GameHost.Find("UIMainMenu/UIInventory/PanelSellItem/Number").GetComponent<InputField>().text);
         Assert.Equal("15", Text("UIMainMenu/UIInventory/PanelSellItem/txtPrice"));
     }
