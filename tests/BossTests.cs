@@ -74,16 +74,20 @@ public class BossTests
     }
 
     [Fact]
-    public void ABossTakesNoHitsWhileTheGameIsPaused()
+    public void ABossTakesNoHitsWhileTheHeroLiesDefeatedAndAgainOnceItIsRevived()
     {
-        EnterBossCamp(43, "Boss3");
+        var hero = EnterBossCamp(43, "Boss3");
         GameHost.Wait(2);
         var anubis = Object.FindObjectOfType<BossAnubis>();
-        GamePlayController.Instance.gameState = GAME_STATE.pause;
+        hero.transform.position = new Vector3(0, 21, 0);
+        Assert.True(EngineLoop.RunUntil(() => UIGamePlayController.Instance.DialogReborn.activeSelf, 120));
+        float hp = anubis.hp;
         anubis.Onhit(500);
-        Assert.Equal(8000, anubis.hp);
-        GamePlayController.Instance.gameState = GAME_STATE.playing;
+        Assert.Equal(hp, anubis.hp);
+        GameHost.Tap("UIGamePlayController/DialogReborn/btnDiamon");
+        GameHost.Wait(1.5f);
+        hp = anubis.hp;
         anubis.Onhit(500);
-        Assert.Equal(7500, anubis.hp);
+        Assert.Equal(hp - 500, anubis.hp);
     }
 }
