@@ -2,7 +2,7 @@
 // it is loaded. The hero comes in at the origin; up the map stand the enemy camp with a wave a creep type of the map, its
 // walls, then on boss maps the boss camp of the boss the data names with its walls, and last the victory port, which
 // opens once every camp is passed (at once on a map without creeps); that way is closed at its sides and top. The map
-// objects stand on the first three maps, beside and below the start.
+// objects stand on the first three maps, beside and below the start (and a coin up the way of the first).
 using System;
 using System.Collections.Generic;
 using Spine.Unity;
@@ -107,7 +107,10 @@ public static class MapPrefabs
         string[] bridge = { "idle:1", "break:0.5" };
         if (index == 0)
         {
-            // Traps that hurt; past the spikes the fountain heals.
+            // A coin on the way up; traps that hurt; past the spikes the fountain heals.
+            var coin = Put<InGameItemController>(map, "Coin", 0, 2, 0.3f, 0, false, "idle:1", "collect:0.5");
+            coin.tag = "IngameItem";
+            coin.igiModel = new InGameItemModel(INGAME_ITEM_TYPE.gold, 10);
             Put<TrapSpike>(map, "TrapSpike", -12, 0, 1, 1, true, "animation:1:on@0.3,off@0.8");
             Put<Fountain>(map, "Fountain", -18, 0, 1.5f, 1.5f, true, "idle:1", "idle_on:0.5", "idle_on_loop:1", "de_active:0.5",
                 "active:0.5").CoolDownDefault = 10;

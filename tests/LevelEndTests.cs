@@ -7,11 +7,21 @@ public class LevelEndTests
 {
     const string End = "UIGamePlayController/UIEndGame/";
 
-    /// <summary>Walks the hero down into the test map's victory gate.</summary>
+    /// <summary>Walks the hero up into the open victory port of map 1 (no creeps), over the coin on the way.</summary>
     static void WalkIntoTheGate()
     {
-        GameHost.Drag("UIGamePlayController/BottomLeft/joystick", 0, -100, 2f);
+        GameHost.Drag("UIGamePlayController/BottomLeft/joystick", 0, 100, 9f);
         GameHost.Wait(1);
+    }
+
+    /// <summary>Starts map 2 with this hero in use, its hp 40, walks it to the barrel and shoots: the blast kills it.</summary>
+    static HeroController DieInABlast(string hero = "Ashe")
+    {
+        var h = PlayLevel.Start(1, PlayLevel.Hero(hero, new { HP = 40 }));
+        GameHost.Drag("UIGamePlayController/BottomLeft/joystick", -100, -100, 3);
+        GameHost.Tap("UIGamePlayController/BottomRight/BtnAttack");
+        EngineLoop.RunUntil(() => h.OnGetPercentCurrentHP() == 0, 5);
+        return h;
     }
 
     static GameSparksServer.Request Last(string key)
@@ -22,8 +32,7 @@ public class LevelEndTests
     [Fact]
     public void ClearingTheLevelSendsTheResultShowsLevelUpAndVictoryAndNextGoesToTheNextMap()
     {
-        Level.Enter();
-        DataManager.Instance.ListDataMap[0].ListBonusBasicItem.Add(new DropItem("smallpotion", "2"));
+        PlayLevel.Start(0, data => data["GET_LEVEL_CAMPAIGN"]["0"]["levels"]["FirstBonus"] = new Newtonsoft.Json.Linq.JArray("smallpotion_2"));
         WalkIntoTheGate();
         var sent = Last("UPDATE_RESULT_CAMPAIGN").Attributes;
         Assert.Equal(1, System.Convert.ToInt32(sent["level"]));
@@ -34,12 +43,12 @@ public class LevelEndTests
         Assert.True(Play.Shows("txtLevelUpLevel = 2"));
         GameHost.Tap(End + "UILevelUp/btnLevelUpOk");
         GameHost.Wait(4);
-        Assert.True(Level.UI.Victory.activeInHierarchy);
+        Assert.True(PlayLevel.UI.Victory.activeInHierarchy);
         Assert.True(Play.Shows("txtVictoryGold = 10"));
         Assert.True(Play.Shows("txtVictoryCurrentExp = 10/200"));
         Assert.True(Play.Shows("txtVictoryHeroEXP = 10/150"));
         Assert.True(Play.Shows("VictoryUIItem(Clone)/number = 2"));
-        Assert.True(Level.UI.btnVictoryVideoAds.gameObject.activeInHierarchy);
+        Assert.True(PlayLevel.UI.btnVictoryVideoAds.gameObject.activeInHierarchy);
         GameHost.Tap(End + "Victory/ListButtonVictoryCampain/btnVictoryNext");
         Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveScene == 1, 10));
         Assert.Equal(1, GameManager.Instance.CurrentSelectedMap);
@@ -49,7 +58,7 @@ public class LevelEndTests
     [Fact]
     public void RestartSpendsTheMapsStaminaAndPlaysAgain()
     {
-        Level.Enter();
+        PlayLevel.Start(0);
         WalkIntoTheGate();
         GameHost.Tap(End + "UILevelUp/btnLevelUpOk");
         GameHost.Wait(3);
@@ -63,7 +72,7 @@ public class LevelEndTests
     [Fact]
     public void TheDoubleRewardVideoAddsItsGoldAndExp()
     {
-        Level.Enter();
+        PlayLevel.Start(0);
         WalkIntoTheGate();
         GameHost.Tap(End + "UILevelUp/btnLevelUpOk");
         GameHost.Wait(3);
@@ -81,27 +90,26 @@ public class LevelEndTests
     [InlineData(HERO_TYPE.Invoker)]
     public void TenDiamondsReviveTheDeadHeroAndPlayGoesOn(HERO_TYPE type)
     {
-        var hero = Level.Enter(type);
-        hero.OnHit(10000);
+        var hero = DieInABlast(type.ToString());
         GameHost.Wait(1.5f);
-        Assert.True(Level.UI.DialogReborn.activeSelf);
+        Assert.True(PlayLevel.UI.DialogReborn.activeSelf);
         GameHost.Tap("UIGamePlayController/DialogReborn/btnDiamon");
         GameHost.Wait(1.5f);
         Assert.Equal(-10, System.Convert.ToInt32(Last("UPDATE_DIAMOND").Attributes["diamond"]));
-        Assert.False(Level.UI.DialogReborn.activeSelf);
+        Assert.False(PlayLevel.UI.DialogReborn.activeSelf);
         Assert.Equal(GAME_STATE.playing, GamePlayController.Instance.gameState);
         Assert.True(hero.OnGetPercentCurrentHP() > 0.3f);
-        GameHost.Drag("UIGamePlayController/BottomLeft/joystick", 100, 0, 1);
-        Assert.True(hero.transform.position.x > 2);
+        var x = hero.transform.position.x;
+        GameHost.Drag("UIGamePlayController/BottomLeft/joystick", -100, 0, 1);
+        Assert.True(hero.transform.position.x < x - 2);
         GameHost.Wait(5);
-        Assert.False(Level.UI.UIEndGame.activeSelf);
+        Assert.False(PlayLevel.UI.UIEndGame.activeSelf);
     }
 
     [Fact]
     public void AWatchedVideoRevivesTheHero()
     {
-        var hero = Level.Enter();
-        hero.OnHit(10000);
+        var hero = DieInABlast();
         GameHost.Wait(1.5f);
         GameHost.Tap("UIGamePlayController/DialogReborn/btnVideos");
         GameHost.Wait(1.5f);
@@ -113,11 +121,10 @@ public class LevelEndTests
     [Fact]
     public void LettingTheOfferRunOutShowsGameOverSendsTheLossAndHomeReturns()
     {
-        var hero = Level.Enter();
-        hero.OnHit(10000);
+        DieInABlast();
         GameHost.Wait(8);
-        Assert.False(Level.UI.DialogReborn.activeSelf);
-        Assert.True(Level.UI.Lose.activeInHierarchy);
+        Assert.False(PlayLevel.UI.DialogReborn.activeSelf);
+        Assert.True(PlayLevel.UI.Lose.activeInHierarchy);
         Assert.Equal(0, System.Convert.ToInt32(Last("UPDATE_RESULT_CAMPAIGN").Attributes["result"]));
         GameHost.Tap(End + "Lose/ListButtonLoseCampain/btnLoseHome");
         Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveScene == 1, 10));
@@ -126,11 +133,11 @@ public class LevelEndTests
     [Fact]
     public void AWinOffLineIsQueuedAndSentAtTheNextStart()
     {
-        Level.Enter();
+        PlayLevel.Start(0);
         GameSparksServer.Offline = true;
         WalkIntoTheGate();
         Assert.False(Play.Sent("UPDATE_RESULT_CAMPAIGN"));
-        Assert.True(Level.UI.PosUpErrorNetWork.activeSelf);
+        Assert.True(PlayLevel.UI.PosUpErrorNetWork.activeSelf);
         var queued = PlayerPrefs.GetString("PP_SAVE_DATA_END_GAME");
         Assert.Contains("\"Result\":1", queued);
         Play.Start(savedPrefs: Newtonsoft.Json.JsonConvert.SerializeObject(new { PP_SAVE_DATA_END_GAME = queued }));

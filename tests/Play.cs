@@ -25,6 +25,18 @@ public static class Play
         GameHost.Start(offline ? 20f : 120f);
     }
 
+    /// <summary>Boots as Start does, the server answering from a temporary copy of its data file that `change` alters.</summary>
+    public static void StartWithServer(Action<Newtonsoft.Json.Linq.JObject> change)
+    {
+        var data = Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(GameSparksServer.DataPath));
+        change(data);
+        var file = Path.Combine(Path.GetTempPath(), "server-" + Guid.NewGuid() + ".json");
+        File.WriteAllText(file, data.ToString());
+        Environment.SetEnvironmentVariable(GameSparksServer.DataFileVariable, file);
+        try { Start(); }
+        finally { Environment.SetEnvironmentVariable(GameSparksServer.DataFileVariable, null); }
+    }
+
     public static bool Shows(string text) { return GameHost.Screen().Any(l => l.Contains(text)); }
 
     public static bool Sent(string key) { return GameSparksServer.Requests.Any(r => r.Key == key); }
@@ -34,24 +46,40 @@ public static class PlayLevel
 {
     /// <summary>Boots a returning player whose server holds one campaign level, map `map` with the given enemy types
     /// (a boss among them on a boss map), opens the campaign, starts that map and runs until the hero is in.</summary>
-    public static HeroController Start(int map, params string[] enemies)
+    public static HeroController Start(int map, params string[] enemies) { return Start(map, null, enemies); }
+
+    /// <summary>Starts as Start(map, enemies) does, the server's data changed first by `change` (see Hero).</summary>
+    public static HeroController Start(int map, Action<Newtonsoft.Json.Linq.JObject> change, params string[] enemies)
     {
-        var data = Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(GameSparksServer.DataPath));
-        data["GET_LEVEL_CAMPAIGN"] = Newtonsoft.Json.Linq.JObject.FromObject(new System.Collections.Generic.Dictionary<string, object> { ["0"] = new
+        Play.StartWithServer(data =>
         {
-            TotalLevel = 44, levels = new { level = map + 1, stars = 0, exp = 10, Stamina = 5, Chapter = ToolsHelper.GetMapChapter(map),
-                isWin = 0, TypeEnemy = enemies, Item = new[] { "gold_100" }, BonusBasic = new[] { "gold_100" }, FirstBonus = new[] { "gold_200" } }
-        } });
-        var file = Path.Combine(Path.GetTempPath(), "server-" + Guid.NewGuid() + ".json");
-        File.WriteAllText(file, data.ToString());
-        Environment.SetEnvironmentVariable(GameSparksServer.DataFileVariable, file);
-        try { Play.Start(); }
-        finally { Environment.SetEnvironmentVariable(GameSparksServer.DataFileVariable, null); }
+            data["GET_LEVEL_CAMPAIGN"] = Newtonsoft.Json.Linq.JObject.FromObject(new System.Collections.Generic.Dictionary<string, object> { ["0"] = new
+            {
+                TotalLevel = 44, levels = new { level = map + 1, stars = 0, exp = 10, Stamina = 5, Chapter = ToolsHelper.GetMapChapter(map),
+                    isWin = 0, TypeEnemy = enemies, Item = new[] { "gold_100" }, BonusBasic = new[] { "gold_100" }, FirstBonus = new[] { "gold_200" } }
+            } });
+            change?.Invoke(data);
+        });
         GameHost.Tap("UIMainMenu/BottomLeftObject/BtnCampaign");
         GameHost.Wait(2);
         GameHost.Call("UICampaign.LoadMap", map.ToString());
         EngineLoop.RunUntil(() => EngineLoop.ActiveScene == 2, 30);
         GameHost.Wait(3);
         return GamePlayController.Instance.CurrentHero;
+    }
+
+    public static UIGamePlayController UI { get { return UIGamePlayController.Instance; } }
+
+    /// <summary>A change of the server's data: the player's heroes with `hero` in Ashe's place, so it is the hero in use (with
+    /// Ashe's stats, these of them changed, and its own skills).</summary>
+    public static Action<Newtonsoft.Json.Linq.JObject> Hero(string hero, object stats = null)
+    {
+        return data =>
+        {
+            var heroes = data["GET_ALL_HEROES_OF_PLAYER"].ToString().Replace("Ashe", "#").Replace(hero, "Ashe").Replace("#", hero);
+            data["GET_ALL_HEROES_OF_PLAYER"] = Newtonsoft.Json.Linq.JObject.Parse(heroes);
+            if (stats != null) ((Newtonsoft.Json.Linq.JObject)data["GET_ALL_HEROES_OF_PLAYER"]["detailUsingHero"]["attribute"]["hero"])
+                .Merge(Newtonsoft.Json.Linq.JObject.FromObject(stats));
+        };
     }
 }
