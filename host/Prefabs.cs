@@ -48,7 +48,10 @@ public static class Prefabs
         head.loop = false;
         var region = Child(hero, "Region_Attack", typeof(SeekZoneController));
         Set(region.GetComponent<SeekZoneController>(), "targetEnemy", null);
-        Add<CircleCollider2D>(region).isTrigger = true;
+        // Radius 5: HeroController.SetUpHeroData scales the region by SeekRange / 5, so it reaches the hero's seek range.
+        var seek = Add<CircleCollider2D>(region);
+        seek.radius = 5f;
+        seek.isTrigger = true;
         Child(Child(hero, "Spell_Drag"), "Target");
         Add<SpriteRenderer>(Child(hero, "Spell_Direction"));
         Add<Rigidbody2D>(hero);
