@@ -133,7 +133,18 @@ public class RequestData : MonoBehaviour
                 .SetEventAttribute("stars", data.Star)
                 .SetEventAttribute("result", data.Result), (node) =>
         {
-            LoadDataFromJson.Instance.SetDataPlayer(node);
+            // The reply carries the player's figures after the result (as GamePlayController reads it), Chance after an astrology level.
+            PlayerDataModel player = DataManager.Instance.PlayerData;
+            player.Gold.set(node["player_Data"]["Gold"].AsInt);
+            player.Energy.set(node["CurrentStamina"].AsFloat);
+            player.MaxStamina = node["MaxStamina"].AsInt;
+            player.PlayerExp.set(node["player_Data"]["CurrentXP"].AsInt);
+            player.MaxEXP.set(node["player_Data"]["MaxXP"].AsInt);
+            player.Level.set(node["player_Data"]["Level"].AsInt);
+            if (node["Chance"] != null)
+            {
+                player.Chance.set(node["Chance"].AsInt);
+            }
         });
     }
 

@@ -44,6 +44,11 @@ public class BootTests
         Play.Start(savedPrefs: Newtonsoft.Json.JsonConvert.SerializeObject(new { PP_SAVE_DATA_END_GAME = queued }));
         Assert.Equal(2, GameSparksServer.Requests.FindAll(r => r.Key == "UPDATE_RESULT_CAMPAIGN").Count);
         Assert.Equal("[]", PlayerPrefs.GetString("PP_SAVE_DATA_END_GAME"));
+        // The replies keep the chances of LOAD_DATA_PLAYER, and its one stamina countdown runs.
+        GameHost.Tap("UIMainMenu/BottomLeftObject/BtnAstrology");
+        GameHost.Wait(61);
+        Assert.True(Play.Shows("txtChance = 2/2"));
+        Assert.Single(GameSparksServer.Requests.FindAll(r => r.Key == "UPDATE_STAMINA"));
     }
 }
 
