@@ -60,7 +60,7 @@ public class RequestData : MonoBehaviour
         return new LogEventRequest().SetEventKey(key);
     }
 
-    /// <summary>Copies the gold and diamond a reply carries into the player's data.</summary>
+    /// <summary>Copies the gold and diamond a reply carries into the player's data and the menu's figures.</summary>
     private void UpdateMoney(JSONNode node)
     {
         if (node["Gold"] != null)
@@ -70,6 +70,11 @@ public class RequestData : MonoBehaviour
         if (node["Diamond"] != null)
         {
             DataManager.Instance.PlayerData.SetPlayerDiamon(node["Diamond"].AsLong);
+        }
+        if (UIMainMenu.Instance != null)
+        {
+            UIMainMenu.Instance.OnUpdateGoldText();
+            UIMainMenu.Instance.OnUpdateDiamondText();
         }
     }
 
@@ -619,8 +624,6 @@ public class RequestData : MonoBehaviour
         Send(Event("SET_AVATAR").SetEventAttribute("avatarId", avatarID), (node) =>
         {
             UpdateMoney(node);
-            UIMainMenu.Instance.OnUpdateGoldText();
-            UIMainMenu.Instance.OnUpdateDiamondText();
             DataManager.Instance.PlayerData.avataType = avatarID;
             UIMainMenu.Instance.UISetting.RefreshUIAfterSetAvatar(avatarID);
         });

@@ -98,6 +98,7 @@ public class HeroScreenTests
         Assert.True(Play.Shows("LevelRequireGoldUpgrade = 800"));
         Assert.True(Play.Shows("HeroHP = 530"));
         Assert.Equal(700, GameManager.Instance.gold);
+        Assert.True(Play.Shows("UIMainMenu/txtGold = 700"));
         Assert.Equal(2, DataManager.Instance.HeroUsed.levelUpgrade);
     }
 

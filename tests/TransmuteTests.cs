@@ -73,7 +73,7 @@ public class TransmuteTests
         GameHost.Wait(0.5f);
         GameHost.Tap(Panel + "btnApply");
         GameHost.Wait(2);
-        Assert.Equal(900, DataManager.Instance.GetPlayerGold());
+        Assert.True(Play.Shows("UIMainMenu/txtGold = 900"));
         Assert.Equal(new[] { "1", "0" }, new[] { t.ListCurrentItems[0].text, t.ListCurrentItems[1].text });
         Assert.True(t.UITransmuteItemDetail.gameObject.activeSelf && t.EffectSucces.gameObject.activeSelf);
         Assert.Equal("common_novicebow", t.UITransmuteItemDetail.strName.text);
@@ -88,7 +88,7 @@ public class TransmuteTests
         Assert.True(Play.Sent("DELETE_COOLDOWN"));
         Assert.False(t.ModeNormal.activeSelf);
         Assert.Equal("00:00", t.CoolDownTime.text);
-        Assert.Equal(45, DataManager.Instance.GetPlayerDiamond());
+        Assert.True(Play.Shows("UIMainMenu/txtDiamond = 45"));
     }
 
     [Fact]
