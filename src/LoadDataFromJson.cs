@@ -74,6 +74,8 @@ public class LoadDataFromJson : MonoBehaviour
 
         RequestData.Instance.GetCashShop();
 
+        RequestData.Instance.GetInGameInventoryData();
+
         RequestData.Instance.GetListTransmuteNormal();
     }
 

@@ -41,9 +41,10 @@ public class ShopTests
     }
 
     [Fact]
-    public void BuyingWithGoldPaysItAndTheItemJoinsTheChestRow()
+    public void BuyingWithGoldPaysItAndTheChestRowCountsIt()
     {
         var shop = OpenShop();
+        Assert.Equal("3", shop.ParentChest.GetComponentInChildren<ItemChest>().Number.text);
         Tile("smallpotion").BtnBuy.OnPointerClick(null);
         Assert.Equal("Buy smallpotion for 100 gold?", UIMainMenu.Instance.TxtDialogYesNo.text);
         GameHost.Tap("UIMainMenu/DialogYesNo/btnYes");
@@ -51,7 +52,7 @@ public class ShopTests
         Assert.Equal("900", UIMainMenu.Instance.txtGold.text);
         var chest = Assert.Single(shop.ParentChest.GetComponentsInChildren<ItemChest>());
         Assert.Equal("smallpotion", chest.shortCode);
-        Assert.Equal("1", chest.Number.text);
+        Assert.Equal("4", chest.Number.text);
     }
 
     [Fact]
