@@ -26,8 +26,6 @@ public class UIMainMenu : MonoBehaviour, ISubcribeText
     public Text txtPlayerName;
     public Image PlayerAvatar;
     public Text txtPlayerLevel;
-    public Image PlayerExpBar;
-    public Text txtPlayerExp;
     public Text txtGold;
     public Text txtDiamond;
     public Text txtStamina;
@@ -144,8 +142,6 @@ public class UIMainMenu : MonoBehaviour, ISubcribeText
         txtPlayerName.text = DataManager.Instance.GetPlayerName();
         PlayerAvatar.sprite = GameManager.Instance.PlayerAvatar;
         txtPlayerLevel.text = DataManager.Instance.GetPlayerLevel().ToString();
-        PlayerExpBar.fillAmount = DataManager.Instance.GetPercentOfExp();
-        txtPlayerExp.text = DataManager.Instance.GetPlayerExpDisplay();
         OnUpdateGoldText();
         OnUpdateDiamondText();
         OnUpdateStaminaText();
