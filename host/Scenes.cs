@@ -162,8 +162,7 @@ public static class Scenes
     // Scene 1, the astrology panel: its level row prefab, a button whose image and first text grey out when locked.
     static void AstrologyPanel(UIAstrology astrology)
     {
-        var row = EngineLoop.NewPrefab("levelHoroPrf", typeof(Image), typeof(Button));
-        row.AddComponent<UIButton>();
+        var row = EngineLoop.NewPrefab("levelHoroPrf", typeof(Image), typeof(UIButton));
         row.AddComponent<LevelAstrologyDetail>();
         Object.DestroyImmediate(astrology.levelHoroPrf);
         astrology.levelHoroPrf = row;

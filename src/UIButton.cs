@@ -1,15 +1,15 @@
 /*
- * The game's button: a pointer click plays the click sound and runs the action given to
- * SetUpEvent. SuspendClick stops clicks; OnDisableButton/OnEnableButton only grey or restore the
- * look. The tutorial lifts buttons out of their panel; ReturnParent puts one back under the parent
- * it had at Awake.
+ * The game's button, a UnityEngine.UI.Button: a pointer click plays the click sound and runs the
+ * action given to SetUpEvent. Disabling it (as a Button) or SuspendClick stops clicks;
+ * OnDisableButton/OnEnableButton only grey or restore the look. The tutorial lifts buttons out of
+ * their panel; ReturnParent puts one back under the parent it had at Awake.
  */
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
-public class UIButton : MonoBehaviour, IPointerClickHandler
+public class UIButton : Button
 {
     /// <summary>The red dot shown by ShowNotification; a button may have none.</summary>
     public GameObject notification;
@@ -107,7 +107,7 @@ public class UIButton : MonoBehaviour, IPointerClickHandler
         }
     }
 
-    public void OnPointerClick(PointerEventData eventData)
+    public override void OnPointerClick(PointerEventData eventData)
     {
         // Unity's event system sends no click to a disabled component (callers set enabled).
         if (!enabled || isSuspend)

@@ -9,11 +9,12 @@ using Xunit;
 
 public class AstrologyTests
 {
-    /// <summary>Boots a player whose LOAD_DATA_PLAYER reply has these fields changed and opens the astrology panel.</summary>
-    static UIAstrology Open(string player = "{}")
+    /// <summary>Boots a player whose LOAD_DATA_PLAYER and GET_LEVEL_ASTROLOGY replies have these fields changed and opens the astrology panel.</summary>
+    static UIAstrology Open(string player = "{}", string levels = "{}")
     {
         var data = JObject.Parse(File.ReadAllText(GameSparksServer.DataPath));
         ((JObject)data["LOAD_DATA_PLAYER"]).Merge(JObject.Parse(player));
+        ((JObject)data["GET_LEVEL_ASTROLOGY"]).Merge(JObject.Parse(levels));
         var file = Path.Combine(Path.GetTempPath(), "server-" + Guid.NewGuid() + ".json");
         File.WriteAllText(file, data.ToString());
         Environment.SetEnvironmentVariable(GameSparksServer.DataFileVariable, file);
@@ -76,6 +77,16 @@ public class AstrologyTests
         Assert.Equal(MODE_GAME.ASTROLOGY, GlobalData.ModeGame);
         Assert.Equal("Astrology1", DataManager.Instance.CurrentMap.name);
         Assert.NotNull(MapAstrologyController.Instance);
+    }
+
+    [Fact]
+    public void ARowAboveThePlayersProgressIsGreyAndItsTapStartsNothing()
+    {
+        var astrology = Open("{\"player_Data\":{\"Stars\":5}}", "{\"LevelAstrologyID\":0}");
+        Assert.Equal(Color.grey, astrology.ListItem[1].GetComponent<Image>().color);
+        TapRow(1);
+        GameHost.Wait(3);
+        Assert.Equal(1, EngineLoop.ActiveScene);
     }
 
     [Fact]
