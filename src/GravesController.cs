@@ -154,6 +154,14 @@ public class GravesController : HeroController
 			UIGamePlayController.Instance.OnShowAllControllButton();
 			OnSetHeroAnimation(HERO_STATE.idle, true);
 			break;
+		case Animation_Fall:
+			currentHeroParameter.Hp = 0;
+			heroState = HERO_STATE.die;
+			GamePlayController.Instance.OnCurrentHeroDieInAbyss();
+			break;
+		case Animation_Die:
+			GamePlayController.Instance.OnCurrentHeroDie();
+			break;
 		}
 	}
 
@@ -196,9 +204,15 @@ public class GravesController : HeroController
 					return;
 				OnPlayAnimationBody (Animation_Hurt, false, true);
 				break;
+			case HERO_STATE.die:
+				OnPlayAnimationBody (Animation_Die, false, true);
+				break;
 			}
 
 			heroState = state;
+		} else if (state == HERO_STATE.reborn) {
+			heroState = HERO_STATE.income;
+			OnPlayAnimationBody (Animation_Income, false, true);
 		}
 	}
 	#endregion

@@ -79,6 +79,7 @@ public class LevelEndTests
     [InlineData(HERO_TYPE.Ashe)]
     [InlineData(HERO_TYPE.Garen)]
     [InlineData(HERO_TYPE.Invoker)]
+    [InlineData(HERO_TYPE.Graves)]
     public void TenDiamondsReviveTheDeadHeroAndPlayGoesOn(HERO_TYPE type)
     {
         var hero = Level.Enter(type);
@@ -110,10 +111,12 @@ public class LevelEndTests
         Assert.False(Play.Sent("UPDATE_DIAMOND"));
     }
 
-    [Fact]
-    public void LettingTheOfferRunOutShowsGameOverSendsTheLossAndHomeReturns()
+    [Theory]
+    [InlineData(HERO_TYPE.Ashe)]
+    [InlineData(HERO_TYPE.Graves)]
+    public void LettingTheOfferRunOutShowsGameOverSendsTheLossAndHomeReturns(HERO_TYPE type)
     {
-        var hero = Level.Enter();
+        var hero = Level.Enter(type);
         hero.OnHit(10000);
         GameHost.Wait(8);
         Assert.False(Level.UI.DialogReborn.activeSelf);
