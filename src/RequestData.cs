@@ -60,7 +60,7 @@ public class RequestData : MonoBehaviour
         return new LogEventRequest().SetEventKey(key);
     }
 
-    /// <summary>Copies the gold and diamond a reply carries into the player's data.</summary>
+    /// <summary>Copies the gold and diamond a reply carries into the player's data and the menu's figures.</summary>
     private void UpdateMoney(JSONNode node)
     {
         if (node["Gold"] != null)
@@ -70,6 +70,11 @@ public class RequestData : MonoBehaviour
         if (node["Diamond"] != null)
         {
             DataManager.Instance.PlayerData.SetPlayerDiamon(node["Diamond"].AsLong);
+        }
+        if (UIMainMenu.Instance != null)
+        {
+            UIMainMenu.Instance.OnUpdateGoldText();
+            UIMainMenu.Instance.OnUpdateDiamondText();
         }
     }
 
@@ -133,7 +138,18 @@ public class RequestData : MonoBehaviour
                 .SetEventAttribute("stars", data.Star)
                 .SetEventAttribute("result", data.Result), (node) =>
         {
-            LoadDataFromJson.Instance.SetDataPlayer(node);
+            // The reply carries the player's figures after the result (as GamePlayController reads it), Chance after an astrology level.
+            PlayerDataModel player = DataManager.Instance.PlayerData;
+            player.Gold.set(node["player_Data"]["Gold"].AsInt);
+            player.Energy.set(node["CurrentStamina"].AsFloat);
+            player.MaxStamina = node["MaxStamina"].AsInt;
+            player.PlayerExp.set(node["player_Data"]["CurrentXP"].AsInt);
+            player.MaxEXP.set(node["player_Data"]["MaxXP"].AsInt);
+            player.Level.set(node["player_Data"]["Level"].AsInt);
+            if (node["Chance"] != null)
+            {
+                player.Chance.set(node["Chance"].AsInt);
+            }
         });
     }
 
@@ -602,8 +618,6 @@ public class RequestData : MonoBehaviour
         Send(Event("SET_AVATAR").SetEventAttribute("avatarId", avatarID), (node) =>
         {
             UpdateMoney(node);
-            UIMainMenu.Instance.OnUpdateGoldText();
-            UIMainMenu.Instance.OnUpdateDiamondText();
             DataManager.Instance.PlayerData.avataType = avatarID;
             UIMainMenu.Instance.UISetting.RefreshUIAfterSetAvatar(avatarID);
         });

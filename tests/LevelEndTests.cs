@@ -88,6 +88,7 @@ public class LevelEndTests
     [InlineData(HERO_TYPE.Ashe)]
     [InlineData(HERO_TYPE.Garen)]
     [InlineData(HERO_TYPE.Invoker)]
+    [InlineData(HERO_TYPE.Graves)]
     public void TenDiamondsReviveTheDeadHeroAndPlayGoesOn(HERO_TYPE type)
     {
         var hero = DieInABlast(type.ToString());
@@ -118,10 +119,12 @@ public class LevelEndTests
         Assert.False(Play.Sent("UPDATE_DIAMOND"));
     }
 
-    [Fact]
-    public void LettingTheOfferRunOutShowsGameOverSendsTheLossAndHomeReturns()
+    [Theory]
+    [InlineData(HERO_TYPE.Ashe)]
+    [InlineData(HERO_TYPE.Graves)]
+    public void LettingTheOfferRunOutShowsGameOverSendsTheLossAndHomeReturns(HERO_TYPE type)
     {
-        DieInABlast();
+        DieInABlast(type.ToString());
         GameHost.Wait(8);
         Assert.False(PlayLevel.UI.DialogReborn.activeSelf);
         Assert.True(PlayLevel.UI.Lose.activeInHierarchy);
