@@ -47,6 +47,8 @@ public static class Scenes
         {
             case 0:
                 var login = Object.FindObjectOfType<UILogin>();
+                Under(login.PanelButton, login.BtnTouchToPlay);
+                Under(login.NetworkError, login.txtNetWork, login.btnNetworkErrorOk);
                 Hide(login.NetworkError);
                 Hide(login.PanelLoading);
                 // The data assets come from the config bundle (DataManager.LoadAsset); the loading screens' art is the scene's.
@@ -376,6 +378,8 @@ public static class Scenes
             ui.PlayerLevel.gameObject, ui.PlayerHp.gameObject, ui.PlayerMana.gameObject, ui.BuffCoolDownConten.gameObject);
         ui.imgStarCollect = new[] { New<Image>("Star1", ui.TopRight.transform), New<Image>("Star2", ui.TopRight.transform), New<Image>("Star3", ui.TopRight.transform) };
         Put(ui.TopRight, ui.txtGold.gameObject, ui.StarContain);
+        Put(ui.TextShow, ui.txtShow.gameObject);
+        Put(ui.enemyCount, ui.txtNumberEnemy.gameObject);
 
         var pause = ui.Pause;
         pause.BGMslider.onValueChanged.AddListener(pause.BGMsliderOnValueChange);

@@ -29,10 +29,11 @@ public class BootTests
     {
         Play.Start(offline: true);
         Assert.Equal(0, EngineLoop.ActiveScene);
-        var login = Object.FindObjectOfType<UILogin>();
-        Assert.True(login.NetworkError.activeSelf);
+        Assert.True(Play.Shows("UILogin/NetworkError/txtNetWork = " + Language.GetKey("DISCONNECT")));
+        Assert.Contains("hidden", Assert.Throws<System.ArgumentException>(() => GameHost.Tap("UILogin/PanelButton/BtnTouchToPlay")).Message);
         GameSparksServer.Offline = false;
-        GameHost.Tap("UILogin/btnNetworkErrorOk");
+        GameHost.Tap("UILogin/NetworkError/btnNetworkErrorOk");
+        Assert.False(Play.Shows("txtNetWork"));
         Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveScene == 1, 60f));
     }
 

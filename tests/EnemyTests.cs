@@ -78,6 +78,8 @@ public class EnemyTests
         Assert.True(FightUntil(() => Creeps().Any(c => c.name == "Kobold(Clone)")));
         Assert.True(FightUntil(() => EnemyCamp.IsAllCampPassed()));
         Assert.All(BarrierScript.GetListBarrierByID(1), w => Assert.False(w.GetComponent<BoxCollider2D>().enabled));
+        GameHost.Wait(1.5f);
+        Assert.False(Play.Shows("txtNumberEnemy") || Play.Shows("Next Wave is coming in"));
         Assert.True(TeleportScript.AllPort.Single(p => p.type == TELEPORT_TYPE.type_victory).Active);
         hero.transform.position = new Vector3(0, 27, 0);
         Assert.True(EngineLoop.RunUntil(() => GamePlayController.Instance.gameState == GAME_STATE.gameVictory, 5));
