@@ -11,15 +11,15 @@ using UnityEngine.UI;
 
 public static class GameHost
 {
-    /// <summary>Boots scene 0 and runs until it has left the login scene (or the time runs out).</summary>
-    public static void Start(float seconds = 120f, Action everySecond = null)
+    /// <summary>Boots the scene (0, login, by default) and runs until it has left it (or the time runs out).</summary>
+    public static void Start(float seconds = 120f, Action everySecond = null, int scene = 0)
     {
         EngineLoop.Reset();
         Bundles.Declare();
         EngineLoop.SceneBuilder = Scenes.Build;
         EngineLoop.SceneBuilt = Scenes.Built;
-        EngineLoop.LoadSceneNow(0);
-        for (float t = 0; t < seconds && EngineLoop.ActiveScene == 0; t++)
+        EngineLoop.LoadSceneNow(scene);
+        for (float t = 0; t < seconds && EngineLoop.ActiveScene == scene; t++)
         {
             EngineLoop.Run(1f);
             everySecond?.Invoke();

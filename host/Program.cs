@@ -1,4 +1,4 @@
-// The host's entry point: boots the game, then reads commands, one a line, until the input ends, printing what changed
+// The host's entry point: boots the game (or the scene its command line names), then reads commands, one a line, until the input ends, printing what changed
 // on screen after each.
 using System;
 using System.Collections.Generic;
@@ -21,10 +21,11 @@ public static class Program
         shown = now;
     }
 
-    public static int Main()
+    public static int Main(string[] args)
     {
-        Console.WriteLine("== booting scene 0");
-        GameHost.Start(everySecond: () => Show(false));
+        int boot = args.Length > 0 ? int.Parse(args[0]) : 0;
+        Console.WriteLine("== booting scene " + boot);
+        GameHost.Start(everySecond: () => Show(false), scene: boot);
         Console.WriteLine("== scene " + EngineLoop.ActiveScene);
         Show(false);
         string line;

@@ -30,11 +30,20 @@ public static class Scenes
                 Root("UIMainMenu", typeof(UIMainMenu));
                 Root("Fading", typeof(Fading));
                 Root("CountDownTime", typeof(CountDownTime));
+                Root("ResolutionUI", typeof(ResolutionUI));
                 break;
             case 2:
                 Root("SmoothCamera2D", typeof(SmoothCamera2D));
                 Root("UIGamePlayController", typeof(UIGamePlayController));
                 Root("GamePlayController", typeof(GamePlayController));
+                break;
+            case 3:
+                // The debug scene, which no code loads: its buttons call the debug requests.
+                Root("Debug", typeof(LoadingResource), typeof(TestGetDataGS));
+                break;
+            case 4:
+                // The loader scene, which no code loads: it loads the menu with its bar.
+                Root("LoadSceneMenu", typeof(LoadSceneMenu));
                 break;
         }
     }
@@ -80,10 +89,27 @@ public static class Scenes
                 CampaignPanel(Object.FindObjectOfType<UIMainMenu>());
                 TransmutePanel(Object.FindObjectOfType<UIMainMenu>().UITransmute);
                 TutorialButtons(Object.FindObjectOfType<UIMainMenu>());
+                // A screen twice as wide as high scales the home buttons and the panels they open.
+                var menu = Object.FindObjectOfType<UIMainMenu>();
+                Object.FindObjectOfType<ResolutionUI>().UIChange = new[] { menu.BottomLeftObject.transform, menu.UISelectHero.transform,
+                    menu.UICampaign.transform, menu.UIInventory.transform, menu.UIShopManager.transform, menu.UITransmute.transform,
+                    menu.UIAstrology.transform };
                 break;
             case 2:
                 Level(Object.FindObjectOfType<UIGamePlayController>(), Object.FindObjectOfType<GamePlayController>());
                 KeyRow(Object.FindObjectOfType<UIGamePlayController>());
+                break;
+            case 3:
+                var debug = Object.FindObjectOfType<TestGetDataGS>();
+                New<Button>("BtnInventory", debug.transform).onClick.AddListener(debug.InventoryBtnClick);
+                New<Button>("BtnHero", debug.transform).onClick.AddListener(debug.HeroBtnClick);
+                New<Button>("BtnAdd", debug.transform).onClick.AddListener(debug.AddBtnClick);
+                New<Button>("BtnEquip", debug.transform).onClick.AddListener(debug.EquipBtnClick);
+                break;
+            case 4:
+                var loader = Object.FindObjectOfType<LoadSceneMenu>();
+                Put(loader.LoadingBar, loader.LoadingText.gameObject, loader.slider.gameObject);
+                Hide(loader.LoadingBar);
                 break;
         }
     }

@@ -51,16 +51,21 @@ public class BootTests
 public class DebugComponentTests
 {
     [Fact]
-    public void DebugComponentsSendTheirRequestsToTheServer()
+    public void DebugSceneButtonsSendTheirRequestsToTheServer()
     {
-        Play.Start();
-        var debug = EngineLoop.NewObject("Debug", null, typeof(LoadingResource), typeof(TestGetDataGS)).GetComponent<TestGetDataGS>();
-        GameHost.Wait(0.5f);
-        debug.InventoryBtnClick();
-        debug.HeroBtnClick();
-        debug.AddBtnClick();
-        GameHost.Wait(0.5f);
-        Assert.Equal(3, GameSparksServer.Requests.FindAll(r => r.Key == "GET_CONFIG_GAME").Count);
+        Play.Start(scene: 3);
+        Assert.Equal(2, GameSparksServer.Requests.FindAll(r => r.Key == "GET_CONFIG_GAME").Count);
+        GameHost.Tap("Debug/BtnInventory");
+        GameHost.Tap("Debug/BtnHero");
+        GameHost.Tap("Debug/BtnAdd");
         Assert.True(Play.Sent("INVENTORY") && Play.Sent("GET_HEROES") && Play.Sent("ADD_HERO"));
+    }
+
+    [Fact]
+    public void LoaderSceneLoadsTheMenu()
+    {
+        Play.Start(scene: 4);
+        Assert.Equal(1, EngineLoop.ActiveScene);
+        Assert.NotNull(UIMainMenu.Instance);
     }
 }

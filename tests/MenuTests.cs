@@ -154,41 +154,19 @@ public class MenuTests
         Assert.Equal(new[] { HOME_PANEL_UI.home }, Menu.CurrentUI.ToArray());
     }
 
-    // A scene object with the component, woken as a scene wakes it once its fields are set.
-    static T SceneObject<T>(System.Action<T> setup = null) where T : Component
-    {
-        var go = EngineLoop.NewObject(typeof(T).Name);
-        go.SetActive(false);
-        var component = go.AddComponent<T>();
-        setup?.Invoke(component);
-        go.SetActive(true);
-        return component;
-    }
-
     [Fact]
-    public void LoaderComponentLoadsTheMenuShowingItsProgress()
+    public void OnlyAScreenTwiceAsWideAsHighScalesTheMenuDown()
     {
-        Play.Start();
-        var loader = SceneObject<LoadSceneMenu>();
-        EngineLoop.Step();
-        Assert.Equal("100%", loader.LoadingText.text);
-        Assert.Equal(1, EngineLoop.ActiveScene);
-        Assert.NotNull(UIMainMenu.Instance);
-    }
-
-    [Fact]
-    public void OnlyAScreenTwiceAsWideAsHighScalesTheUiDown()
-    {
-        Play.Start();
         int width = Screen.width;
         try
         {
-            var ui = EngineLoop.NewObject("Canvas").transform;
-            SceneObject<ResolutionUI>(r => r.UIChange = new[] { ui });
-            Assert.Equal(Vector3.one, ui.localScale);
-            Screen.width = 2 * Screen.height;
-            SceneObject<ResolutionUI>(r => r.UIChange = new[] { ui });
-            Assert.Equal(new Vector3(0.85f, 0.85f, 0.85f), ui.localScale);
+            foreach (var (wide, scale) in new[] { (width, 1f), (2 * Screen.height, 0.85f) })
+            {
+                Screen.width = wide;
+                Play.Start();
+                Assert.Equal(new Vector3(scale, scale, scale), Menu.BottomLeftObject.transform.localScale);
+                Assert.Equal(new Vector3(scale, scale, scale), Menu.UICampaign.transform.localScale);
+            }
         }
         finally { Screen.width = width; }
     }

@@ -9,8 +9,8 @@ using UnityEngine;
 
 public static class Play
 {
-    /// <summary>Boots the game for a player at the given tutorial chapter (0: a new player).</summary>
-    public static void Start(int tutorialChap = int.MaxValue, bool offline = false, string savedPrefs = null)
+    /// <summary>Boots the game (or the given scene) for a player at the given tutorial chapter (0: a new player).</summary>
+    public static void Start(int tutorialChap = int.MaxValue, bool offline = false, string savedPrefs = null, int scene = 0)
     {
         var prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json");
         var values = new Newtonsoft.Json.Linq.JObject();
@@ -22,7 +22,7 @@ public static class Play
         Debug.Quiet = true;
         GameSparksServer.Reset();
         GameSparksServer.Offline = offline;
-        GameHost.Start(offline ? 20f : 120f);
+        GameHost.Start(offline ? 20f : 120f, scene: scene);
     }
 
     public static bool Shows(string text) { return GameHost.Screen().Any(l => l.Contains(text)); }
