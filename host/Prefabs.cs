@@ -48,7 +48,10 @@ public static class Prefabs
         head.loop = false;
         var region = Child(hero, "Region_Attack", typeof(SeekZoneController));
         Set(region.GetComponent<SeekZoneController>(), "targetEnemy", null);
-        Add<CircleCollider2D>(region).isTrigger = true;
+        // The seek zone at scale 1 holds a seek range of 5: HeroController.SetUpHeroData scales it by SeekRange / 5.
+        var zone = Add<CircleCollider2D>(region);
+        zone.isTrigger = true;
+        zone.radius = 5;
         Child(Child(hero, "Spell_Drag"), "Target");
         Add<SpriteRenderer>(Child(hero, "Spell_Direction"));
         Add<Rigidbody2D>(hero);
