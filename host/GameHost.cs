@@ -15,6 +15,7 @@ public static class GameHost
     public static void Start(float seconds = 120f, Action everySecond = null, int scene = 0)
     {
         EngineLoop.Reset();
+        touched = null;
         Bundles.Declare();
         EngineLoop.SceneBuilder = Scenes.Build;
         EngineLoop.SceneBuilt = Scenes.Built;
@@ -56,23 +57,37 @@ public static class GameHost
         return new PointerEventData(null) { position = position };
     }
 
-    /// <summary>Presses and releases the button or pointer handler on the object at the path.</summary>
+    // The object the finger is over: a touch enters it, and exits the one it was over before.
+    static GameObject touched;
+
+    static void Enter(GameObject go, PointerEventData at)
+    {
+        if (touched == go) return;
+        if (touched != null) foreach (var h in touched.GetComponents<IPointerExitHandler>()) h.OnPointerExit(at);
+        touched = go;
+        if (go != null) foreach (var h in go.GetComponents<IPointerEnterHandler>()) h.OnPointerEnter(at);
+    }
+
+    /// <summary>Touches (entering it), presses and releases the button or pointer handler on the object at the path.</summary>
     public static void Tap(string path)
     {
         var go = Need(path);
         if (!go.activeInHierarchy) throw new ArgumentException(path + " is hidden");
         var at = Pointer(new Vector2(go.transform.position.x, go.transform.position.y));
+        Enter(go, at);
         foreach (var h in go.GetComponents<IPointerDownHandler>()) h.OnPointerDown(at);
         foreach (var h in go.GetComponents<IPointerUpHandler>()) h.OnPointerUp(at);
         foreach (var h in go.GetComponents<IPointerClickHandler>()) h.OnPointerClick(at);
         EngineLoop.Step();
     }
 
-    /// <summary>Holds and drags the handler at the path by (dx, dy) for the given seconds, then lets go.</summary>
-    public static void Drag(string path, float dx, float dy, float seconds)
+    /// <summary>Holds and drags the handler at the path by (dx, dy) for the given seconds, then lets go; over an object at
+    /// the path `over` if given, which the finger enters before the release and exits after.</summary>
+    public static void Drag(string path, float dx, float dy, float seconds, string over = null)
     {
         var go = Need(path);
         var start = new Vector2(go.transform.position.x, go.transform.position.y);
+        Enter(go, Pointer(start));
         foreach (var h in go.GetComponents<IPointerDownHandler>()) h.OnPointerDown(Pointer(start));
         for (float t = 0; t < seconds; t += EngineLoop.FrameLength)
         {
@@ -81,7 +96,9 @@ public static class GameHost
             foreach (var h in go.GetComponents<IDragHandler>()) h.OnDrag(p);
             EngineLoop.Step();
         }
+        if (over != null) Enter(Need(over), Pointer(start + new Vector2(dx, dy)));
         foreach (var h in go.GetComponents<IPointerUpHandler>()) h.OnPointerUp(Pointer(start + new Vector2(dx, dy)));
+        if (over != null) Enter(null, Pointer(start + new Vector2(dx, dy)));
         EngineLoop.Step();
     }
 
@@ -159,7 +176,7 @@ public static class GameHost
             case "tap": Tap(words[1]); break;
             case "call": Call(words[1], words.Skip(2).ToArray()); break;
             case "type": Type(words[1], string.Join(" ", words.Skip(2))); break;
-            case "drag": Drag(words[1], F(2), F(3), F(4)); break;
+            case "drag": Drag(words[1], F(2), F(3), F(4), words.Length > 5 ? words[5] : null); break;
             case "key": Key(words[1]); break;
             case "wait": Wait(F(1)); break;
             case "screen": break;

@@ -188,6 +188,15 @@ public class LevelPlayTests
     }
 
     [Fact]
+    public void AnAimedSkillDroppedOnTheCancelButtonIsNotCast()
+    {
+        var hero = Level.Enter();
+        GameHost.Drag("UIGamePlayController/BottomRight/BtnSkill3", 100, 0, 0.5f, "UIGamePlayController/BottomRight/btnCancelSkill");
+        Assert.Equal(0, hero.cooldownSkill[2]);
+        Assert.False(Level.UI.btnCancelSkill.gameObject.activeSelf);
+    }
+
+    [Fact]
     public void TheHudFollowsHpManaAndGold()
     {
         var hero = Level.Enter();
