@@ -268,7 +268,26 @@ public static class Scenes
         var tip = slot.TooltipsSetItem;
         tip.listText = new System.Collections.Generic.List<Text>(Rows(tip.panelTooltip.transform, 3, "Text"));
         tip.listTextValue = tip.listText.ConvertAll(t => EngineLoop.NewObject("Value", t.transform.parent, typeof(Text)).GetComponent<Text>());
+        Wired.To(slot.gameObject, slot, "OnBtnClick");
+        Wired.To(slot.btnEquip, slot, "OnBtnEquipClick");
+        Wired.To(slot.btnUnEquip, slot, "OnBtnUnEquipClick");
         return slot;
+    }
+
+    /// <summary>A button's inspector-wired OnClick, which Instantiate keeps: a tap calls the target's named handler.</summary>
+    public class Wired : MonoBehaviour, UnityEngine.EventSystems.IPointerClickHandler
+    {
+        public MonoBehaviour target;
+        public string handler;
+
+        public static void To(GameObject button, MonoBehaviour target, string handler)
+        {
+            var wired = button.AddComponent<Wired>();
+            wired.target = target;
+            wired.handler = handler;
+        }
+
+        public void OnPointerClick(UnityEngine.EventSystems.PointerEventData e) { target.GetType().GetMethod(handler).Invoke(target, null); }
     }
 
     // The hero screen's art per hero (DataManager.uiResource): list icons and the preview's skeleton, blank.

@@ -108,16 +108,17 @@ public class InventoryTests
         DataManager.Instance.HeroSelected.listEquip.Add(new HeroEquipItemModel { shortCode = "common_novicebow", stack = "Weapon", setname = "novice" });
         GameHost.Tap("UIMainMenu/UISelectHero/UIEquipment/Armor");
         var picker = UIMainMenu.Instance.UISelectHero.uiEquipItemSlot;
-        var armor = picker.listEquipItemSlot.Single(s => s.heim.shortCode == "common_novicearmor");
-        armor.OnBtnClick();
+        const string Picker = "UIMainMenu/UISelectHero/uiEquipItemSlot/";
+        Assert.Equal("common_novicearmor", picker.listEquipItemSlot[1].heim.shortCode);
+        GameHost.Tap(Picker + "EquipItemSlotContain/EquipItemSlot(Clone)#1");
         // HP 500 gains the armor's 50 and the novice set's 50 for two pieces.
         Assert.Equal("600(▲100)", UIMainMenu.Instance.UISelectHero.HeroHP.text);
-        armor.OnBtnEquipClick();
+        GameHost.Tap(Picker + "EquipItemSlotContain/EquipItemSlot(Clone)#1/btnEquip");
         GameHost.Wait(0.1f);
         Assert.Contains(DataManager.Instance.HeroSelected.listEquip, e => e.shortCode == "common_novicearmor");
         Assert.Equal("common_novicearmor", picker.EquipItemSlotDefault.strName.text);
         Assert.DoesNotContain(picker.listEquipItemSlot, s => s.heim.shortCode == "common_novicearmor");
-        picker.EquipItemSlotDefault.OnBtnUnEquipClick();
+        GameHost.Tap(Picker + "EquipItemSlotDefault/btnUnEquip");
         GameHost.Wait(0.1f);
         Assert.DoesNotContain(DataManager.Instance.HeroSelected.listEquip, e => e.stack == "Armor");
         Assert.Contains(picker.listEquipItemSlot, s => s.heim.shortCode == "common_novicearmor");
