@@ -147,13 +147,15 @@ public class InventoryTests
         // A map's button opens its detail so.
         UIMainMenu.Instance.StartCoroutine(UIMainMenu.Instance.uiLevelDetail.SetupData(0));
         GameHost.Wait(1);
-        var tip = UIMainMenu.Instance.uiLevelDetail.ListDropItemContain.GetComponentsInChildren<ToolTipItem>().Last();
-        tip.OnPointerEnter(null);
+        var tips = UIMainMenu.Instance.uiLevelDetail.ListDropItemContain.GetComponentsInChildren<ToolTipItem>();
+        var tip = tips.Last();
+        string Item(int i) { return "UIMainMenu/uiLevelDetail/ListDropItemContain/LevelDetailItem(Clone)#" + i + "/ToolTip"; }
+        GameHost.Tap(Item(tips.Length - 1));
         Assert.True(tip.Full.activeInHierarchy);
         Assert.Equal(UIMainMenu.Instance.transform, tip.Full.transform.parent);
         Assert.Equal("5", tip.txtAttribute[0].text);
         Assert.Equal(new Color(0x3C / 255f, 0xE2 / 255f, 0x10 / 255f), tip.listText[0].color);
-        tip.OnPointerExit(null);
+        GameHost.Tap(Item(0));
         Assert.False(tip.Full.activeSelf);
     }
 }
