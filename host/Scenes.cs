@@ -30,11 +30,20 @@ public static class Scenes
                 Root("UIMainMenu", typeof(UIMainMenu));
                 Root("Fading", typeof(Fading));
                 Root("CountDownTime", typeof(CountDownTime));
+                Root("ResolutionUI", typeof(ResolutionUI));
                 break;
             case 2:
                 Root("SmoothCamera2D", typeof(SmoothCamera2D));
                 Root("UIGamePlayController", typeof(UIGamePlayController));
                 Root("GamePlayController", typeof(GamePlayController));
+                break;
+            case 3:
+                // The debug scene, which no code loads: its buttons call the debug requests.
+                Root("Debug", typeof(LoadingResource), typeof(TestGetDataGS));
+                break;
+            case 4:
+                // The loader scene, which no code loads: it loads the menu with its bar.
+                Root("LoadSceneMenu", typeof(LoadSceneMenu));
                 break;
         }
     }
@@ -47,6 +56,8 @@ public static class Scenes
         {
             case 0:
                 var login = Object.FindObjectOfType<UILogin>();
+                Under(login.PanelButton, login.BtnTouchToPlay);
+                Under(login.NetworkError, login.txtNetWork, login.btnNetworkErrorOk);
                 Hide(login.NetworkError);
                 Hide(login.PanelLoading);
                 // The data assets come from the config bundle (DataManager.LoadAsset); the loading screens' art is the scene's.
@@ -78,10 +89,27 @@ public static class Scenes
                 CampaignPanel(Object.FindObjectOfType<UIMainMenu>());
                 TransmutePanel(Object.FindObjectOfType<UIMainMenu>().UITransmute);
                 TutorialButtons(Object.FindObjectOfType<UIMainMenu>());
+                // A screen twice as wide as high scales the home buttons and the panels they open.
+                var menu = Object.FindObjectOfType<UIMainMenu>();
+                Object.FindObjectOfType<ResolutionUI>().UIChange = new[] { menu.BottomLeftObject.transform, menu.UISelectHero.transform,
+                    menu.UICampaign.transform, menu.UIInventory.transform, menu.UIShopManager.transform, menu.UITransmute.transform,
+                    menu.UIAstrology.transform };
                 break;
             case 2:
                 Level(Object.FindObjectOfType<UIGamePlayController>(), Object.FindObjectOfType<GamePlayController>());
                 KeyRow(Object.FindObjectOfType<UIGamePlayController>());
+                break;
+            case 3:
+                var debug = Object.FindObjectOfType<TestGetDataGS>();
+                New<Button>("BtnInventory", debug.transform).onClick.AddListener(debug.InventoryBtnClick);
+                New<Button>("BtnHero", debug.transform).onClick.AddListener(debug.HeroBtnClick);
+                New<Button>("BtnAdd", debug.transform).onClick.AddListener(debug.AddBtnClick);
+                New<Button>("BtnEquip", debug.transform).onClick.AddListener(debug.EquipBtnClick);
+                break;
+            case 4:
+                var loader = Object.FindObjectOfType<LoadSceneMenu>();
+                Put(loader.LoadingBar, loader.LoadingText.gameObject, loader.slider.gameObject);
+                Hide(loader.LoadingBar);
                 break;
         }
     }
@@ -242,7 +270,26 @@ public static class Scenes
         var tip = slot.TooltipsSetItem;
         tip.listText = new System.Collections.Generic.List<Text>(Rows(tip.panelTooltip.transform, 3, "Text"));
         tip.listTextValue = tip.listText.ConvertAll(t => EngineLoop.NewObject("Value", t.transform.parent, typeof(Text)).GetComponent<Text>());
+        Wired.To(slot.gameObject, slot, "OnBtnClick");
+        Wired.To(slot.btnEquip, slot, "OnBtnEquipClick");
+        Wired.To(slot.btnUnEquip, slot, "OnBtnUnEquipClick");
         return slot;
+    }
+
+    /// <summary>A button's inspector-wired OnClick, which Instantiate keeps: a tap calls the target's named handler.</summary>
+    public class Wired : MonoBehaviour, UnityEngine.EventSystems.IPointerClickHandler
+    {
+        public MonoBehaviour target;
+        public string handler;
+
+        public static void To(GameObject button, MonoBehaviour target, string handler)
+        {
+            var wired = button.AddComponent<Wired>();
+            wired.target = target;
+            wired.handler = handler;
+        }
+
+        public void OnPointerClick(UnityEngine.EventSystems.PointerEventData e) { target.GetType().GetMethod(handler).Invoke(target, null); }
     }
 
     // The hero screen's art per hero (DataManager.uiResource): list icons and the preview's skeleton, blank.
@@ -378,6 +425,8 @@ public static class Scenes
             ui.PlayerLevel.gameObject, ui.PlayerHp.gameObject, ui.PlayerMana.gameObject, ui.BuffCoolDownConten.gameObject);
         ui.imgStarCollect = new[] { New<Image>("Star1", ui.TopRight.transform), New<Image>("Star2", ui.TopRight.transform), New<Image>("Star3", ui.TopRight.transform) };
         Put(ui.TopRight, ui.txtGold.gameObject, ui.StarContain);
+        Put(ui.TextShow, ui.txtShow.gameObject);
+        Put(ui.enemyCount, ui.txtNumberEnemy.gameObject);
 
         var pause = ui.Pause;
         pause.BGMslider.onValueChanged.AddListener(pause.BGMsliderOnValueChange);

@@ -29,10 +29,11 @@ public class BootTests
     {
         Play.Start(offline: true);
         Assert.Equal(0, EngineLoop.ActiveScene);
-        var login = Object.FindObjectOfType<UILogin>();
-        Assert.True(login.NetworkError.activeSelf);
+        Assert.True(Play.Shows("UILogin/NetworkError/txtNetWork = " + Language.GetKey("DISCONNECT")));
+        Assert.Contains("hidden", Assert.Throws<System.ArgumentException>(() => GameHost.Tap("UILogin/PanelButton/BtnTouchToPlay")).Message);
         GameSparksServer.Offline = false;
-        GameHost.Tap("UILogin/btnNetworkErrorOk");
+        GameHost.Tap("UILogin/NetworkError/btnNetworkErrorOk");
+        Assert.False(Play.Shows("txtNetWork"));
         Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveScene == 1, 60f));
     }
 
@@ -55,16 +56,21 @@ public class BootTests
 public class DebugComponentTests
 {
     [Fact]
-    public void DebugComponentsSendTheirRequestsToTheServer()
+    public void DebugSceneButtonsSendTheirRequestsToTheServer()
     {
-        Play.Start();
-        var debug = EngineLoop.NewObject("Debug", null, typeof(LoadingResource), typeof(TestGetDataGS)).GetComponent<TestGetDataGS>();
-        GameHost.Wait(0.5f);
-        debug.InventoryBtnClick();
-        debug.HeroBtnClick();
-        debug.AddBtnClick();
-        GameHost.Wait(0.5f);
-        Assert.Equal(3, GameSparksServer.Requests.FindAll(r => r.Key == "GET_CONFIG_GAME").Count);
+        Play.Start(scene: 3);
+        Assert.Equal(2, GameSparksServer.Requests.FindAll(r => r.Key == "GET_CONFIG_GAME").Count);
+        GameHost.Tap("Debug/BtnInventory");
+        GameHost.Tap("Debug/BtnHero");
+        GameHost.Tap("Debug/BtnAdd");
         Assert.True(Play.Sent("INVENTORY") && Play.Sent("GET_HEROES") && Play.Sent("ADD_HERO"));
+    }
+
+    [Fact]
+    public void LoaderSceneLoadsTheMenu()
+    {
+        Play.Start(scene: 4);
+        Assert.Equal(1, EngineLoop.ActiveScene);
+        Assert.NotNull(UIMainMenu.Instance);
     }
 }

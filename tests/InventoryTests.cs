@@ -107,16 +107,17 @@ public class InventoryTests
         DataManager.Instance.HeroSelected.listEquip.Add(new HeroEquipItemModel { shortCode = "common_novicebow", stack = "Weapon", setname = "novice" });
         GameHost.Tap("UIMainMenu/UISelectHero/UIEquipment/Armor");
         var picker = UIMainMenu.Instance.UISelectHero.uiEquipItemSlot;
-        var armor = picker.listEquipItemSlot.Single(s => s.heim.shortCode == "common_novicearmor");
-        armor.OnBtnClick();
+        const string Picker = "UIMainMenu/UISelectHero/uiEquipItemSlot/";
+        Assert.Equal("common_novicearmor", picker.listEquipItemSlot[1].heim.shortCode);
+        GameHost.Tap(Picker + "EquipItemSlotContain/EquipItemSlot(Clone)#1");
         // HP 500 gains the armor's 50 and the novice set's 50 for two pieces.
         Assert.Equal("600(▲100)", UIMainMenu.Instance.UISelectHero.HeroHP.text);
-        armor.OnBtnEquipClick();
+        GameHost.Tap(Picker + "EquipItemSlotContain/EquipItemSlot(Clone)#1/btnEquip");
         GameHost.Wait(0.1f);
         Assert.Contains(DataManager.Instance.HeroSelected.listEquip, e => e.shortCode == "common_novicearmor");
         Assert.Equal("common_novicearmor", picker.EquipItemSlotDefault.strName.text);
         Assert.DoesNotContain(picker.listEquipItemSlot, s => s.heim.shortCode == "common_novicearmor");
-        picker.EquipItemSlotDefault.OnBtnUnEquipClick();
+        GameHost.Tap(Picker + "EquipItemSlotDefault/btnUnEquip");
         GameHost.Wait(0.1f);
         Assert.DoesNotContain(DataManager.Instance.HeroSelected.listEquip, e => e.stack == "Armor");
         Assert.Contains(picker.listEquipItemSlot, s => s.heim.shortCode == "common_novicearmor");
@@ -145,13 +146,15 @@ public class InventoryTests
         // A map's button opens its detail so.
         UIMainMenu.Instance.StartCoroutine(UIMainMenu.Instance.uiLevelDetail.SetupData(0));
         GameHost.Wait(1);
-        var tip = UIMainMenu.Instance.uiLevelDetail.ListDropItemContain.GetComponentsInChildren<ToolTipItem>().Last();
-        tip.OnPointerEnter(null);
+        var tips = UIMainMenu.Instance.uiLevelDetail.ListDropItemContain.GetComponentsInChildren<ToolTipItem>();
+        var tip = tips.Last();
+        string Item(int i) { return "UIMainMenu/uiLevelDetail/ListDropItemContain/LevelDetailItem(Clone)#" + i + "/ToolTip"; }
+        GameHost.Tap(Item(tips.Length - 1));
         Assert.True(tip.Full.activeInHierarchy);
         Assert.Equal(UIMainMenu.Instance.transform, tip.Full.transform.parent);
         Assert.Equal("5", tip.txtAttribute[0].text);
         Assert.Equal(new Color(0x3C / 255f, 0xE2 / 255f, 0x10 / 255f), tip.listText[0].color);
-        tip.OnPointerExit(null);
+        GameHost.Tap(Item(0));
         Assert.False(tip.Full.activeSelf);
     }
 }

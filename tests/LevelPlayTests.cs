@@ -108,6 +108,15 @@ public class LevelPlayTests
     }
 
     [Fact]
+    public void AnAimedSkillDroppedOnTheCancelButtonIsNotCast()
+    {
+        var hero = PlayLevel.Start(3);
+        GameHost.Drag("UIGamePlayController/BottomRight/BtnSkill3", 100, 0, 0.5f, "UIGamePlayController/BottomRight/btnCancelSkill");
+        Assert.Equal(0, hero.cooldownSkill[2]);
+        Assert.False(PlayLevel.UI.btnCancelSkill.gameObject.activeSelf);
+    }
+
+    [Fact]
     public void TheHudFollowsHpManaAndGold()
     {
         // On map 1 the spikes to the left hurt, and a coin lies 2 up the way.
