@@ -1,5 +1,6 @@
 using System.Linq;
 using GameSparks.Core;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -68,21 +69,27 @@ public class InventoryTests
     }
 
     [Fact]
-    public void OpeningTheChestWithItsKeyUsesBothAndListsTheDrops()
+    public void OpeningTheChestWithItsKeyUsesBothAndListsTheDropsAnewEachTime()
     {
         OpenInventory();
-        GameHost.Tap("UIMainMenu/UIInventory/1");
-        GameHost.Tap("UIMainMenu/UIInventory/BtnOpenChest");
-        GameHost.Tap("UIMainMenu/UIInventory/PanelConfirmOpenChest/BtnConfirm");
-        var sent = Last("OPEN_CHEST").Attributes;
-        Assert.Equal("uncommon_copperkey", sent["keyCode"]);
-        Assert.Equal("uncommon_chestcopper", sent["chestCode"]);
-        Assert.DoesNotContain(DataManager.Instance.ListItemInventory, i => i.shortCode.StartsWith("uncommon_"));
-        GameHost.Wait(5);
-        Assert.True(UIMainMenu.Instance.PanelReward.gameObject.activeSelf);
-        Assert.Single(UIMainMenu.Instance.PanelReward.Content.GetComponentsInChildren<VictoryUIItem>());
-        GameHost.Tap("UIMainMenu/PanelReward/BtnConfirm");
-        Assert.Equal(2, GameSparksServer.Requests.Count(r => r.Key == "INVENTORY"));
+        for (int round = 1; round <= 2; round++) // the reward's confirm reloads the inventory, the server's holding both again
+        {
+            GameHost.Tap("UIMainMenu/UIInventory/1");
+            GameHost.Tap("UIMainMenu/UIInventory/BtnOpenChest");
+            GameHost.Tap("UIMainMenu/UIInventory/PanelConfirmOpenChest/BtnConfirm");
+            GameHost.Key("Escape"); // nothing closes while the chest opens
+            var sent = Last("OPEN_CHEST").Attributes;
+            Assert.Equal("uncommon_copperkey", sent["keyCode"]);
+            Assert.Equal("uncommon_chestcopper", sent["chestCode"]);
+            Assert.DoesNotContain(DataManager.Instance.ListItemInventory, i => i.shortCode.StartsWith("uncommon_"));
+            GameHost.Wait(5);
+            Assert.True(UIMainMenu.Instance.PanelReward.gameObject.activeSelf && UIMainMenu.Instance.UIInventory.gameObject.activeSelf);
+            Assert.Single(UIMainMenu.Instance.PanelReward.Content.GetComponentsInChildren<VictoryUIItem>());
+            GameHost.Tap("UIMainMenu/PanelReward/BtnConfirm");
+            Assert.False(UIMainMenu.Instance.PanelReward.gameObject.activeSelf);
+            Assert.Equal(round + 1, GameSparksServer.Requests.Count(r => r.Key == "INVENTORY"));
+        }
+        Assert.Equal(HOME_PANEL_UI.inventory, UIMainMenu.Instance.CurrentUI.Peek());
     }
 
     [Fact]
@@ -98,16 +105,33 @@ public class InventoryTests
         Assert.Contains(DataManager.Instance.ListItemInventory, i => i.shortCode == "uncommon_copperkey");
     }
 
-    [Fact]
-    public void AnItemIsComparedEquippedAndUnequippedFromItsSlot()
+    /// <summary>Boots a player whose hero in use wears these of the player's pieces (the server's list of the player's
+    /// heroes and its detail of the hero give them) and opens the hero screen.</summary>
+    static void OpenHeroWearing(params string[] pieces)
     {
-        Play.Start();
+        JToken detail = null;
+        Play.StartWithServer(data =>
+        {
+            var worn = new JArray(data["GET_EQUIPMENT"]["equipments"].Where(e => pieces.Contains((string)e["shortCode"])).Select(e => new JObject { ["equipment"] = e }));
+            data["GET_ALL_HEROES_OF_PLAYER"]["detailUsingHero"]["listEquippedEquipments"] = worn;
+            detail = data["GET_DETAIL_HERO"];
+            detail["hero"]["listEquippedEquipments"] = worn.DeepClone();
+        });
+        // The server answers from its own file after the boot: the hero's detail, asked for when the hero screen closes.
+        GameSparksServer.SetReply("GET_DETAIL_HERO", detail.ToString());
         GameHost.Tap("UIMainMenu/BottomLeftObject/BtnHero");
         GameHost.Wait(2);
-        DataManager.Instance.HeroSelected.listEquip.Add(new HeroEquipItemModel { shortCode = "common_novicebow", stack = "Weapon", setname = "novice" });
+    }
+
+    [Fact]
+    public void AnEmptySlotsPickerComparesEquipsAndUnequipsAnItem()
+    {
+        OpenHeroWearing("common_novicebow");
         GameHost.Tap("UIMainMenu/UISelectHero/UIEquipment/Armor");
         var picker = UIMainMenu.Instance.UISelectHero.uiEquipItemSlot;
         const string Picker = "UIMainMenu/UISelectHero/uiEquipItemSlot/";
+        Assert.Null(picker.currentEquip);
+        Assert.Equal("No equipment", picker.EquipItemSlotDefault.strName.text);
         Assert.Equal("common_novicearmor", picker.listEquipItemSlot[1].heim.shortCode);
         GameHost.Tap(Picker + "EquipItemSlotContain/EquipItemSlot(Clone)#1");
         // HP 500 gains the armor's 50 and the novice set's 50 for two pieces.
@@ -124,27 +148,15 @@ public class InventoryTests
     }
 
     [Fact]
-    public void AnEmptySlotOpensThePickerWithNoCurrentItem()
-    {
-        Play.Start();
-        GameHost.Tap("UIMainMenu/BottomLeftObject/BtnHero");
-        GameHost.Wait(2);
-        UIMainMenu.Instance.UISelectHero.GetComponentInChildren<UIEquipment>().iconArmor.GetComponent<ItemEquipedHero>().itemModel = new HeroEquipItemModel { shortCode = "" };
-        GameHost.Tap("UIMainMenu/UISelectHero/UIEquipment/Armor");
-        Assert.Null(UIMainMenu.Instance.UISelectHero.uiEquipItemSlot.currentEquip);
-        Assert.Equal("No equipment", UIMainMenu.Instance.UISelectHero.uiEquipItemSlot.EquipItemSlotDefault.strName.text);
-    }
-
-    [Fact]
     public void HoveringALevelsDropShowsItsTooltipWithTheSetBonusOfTheHerosPieces()
     {
-        Play.Start();
+        OpenHeroWearing("common_novicearmor", "common_novicebow");
         GameSparksServer.SetReply("GET_ITEM_BY_SHORTCODE", "{\"item\":{\"number\":1,\"item\":{\"shortCode\":\"common_novicebow\",\"type\":\"Equipment\",\"setname\":\"novice\",\"requiredLevel\":1,\"Atk\":5}}}");
-        DataManager.Instance.HeroSelected = DataManager.Instance.HeroUsed;
-        DataManager.Instance.HeroSelected.listEquip.Add(new HeroEquipItemModel { shortCode = "common_novicearmor", stack = "Armor", setname = "novice" });
-        DataManager.Instance.HeroSelected.listEquip.Add(new HeroEquipItemModel { shortCode = "common_novicebow", stack = "Weapon", setname = "novice" });
-        // A map's button opens its detail so.
-        UIMainMenu.Instance.StartCoroutine(UIMainMenu.Instance.uiLevelDetail.SetupData(0));
+        GameHost.Tap("UIMainMenu/UISelectHero/btnBack");
+        GameHost.Wait(1.5f);
+        GameHost.Tap("UIMainMenu/BottomLeftObject/BtnCampaign");
+        GameHost.Wait(2);
+        GameHost.Tap("UIMainMenu/UICampaign/Chapters/panel/Chapter1/0");
         GameHost.Wait(1);
         var tips = UIMainMenu.Instance.uiLevelDetail.ListDropItemContain.GetComponentsInChildren<ToolTipItem>();
         var tip = tips.Last();
