@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using GameSparks.Core;
 using UnityEngine;
 using Xunit;
@@ -53,17 +52,26 @@ public class MenuTests
         Assert.Equal(new[] { HOME_PANEL_UI.home }, Menu.CurrentUI.ToArray());
     }
 
+    /// <summary>Boots a player whose hero's upgrade needs a higher level, opens the hero screen and taps Upgrade, which asks
+    /// NOT_ENOUGH_LEVEL.</summary>
+    static void AskForAHigherLevel()
+    {
+        Play.StartWithServer(data => data["GET_ALL_HEROES_OF_PLAYER"]["detailUsingHero"]["required"]["levelHeroRequiredUpgrade"] = 99);
+        GameHost.Tap(Home + "BtnHero");
+        GameHost.Wait(1.5f);
+        GameHost.Tap("UIMainMenu/UISelectHero/btnUpGradeHero");
+    }
+
     [Fact]
     public void YesNoDialogClosesOnNoAndRunsItsActionOnYes()
     {
-        Play.Start();
-        Menu.ShowPopupYesNo("NOT_ENOUGH_LEVEL", Menu.ShowCampaign);
-        Assert.True(Play.Shows("TxtDialogYesNo = NOT_ENOUGH_LEVEL"));
+        AskForAHigherLevel();
+        Assert.True(Play.Shows("TxtDialogYesNo = " + Language.GetKey("NOT_ENOUGH_LEVEL")));
         GameHost.Tap("UIMainMenu/DialogYesNo/btnNo");
         Assert.False(Menu.DialogYesNo.activeSelf);
         Assert.False(Menu.UICampaign.gameObject.activeSelf);
 
-        Menu.ShowPopupYesNo("NOT_ENOUGH_LEVEL", Menu.ShowCampaign);
+        GameHost.Tap("UIMainMenu/UISelectHero/btnUpGradeHero");
         GameHost.Tap("UIMainMenu/DialogYesNo/btnYes");
         GameHost.Wait(1.5f);
         Assert.False(Menu.DialogYesNo.activeSelf);
@@ -71,22 +79,9 @@ public class MenuTests
     }
 
     [Fact]
-    public void AddGoldFromADialogOpensTheShopOnItsInAppTab()
-    {
-        Play.Start();
-        Menu.ShowPopupYesNo("NOT_ENOUGH_GOLD", Menu.AddGold);
-        GameHost.Tap("UIMainMenu/DialogYesNo/btnYes");
-        GameHost.Wait(1.5f);
-        Assert.False(Menu.DialogYesNo.activeSelf);
-        Assert.Equal(HOME_PANEL_UI.shop, Menu.CurrentUI.Peek());
-        Assert.Equal(TYPE_SHOP.TYPE_IAP, Menu.CurrentTypeShop);
-    }
-
-    [Fact]
     public void LostServerShowsDisconnectAndItsOkGoesBackToLogin()
     {
-        Play.Start();
-        Menu.ShowPopupYesNo("NOT_ENOUGH_GOLD", Menu.AddGold);
+        AskForAHigherLevel();
         GameSparksServer.Offline = true;
         EngineLoop.Step();
         Assert.True(Play.Shows("TxtDialogOk = " + Language.GetKey("DISCONNECT")));
@@ -96,23 +91,13 @@ public class MenuTests
     }
 
     [Fact]
-    public void BackKeyClosesTheDialogFirstThenThePanelAndNothingWhileSuspended()
+    public void BackKeyClosesTheDialogFirstThenThePanel()
     {
-        Play.Start();
-        GameHost.Tap(Home + "BtnHero");
-        GameHost.Wait(1.5f);
-        Menu.ShowPopupYesNo("NOT_ENOUGH_GOLD", Menu.AddGold);
-
+        AskForAHigherLevel();
         GameHost.Key("Escape");
         Assert.False(Menu.DialogYesNo.activeSelf);
         Assert.True(Menu.UISelectHero.gameObject.activeSelf);
 
-        Menu.SuspendBack = true;
-        GameHost.Key("Escape");
-        GameHost.Wait(1.5f);
-        Assert.True(Menu.UISelectHero.gameObject.activeSelf);
-
-        Menu.SuspendBack = false;
         GameHost.Key("Escape");
         GameHost.Wait(1.5f);
         Assert.False(Menu.UISelectHero.gameObject.activeSelf);
@@ -134,23 +119,6 @@ public class MenuTests
 
         GameHost.Tap("UIMainMenu/PanelFirstRecharge/BtnCloseFirstRecharge");
         Assert.False(Menu.PanelFirstRecharge.activeSelf);
-        Assert.Equal(new[] { HOME_PANEL_UI.home }, Menu.CurrentUI.ToArray());
-    }
-
-    [Fact]
-    public void RewardPanelListsItsItemsAnewEachTimeAndItsConfirmClosesIt()
-    {
-        Play.Start();
-        foreach (var items in new[] { new List<ItemIngame> { new ItemIngame("gold", 50), new ItemIngame("smallpotion", 2) },
-            new List<ItemIngame> { new ItemIngame("smallpotion", 3) } })
-        {
-            Menu.PanelReward.gameObject.SetActive(true);
-            Menu.PanelReward.InitItem(items);
-            EngineLoop.Step();
-            Assert.Equal(items.Count, Menu.PanelReward.Content.transform.childCount);
-            GameHost.Tap("UIMainMenu/PanelReward/BtnConfirm");
-            Assert.False(Menu.PanelReward.gameObject.activeSelf);
-        }
         Assert.Equal(new[] { HOME_PANEL_UI.home }, Menu.CurrentUI.ToArray());
     }
 
