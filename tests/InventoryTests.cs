@@ -37,8 +37,13 @@ public class InventoryTests
     [Fact]
     public void TheSpeedLineEndsBeforeTheSetLine()
     {
-        var inventory = OpenInventory();
-        inventory.FillDataItemDetail(new InventoryModel { shortCode = "common_boots", Speed = 1, setname = "novice" });
+        Play.Start();
+        var reply = JObject.Parse(System.IO.File.ReadAllText(GameSparksServer.DataPath))["INVENTORY"];
+        reply["inventory"][0]["item"]["Speed"] = 1; // the novice bow, the first of the equipment tab
+        GameSparksServer.SetReply("INVENTORY", reply.ToString());
+        GameHost.Tap("UIMainMenu/BottomLeftObject/BtnInventory");
+        GameHost.Wait(2);
+        GameHost.Tap("UIMainMenu/UIInventory/2");
         Assert.Contains("Speed: +1\nSet: EQUIP_SET_novice\n", Text("UIMainMenu/UIInventory/ItemDescription"));
     }
 
