@@ -114,16 +114,12 @@ public class InventoryTests
     /// heroes and its detail of the hero give them) and opens the hero screen.</summary>
     static void OpenHeroWearing(params string[] pieces)
     {
-        JToken detail = null;
         Play.StartWithServer(data =>
         {
             var worn = new JArray(data["GET_EQUIPMENT"]["equipments"].Where(e => pieces.Contains((string)e["shortCode"])).Select(e => new JObject { ["equipment"] = e }));
             data["GET_ALL_HEROES_OF_PLAYER"]["detailUsingHero"]["listEquippedEquipments"] = worn;
-            detail = data["GET_DETAIL_HERO"];
-            detail["hero"]["listEquippedEquipments"] = worn.DeepClone();
+            data["GET_DETAIL_HERO"]["hero"]["listEquippedEquipments"] = worn.DeepClone();
         });
-        // The server answers from its own file after the boot: the hero's detail, asked for when the hero screen closes.
-        GameSparksServer.SetReply("GET_DETAIL_HERO", detail.ToString());
         GameHost.Tap("UIMainMenu/BottomLeftObject/BtnHero");
         GameHost.Wait(2);
     }

@@ -1,7 +1,4 @@
-using System;
-using System.IO;
 using System.Linq;
-using GameSparks.Core;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -185,13 +182,7 @@ public class MapObjectTests
     public void TheBossWallsHoldTheHeroUntilTheBossDiesAndItsDropIsPickedUpAndCountedAtTheVictory()
     {
         // A returning player whose hero in use hits hard enough to bring the dragon down in a few shots.
-        var data = Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(GameSparksServer.DataPath));
-        var stats = data["GET_ALL_HEROES_OF_PLAYER"]["detailUsingHero"]["attribute"]["hero"];
-        stats["MinDmg"] = stats["MaxDmg"] = 1000;
-        var file = Path.Combine(Path.GetTempPath(), "server-" + Guid.NewGuid() + ".json");
-        File.WriteAllText(file, data.ToString());
-        Environment.SetEnvironmentVariable(GameSparksServer.DataFileVariable, file);
-        hero = PlayLevel.Start(9, "Boss1");
+        hero = PlayLevel.Start(9, PlayLevel.Hero("Ashe", new { MinDmg = 1000, MaxDmg = 1000 }), "Boss1");
         Walk(0, 100, 5.5f);
         GameHost.Wait(3);
         Walk(100, 0, 0.6f);

@@ -9,9 +9,11 @@ using UnityEngine;
 
 public static class Play
 {
-    /// <summary>Boots the game (or the given scene) for a player at the given tutorial chapter (0: a new player).</summary>
-    public static void Start(int tutorialChap = int.MaxValue, bool offline = false, string savedPrefs = null, int scene = 0)
+    /// <summary>Boots the game (or the given scene) for a player at the given tutorial chapter (0: a new player), the server
+    /// answering from its data file `serverData` (null: its default one) for the whole test.</summary>
+    public static void Start(int tutorialChap = int.MaxValue, bool offline = false, string savedPrefs = null, int scene = 0, string serverData = null)
     {
+        Environment.SetEnvironmentVariable(GameSparksServer.DataFileVariable, serverData);
         var prefs = Path.Combine(Path.GetTempPath(), "prefs-" + Guid.NewGuid() + ".json");
         var values = new Newtonsoft.Json.Linq.JObject();
         if (tutorialChap != 0) values["PP_TUTORIAL_CHAP"] = tutorialChap;
@@ -25,16 +27,15 @@ public static class Play
         GameHost.Start(offline ? 20f : 120f, scene: scene);
     }
 
-    /// <summary>Boots as Start does, the server answering from a temporary copy of its data file that `change` alters.</summary>
+    /// <summary>Boots as Start does, the server answering from a temporary copy of its default data file that `change` alters.</summary>
     public static void StartWithServer(Action<Newtonsoft.Json.Linq.JObject> change)
     {
+        Environment.SetEnvironmentVariable(GameSparksServer.DataFileVariable, null);
         var data = Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(GameSparksServer.DataPath));
         change(data);
         var file = Path.Combine(Path.GetTempPath(), "server-" + Guid.NewGuid() + ".json");
         File.WriteAllText(file, data.ToString());
-        Environment.SetEnvironmentVariable(GameSparksServer.DataFileVariable, file);
-        try { Start(); }
-        finally { Environment.SetEnvironmentVariable(GameSparksServer.DataFileVariable, null); }
+        Start(serverData: file);
     }
 
     public static bool Shows(string text) { return GameHost.Screen().Any(l => l.Contains(text)); }
