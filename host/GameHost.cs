@@ -69,10 +69,12 @@ public static class GameHost
     }
 
     /// <summary>Touches (entering it), presses and releases the button or pointer handler on the object at the path.</summary>
-    public static void Tap(string path)
+    public static void Tap(string path) { Tap(Need(path)); }
+
+    /// <summary>Taps the given object as Tap(path) does: an entry of a list, whose clones share one name.</summary>
+    public static void Tap(GameObject go)
     {
-        var go = Need(path);
-        if (!go.activeInHierarchy) throw new ArgumentException(path + " is hidden");
+        if (!go.activeInHierarchy) throw new ArgumentException(PathOf(go.transform) + " is hidden");
         var at = Pointer(new Vector2(go.transform.position.x, go.transform.position.y));
         Enter(go, at);
         foreach (var h in go.GetComponents<IPointerDownHandler>()) h.OnPointerDown(at);

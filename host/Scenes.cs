@@ -206,6 +206,12 @@ public static class Scenes
         inventory.TabButton = System.Array.ConvertAll(new[] { "0", "1", "2" },
             n => EngineLoop.NewObject(n, inventory.transform, typeof(UIButton), typeof(TabTopIventory)));
         Hide(inventory.PanelConfirmOpenChest.AddComponent<PanelUseChest>().txtNotEnoughKeyChest.gameObject);
+        // An entry of the item list: its button shows the item's detail.
+        var field = typeof(UIInventory).GetField("ItemInventoryPrf", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+        Object.DestroyImmediate((GameObject)field.GetValue(inventory));
+        var entry = Prefab<ItemInventory>("ItemInventory");
+        Wired.To(entry.gameObject, entry, "ItemClick");
+        field.SetValue(inventory, entry.gameObject);
         // The sell panel's number field, wired in the inspector: a typed number is kept within what the player holds.
         var sell = inventory.PanelSellItem.AddComponent<PanelSellItem>();
         sell.Number.onValueChanged.AddListener(text => sell.OnValueChange());

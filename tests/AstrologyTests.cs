@@ -23,8 +23,7 @@ public class AstrologyTests
     /// <summary>Taps the level row at this place of the list (the rows share one name).</summary>
     static void TapRow(int index)
     {
-        UIAstrology.Instance.ListItem[index].GetComponent<UIButton>().OnPointerClick(null);
-        EngineLoop.Step();
+        GameHost.Tap(UIAstrology.Instance.ListItem[index].gameObject);
     }
 
     /// <summary>Starts level 1 from its row and runs until the hero is on its map.</summary>

@@ -30,7 +30,7 @@ public class InventoryTests
         GameHost.Tap("UIMainMenu/UIInventory/2");
         var items = inventory.GetComponentsInChildren<ItemInventory>();
         Assert.Equal(new[] { "common_novicebow", "common_novicearmor" }, items.Select(i => i.ItemInventortParameter.shortCode));
-        items[1].ItemClick();
+        GameHost.Tap(items[1].gameObject);
         Assert.StartsWith("common_novicearmor_DES\nDef: +2\nHP: +50\nSet: EQUIP_SET_novice\n", Text("UIMainMenu/UIInventory/ItemDescription"));
     }
 

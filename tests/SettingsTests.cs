@@ -62,7 +62,7 @@ public class SettingsTests
         OpenSettings();
         GameHost.Tap(Setting + "BtnChangeAvatar");
         var item = Ui.ChangeAvatarContainer.GetComponentsInChildren<ChangeAvatarItem>().Single(i => i.avatarData.avatarId == "avatar3");
-        item.btn.OnPointerClick(null);
+        GameHost.Tap(item.btn.gameObject);
         Assert.True(Play.Shows("BtnChangeGold/") && Play.Shows(" = 500"));
 
         GameSparksServer.SetReply("SET_AVATAR", "{\"Gold\":500}");

@@ -32,7 +32,7 @@ public class ShopTests
         Assert.Equal("common_ironore", Detail());
         Assert.False(Tile("smallpotion").gameObject.activeSelf);
         GameHost.Tap("UIMainMenu/UIShopManager/TabCashShop");
-        Tile("mediummana").OnBtnItemClick();
+        GameHost.Tap(Tile("mediummana").BtnItem.gameObject);
         Assert.Equal("mediummana_DES\nMana: +40\n", shop.DescriptionDetail.text);
         Assert.Equal(shop.bgItemOn, Tile("mediummana").BackGroundItem.sprite);
         GameHost.Tap("UIMainMenu/UIShopManager/TabIAP");
@@ -45,7 +45,7 @@ public class ShopTests
     {
         var shop = OpenShop();
         Assert.Equal("3", shop.ParentChest.GetComponentInChildren<ItemChest>().Number.text);
-        Tile("smallpotion").BtnBuy.OnPointerClick(null);
+        GameHost.Tap(Tile("smallpotion").BtnBuy.gameObject);
         Assert.Equal("Buy smallpotion for 100 gold?", UIMainMenu.Instance.TxtDialogYesNo.text);
         GameHost.Tap("UIMainMenu/DialogYesNo/btnYes");
         Assert.Equal(900, DataManager.Instance.GetPlayerGold());
@@ -59,7 +59,7 @@ public class ShopTests
     public void TooLittleGoldIsRefusedAndLeadsToThePacks()
     {
         OpenShop();
-        Tile("largepotion").BtnBuy.OnPointerClick(null);
+        GameHost.Tap(Tile("largepotion").BtnBuy.gameObject);
         GameHost.Tap("UIMainMenu/DialogYesNo/btnYes");
         Assert.Equal("Not enough gold. Get more?", UIMainMenu.Instance.TxtDialogYesNo.text);
         Assert.False(Play.Sent("SELL_BUY_ITEM"));
