@@ -189,7 +189,7 @@ public class HeroScreenTests
         Assert.True(Hero.PanelSkillDetail.BtnUpgrade.gameObject.activeSelf && Hero.PanelSkillDetail.BtnUse.gameObject.activeSelf);
         Assert.Equal(HOME_PANEL_UI.popUpDetailSkill, UIMainMenu.Instance.CurrentUI.Peek());
 
-        Hero.PanelSkillDetail.OnHide();
+        GameHost.Key("Escape");
         GameHost.Tap(Panel + "PanelAttribute/Slot3/iconSkill");
         GameHost.Wait(0.1f);
         Assert.Equal("AsheSkill3", GameSparksServer.Requests.Last(r => r.Key == "GET_DETAIL_SKILL").Attributes["skillID"]);

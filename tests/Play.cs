@@ -70,6 +70,28 @@ public static class PlayLevel
 
     public static UIGamePlayController UI { get { return UIGamePlayController.Instance; } }
 
+    public const string Joystick = "UIGamePlayController/BottomLeft/joystick", Attack = "UIGamePlayController/BottomRight/BtnAttack";
+
+    /// <summary>Taps Attack every half second until the condition holds (or the seconds run out); says whether it holds.</summary>
+    public static bool Fight(Func<bool> done, float seconds = 60)
+    {
+        for (float t = 0; t < seconds && !done(); t += 0.5f)
+        {
+            GameHost.Tap(Attack);
+            if (EngineLoop.RunUntil(done, 0.5f)) return true;
+        }
+        return done();
+    }
+
+    /// <summary>Plays the started map to its victory: walks up into the enemy camp, fights until every camp is passed and
+    /// walks on up into the victory port.</summary>
+    public static void Win()
+    {
+        GameHost.Drag(Joystick, 0, 100, 2);
+        Fight(EnemyCamp.IsAllCampPassed);
+        GameHost.Drag(Joystick, 0, 100, 6);
+    }
+
     /// <summary>A change of the server's data: the player's heroes with `hero` in Ashe's place, so it is the hero in use (with
     /// Ashe's stats, these of them changed, and its own skills).</summary>
     public static Action<Newtonsoft.Json.Linq.JObject> Hero(string hero, object stats = null)

@@ -66,7 +66,7 @@ public class TutorialTests
         }
     }
 
-    /// <summary>Taps the hand on the campaign's map button, starts that map and wins it.</summary>
+    /// <summary>Taps the hand on the campaign's map button, starts that map and wins it by playing it.</summary>
     static void WinTheMapTheHandPointsAt(int map)
     {
         GameHost.Tap(Hand);
@@ -75,7 +75,7 @@ public class TutorialTests
         Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveScene == 2, 30));
         GameHost.Wait(3);
         Assert.Equal(map, GameManager.Instance.CurrentSelectedMap);
-        GamePlayController.Instance.StartCoroutine(GamePlayController.Instance.OnVictory());
+        PlayLevel.Win();
         GameHost.Wait(8);
         GameHost.Tap("UIGamePlayController/UIEndGame/UILevelUp/btnLevelUpOk");
         GameHost.Wait(5);
