@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -8,24 +9,15 @@ public class EnemyTests
 {
     static EnemyController[] Creeps() { return Object.FindObjectsOfType<EnemyController>(); }
 
-    /// <summary>Starts map 0 with these creep types and walks the hero into its camp.</summary>
-    static HeroController EnterCamp(params string[] enemies)
+    static HeroController EnterCamp(params string[] enemies) { return EnterCamp(null, enemies); }
+
+    /// <summary>Starts map 0 with these creep types, the server's data changed by `change`, and walks the hero up into its camp.</summary>
+    static HeroController EnterCamp(Action<JObject> change, params string[] enemies)
     {
-        var hero = PlayLevel.Start(0, enemies);
-        hero.transform.position = new Vector3(0, 8, 0);
+        var hero = PlayLevel.Start(0, change, enemies);
+        GameHost.Drag(PlayLevel.Joystick, 0, 100, 2);
         GameHost.Wait(1);
         return hero;
-    }
-
-    /// <summary>The hero attacks once a second until the condition holds.</summary>
-    static bool FightUntil(Func<bool> done, int seconds = 60)
-    {
-        for (int i = 0; i < seconds && !done(); i++)
-        {
-            GameHost.Call("AsheController.OnAttack");
-            GameHost.Wait(1);
-        }
-        return done();
     }
 
     static int HeroHp() { return int.Parse(GameHost.Screen().First(l => l.Contains("PlayerHp")).Split('=')[1].Split('/')[0]); }
@@ -51,11 +43,10 @@ public class EnemyTests
     [Fact]
     public void MeleeCreepsSwingAtTheStillHeroUntilItDies()
     {
-        var hero = EnterCamp("Kobold");
+        EnterCamp(PlayLevel.Hero("Ashe", new { HP = 100 }), "Kobold");
         GameHost.Wait(10);
-        Assert.True(HeroHp() < 500);
-        hero.OnHitIntoHP(-(HeroHp() - 5));
-        Assert.True(EngineLoop.RunUntil(() => GamePlayController.Instance.gameState == GAME_STATE.gameOver, 20));
+        Assert.True(HeroHp() < 100);
+        Assert.True(EngineLoop.RunUntil(() => GamePlayController.Instance.gameState == GAME_STATE.gameOver, 30));
     }
 
     [Fact]
@@ -63,32 +54,41 @@ public class EnemyTests
     {
         EnterCamp("Goblin");
         var creep = Creeps()[0];
-        Assert.True(FightUntil(() => creep.OnGetPercentHp() < 1));
+        Assert.True(PlayLevel.Fight(() => creep.OnGetPercentHp() < 1));
         Assert.True(creep.ehb.bar.activeSelf);
         Assert.NotEmpty(Object.FindObjectsOfType<LostHpDisplay>());
-        Assert.True(FightUntil(() => GamePlayController.Instance.exp > 0));
+        Assert.True(PlayLevel.Fight(() => GamePlayController.Instance.exp > 0));
         Assert.True(Play.Shows("txtNumberEnemy = 1 / 2") || Play.Shows("txtNumberEnemy = 2 / 2"));
     }
 
     [Fact]
     public void AClearedWaveCountsDownToTheNextAndTheLastOpensTheWallsAndTheVictoryPort()
     {
-        var hero = EnterCamp("Goblin", "Kobold");
-        Assert.True(FightUntil(() => Play.Shows("Next Wave is coming in")));
-        Assert.True(FightUntil(() => Creeps().Any(c => c.name == "Kobold(Clone)")));
-        Assert.True(FightUntil(() => EnemyCamp.IsAllCampPassed()));
+        EnterCamp("Goblin", "Kobold");
+        Assert.True(PlayLevel.Fight(() => Play.Shows("Next Wave is coming in")));
+        Assert.True(PlayLevel.Fight(() => Creeps().Any(c => c.name == "Kobold(Clone)")));
+        Assert.True(PlayLevel.Fight(() => EnemyCamp.IsAllCampPassed()));
         Assert.All(BarrierScript.GetListBarrierByID(1), w => Assert.False(w.GetComponent<BoxCollider2D>().enabled));
         Assert.True(TeleportScript.AllPort.Single(p => p.type == TELEPORT_TYPE.type_victory).Active);
-        hero.transform.position = new Vector3(0, 27, 0);
-        Assert.True(EngineLoop.RunUntil(() => GamePlayController.Instance.gameState == GAME_STATE.gameVictory, 5));
+        GameHost.Drag(PlayLevel.Joystick, 0, 100, 6);
+        Assert.Equal(GAME_STATE.gameVictory, GamePlayController.Instance.gameState);
     }
 
     [Fact]
     public void AStunnedCreepStandsStillForTheTimeThenMovesOn()
     {
-        EnterCamp("Minion");
+        // Ashe's skill 3 stuns the creeps it hits for its Duration, here 2 seconds; with no Agi it hurts too little to kill.
+        var hero = EnterCamp(data =>
+        {
+            PlayLevel.Hero("Ashe", new { Agi = 0 })(data);
+            ((JObject)data["GET_ALL_HEROES_OF_PLAYER"]["detailUsingHero"]["skill"][2]).Merge(JObject.FromObject(new { Duration = 2, SkillDamage = 1 }));
+        }, "Kobold");
+        GameHost.Wait(2);
         var creep = Creeps()[0];
-        creep.OnStuned(2);
+        var aim = (creep.transform.position - hero.transform.position).normalized * 100;
+        GameHost.Drag("UIGamePlayController/BottomRight/BtnSkill3", aim.x, aim.y, 0.3f);
+        Assert.True(EngineLoop.RunUntil(() => creep.OnGetPercentHp() < 1, 2));
+        GameHost.Wait(0.2f);
         var at = creep.transform.position;
         GameHost.Wait(1.5f);
         Assert.Equal(at, creep.transform.position);
@@ -101,12 +101,13 @@ public class EnemyTests
     {
         EnterCamp("WarTroll");
         var troll = Creeps()[0];
-        troll.Onhit(100);
+        Assert.True(PlayLevel.Fight(() => troll.OnGetPercentHp() < 1));
         float hurt = troll.OnGetPercentHp();
         GameHost.Wait(2);
         Assert.True(troll.OnGetPercentHp() > hurt);
-        Assert.False(troll.Onhit(1000));
-        Assert.False(troll.Onhit(10));
+        // Its regain, a hit of less than nothing each frame, does not bring it back once it is dead.
+        Assert.True(PlayLevel.Fight(() => troll.OnGetPercentHp() == 0));
+        GameHost.Wait(0.3f);
         Assert.Equal(0, troll.OnGetPercentHp());
     }
 }
