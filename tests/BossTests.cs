@@ -9,14 +9,17 @@ public class BossTests
 {
     static List<BarrierScript> Walls() { return BarrierScript.GetListBarrierByID(2); }
 
-    /// <summary>Starts the boss map and walks the hero into the boss camp.</summary>
-    static HeroController EnterBossCamp(int map, string boss)
+    /// <summary>Starts the boss map, the server's data changed by `change`, and walks the hero up into the boss camp, where
+    /// the warning stops the time.</summary>
+    static HeroController EnterBossCamp(int map, string boss, Action<Newtonsoft.Json.Linq.JObject> change)
     {
-        var hero = PlayLevel.Start(map, boss);
-        hero.transform.position = new Vector3(0, 18, 0);
-        GameHost.Wait(0.2f);
+        var hero = PlayLevel.Start(map, change, boss);
+        GameHost.Drag(PlayLevel.Joystick, 0, 100, 5);
         return hero;
     }
+
+    /// <summary>The hero in use hits this hard (in the server's reply), so a few shots bring a boss down.</summary>
+    static Action<Newtonsoft.Json.Linq.JObject> Hits(int damage) { return PlayLevel.Hero("Ashe", new { MinDmg = damage, MaxDmg = damage }); }
 
     [Theory]
     [InlineData(9, "Boss1")]
@@ -24,7 +27,7 @@ public class BossTests
     [InlineData(43, "Boss3")]
     public void TheBossCampWarnsBringsTheBossThatFightsAndItsDeathOpensTheWallsAndDrops(int map, string boss)
     {
-        var hero = EnterBossCamp(map, boss);
+        var hero = EnterBossCamp(map, boss, Hits(2000));
         Assert.Equal(0, Time.timeScale);
         Assert.NotNull(GameHost.Find("UIGamePlayController/UIWarning" + boss + "(Clone)"));
         Assert.All(Walls(), w => Assert.True(w.GetComponent<BoxCollider2D>().enabled));
@@ -33,25 +36,24 @@ public class BossTests
         Assert.Equal(boss + "(Clone)", b.name);
         float max = b.hp;
         Assert.True(Play.Shows("txtBossHP = " + max + "/" + max));
-        hero.transform.position = new Vector3(0, 21, 0);
-        for (int i = 0; i < 20 && (b.hp == max || Play.Shows("PlayerHp = 500/500")); i++)
-        {
-            GameHost.Call("AsheController.OnAttack");
-            GameHost.Wait(1);
-        }
+        GameHost.Drag(PlayLevel.Joystick, 0, 100, 1);
+        Assert.True(EngineLoop.RunUntil(() => hero.OnGetPercentCurrentHP() < 1, 30));
+        Assert.True(PlayLevel.Fight(() => b.hp < max));
+        GameHost.Wait(1.5f);
         Assert.False(Play.Shows("PlayerHp = 500/500"));
         Assert.True(Play.Shows("txtBossHP = " + (int)b.hp + "/" + max) && b.hp < max);
-        b.Onhit(b.hp);
+        Assert.True(PlayLevel.Fight(() => b.hp == 0));
         Assert.True(EngineLoop.RunUntil(() => Walls().All(w => !w.GetComponent<BoxCollider2D>().enabled), 10));
         Assert.NotEmpty(Object.FindObjectsOfType<Item>());
     }
 
     static HashSet<string> DragonAnimations(float hpShare)
     {
-        EnterBossCamp(9, "Boss1");
+        EnterBossCamp(9, "Boss1", Hits(700));
         GameHost.Wait(2);
         var dragon = Object.FindObjectOfType<BossDragon>();
-        dragon.hp *= hpShare;
+        float max = dragon.hp;
+        Assert.True(PlayLevel.Fight(() => dragon.hp <= max * hpShare));
         var states = new HashSet<string>();
         for (int i = 0; i < 400; i++)
         {
@@ -76,18 +78,18 @@ public class BossTests
     [Fact]
     public void ABossTakesNoHitsWhileTheHeroLiesDefeatedAndAgainOnceItIsRevived()
     {
-        var hero = EnterBossCamp(43, "Boss3");
+        EnterBossCamp(43, "Boss3", null);
         GameHost.Wait(2);
         var anubis = Object.FindObjectOfType<BossAnubis>();
-        hero.transform.position = new Vector3(0, 21, 0);
+        GameHost.Drag(PlayLevel.Joystick, 0, 100, 1);
         Assert.True(EngineLoop.RunUntil(() => UIGamePlayController.Instance.DialogReborn.activeSelf, 120));
         float hp = anubis.hp;
+        // The defeated hero shoots nothing, so no control reaches a hit now: it is dealt as a shot would deal it.
         anubis.Onhit(500);
         Assert.Equal(hp, anubis.hp);
         GameHost.Tap("UIGamePlayController/DialogReborn/btnDiamon");
         GameHost.Wait(1.5f);
         hp = anubis.hp;
-        anubis.Onhit(500);
-        Assert.Equal(hp - 500, anubis.hp);
+        Assert.True(PlayLevel.Fight(() => anubis.hp < hp, 5));
     }
 }
