@@ -9,10 +9,15 @@ using Xunit;
 
 public class AstrologyTests
 {
-    /// <summary>Boots a player whose LOAD_DATA_PLAYER reply has these fields changed and opens the astrology panel.</summary>
-    static UIAstrology Open(string player = "{}")
+    /// <summary>Boots a player whose LOAD_DATA_PLAYER reply has these fields changed (and the server's data by `change`) and
+    /// opens the astrology panel.</summary>
+    static UIAstrology Open(string player = "{}", Action<JObject> change = null)
     {
-        Play.StartWithServer(data => ((JObject)data["LOAD_DATA_PLAYER"]).Merge(JObject.Parse(player)));
+        Play.StartWithServer(data =>
+        {
+            ((JObject)data["LOAD_DATA_PLAYER"]).Merge(JObject.Parse(player));
+            change?.Invoke(data);
+        });
         GameHost.Tap("UIMainMenu/BottomLeftObject/BtnAstrology");
         GameHost.Wait(2);
         return UIAstrology.Instance;
@@ -26,19 +31,28 @@ public class AstrologyTests
     }
 
     /// <summary>Starts level 1 from its row and runs until the hero is on its map.</summary>
-    static HeroController StartLevel()
+    static HeroController StartLevel(Action<JObject> change = null)
     {
-        Open();
+        Open("{}", change);
         TapRow(0);
         EngineLoop.RunUntil(() => EngineLoop.ActiveScene == 2, 30);
         GameHost.Wait(3);
         return GamePlayController.Instance.CurrentHero;
     }
 
+    /// <summary>Walks the hero with the joystick straight to the map's child (or against it), then waits there.</summary>
     static void StandAt(HeroController hero, string mapChild, float seconds)
     {
-        hero.transform.position = MapAstrologyController.Instance.transform.Find(mapChild).position;
+        var way = MapAstrologyController.Instance.transform.Find(mapChild).position - hero.transform.position;
+        GameHost.Drag(PlayLevel.Joystick, way.normalized.x * 100, way.normalized.y * 100, way.magnitude / 3.4f);
         GameHost.Wait(seconds);
+    }
+
+    /// <summary>Lights both temples of level 1, which opens the gate to the altars.</summary>
+    static void LightTheTemples(HeroController hero)
+    {
+        StandAt(hero, "Temple0", 5.2f);
+        StandAt(hero, "Temple1", 5.2f);
     }
 
     [Fact]
@@ -138,6 +152,7 @@ public class AstrologyTests
         var hero = StartLevel();
         var barrier = UnityEngine.Object.FindObjectOfType<BarrierAstrologyScript>();
         var boss = MapAstrologyController.Instance.transform.Find("BossObject");
+        LightTheTemples(hero);
         StandAt(hero, "Altar0", 2);
         Assert.False(barrier.GetComponent<BoxCollider2D>().enabled);
         Assert.False(boss.gameObject.activeSelf);
@@ -151,13 +166,15 @@ public class AstrologyTests
     [InlineData(190, 1)]
     public void KillingTheBossWinsWithStarsForTheTimeTaken(float seconds, int stars)
     {
-        var hero = StartLevel();
+        var hero = StartLevel(PlayLevel.Hero("Ashe", new { MinDmg = 3000, MaxDmg = 3000 }));
         GameHost.Wait(seconds);
+        LightTheTemples(hero);
+        StandAt(hero, "Altar0", 2);
         StandAt(hero, "Altar1", 2);
         var played = new System.Collections.Generic.List<string>();
         UIGamePlayController.Instance.skeletonAnimationVictory.AnimationState.Start += e => played.Add(e.Animation.Name);
         var boss = UnityEngine.Object.FindObjectOfType<BossController>();
-        boss.Onhit(boss.hp);
+        Assert.True(PlayLevel.Fight(() => boss.hp == 0, 10));
         GameHost.Wait(5);
         Assert.Equal(GAME_STATE.gameVictory, GamePlayController.Instance.gameState);
         Assert.Equal("1", GameSparksServer.Requests.Single(r => r.Key == "UPDATE_RESULT_ASTROLOGY").Attributes["level"].ToString());
