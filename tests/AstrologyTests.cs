@@ -166,7 +166,7 @@ public class AstrologyTests
     [InlineData(190, 1)]
     public void KillingTheBossWinsWithStarsForTheTimeTaken(float seconds, int stars)
     {
-        var hero = StartLevel(PlayLevel.Hero("Ashe", new { MinDmg = 3000, MaxDmg = 3000 }));
+        var hero = StartLevel(PlayLevel.Hits(3000));
         GameHost.Wait(seconds);
         LightTheTemples(hero);
         StandAt(hero, "Altar0", 2);

@@ -18,16 +18,13 @@ public class BossTests
         return hero;
     }
 
-    /// <summary>The hero in use hits this hard (in the server's reply), so a few shots bring a boss down.</summary>
-    static Action<Newtonsoft.Json.Linq.JObject> Hits(int damage) { return PlayLevel.Hero("Ashe", new { MinDmg = damage, MaxDmg = damage }); }
-
     [Theory]
     [InlineData(9, "Boss1")]
     [InlineData(24, "Boss2")]
     [InlineData(43, "Boss3")]
     public void TheBossCampWarnsBringsTheBossThatFightsAndItsDeathOpensTheWallsAndDrops(int map, string boss)
     {
-        var hero = EnterBossCamp(map, boss, Hits(2000));
+        var hero = EnterBossCamp(map, boss, PlayLevel.Hits(2000));
         Assert.Equal(0, Time.timeScale);
         Assert.NotNull(GameHost.Find("UIGamePlayController/UIWarning" + boss + "(Clone)"));
         Assert.All(Walls(), w => Assert.True(w.GetComponent<BoxCollider2D>().enabled));
@@ -49,7 +46,7 @@ public class BossTests
 
     static HashSet<string> DragonAnimations(float hpShare)
     {
-        EnterBossCamp(9, "Boss1", Hits(700));
+        EnterBossCamp(9, "Boss1", PlayLevel.Hits(700));
         GameHost.Wait(2);
         var dragon = Object.FindObjectOfType<BossDragon>();
         float max = dragon.hp;

@@ -104,4 +104,7 @@ public static class PlayLevel
                 .Merge(Newtonsoft.Json.Linq.JObject.FromObject(stats));
         };
     }
+
+    /// <summary>A change of the server's data: Ashe, in use, hits this hard, so a few shots bring a boss down.</summary>
+    public static Action<Newtonsoft.Json.Linq.JObject> Hits(int damage) { return Hero("Ashe", new { MinDmg = damage, MaxDmg = damage }); }
 }
