@@ -20,8 +20,6 @@ public class EnemyTests
         return hero;
     }
 
-    static int HeroHp() { return int.Parse(GameHost.Screen().First(l => l.Contains("PlayerHp")).Split('=')[1].Split('/')[0]); }
-
     [Fact]
     public void WalkingIntoTheCampClosesItsWallsAndBringsItsFirstWave()
     {
@@ -37,7 +35,7 @@ public class EnemyTests
     {
         EnterCamp("Wizard");
         GameHost.Wait(10);
-        Assert.True(HeroHp() < 500);
+        Assert.True(PlayLevel.HeroHp() < 500);
     }
 
     [Fact]
@@ -45,7 +43,7 @@ public class EnemyTests
     {
         EnterCamp(PlayLevel.Hero("Ashe", new { HP = 100 }), "Kobold");
         GameHost.Wait(10);
-        Assert.True(HeroHp() < 100);
+        Assert.True(PlayLevel.HeroHp() < 100);
         Assert.True(EngineLoop.RunUntil(() => GamePlayController.Instance.gameState == GAME_STATE.gameOver, 30));
     }
 

@@ -19,7 +19,6 @@ public class MapObjectTests
         Walk(0, -100, 1.1f);
     }
 
-    static int HeroHp() { return int.Parse(GameHost.Screen().First(l => l.Contains("PlayerHp")).Split('=')[1].Split('/')[0]); }
 
     [Theory]
     [InlineData(0, -100, 0, 3.2f, false)] // the spikes
@@ -37,7 +36,7 @@ public class MapObjectTests
         else hero = PlayLevel.Start(map);
         Walk(dx, dy, seconds);
         GameHost.Wait(5);
-        Assert.True(HeroHp() < 500);
+        Assert.True(PlayLevel.HeroHp() < 500);
     }
 
     [Fact]
@@ -47,7 +46,7 @@ public class MapObjectTests
         Walk(-100, -100, 3);
         GameHost.Tap(Attack);
         GameHost.Wait(3);
-        Assert.True(HeroHp() < 500);
+        Assert.True(PlayLevel.HeroHp() < 500);
         Assert.Empty(Object.FindObjectsOfType<Barrel>());
         Assert.Empty(Object.FindObjectsOfType<TrapExplosion>());
     }
@@ -70,10 +69,10 @@ public class MapObjectTests
         hero = PlayLevel.Start(0);
         Walk(-100, 0, 3.2f);
         GameHost.Wait(3);
-        Assert.True(HeroHp() < 500);
+        Assert.True(PlayLevel.HeroHp() < 500);
         Walk(-100, 0, 1.6f);
         GameHost.Wait(5);
-        Assert.Equal(500, HeroHp());
+        Assert.Equal(500, PlayLevel.HeroHp());
     }
 
     [Fact]

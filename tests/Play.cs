@@ -73,6 +73,9 @@ public static class PlayLevel
 
     public const string Joystick = "UIGamePlayController/BottomLeft/joystick", Attack = "UIGamePlayController/BottomRight/BtnAttack";
 
+    /// <summary>The hero's hp as the HUD shows it.</summary>
+    public static int HeroHp() { return int.Parse(GameHost.Screen().First(l => l.Contains("PlayerHp")).Split('=')[1].Split('/')[0]); }
+
     /// <summary>Taps Attack every half second until the condition holds (or the seconds run out); says whether it holds.</summary>
     public static bool Fight(Func<bool> done, float seconds = 60)
     {
