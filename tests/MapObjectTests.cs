@@ -19,7 +19,6 @@ public class MapObjectTests
         Walk(0, -100, 1.1f);
     }
 
-
     [Theory]
     [InlineData(0, -100, 0, 3.2f, false)] // the spikes
     [InlineData(0, 100, 0, 4, false)] // the cannon's four-way shots
