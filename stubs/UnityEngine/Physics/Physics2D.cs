@@ -142,7 +142,7 @@ namespace UnityEngine
 
         // A body's move since the last step (by its velocity or its transform) stops where its solid colliders would first
         // overlap an enabled solid collider without a body that they did not overlap before.
-        static void Hold(Rigidbody2D rb, List<Collider2D> walls, List<Shape2D> wallShapes)
+        static void Hold(Rigidbody2D rb, List<Shape2D> walls)
         {
             Vector3 to = rb.transform.position, from = rb.placed ? rb.lastPosition : to;
             if (from == to) return;
@@ -150,8 +150,8 @@ namespace UnityEngine
             foreach (var c in rb.GetComponentsInChildren<Collider2D>())
                 if (c.Live && !c.isTrigger && c.attachedRigidbody == rb) own.Add(c.WorldShape());
             var ahead = new List<Shape2D>();
-            for (int i = 0; i < walls.Count; i++)
-                if (!Hits(own, (Vector2)(from - to), wallShapes[i])) ahead.Add(wallShapes[i]);
+            foreach (var w in walls)
+                if (!Hits(own, (Vector2)(from - to), w)) ahead.Add(w);
             bool Blocked(float t) { return ahead.Exists(w => Hits(own, (Vector2)(from - to) * (1 - t), w)); }
             if (!Blocked(1)) return;
             float lo = 0, hi = 1;
@@ -177,15 +177,14 @@ namespace UnityEngine
         static void Step()
         {
             float dt = Time.fixedDeltaTime;
-            var walls = new List<Collider2D>();
-            var wallShapes = new List<Shape2D>();
+            var walls = new List<Shape2D>();
             foreach (var c in Object.FindObjectsOfType<Collider2D>())
-                if (c.Live && !c.isTrigger && c.attachedRigidbody == null) { walls.Add(c); wallShapes.Add(c.WorldShape()); }
+                if (c.Live && !c.isTrigger && c.attachedRigidbody == null) walls.Add(c.WorldShape());
             foreach (var rb in Object.FindObjectsOfType<Rigidbody2D>())
             {
                 if (rb == null) continue;
                 rb.Move(dt);
-                Hold(rb, walls, wallShapes);
+                Hold(rb, walls);
                 rb.lastPosition = rb.transform.position;
                 rb.placed = true;
             }
