@@ -273,7 +273,7 @@ public class AssetBundleController : MonoBehaviour
             srcOffline.assetsItemUrlVersion++;
             srcOffline.assetsItemUrl = srcOnline.assetsItemUrl;
             yield return StartCoroutine(LoadAssetBundle(srcOffline.assetsItemUrl,
-                $"{CurrentDown}/{totalCount}", srcOnline.assetsItemUrlVersion,
+                $"{CurrentDown}/{totalCount}", srcOffline.assetsItemUrlVersion,
                 (AssetBundle bundle) => { bundleGameItem = bundle; }));
         }
     }
@@ -295,7 +295,7 @@ public class AssetBundleController : MonoBehaviour
                 srcOffline.assetsUIVersion++;
                 srcOffline.assetsUI = srcOnline.assetsUI;
                 yield return StartCoroutine(LoadAssetBundle(srcOnline.assetsUI, $"{CurrentDown}/{totalCount}",
-                    srcOnline.assetsUIVersion, (AssetBundle bundle) => { bundleUI = bundle; }));
+                    srcOffline.assetsUIVersion, (AssetBundle bundle) => { bundleUI = bundle; }));
             }
         }
     }
@@ -849,6 +849,7 @@ public class AssetBundleController : MonoBehaviour
 
     public void UnloadAllUI()
     {
-        bundleUI.Unload(true);
+        if (bundleUI != null)
+            bundleUI.Unload(true);
     }
 }

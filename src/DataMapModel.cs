@@ -35,6 +35,6 @@ public class DropItem
     public DropItem(string type, string percent)
     {
         ItemType = type;
-        Percent = float.Parse(percent);
+        Percent = float.Parse(percent, System.Globalization.CultureInfo.InvariantCulture);
     }
 }

@@ -62,8 +62,8 @@ public class GamePlayController : MonoBehaviour
     public int exp;
     /// <summary>
     /// Progress counter for the end-of-level steps: Start resets it to 0, the local bonus step of
-    /// an online win adds one, each successful result reply adds one, and OnVictory waits until it
-    /// passes 1.
+    /// an online win adds one, each result reply (with errors or not) adds one, and OnVictory waits
+    /// until it passes 1 while on line.
     /// </summary>
     public int countLoad;
     /// <summary>
@@ -407,7 +407,7 @@ public class GamePlayController : MonoBehaviour
     /// <returns></returns>
     public GameObject ShowEffectEnemyStunFrozen(Vector3 position, Quaternion quaternion)
     {
-        return SmartPool.Instance.Spawn(DataManager.Instance.GamePlayResource.PrefabEffectEnemyStun, position, quaternion);
+        return SmartPool.Instance.Spawn(DataManager.Instance.GamePlayResource.EffectEnemyStunFrozen, position, quaternion);
     }
     /// <summary>
     /// hiện hiệu ứng khi nhân vật dash
@@ -654,9 +654,10 @@ public class GamePlayController : MonoBehaviour
                     break;
             }
             // On an online win, the local bonus step and the server reply each add one to
-            // countLoad, so this resumes once both are done. By then the reply has set the
-            // level-up flag and the stamina values used below.
-            yield return new WaitWhile(() => countLoad <= 1);
+            // countLoad, so this resumes once both are done. By then a successful reply has set
+            // the level-up flag and the stamina values used below. Off line nothing is sent, so
+            // there is nothing to wait for.
+            yield return new WaitWhile(() => countLoad <= 1 && DataManager.Instance.IsConnected2Sever);
             RequestData.Instance.GetDetailHeroSelect(DataManager.Instance.HeroSelected.type, true);
             // showLevelUp is set only by a result reply whose level is higher than the local
             // level.
@@ -789,13 +790,14 @@ public class GamePlayController : MonoBehaviour
                         PremaxStamina = DataManager.Instance.PlayerData.MaxStamina;
                         DataManager.Instance.PlayerData.MaxStamina = JSONObj["MaxStamina"].AsInt;
                         NextmaxStamina = DataManager.Instance.PlayerData.MaxStamina;
-                        // Counts the reply for OnVictory's wait; a reply with errors is only
-                        // logged.
+                        // Counts the reply for OnVictory's wait; a reply with errors is logged
+                        // and counted too, so the result screen still shows.
                         countLoad++;
                     }
                     else
                     {
                         Debug.Log(response.Errors.JSON);
+                        countLoad++;
                     }
 
                 });
@@ -1100,7 +1102,9 @@ public class GamePlayController : MonoBehaviour
                     }
                     else
                     {
+                        // An error reply is counted too, so the result screen still shows.
                         Debug.Log(response.Errors.JSON);
+                        countLoad++;
                     }
                 });
     }

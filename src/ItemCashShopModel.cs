@@ -53,7 +53,7 @@ public class ItemCashShopModel : IComparable<ItemCashShopModel>
 		currentSocket = node["currentSocket"].AsInt;
 		maxSocket = node["maxSocket"].AsInt;
 		description = node["description"].Value;
-		HP = node["package"].AsFloat;
+		HP = node["HP"].AsFloat;
 		Mana = node["Mana"].AsFloat;
 		ManaRenge = node["ManaRenge"].AsFloat;
 		Range = node["Range"].AsFloat;

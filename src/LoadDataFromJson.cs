@@ -43,6 +43,11 @@ public class LoadDataFromJson : MonoBehaviour
         {
             Instance = this;
         }
+        else
+        {
+            Destroy(gameObject);
+            return;
+        }
         DontDestroyOnLoad(this.gameObject);
     }
 
@@ -266,6 +271,7 @@ public class LoadDataFromJson : MonoBehaviour
                 int totalLevel = nodeArray[0]["TotalLevel"].AsInt;
                 DataManager.Instance.TotalLevel = nodeArray[0]["TotalLevel"].AsInt;
 
+                DataManager.Instance.ListDataMap = new List<DataMapModel>();
                 for (int i = 0; i < totalLevel; i++)
                 {
                     DataManager.Instance.ListDataMap.Add(new DataMapModel());

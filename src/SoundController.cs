@@ -69,6 +69,7 @@ public class SoundController : MonoBehaviour {
     }
     public void PlayLoginMusic () {
         if (!DataManager.Instance.BGMMute) {
+            Music.mute = false;
             Music.clip = LoginSound;
             Music.Play ();
             Music.volume = DataManager.Instance.BGMValue;

@@ -51,6 +51,48 @@ public class BootTests
         Assert.True(Play.Shows("txtChance = 2/2"));
         Assert.Single(GameSparksServer.Requests.FindAll(r => r.Key == "UPDATE_STAMINA"));
     }
+
+    [Fact]
+    public void DropChancesReadAlikeUnderADecimalCommaLocale()
+    {
+        var culture = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+        try
+        {
+            Play.StartWithServer(data => data["GET_LEVEL_CAMPAIGN"]["0"]["levels"]["Item"] = new Newtonsoft.Json.Linq.JArray("smallpotion_12.5"));
+        }
+        finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
+        Assert.Equal(12.5f, DataManager.Instance.ListDataMap[0].ListDropItem[0].Percent);
+    }
+
+    [Fact]
+    public void LoggingInAgainAfterALostServerReloadsTheCampaignInPlaceOfAddingToIt()
+    {
+        Play.Start();
+        GameSparksServer.Offline = true;
+        EngineLoop.Step();
+        GameHost.Tap("UIMainMenu/DialogOk/btnOk");
+        Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveScene == 0, 2f));
+        GameHost.Wait(1);
+        GameSparksServer.SetReply("GET_LEVEL_CAMPAIGN", "{\"0\": {\"TotalLevel\": 44, \"levels\": {\"level\": 1, \"stars\": 3, \"exp\": 10,"
+            + " \"Stamina\": 5, \"Chapter\": 1, \"isWin\": 1, \"TypeEnemy\": [\"Wizard\"], \"Item\": [], \"BonusBasic\": [], \"FirstBonus\": []}}}");
+        GameSparksServer.Offline = false;
+        GameHost.Tap("UILogin/NetworkError/btnNetworkErrorOk");
+        Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveScene == 1, 60f));
+        Assert.Equal(44, DataManager.Instance.ListDataMap.Count);
+        Assert.Equal(new[] { Enemy_TYPE.Wizard }, DataManager.Instance.ListDataMap[0].typesEnemy);
+    }
+
+    [Fact]
+    public void AUIBundleThatFailsToDownloadStillLetsALevelLoad()
+    {
+        Play.StartWithServer(data => data["GET_CONFIG_GAME"]["ConfigGame"]["assetsUI"] = "bundle://missing");
+        GameHost.Tap("UIMainMenu/BottomLeftObject/BtnCampaign");
+        GameHost.Wait(2);
+        GameHost.Call("UICampaign.LoadMap", "0");
+        Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveScene == 2, 30));
+        Assert.Equal(ToolsHelper.GetMapBundleName(0), DataManager.Instance.CurrentMap.name);
+    }
 }
 
 public class DebugComponentTests

@@ -134,16 +134,28 @@ public class LevelEndTests
     }
 
     [Fact]
-    public void AWinOffLineIsQueuedAndSentAtTheNextStart()
+    public void AWinOffLineShowsTheVictoryIsQueuedAndSentAtTheNextStart()
     {
         PlayLevel.Start(0);
         GameSparksServer.Offline = true;
         WalkIntoTheGate();
         Assert.False(Play.Sent("UPDATE_RESULT_CAMPAIGN"));
         Assert.True(PlayLevel.UI.PosUpErrorNetWork.activeSelf);
+        GameHost.Wait(3);
+        Assert.True(PlayLevel.UI.Victory.activeInHierarchy);
         var queued = PlayerPrefs.GetString("PP_SAVE_DATA_END_GAME");
         Assert.Contains("\"Result\":1", queued);
         Play.Start(savedPrefs: Newtonsoft.Json.JsonConvert.SerializeObject(new { PP_SAVE_DATA_END_GAME = queued }));
         Assert.Equal(1, System.Convert.ToInt32(Last("UPDATE_RESULT_CAMPAIGN").Attributes["level"]));
+    }
+
+    [Fact]
+    public void AWinWhoseResultTheServerRefusesStillShowsTheVictory()
+    {
+        PlayLevel.Start(0, data => data["ERRORS"] = Newtonsoft.Json.Linq.JObject.Parse("{\"UPDATE_RESULT_CAMPAIGN\": {\"error\": \"SCRIPT_ERROR\"}}"));
+        WalkIntoTheGate();
+        GameHost.Wait(3);
+        Assert.True(Play.Sent("UPDATE_RESULT_CAMPAIGN"));
+        Assert.True(PlayLevel.UI.Victory.activeInHierarchy);
     }
 }

@@ -35,6 +35,8 @@ public class ShopTests
         GameHost.Tap(Tile("mediummana").BtnItem.gameObject);
         Assert.Equal("mediummana_DES\nMana: +40\n", shop.DescriptionDetail.text);
         Assert.Equal(shop.bgItemOn, Tile("mediummana").BackGroundItem.sprite);
+        GameHost.Tap(Tile("smallpotion").BtnItem.gameObject);
+        Assert.Equal("smallpotion_DES\nHP: +50\n", shop.DescriptionDetail.text);
         GameHost.Tap("UIMainMenu/UIShopManager/TabIAP");
         Assert.Equal("IAP_1", Detail());
         Assert.Equal(Vector3.zero, shop.ScrollPanel[0].localScale);
