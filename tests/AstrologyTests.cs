@@ -200,4 +200,22 @@ public class AstrologyTests
         Assert.NotEmpty(dropped);
         Assert.All(dropped, t => Assert.Contains(t, level1));
     }
+
+    [Fact]
+    public void AWinWhoseResultTheServerRefusesStillShowsTheVictory()
+    {
+        var hero = StartLevel(data =>
+        {
+            PlayLevel.Hits(3000)(data);
+            data["ERRORS"] = JObject.Parse("{\"UPDATE_RESULT_ASTROLOGY\": {\"error\": \"SCRIPT_ERROR\"}}");
+        });
+        LightTheTemples(hero);
+        StandAt(hero, "Altar0", 2);
+        StandAt(hero, "Altar1", 2);
+        var boss = UnityEngine.Object.FindObjectOfType<BossController>();
+        Assert.True(PlayLevel.Fight(() => boss.hp == 0, 10));
+        GameHost.Wait(5);
+        Assert.True(Play.Sent("UPDATE_RESULT_ASTROLOGY"));
+        Assert.True(PlayLevel.UI.Victory.activeInHierarchy);
+    }
 }
