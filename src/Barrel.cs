@@ -93,8 +93,7 @@ public class Barrel : MonoBehaviour, IExplosion
                     }
                     var explosion_effect = SmartPool.Instance.Spawn(GamePlayController.Instance.ExplosionEffect, gameObject.transform.position, Quaternion.identity);
                     var skeletonEx = explosion_effect.GetComponent<SkeletonAnimation>();
-                    skeletonEx.state.SetAnimation(0, "explosion", false);
-                    skeletonEx.state.Complete += StateExplosive;
+                    skeletonEx.state.SetAnimation(0, "explosion", false).Complete += StateExplosive;
                     explosionBone.state.SetAnimation(0, Break, false);
                     SmartPool.Instance.Spawn(EffectExplosion, gameObject.transform.position, Quaternion.identity); 
                     break;

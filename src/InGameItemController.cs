@@ -65,9 +65,13 @@ public class InGameItemController : MonoBehaviour
                 break;
             case INGAME_ITEM_TYPE.blood1:
                 GamePlayController.Instance.ShowEffectCollectHP(this.gameObject.transform.position, Quaternion.identity);
+                GamePlayController.Instance.CurrentHero.AddCurrentHP(igiModel.Value);
+                SmartPool.Instance.Despawn(this.gameObject);
                 break;
             case INGAME_ITEM_TYPE.mana1:
                 GamePlayController.Instance.ShowEffectCollectMP(this.gameObject.transform.position, Quaternion.identity);
+                GamePlayController.Instance.CurrentHero.AddCurrentMana(igiModel.Value);
+                SmartPool.Instance.Despawn(this.gameObject);
                 break;
         }
     }

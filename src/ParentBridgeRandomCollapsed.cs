@@ -17,6 +17,7 @@ public class ParentBridgeRandomCollapsed : MonoBehaviour
     }
     public void RefreshListCollapsed()
     {
+        bridgeCollapsed.Clear();
         foreach (Transform child in transform)
         {
             if (child.gameObject.activeSelf)

@@ -240,7 +240,7 @@ public class TrapCannon : MonoBehaviour {
     void SetShootRandom()
     {
         changeState = false;
-        shootRandom = UnityEngine.Random.Range(0, 2);
+        shootRandom = UnityEngine.Random.Range(0, 3);
         Attack();
     }
 

@@ -197,4 +197,42 @@ public class MapObjectTests
         GameHost.Wait(5);
         Assert.True(Play.Shows("txtVictoryGold = 10"));
     }
+
+    [Fact]
+    public void AHealthDropHealsTheHeroAndGoesOnceWalkedInto()
+    {
+        hero = PlayLevel.Start(0);
+        Walk(-100, 0, 3.2f);
+        GameHost.Wait(3);
+        int hurt = PlayLevel.HeroHp();
+        // The map's coin made a health drop, lying on the hero's way back from the spikes.
+        var drop = Object.FindObjectOfType<InGameItemController>();
+        drop.igiModel = new InGameItemModel(INGAME_ITEM_TYPE.blood1, 50);
+        drop.transform.position = new Vector3(-7, 0, 0);
+        Walk(100, 0, 1.5f);
+        Assert.True(PlayLevel.HeroHp() > hurt);
+        Assert.False(drop.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void TheCannonComesToItsFourWayAttackAmongItsPatterns()
+    {
+        hero = PlayLevel.Start(0);
+        Walk(100, 0, 1.5f);
+        var cannon = Object.FindObjectOfType<TrapCannon>().GetComponent<Spine.Unity.SkeletonAnimation>();
+        Assert.True(EngineLoop.RunUntil(() => cannon.AnimationName == "atk_all", 30));
+    }
+
+    [Fact]
+    public void TheRandomBridgeUnderTheHeroBreaksLastThoughTheHeroStepsOffTheRowAndBack()
+    {
+        StartOnRow(0);
+        Walk(-100, 0, 3);
+        GameHost.Wait(0.5f);
+        Walk(100, 0, 0.5f);
+        Walk(-100, 0, 0.5f);
+        var under = Object.FindObjectsOfType<BridgeRandomCollapsed>().First(b => b.transform.position.x == -12);
+        Assert.True(EngineLoop.RunUntil(() => under.GetComponent<Spine.Unity.SkeletonAnimation>().AnimationName == "break", 10));
+        Assert.Single(Object.FindObjectsOfType<BridgeRandomCollapsed>());
+    }
 }
