@@ -28,7 +28,7 @@ public class AstrologyTemp : MonoBehaviour
         this.SkeletonAnimation.state.SetAnimation(0, idle_off, false);
         if (this.countDownBar.activeSelf)
         {
-            this.countDownBar.SetActive(true);
+            this.countDownBar.SetActive(false);
         }
         isActive = false;
 

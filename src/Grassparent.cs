@@ -28,9 +28,9 @@ public class Grassparent : MonoBehaviour {
             {
                 child.gameObject.GetComponent<BoxCollider2D>().enabled = false;
                 Grass grs = child.gameObject.GetComponent<Grass>();
+                grs.ReturnAlpha();
                 if (grs.isActiveAndEnabled)
                 {
-                    grs.ReturnAlpha();
                     grs.enabled = false;
                 }
             }

@@ -82,8 +82,8 @@ public class ObjLever : MonoBehaviour, IActiveable
                         break;
                 }
 
+                checkCollider = true;
             }
-            checkCollider = true;
         }
     }
 

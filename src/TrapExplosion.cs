@@ -100,7 +100,7 @@ public class TrapExplosion : MonoBehaviour, IExplosion
         }
 
         explosionBone.enabled = true;
-        box.enabled = true;
+        box.enabled = statePresent != EXPLOSION.Break;
     }
 
 }
