@@ -244,6 +244,10 @@ public class AsheController : HeroController
             if (currentTween2 != null)
             {
                 currentTween2.Kill();
+                SmartPool.Instance.Despawn(goSkillEffect4);
+            }
+            else
+            {
                 heroUsingModel.heroParameter.Agi += skill.AddParameter.Agi;
                 _movespeed = heroUsingModel.heroParameter.Speed;
             }
@@ -278,7 +282,7 @@ public class AsheController : HeroController
     }
     public bool OnSkill5()
     {
-        var skill = heroUsingModel.GetSkillModelDataById(SkillID.AsheSkill4);
+        var skill = heroUsingModel.GetSkillModelDataById(SkillID.AsheSkill5);
         if (currentHeroParameter.Mana >= skill.ManaCost && CanDoSkill())
         {
             AddCurrentMana(-skill.ManaCost);
@@ -287,13 +291,19 @@ public class AsheController : HeroController
             if (currentTween3 != null)
             {
                 currentTween3.Kill();
-                AddedDamage = skill.Damage;
+                SmartPool.Instance.Despawn(goSkillEffect5);
             }
+            else
+            {
+                heroUsingModel.heroParameter.Agi += skill.AddParameter.Agi;
+            }
+            AddedDamage = skill.Damage;
             currentTween3 = DOVirtual.DelayedCall(skill.Duration, () =>
             {
                 heroUsingModel.heroParameter.Agi -= skill.AddParameter.Agi;
                 AddedDamage = 0;
                 SmartPool.Instance.Despawn(goSkillEffect5);
+                currentTween3 = null;
             });
             SoundController.Instance.PlaySound(acAsheActiveSkill1);
 
@@ -369,7 +379,10 @@ public class AsheController : HeroController
             GamePlayController.Instance.OnShakeCmaera();
             UIGamePlayController.Instance.ShowBuffIcon(skill.Duration, DataManager.Instance.GamePlayResource.OnGetSkillBuffIcon(SkillID.AsheSkill8));
             if (currentTween4 != null)
+            {
                 currentTween4.Kill();
+                SmartPool.Instance.Despawn(goSkillEffect8);
+            }
             currentTween4 = DOVirtual.DelayedCall(skill.Duration, () => {
                 isOnUsingSkill8 = false;
                 currentTween4 = null;
@@ -880,7 +893,7 @@ public class AsheController : HeroController
         GameObject bullet;
         if (isOnUsingSkill8)
         {
-            var skill = heroUsingModel.GetSkillModelDataById(SkillID.AsheSkill8);
+            var skill = ToolsHelper.Clone(heroUsingModel.GetSkillModelDataById(SkillID.AsheSkill8));
             skill.Damage += GetDame();
             skill.BulletSpeed = heroUsingModel.heroParameter.BulletSpeed;
             bullet = SmartPool.Instance.Spawn(_bulletSkill8, pointShoot.position, transform.rotation);
@@ -900,7 +913,7 @@ public class AsheController : HeroController
         GameObject bullet;
         if (isOnUsingSkill8)
         {
-            var skill = heroUsingModel.GetSkillModelDataById(SkillID.AsheSkill8);
+            var skill = ToolsHelper.Clone(heroUsingModel.GetSkillModelDataById(SkillID.AsheSkill8));
             skill.Damage += GetDame();
             skill.BulletSpeed = heroUsingModel.heroParameter.BulletSpeed;
             bullet = SmartPool.Instance.Spawn(_bulletSkill8, pointShoot.position, transform.rotation);
@@ -917,7 +930,7 @@ public class AsheController : HeroController
             GameObject bullet1;
             if (isOnUsingSkill8)
             {
-                var skill = heroUsingModel.GetSkillModelDataById(SkillID.AsheSkill8);
+                var skill = ToolsHelper.Clone(heroUsingModel.GetSkillModelDataById(SkillID.AsheSkill8));
                 skill.Damage += GetDame();
                 skill.BulletSpeed = heroUsingModel.heroParameter.BulletSpeed;
                 bullet1 = SmartPool.Instance.Spawn(_bulletSkill8, pointShoot.position, transform.rotation);
@@ -1098,7 +1111,7 @@ public class AsheController : HeroController
     }
     private void ExecuteSkill9()
     {
-        SkillModelData skill = heroUsingModel.GetSkillModelDataById(SkillID.AsheSkill2);
+        SkillModelData skill = heroUsingModel.GetSkillModelDataById(SkillID.AsheSkill9);
         for (int i = 0; i <50; i++)
         {
             var timer = i * 0.1f;

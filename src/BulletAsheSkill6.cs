@@ -21,6 +21,11 @@ public class BulletAsheSkill6 : MonoBehaviour
     private IEnumerator DelayDestroy()
     {
         yield return new WaitForSeconds(TimeLive);
+        foreach (var item in listTarget.Keys)
+        {
+            item.UnOnSlow(0.7f);
+        }
+        listTarget.Clear();
         SmartPool.Instance.Despawn(gameObject);
         SmartPool.Instance.Despawn(soundEffect);
     }
@@ -42,7 +47,7 @@ public class BulletAsheSkill6 : MonoBehaviour
     {
         if (target.tag == "Enemy")
         {
-            EnemyController controller = target.gameObject.GetComponent<EnemyController>();
+            IDamage controller = target.gameObject.GetComponent<IDamage>();
             if (controller != null && listTarget.ContainsKey(controller))
             {
                 listTarget.Remove(controller);

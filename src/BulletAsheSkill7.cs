@@ -49,7 +49,7 @@ public class BulletAsheSkill7 : MonoBehaviour
         }
         SmartPool.Instance.Spawn(Explosion, target.gameObject.transform.position, Quaternion.identity);
         SmartPool.Instance.Despawn(gameObject);
-        TrailRenderer trailRenderer = gameObject.GetComponentInChildren<TrailRenderer>();
+        TrailRenderer trailRenderer = gameObject.GetComponentInChildren<TrailRenderer>(true);
         if (trailRenderer != null)
         {
             trailRenderer.Clear();

@@ -375,7 +375,8 @@ public class GarenController : HeroController
 		case Animation_GarenSkill2Start:
 			OnPlayAnimationBody (Animation_GarenSkill2On, true, false);
 			DOVirtual.DelayedCall(heroUsingModel.GetSkillModelDataById(SkillID.GarenSkill2).Duration, () =>{
-				OnPlayAnimationBody (Animation_GarenSkill2End, false, false);
+				if (heroState != HERO_STATE.die && heroState != HERO_STATE.fall)
+					OnPlayAnimationBody (Animation_GarenSkill2End, false, false);
 			});
 			swordController.OnActiveBoxCollider(true);
 			break;

@@ -627,6 +627,12 @@ public class HeroController : MonoBehaviour
 		if (heroState != HERO_STATE.dash && heroState != HERO_STATE.fallIntoWater && count > 200f) {
 			tmpint = Physics2D.OverlapCircleNonAlloc(transform.position, 0.25f, tmparr, layerWaterAbyssBridge);	
 				
+			// A bridge over the water or the pit holds the hero up, whichever of the two the query found first.
+			for (int i = 1; i < tmpint; i++) {
+				if (tmparr [i].gameObject.layer == LayerMask.NameToLayer ("Bridge")) {
+					tmparr [0] = tmparr [i];
+				}
+			}
 			if (tmpint > 0) {
 				if (tmparr [0].gameObject.tag == "Water") {
 					heroState = HERO_STATE.fallIntoWater;
@@ -864,6 +870,6 @@ public class HeroController : MonoBehaviour
 		relative = transform.InverseTransformDirection (relative);
 		float angle = Mathf.Atan2 (relative.y, relative.x) * Mathf.Rad2Deg;
 		Quaternion newDction = Quaternion.Euler (0, 0, angle - 90);
-		transform.rotation = newDction;
+		transform.rotation = newDction * transform.rotation;
 	}
 }

@@ -428,7 +428,7 @@ public class InvokerController : HeroController
     {
         var _skill = heroUsingModel.GetSkillModelDataById(SkillID.InvokerSkill2);
 
-        for (int i = 0; i < 9; i++)
+        for (int i = 0; i < 8; i++)
         {
             var _bullet = SmartPool.Instance.Spawn(this._bulletSkill2, pointShoot.position, Quaternion.Euler(0, 0, transform.rotation.eulerAngles.z - 45 * (i + 1)));
             _bullet.GetComponentInChildren<BulletInvokerSkill2>().SetUpSkillData(_skill);
