@@ -1,6 +1,9 @@
+using System;
 using System.Linq;
+using Newtonsoft.Json.Linq;
 using Xunit;
 using UnityEngine;
+using Object = UnityEngine.Object;
 
 public class LevelPlayTests
 {
@@ -171,5 +174,157 @@ public class LevelPlayTests
         GameHost.Tap("UIGamePlayController/Pause/BtnResume");
         Assert.Equal(1, Time.timeScale);
         Assert.False(pause.gameObject.activeSelf);
+    }
+
+    const string Skill1 = "UIGamePlayController/BottomRight/BtnSkill1";
+
+    /// <summary>A change of the server's data: the hero in use as `hero` makes it (see PlayLevel.Hero), holding these skills (each the skill's data
+    /// fields), each in place of the one with its id or slot.</summary>
+    static Action<JObject> Skills(Action<JObject> hero, params object[] skills)
+    {
+        return data =>
+        {
+            hero(data);
+            var list = (JArray)data["GET_ALL_HEROES_OF_PLAYER"]["detailUsingHero"]["skill"];
+            foreach (var skill in skills.Select(JObject.FromObject))
+            {
+                foreach (var old in list.Where(o => (string)o["SkillID"] == (string)skill["SkillID"] || (int)o["Slot"] == (int)skill["Slot"]).ToList()) old.Remove();
+                list.Add(skill);
+            }
+        };
+    }
+
+    static int Shown(string effect) { return Object.FindObjectsOfType<Transform>().Count(t => t.name == effect + "(Clone)" && t.gameObject.activeInHierarchy); }
+
+    [Fact]
+    public void AshesAgilityBuffsAddTheirOwnDataOnceWhileTheyLastWithOneEffectEach()
+    {
+        var hero = PlayLevel.Start(3, Skills(PlayLevel.Hero("Ashe"), new { SkillID = "AsheSkill4", Slot = 1, ManaCost = 10, CoolDown = 1, Duration = 5, Agi = 20 },
+            new { SkillID = "AsheSkill5", Slot = 2, ManaCost = 15, CoolDown = 1, Duration = 3, SkillDamage = 50, Agi = 10 }));
+        GameHost.Tap(Skill1);
+        Assert.Equal(120, hero.heroUsingModel.heroParameter.Agi);
+        GameHost.Wait(2);
+        GameHost.Tap(Skill1);
+        var mana = hero.OnGetCurrentMana();
+        GameHost.Tap("UIGamePlayController/BottomRight/BtnSkill2");
+        Assert.Equal(mana - 15, hero.OnGetCurrentMana(), 0);
+        Assert.Equal(130, hero.heroUsingModel.heroParameter.Agi);
+        Assert.Equal(50, hero.AddedDamage);
+        Assert.Equal(1, Shown("showingSkillEffect4"));
+        GameHost.Wait(6);
+        Assert.Equal(100, hero.heroUsingModel.heroParameter.Agi);
+        Assert.Equal(0, hero.AddedDamage);
+        Assert.Equal(0, Shown("showingSkillEffect4") + Shown("showingSkillEffect5"));
+    }
+
+    [Fact]
+    public void AshesFrostBuffShotsKeepItsStoredDamageAndARecastShowsOneEffect()
+    {
+        var hero = PlayLevel.Start(3, Skills(PlayLevel.Hero("Ashe"), new { SkillID = "AsheSkill8", Slot = 1, ManaCost = 10, CoolDown = 1, Duration = 10, SkillDamage = 50 }));
+        GameHost.Tap(Skill1);
+        for (int i = 0; i < 8; i++)
+        {
+            GameHost.Tap(PlayLevel.Attack);
+            GameHost.Wait(0.5f);
+        }
+        Assert.Equal(50, hero.heroUsingModel.GetSkillModelDataById(SkillID.AsheSkill8).Damage);
+        GameHost.Tap(Skill1);
+        Assert.Equal(1, Shown("skillEffect8"));
+        GameHost.Wait(11);
+        Assert.Equal(0, Shown("skillEffect8"));
+    }
+
+    [Fact]
+    public void AshesBarrageShootsAtItsOwnSpeed()
+    {
+        PlayLevel.Start(3, Skills(PlayLevel.Hero("Ashe"), new { SkillID = "AsheSkill9", Slot = 1, ManaCost = 10, CoolDown = 1, SkillDamage = 2, BulletSpeed = 20 }));
+        GameHost.Tap(Skill1);
+        GameHost.Wait(1);
+        var shots = Object.FindObjectsOfType<NormalHeroBullet>().Where(b => b.name == "AsheBulletSkill9(Clone)").ToList();
+        Assert.NotEmpty(shots);
+        Assert.All(shots, b => Assert.Equal(20, b.GetComponent<Rigidbody2D>().velocity.magnitude, 0));
+    }
+
+    static float Speed(EnemyController creep)
+    {
+        return (float)typeof(EnemyController).GetField("maxSpeed", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(creep);
+    }
+
+    [Fact]
+    public void AshesSlowingFieldFreesTheCreepsStillInItWhenItEnds()
+    {
+        var field = new { SkillID = "AsheSkill6", TypeOfControll = 1, Slot = 1, ManaCost = 10, CoolDown = 1, Duration = 3, SkillDamage = 1, RangeSkill = 6 };
+        PlayLevel.Start(3, Skills(PlayLevel.Hero("Ashe"), field), "Kobold");
+        GameHost.Call("UIGamePlayController.OnTogleAutoTargetValueChanged", "true");
+        GameHost.Drag(PlayLevel.Joystick, 0, 100, 2);
+        GameHost.Wait(2);
+        var creep = Object.FindObjectsOfType<EnemyController>().OrderBy(c => Vector3.Distance(c.transform.position, GamePlayController.Instance.CurrentHero.transform.position)).First();
+        float speed = Speed(creep);
+        GameHost.Tap(Skill1);
+        GameHost.Wait(1);
+        Assert.True(Speed(creep) < speed);
+        GameHost.Wait(3);
+        Assert.Equal(speed, Speed(creep));
+    }
+
+    [Fact]
+    public void AnExplosiveTreeBlownInAshesFieldLeavesIt()
+    {
+        var field = new { SkillID = "AsheSkill6", TypeOfControll = 1, Slot = 1, ManaCost = 10, CoolDown = 1, Duration = 10, SkillDamage = 3000, RangeSkill = 6 };
+        PlayLevel.Start(1, Skills(PlayLevel.Hero("Ashe"), field));
+        GameHost.Call("UIGamePlayController.OnTogleAutoTargetValueChanged", "true");
+        GameHost.Drag(PlayLevel.Joystick, 100, -100, 2);
+        GameHost.Tap(Skill1);
+        GameHost.Wait(3);
+        Assert.Empty(Object.FindObjectsOfType<ExplosionTree>());
+        Assert.Equal(1, Shown("Explosion"));
+    }
+
+    [Fact]
+    public void GarenDyingInHisSpinIsDefeated()
+    {
+        // The gas down left on map 1 takes 15 hp each 2 seconds: the third time kills, 2 seconds after the spin starts.
+        var spin = new { SkillID = "GarenSkill2", Slot = 2, ManaCost = 10, CoolDown = 1, Duration = 2.2f };
+        var hero = PlayLevel.Start(0, Skills(PlayLevel.Hero("Garen", new { HP = 35 }), spin));
+        GameHost.Drag(PlayLevel.Joystick, -100, -100, 3);
+        Assert.True(EngineLoop.RunUntil(() => hero.OnGetPercentCurrentHP() < 0.2f, 3));
+        GameHost.Tap("UIGamePlayController/BottomRight/BtnSkill2");
+        Assert.True(EngineLoop.RunUntil(() => PlayLevel.UI.DialogReborn.activeSelf, 10));
+    }
+
+    [Fact]
+    public void GarensAutoTargetedStrikeFacesTheCreep()
+    {
+        var hero = PlayLevel.Start(3, PlayLevel.Hero("Garen"), "Goblin");
+        GameHost.Call("UIGamePlayController.OnTogleAutoTargetValueChanged", "true");
+        GameHost.Drag(PlayLevel.Joystick, 0, 100, 2);
+        GameHost.Drag(PlayLevel.Joystick, 100, 0, 0.5f);
+        GameHost.Wait(1);
+        var target = (hero.seekZoneController.targetEnemy.transform.position - hero.transform.position).normalized;
+        GameHost.Tap("UIGamePlayController/BottomRight/BtnSkill3");
+        Assert.True(Vector3.Dot(Vector3.up, target) < 0.9f);
+        Assert.True(Vector3.Dot(hero.transform.up, target) > 0.98f);
+    }
+
+    [Fact]
+    public void ABridgeOverWaterHoldsTheHeroUp()
+    {
+        var hero = PlayLevel.Start(3);
+        var water = EngineLoop.NewObject("Water", null, typeof(BoxCollider2D));
+        water.tag = "Water";
+        water.layer = LayerMask.NameToLayer("Waters");
+        water.transform.position = new Vector3(0, 3, 0);
+        water.GetComponent<BoxCollider2D>().size = new Vector2(8, 2);
+        water.GetComponent<BoxCollider2D>().isTrigger = true;
+        var bridge = EngineLoop.NewObject("Bridge", null, typeof(BoxCollider2D), typeof(Birdge));
+        bridge.layer = LayerMask.NameToLayer("Bridge");
+        bridge.transform.position = new Vector3(0, 3, 0);
+        bridge.GetComponent<BoxCollider2D>().size = new Vector2(1.5f, 3);
+        bridge.GetComponent<BoxCollider2D>().isTrigger = true;
+        // The hero looks at the ground beneath it from its 200th frame on.
+        GameHost.Wait(5);
+        GameHost.Drag(PlayLevel.Joystick, 0, 100, 2);
+        Assert.True(hero.transform.position.y > 5);
+        Assert.True(Play.Shows("PlayerHp = 500/500"));
     }
 }
