@@ -2,7 +2,8 @@
 // it is loaded. The hero comes in at the origin; up the map stand the enemy camp with a wave a creep type of the map, its
 // walls, then on boss maps the boss camp of the boss the data names with its walls, and last the victory port, which
 // opens once every camp is passed (at once on a map without creeps); that way is closed at its sides and top. The map
-// objects stand on the first three maps, beside and below the start (and a coin up the way of the first).
+// objects stand on the first three maps, beside and below the start (and a coin up the way of the first); on the
+// fourth a bridge crosses water below the start.
 using System;
 using System.Collections.Generic;
 using Spine.Unity;
@@ -185,6 +186,14 @@ public static class MapPrefabs
             Mobile<Birdge>(map, "Platform", -12, -4, -6, 1.5f, true);
             var victory = Put<Victorygate>(map, "Victorygate", 12, -4, 0.5f, 0, true, "idle:1");
             victory.gameObject.AddComponent<VictoryMn>();
+        }
+        else if (index == 3)
+        {
+            // Water down from the start, with a bridge across it.
+            var water = Box(Child(map, "Water", 0, -6), 8, 2, true).gameObject;
+            water.tag = "Water";
+            water.layer = LayerMask.NameToLayer("Waters");
+            Put<Birdge>(map, "Bridge", 0, -6, 1.5f, 3, true).gameObject.layer = LayerMask.NameToLayer("Bridge");
         }
     }
 

@@ -310,21 +310,10 @@ public class LevelPlayTests
     public void ABridgeOverWaterHoldsTheHeroUp()
     {
         var hero = PlayLevel.Start(3);
-        var water = EngineLoop.NewObject("Water", null, typeof(BoxCollider2D));
-        water.tag = "Water";
-        water.layer = LayerMask.NameToLayer("Waters");
-        water.transform.position = new Vector3(0, 3, 0);
-        water.GetComponent<BoxCollider2D>().size = new Vector2(8, 2);
-        water.GetComponent<BoxCollider2D>().isTrigger = true;
-        var bridge = EngineLoop.NewObject("Bridge", null, typeof(BoxCollider2D), typeof(Birdge));
-        bridge.layer = LayerMask.NameToLayer("Bridge");
-        bridge.transform.position = new Vector3(0, 3, 0);
-        bridge.GetComponent<BoxCollider2D>().size = new Vector2(1.5f, 3);
-        bridge.GetComponent<BoxCollider2D>().isTrigger = true;
         // The hero looks at the ground beneath it from its 200th frame on.
         GameHost.Wait(5);
-        GameHost.Drag(PlayLevel.Joystick, 0, 100, 2);
-        Assert.True(hero.transform.position.y > 5);
+        GameHost.Drag(PlayLevel.Joystick, 0, -100, 2);
+        Assert.True(hero.transform.position.y < -7);
         Assert.True(Play.Shows("PlayerHp = 500/500"));
     }
 }
