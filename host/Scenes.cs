@@ -212,9 +212,11 @@ public static class Scenes
         var entry = Prefab<ItemInventory>("ItemInventory");
         Wired.To(entry.gameObject, entry, "ItemClick");
         field.SetValue(inventory, entry.gameObject);
-        // The sell panel's number field, wired in the inspector: a typed number is kept within what the player holds.
+        // The sell and chest panels' number fields, wired in the inspector: a typed number is kept within what the player holds.
         var sell = inventory.PanelSellItem.AddComponent<PanelSellItem>();
         sell.Number.onValueChanged.AddListener(text => sell.OnValueChange());
+        var chest = inventory.PanelConfirmOpenChest.GetComponent<PanelUseChest>();
+        chest.Number.onValueChanged.AddListener(text => chest.OnValueChange());
 
         var shop = menu.UIShopManager;
         shop.ButtonTab = System.Array.ConvertAll(new[] { "TabCashShop", "TabIAP", "TabMaterial" },

@@ -80,14 +80,14 @@ public class PanelSellItem : MonoBehaviour
                 item = "SellEquipment";
             }
 
-            RequestData.Instance.UpdateSellBuyItemInventory(inventModel.shortCode, -1*int.Parse(Number.text), (long)ConvertMoney.ConvertShortToStandardMoney(txtPrice.text), 0L, item, inventModel.idItem);
+            RequestData.Instance.UpdateSellBuyItemInventory(inventModel.shortCode, -1*int.Parse(Number.text), int.Parse(Number.text) * inventModel.sellGold, 0L, item, inventModel.idItem);
             OnHide();
         }
     }
     
     public void OnValueChange()
     {
-        int value = int.Parse(Number.text);
+        int.TryParse(Number.text, out int value);
         if (value <= 1)
         {
             value = 1;

@@ -265,9 +265,9 @@ public class PanelUseChest : MonoBehaviour
         
         if (CheckEnoughItem(value))
         {
-            if (value < inventModel.number)
+            if (value > inventModel.number)
             {
-                value ++;
+                value = inventModel.number;
                 Number.text = value.ToString();
             }
             
@@ -281,7 +281,7 @@ public class PanelUseChest : MonoBehaviour
     
     public void OnValueChange()
     {
-        int value = int.Parse(Number.text);
+        int.TryParse(Number.text, out int value);
         var checkedValue = inventModel.number;
         int checkPairNumber = GetPairItemNumber();
         if (value <= 0)
@@ -289,7 +289,7 @@ public class PanelUseChest : MonoBehaviour
             value = 0;
             Number.text = "0";
         }
-        else if (value >= checkedValue)
+        else if (value >= checkedValue || value > checkPairNumber)
         {
             value = checkedValue;
             if (checkedValue > checkPairNumber)

@@ -74,6 +74,43 @@ public class InventoryTests
     }
 
     [Fact]
+    public void AClearedSellFieldShowsOneAndALargeSaleSendsItsFullPrice()
+    {
+        Play.StartWithServer(data => data["INVENTORY"]["inventory"][2]["item"]["sellGold"] = 3337); // the three small potions
+        GameHost.Tap("UIMainMenu/BottomLeftObject/BtnInventory");
+        GameHost.Wait(2);
+        GameHost.Tap("UIMainMenu/UIInventory/BtnSell");
+        const string Number = "UIMainMenu/UIInventory/PanelSellItem/Number";
+        GameHost.Type(Number, "");
+        Assert.Equal("1", GameHost.Find(Number).GetComponent<InputField>().text);
+        GameHost.Type(Number, "3");
+        Assert.Equal("10.01K", Text("UIMainMenu/UIInventory/PanelSellItem/txtPrice"));
+        GameHost.Tap("UIMainMenu/UIInventory/PanelSellItem/BtnSell");
+        Assert.Equal(10011L, System.Convert.ToInt64(Last("SELL_BUY_ITEM").Attributes["gold"]));
+    }
+
+    [Fact]
+    public void TheChestPanelOffersNoMoreChestsThanThereAreKeysAndKeepsTheNumberTyped()
+    {
+        Play.StartWithServer(data => { data["INVENTORY"]["inventory"][3]["number"] = 5; data["INVENTORY"]["inventory"][4]["number"] = 2; });
+        GameHost.Tap("UIMainMenu/BottomLeftObject/BtnInventory");
+        GameHost.Wait(2);
+        GameHost.Tap("UIMainMenu/UIInventory/1");
+        GameHost.Tap("UIMainMenu/UIInventory/BtnOpenChest");
+        const string Number = "UIMainMenu/UIInventory/PanelConfirmOpenChest/Number";
+        string Typed() { return GameHost.Find(Number).GetComponent<InputField>().text; }
+        GameHost.Type(Number, "");
+        Assert.Equal("0", Typed());
+        GameHost.Type(Number, "4"); // five chests, two keys
+        Assert.Equal("2", Typed());
+        GameHost.Type(Number, "1");
+        GameHost.Call("PanelUseChest.CheckInputText");
+        Assert.Equal("1", Typed());
+        GameHost.Tap("UIMainMenu/UIInventory/PanelConfirmOpenChest/BtnConfirm");
+        Assert.Equal(1, System.Convert.ToInt32(Last("OPEN_CHEST").Attributes["number"]));
+    }
+
+    [Fact]
     public void OpeningTheChestWithItsKeyUsesBothAndListsTheDropsAnewEachTime()
     {
         OpenInventory();
