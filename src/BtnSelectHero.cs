@@ -66,7 +66,7 @@ public class BtnSelectHero : MonoBehaviour
             }
             else
             {
-                bgLevelPromote.gameObject.SetActive(false);
+                bgLevelPromote.gameObject.SetActive(true);
                 bgLevelPromote.sprite = ListLevelPromote[heroUnlock.levelPromote - 1];
             }
 

@@ -284,6 +284,8 @@ public class ShowInforSkill : MonoBehaviour {
         {
             NumberBookUnlock.text = "1/1";
             BtnLearn.GetComponent<Image>().sprite = UIMainMenu.Instance.UISelectHero.bgButton[1];
+            NumberBookUnlock.color = Color.white;
+            BtnLearn.transform.GetChild(0).GetComponent<Outline>().effectColor = new Color(26f / 255f, 120f / 255f, 176f / 255f, 1f);
             BtnLearn.OnEnableButton();
         }
         else

@@ -1260,7 +1260,7 @@ public class UIGamePlayController : MonoBehaviour {
             VictoryHerobgLevelPromote.gameObject.SetActive(false);
         }
         else {
-            VictoryHerobgLevelPromote.gameObject.SetActive(false);
+            VictoryHerobgLevelPromote.gameObject.SetActive(true);
             VictoryHerobgLevelPromote.sprite = VictoryListLevelPromote[DataHeroIngame.levelPromote - 1];
         }
 
@@ -1608,11 +1608,12 @@ public class UIGamePlayController : MonoBehaviour {
                 JSONNode error = JSONNode.Parse(response.Errors.JSON);
                 Debug.LogError(error["error"].Value);
                 Debug.LogError(error["error"].Value);
-                // A "timeout" error opens the network popup, whose button leads to scene 0.
-                // NOT_ENOUGH_STAMINA clears the scene guard so the player can try again, and opens
-                // the stamina popup. Any other error only logs.
+                // A "timeout" error clears the scene guard and opens the network popup, whose button
+                // leads to scene 0. NOT_ENOUGH_STAMINA clears the scene guard so the player can try
+                // again, and opens the stamina popup. Any other error only logs.
                 if (error["error"] != null) {
                     if (error["error"].Value == "timeout") {
+                        isChangeScene = false;
                         PosUpErrorNetWork.gameObject.SetActive(true);
                     } else if (error["error"].Value == "NOT_ENOUGH_STAMINA") {
                         isChangeScene = false;

@@ -388,6 +388,7 @@ public class UISelectHero : UIControler
 	{
 		if (DataManager.Instance.PlayerData.Gold.get () >= hero.goldRequiredPromote && hero.availableSoulStone >= hero.soulStoneRequiredPromote) {
 			btnPromoteHero.GetComponent<Image> ().sprite = bgButton [1];
+			btnPromoteHero.transform.GetChild (0).GetComponent<Text> ().color = Color.white;
 			btnPromoteHero.transform.GetChild (0).GetComponent<Outline> ().effectColor = new Color (26f / 255f, 120f / 255f, 176f / 255f, 1f);
 		} else {
 			btnPromoteHero.GetComponent<Image> ().sprite = bgButton [0];
@@ -401,6 +402,7 @@ public class UISelectHero : UIControler
 		if (hero.level >= hero.levelHeroRequiredUpgrade && DataManager.Instance.PlayerData.Gold.get () >= hero.goldRequiredUpgrade
 		    && hero.availableRunestone >= hero.runstoneRequiredUpgrade) {
 			btnUpGradeHero.GetComponent<Image> ().sprite = bgButton [1];
+			btnUpGradeHero.transform.GetChild (0).GetComponent<Text> ().color = Color.white;
 			btnUpGradeHero.transform.GetChild (0).GetComponent<Outline> ().effectColor = new Color (26f / 255f, 120f / 255f, 176f / 255f, 1f);
 		} else {
 			btnUpGradeHero.GetComponent<Image> ().sprite = bgButton [0];

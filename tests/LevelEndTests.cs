@@ -70,6 +70,20 @@ public class LevelEndTests
     }
 
     [Fact]
+    public void ARestartThatTimesOutOffersTheNetworkPopupWhoseButtonGoesBackToTheStart()
+    {
+        PlayLevel.Start(0);
+        WalkIntoTheGate();
+        GameHost.Tap(End + "UILevelUp/btnLevelUpOk");
+        GameHost.Wait(3);
+        GameSparksServer.Offline = true;
+        GameHost.Tap(End + "Victory/ListButtonVictoryCampain/btnVictoryRestart");
+        Assert.True(PlayLevel.UI.PosUpErrorNetWork.activeSelf);
+        GameHost.Tap("UIGamePlayController/PosUpErrorNetWork/btnErrornetWork");
+        Assert.True(EngineLoop.RunUntil(() => EngineLoop.ActiveScene == 0, 10));
+    }
+
+    [Fact]
     public void TheDoubleRewardVideoAddsItsGoldAndExp()
     {
         PlayLevel.Start(0);
