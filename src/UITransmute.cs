@@ -356,6 +356,7 @@ public class UITransmute : UIControler
                         if (classItem == "All")
                         {
                             ListItemNormal[i].gameObject.SetActive(true);
+                            Number++;
                         }
                         else
                         {

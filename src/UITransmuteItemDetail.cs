@@ -54,6 +54,7 @@ public class UITransmuteItemDetail : MonoBehaviour
         if (heim.setname != string.Empty)
         {
             SetName.transform.parent.gameObject.SetActive(true);
+            SetName.gameObject.SetActive(true);
             SetName.text = Language.GetKey("EQUIP_SET_" + heim.setname);
 
             List<BonusSetNameModel> listBonusOr = new List<BonusSetNameModel>();

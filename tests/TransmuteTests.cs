@@ -1,5 +1,6 @@
 using System.Linq;
 using GameSparks.Core;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -49,6 +50,27 @@ public class TransmuteTests
     }
 
     [Fact]
+    public void TheAllClassOfAManyBookListGrowsTheScrollAreaToHoldThemAll()
+    {
+        Play.StartWithServer(data =>
+        {
+            var items = (Newtonsoft.Json.Linq.JArray)data["GET_LIST_TRANSMUTE"]["items"];
+            for (int i = 0; i < 20; i++)
+            {
+                var book = items[3].DeepClone();
+                book["shortCode"] = "common_book" + i;
+                items.Add(book);
+            }
+        });
+        GameHost.Tap("UIMainMenu/BottomLeftObject/BtnTransmute");
+        GameHost.Wait(2);
+        GameHost.Tap(Panel + "Book");
+        GameHost.Tap(Panel + "ListButtonNormal/All");
+        Assert.Equal(22, Listed(UITransmute.Instance).Length);
+        Assert.Equal(900, UITransmute.Instance.NormalTransmuteParent.GetComponent<RectTransform>().sizeDelta.y); // six rows of four
+    }
+
+    [Fact]
     public void SelectingAnItemShowsItsMaterialsHeldAndNeededAndItsTooltip()
     {
         var t = OpenTransmute();
@@ -89,6 +111,28 @@ public class TransmuteTests
         Assert.False(t.ModeNormal.activeSelf);
         Assert.Equal("00:00", t.CoolDownTime.text);
         Assert.True(Play.Shows("UIMainMenu/txtDiamond = 45"));
+    }
+
+    [Fact]
+    public void TheNewItemsSetNameShowsAfterAnItemWithoutASet()
+    {
+        var t = OpenTransmute();
+        var noSet = JObject.Parse(System.IO.File.ReadAllText(GameSparksServer.DataPath))["GET_MATERIAL_TRANSMUTE"];
+        ((JObject)noSet["item"]).Remove("setname");
+        GameSparksServer.SetReply("GET_MATERIAL_TRANSMUTE", noSet.ToString());
+        for (int round = 0; round < 2; round++)
+        {
+            GameHost.Tap(Panel + "NormalTransmuteParent/common_novicebow");
+            GameHost.Wait(0.5f);
+            GameHost.Tap(Panel + "btnApply");
+            GameHost.Wait(2);
+            Assert.Equal(round == 1, t.UITransmuteItemDetail.SetName.gameObject.activeInHierarchy);
+            GameHost.Tap(Panel + "UITransmuteItemDetail/btnOk");
+            GameHost.Tap(Panel + "ModeNormal/btnResetTime");
+            GameHost.Wait(0.5f);
+            GameSparksServer.SetReply("GET_MATERIAL_TRANSMUTE", null);
+        }
+        Assert.Equal("EQUIP_SET_novice", t.UITransmuteItemDetail.SetName.text);
     }
 
     [Fact]
