@@ -130,6 +130,7 @@ public class EquipPanel : MonoBehaviour
 		for (int i = 0; i < DataManager.Instance.ListBonusSetNameModel.Count; i++) {
 			BonusSetNameModel bsm = DataManager.Instance.ListBonusSetNameModel [i];
 			if (bsm.setName == item.setname) {
+				sb.Append ("$" + (2 * bsm.number - 3).ToString ("x") + bsm.GetBunusSetString () + bsm.GetBunusSetValue () + "$" + (2 * bsm.number - 2).ToString ("x") + "\n");
 				line = sb.ToString ();
 				if ((bsm.setName == "Rage" && UIEquipment.Instance.countSetRage == 2)||(bsm.setName == "Hamony" && UIEquipment.Instance.countSetHamony == 2)) {
 					line = line.Replace ("$1", "<color=#00FF02FF> ").Replace("$2", "</color>").Replace("$3", string.Empty).Replace("$4", string.Empty).Replace("$5", string.Empty).Replace("$6", string.Empty).Replace("$7", string.Empty).Replace("$8", string.Empty).Replace("$9", string.Empty).Replace("$a", string.Empty);

@@ -138,13 +138,15 @@ public class UnEquipPanel : MonoBehaviour {
         lblSetname.text = item.setname;
         System.Text.StringBuilder sb = new System.Text.StringBuilder();
         string tmpEquipSet = string.Empty;
-        // Every bonus entry whose setName equals the item's set overwrites tmpEquipSet, so the
-        // last matching entry wins. With no match, the label is cleared.
+        // Every bonus entry whose setName equals the item's set adds its line to the builder, between
+        // the placeholders of its piece count, and overwrites tmpEquipSet with all lines so far, so
+        // the last matching entry's text holds them all. With no match, the label is cleared.
         for (int j = 0; j < DataManager.Instance.ListBonusSetNameModel.Count; j++)
         {
             BonusSetNameModel bsnm = DataManager.Instance.ListBonusSetNameModel[j];
             if (bsnm.setName == item.setname)
             {
+                sb.Append("$" + (2 * bsnm.number - 3).ToString("x") + bsnm.GetBunusSetString() + bsnm.GetBunusSetValue() + "$" + (2 * bsnm.number - 2).ToString("x") + "\n");
                 tmpEquipSet = sb.ToString();
                 // Counts pieces only for the Rage and Hamony sets. The text carries the
                 // placeholders $1 to $9 and $a. $1 opens the color tag, and the closing tag goes
