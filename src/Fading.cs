@@ -87,7 +87,8 @@ public class Fading : MonoBehaviour
         
 
         fadeDir = direction;
-        StartCoroutine(RetutnFading(active));
+        // Runs on the menu: a non-positive direction hides this object after 0.5s, before the wait ends.
+        UIMainMenu.Instance.StartCoroutine(RetutnFading(active));
         if (direction > 0)
         {
             UIMainMenu.Instance.BottomLeftObject.SetActive(false);
