@@ -164,4 +164,16 @@ public class TutorialTests
         Assert.Equal("AsheSkill2", UIMainMenu.Instance.UISelectHero.listSlotSkill2[1].SkillID);
         Assert.False(UIMainMenu.Instance.uiTutorial.hand.gameObject.activeSelf);
     }
+
+    [Fact]
+    public void SkippingTheTypingOfAChapter17LineShowsItWithThePlayersName()
+    {
+        Play.Start(17);
+        NextMenuLines(1);
+        GameHost.Tap(Hand);
+        var dialog = UIMainMenu.Instance.uiTutorial.txtDialog;
+        Assert.True(EngineLoop.RunUntil(() => dialog.text.Length > 0 && dialog.text.Length < 5, 5)); // the hero screen's line types
+        GameHost.Call("MainTutorial.OnSkipTextClick");
+        Assert.Equal("Tester, tap the skills tab.", dialog.text);
+    }
 }
