@@ -39,7 +39,7 @@ public class ToolTipFirstRecharge : MonoBehaviour {
             listTextValue [i].text = itemSort [i].GetBunusSetValue ();
             if (CountItemSet >= itemSort [i].number) {
                 Color enableColor = new Color ();
-                if (ColorUtility.TryParseHtmlString ("3CE210FF", out enableColor)) {
+                if (ColorUtility.TryParseHtmlString ("#3CE210FF", out enableColor)) {
                 }
                 else
                 {
@@ -47,7 +47,7 @@ public class ToolTipFirstRecharge : MonoBehaviour {
                 }
                 listText[i].color = enableColor;
 
-                if (ColorUtility.TryParseHtmlString ("FFDE78FF", out enableColor)) {
+                if (ColorUtility.TryParseHtmlString ("#FFDE78FF", out enableColor)) {
                 }
                 else
                 {

@@ -37,13 +37,13 @@ public class UIEquipItemSlot : MonoBehaviour
     }
     public void OnShow(HeroEquipItemModel currentEquip,string stack)
     {
-        // The push comes before the skill-detail check, so the panel is on the stack even when the
-        // method returns early.
-        UIMainMenu.Instance.CurrentUI.Push(HOME_PANEL_UI.panelEquipItem);
+        // The push comes after the skill-detail check, so the panel is on the stack only when it
+        // opens, and OnHide pops it.
         if (UIMainMenu.Instance.UISelectHero.PanelSkillDetail.gameObject.activeSelf == true)
         {
             return;
         }
+        UIMainMenu.Instance.CurrentUI.Push(HOME_PANEL_UI.panelEquipItem);
         currentSelected = null;
         // Destroys the previous entries before new ones are spawned, so reopening the panel does
         // not show items twice.

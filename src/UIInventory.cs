@@ -116,6 +116,7 @@ public class UIInventory : UIControler
                 {
                     Destroy(ListItem[i].gameObject);
                     ListItem.Remove(ListItem[i]);
+                    i--;
                 }
                 else
                 {

@@ -31,7 +31,7 @@ public class UpdatePromoteDetailShowHeroInfo : MonoBehaviour
         HeroAgi.color = Color.white;
         HeroCrit.color = Color.white;
         HeroDamage.text = $"{(int) (heroParameter.MinDamage)} - {(int) (heroParameter.MaxDamage)}";
-        if (heroParameter.MinDamage != heroParameterOld.MinDamage)
+        if (heroParameter.MinDamage != heroParameterOld.MinDamage || heroParameter.MaxDamage != heroParameterOld.MaxDamage)
             HeroDamage.color = Color.green;
         HeroHP.text = ((int) (heroParameter.Hp)).ToString();
         if (heroParameter.Hp != heroParameterOld.Hp)
