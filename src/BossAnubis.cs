@@ -127,7 +127,7 @@ public GameObject skillEffect2;
 				{
 					velocityDirection = RotateVector(GamePlayController.Instance.CurrentHero.gameObject.transform.position - this.gameObject.transform.position, Random.Range(-90, 90));
 					recheckPlayerVelocity = false;
-					DOVirtual.DelayedCall(Random.Range(1, 2), delegate {recheckPlayerVelocity = true;});
+					DOVirtual.DelayedCall(Random.Range(1f, 2f), delegate {recheckPlayerVelocity = true;});
 				}
 			}
 			else 
@@ -135,7 +135,7 @@ public GameObject skillEffect2;
 			{
 				velocityDirection = RotateVector(GamePlayController.Instance.CurrentHero.VectorVelocity, Random.Range(-90, 90));
 				recheckPlayerVelocity = false;
-			DOVirtual.DelayedCall(Random.Range(1, 2), delegate {recheckPlayerVelocity = true;});
+			DOVirtual.DelayedCall(Random.Range(1f, 2f), delegate {recheckPlayerVelocity = true;});
 			}
 			if (statePresent == BOSS_STATE.PATROL)
 			{
@@ -451,6 +451,7 @@ public GameObject skillEffect2;
 	{
 		yield return new WaitForSeconds(delay);
 		statePresent = BOSS_STATE.SKILL5;
+		Skill5TargetPosition = GamePlayController.Instance.CurrentHero.transform.position;
 		SetAnimation(skill5, false, SKILL_USE.Skill5);
 	}
 	private void ExecutedSkill5()
@@ -494,6 +495,11 @@ public GameObject skillEffect2;
 					case skill4:
 						{
 							ExecutedSkill4();
+							break;
+						}
+					case skill5:
+						{
+							ExecutedSkill5();
 							break;
 						}
 				}
@@ -548,6 +554,7 @@ public GameObject skillEffect2;
 							statePresent = BOSS_STATE.PATROL;
 							DOVirtual.DelayedCall(3, () =>
 							{
+								if (statePresent == BOSS_STATE.DIE) return;
 								statePresent = BOSS_STATE.SKILL3;
 								SetAnimation(skill3, false, SKILL_USE.Skill3);
 							});
@@ -595,7 +602,7 @@ public GameObject skillEffect2;
 	private void SetAnimation(string animName, bool Looping, SKILL_USE skillUsing, System.Action delayAction = null)
 	{
 		this.skillUse = skillUsing;
-		if (BossAnimation.AnimationName != animName)
+		if (!Looping || BossAnimation.AnimationName != animName)
 		{
 			BossAnimation.state.SetAnimation(0, animName, Looping);
 		}

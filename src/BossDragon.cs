@@ -519,8 +519,7 @@ public class BossDragon : BossController
 
     public override bool Onhit(float dam, bool showLostHp = true)
     {
-        base.Onhit(dam);
-        return false;
+        return base.Onhit(dam, showLostHp);
     }
 
     public override void RotateBossBySkillDirection(Vector3 target)

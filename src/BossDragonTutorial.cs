@@ -618,10 +618,7 @@ public class BossDragonTutorial : BossController
     /// <param name="showLostHp">If set to <c>true</c> show lost hp.</param>
     public override bool Onhit(float dam, bool showLostHp = true)
     {
-        base.Onhit(dam, true);
-
-
-        return false;
+        return base.Onhit(dam, showLostHp);
     }
 
     /// <summary>

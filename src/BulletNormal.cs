@@ -20,7 +20,7 @@ public class BulletNormal : Bullet
 
     public override void ExcuteDamage(Collider2D target)
     {
-        target.gameObject.GetComponent<HeroController>().OnHit(10f, false);
+        target.gameObject.GetComponent<HeroController>().OnHit(Damage, false);
         SmartPool.Instance.Despawn(this.gameObject);
         SmartPool.Instance.Spawn(ExplosionEffect, target.transform.position, Quaternion.identity);
         SmartPool.Instance.Despawn(this.gameObject);

@@ -143,6 +143,8 @@ public class CreepHellbears : EnemyController, IMeleHero
 			OnPlayAnimation(run, true);
 			break;
 		case ENEMY_STATE.Hurt:
+			onSkill = false;
+			OnStopAttackPlayer();
 			OnPlayAnimation(hurt, false);
 			break;
 		case ENEMY_STATE.Income:
@@ -191,6 +193,7 @@ public class CreepHellbears : EnemyController, IMeleHero
 		}
 		if (Time.time - trackTime >= 0.25f)
 		{
+			trackTime = Time.time;
 			val = base.transform.InverseTransformDirection(val);
 			float num = Mathf.Atan2(val.y, val.x) * 57.29578f;
 			Quaternion val2 = Quaternion.Euler(0f, 0f, num - 90f);

@@ -130,7 +130,7 @@ public class CreepTreant : EnemyController, IMeleHero
                                                              (GamePlayController.Instance.CurrentHero.gameObject.transform.position - gameObject.transform.position),
                                 Random.Range(-90, 90));
                             recheckPlayerVelocity = false;
-                            DOVirtual.DelayedCall(Random.Range(1, 2), () => recheckPlayerVelocity = true);
+                            DOVirtual.DelayedCall(Random.Range(1f, 2f), () => recheckPlayerVelocity = true);
                         }
                     }
                     else
@@ -140,7 +140,7 @@ public class CreepTreant : EnemyController, IMeleHero
                             velocityDirection = RotateVector((Vector2)GamePlayController.Instance.CurrentHero.VectorVelocity,
                                 Random.Range(-90, 90));
                             recheckPlayerVelocity = false;
-                            DOVirtual.DelayedCall(Random.Range(1, 2), () => recheckPlayerVelocity = true);
+                            DOVirtual.DelayedCall(Random.Range(1f, 2f), () => recheckPlayerVelocity = true);
                         }
                     }
                 }
@@ -188,6 +188,7 @@ public class CreepTreant : EnemyController, IMeleHero
                         OnPlayAnimation(run, true, true);
                         break;
                     case ENEMY_STATE.AttackPlayer:
+                        attacking = false;
                         break;
                     case ENEMY_STATE.Hurt:
                         OnPlayAnimation(hurt, false, true);

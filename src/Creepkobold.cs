@@ -133,6 +133,7 @@ public class Creepkobold : EnemyController, IMeleHero
 			OnPlayAnimation(run, true);
 			break;
 		case ENEMY_STATE.AttackPlayer:
+			attacking = false;
 			break;
 		case ENEMY_STATE.Hurt:
 			Sword.gameObject.SetActive(false);

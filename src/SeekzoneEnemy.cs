@@ -47,6 +47,10 @@ public class SeekzoneEnemy : MonoBehaviour
 
     void OnTriggerStay2D(Collider2D target)
     {
+        if (target.tag != "Player")
+        {
+            return;
+        }
         if (reSearch > 0)
         {
             reSearch -= Time.deltaTime;
