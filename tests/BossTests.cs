@@ -89,4 +89,54 @@ public class BossTests
         hp = anubis.hp;
         Assert.True(PlayLevel.Fight(() => anubis.hp < hp, 5));
     }
+
+    static bool Shown(string name) { return Object.FindObjectsOfType<Transform>().Any(t => t.name == name + "(Clone)" && t.gameObject.activeInHierarchy); }
+
+    [Fact]
+    public void AnubisKeepsCastingAtLowHpAndStrikesTheHerosPlaceWithSkill5()
+    {
+        // The hero keeps beside Anubis and shoots until its skill 5 strikes, then stands while it shoots on from afar.
+        var hero = EnterBossCamp(43, "Boss3", PlayLevel.Hero("Ashe", new { HP = 100000, MinDmg = 600, MaxDmg = 600 }));
+        GameHost.Wait(2);
+        var anubis = Object.FindObjectOfType<BossAnubis>();
+        for (float t = 0; t < 30 && !Shown("Skill5Bullet"); t += 0.2f)
+        {
+            var way = (anubis.transform.position - hero.transform.position).normalized * 100;
+            if (Vector3.Distance(anubis.transform.position, hero.transform.position) > 1.5f) GameHost.Drag(PlayLevel.Joystick, way.x, way.y, 0.2f);
+            else { GameHost.Tap(PlayLevel.Attack); GameHost.Wait(0.2f); }
+        }
+        var strike = Object.FindObjectsOfType<Transform>().Single(t => t.name == "Skill5Bullet(Clone)" && t.gameObject.activeInHierarchy);
+        Assert.True(Vector3.Distance(strike.position, hero.transform.position) < 2);
+        // Its skill 4, cast again while the last one still stands on its track, shoots each time.
+        int volleys = 0, shots = 0;
+        for (int i = 0; i < 300; i++)
+        {
+            GameHost.Wait(0.05f);
+            int now = Object.FindObjectsOfType<BulletWizard>().Length;
+            if (now >= shots + 5) volleys++;
+            shots = now;
+        }
+        Assert.True(volleys >= 3);
+    }
+
+    [Fact]
+    public void AnubisKilledBetweenItsSkill3CastsStaysDeadAndOpensTheWalls()
+    {
+        var hero = EnterBossCamp(43, "Boss3", PlayLevel.Hero("Ashe", new { HP = 100000, MinDmg = 9000, MaxDmg = 9000 }));
+        GameHost.Wait(2);
+        var anubis = Object.FindObjectOfType<BossAnubis>();
+        Assert.True(EngineLoop.RunUntil(() => anubis.statePresent == BOSS_STATE.SKILL3, 60));
+        // The hero walks up to it as it casts and shoots it down in the wait before its next cast.
+        while (Vector3.Distance(anubis.transform.position, hero.transform.position) > 2)
+        {
+            var way = (anubis.transform.position - hero.transform.position).normalized * 100;
+            GameHost.Drag(PlayLevel.Joystick, way.x, way.y, 0.2f);
+        }
+        var before = anubis.statePresent;
+        Assert.True(PlayLevel.Fight(() => { if (anubis.hp > 0) before = anubis.statePresent; return anubis.hp == 0; }, 5));
+        Assert.Equal(BOSS_STATE.PATROL, before);
+        GameHost.Wait(4);
+        Assert.Equal("die", anubis.GetComponent<Spine.Unity.SkeletonAnimation>().AnimationName);
+        Assert.True(Walls().All(w => !w.GetComponent<BoxCollider2D>().enabled));
+    }
 }
