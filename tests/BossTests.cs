@@ -139,4 +139,15 @@ public class BossTests
         Assert.Equal("die", anubis.GetComponent<Spine.Unity.SkeletonAnimation>().AnimationName);
         Assert.True(Walls().All(w => !w.GetComponent<BoxCollider2D>().enabled));
     }
+
+    [Fact]
+    public void TheDragonsShotTakesTheDamageOfItsSkill()
+    {
+        // With no defence the first shot, the dragon's normal attack, takes its skill's 30 hp.
+        var hero = EnterBossCamp(9, "Boss1", PlayLevel.Hero("Ashe", new { Def = 0, DefRegen = 0 }));
+        GameHost.Wait(2);
+        GameHost.Drag(PlayLevel.Joystick, 0, 100, 1);
+        Assert.True(EngineLoop.RunUntil(() => hero.OnGetPercentCurrentHP() < 1, 30));
+        Assert.Equal(470, PlayLevel.HeroHp());
+    }
 }

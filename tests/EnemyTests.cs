@@ -110,4 +110,53 @@ public class EnemyTests
         GameHost.Wait(0.3f);
         Assert.Equal(0, troll.OnGetPercentHp());
     }
+
+    static string Anim(EnemyController c) { return c.GetComponent<Spine.Unity.SkeletonAnimation>().AnimationName; }
+
+    /// <summary>Shoots, the creeps hitting back, until one of them is hurt in the midst of the animation `swing`; returns it.</summary>
+    static EnemyController HurtMidSwing(string swing)
+    {
+        EnemyController hurt = null;
+        var last = Creeps().ToDictionary(c => c, Anim);
+        Assert.True(PlayLevel.Fight(() =>
+        {
+            foreach (var c in Creeps())
+            {
+                if (last.TryGetValue(c, out var was) && swing.Contains(was) && Anim(c) == "hurt") hurt = c;
+                last[c] = Anim(c);
+            }
+            return hurt != null;
+        }));
+        return hurt;
+    }
+
+    [Fact]
+    public void ATreantHurtMidSwingSwingsAgain()
+    {
+        EnterCamp(PlayLevel.Hero("Ashe", new { HP = 100000, MinDmg = 1, MaxDmg = 1 }), "Treant");
+        var treant = HurtMidSwing("atk");
+        Assert.True(EngineLoop.RunUntil(() => Anim(treant) == "atk", 15));
+    }
+
+    [Fact]
+    public void AHellbearsHurtMidChargeSheathesItsSwordAndWindsUpAgain()
+    {
+        EnterCamp(PlayLevel.Hero("Ashe", new { HP = 100000, MinDmg = 1, MaxDmg = 1 }), "Hellbears");
+        var bear = HurtMidSwing("skill_pre skill_on");
+        Assert.True(EngineLoop.RunUntil(() => bear.EnemyState == ENEMY_STATE.FindPlayer, 2));
+        Assert.False(bear.transform.Find("Sword").gameObject.activeSelf);
+        // Its next charge winds up again.
+        Assert.True(EngineLoop.RunUntil(() => Anim(bear) == "skill_pre" || Anim(bear) == "atk", 15));
+        Assert.Equal("skill_pre", Anim(bear));
+    }
+
+    [Fact]
+    public void CreepsLeaveAHeroOutsideTheirSeekZoneAlone()
+    {
+        // Their seek zone, here 1 unit, holds the camp's bounds and at times each other, but not the hero.
+        EnterCamp(data => data["GET_ALL_DATA_ENEMY"]["enemies"].First(e => (string)e["type"] == "Goblin")["enemyParameters"][0]["seekRange"] = 1, "Goblin");
+        var hero = GamePlayController.Instance.CurrentHero;
+        Assert.False(EngineLoop.RunUntil(() => Creeps().Any(c => c.EnemyState == ENEMY_STATE.FindPlayer
+            && Vector3.Distance(c.transform.position, hero.transform.position) > 2), 5));
+    }
 }
