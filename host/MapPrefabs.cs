@@ -108,13 +108,16 @@ public static class MapPrefabs
         string[] bridge = { "idle:1", "break:0.5" };
         if (index == 0)
         {
-            // A coin on the way up; traps that hurt; past the spikes the fountain heals.
+            // A coin on the way up; traps that hurt; past the spikes a health drop and the fountain heal.
             var coin = Put<InGameItemController>(map, "Coin", 0, 2, 0.3f, 0, false, "idle:1", "collect:0.5");
             coin.tag = "IngameItem";
             coin.igiModel = new InGameItemModel(INGAME_ITEM_TYPE.gold, 10);
             Put<TrapSpike>(map, "TrapSpike", -12, 0, 1, 1, true, "animation:1:on@0.3,off@0.8");
             Put<Fountain>(map, "Fountain", -18, 0, 1.5f, 1.5f, true, "idle:1", "idle_on:0.5", "idle_on_loop:1", "de_active:0.5",
                 "active:0.5").CoolDownDefault = 10;
+            var potion = Put<InGameItemController>(map, "HealthDrop", -14.5f, 0, 0.3f, 0, false, "idle:1", "collect:0.5");
+            potion.tag = "IngameItem";
+            potion.igiModel = new InGameItemModel(INGAME_ITEM_TYPE.blood1, 50);
             Put<TrapCannon>(map, "TrapCannon", 13, 0, 1, 1, false, "atk_top:0.5:onatk@0.2", "atk_R:0.5:onatk@0.2",
                 "atk_bot:0.5:onatk@0.2", "atk_L:0.5:onatk@0.2", "atk_LR:0.5:onatk@0.2", "atk_topbot:0.5:onatk@0.2",
                 "atk_all:0.5:onatk@0.2").bullet = Bullet("BulletTrapCannon");

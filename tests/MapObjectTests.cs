@@ -205,13 +205,10 @@ public class MapObjectTests
         Walk(-100, 0, 3.2f);
         GameHost.Wait(3);
         int hurt = PlayLevel.HeroHp();
-        // The map's coin made a health drop, lying on the hero's way back from the spikes.
-        var drop = Object.FindObjectOfType<InGameItemController>();
-        drop.igiModel = new InGameItemModel(INGAME_ITEM_TYPE.blood1, 50);
-        drop.transform.position = new Vector3(-7, 0, 0);
-        Walk(100, 0, 1.5f);
+        var drop = GameObject.Find("HealthDrop");
+        Walk(-100, 0, 0.8f);
         Assert.True(PlayLevel.HeroHp() > hurt);
-        Assert.False(drop.gameObject.activeSelf);
+        Assert.False(drop.activeSelf);
     }
 
     [Fact]
