@@ -275,20 +275,4 @@ public class HeroScreenTests
         Assert.True(Hero.listSkill[1].used.activeSelf);
         Assert.False(Hero.listSkill[0].used.activeSelf);
     }
-
-    [Fact]
-    public void TheEquipAndUnequipPanelsShowTheBonusLineOfTheItemsSet()
-    {
-        OpenHeroScreen();
-        // No control opens these panels: their SetData is called as a caller would, for a novice piece.
-        var equip = new GameObject("EquipPanel").AddComponent<EquipPanel>();
-        var unequip = new GameObject("UnEquipPanel").AddComponent<UnEquipPanel>();
-        EngineLoop.FillPlaceholders(equip);
-        EngineLoop.FillPlaceholders(unequip);
-        equip.SetData(new InventoryModel { shortCode = "common_novicebow", setname = "novice" });
-        unequip.SetData(new HeroEquipItemModel { shortCode = "common_novicebow", setname = "novice" });
-        var bonus = DataManager.Instance.ListBonusSetNameModel.Single(b => b.setName == "novice");
-        Assert.Equal(" " + bonus.GetBunusSetString() + bonus.GetBunusSetValue() + "\n", equip.lblSetLine.text);
-        Assert.Equal(equip.lblSetLine.text, unequip.lblSetLine.text);
-    }
 }

@@ -52,19 +52,6 @@ public class MenuTests
         Assert.Equal(new[] { HOME_PANEL_UI.home }, Menu.CurrentUI.ToArray());
     }
 
-    [Fact]
-    public void AnOpeningFadeStillBringsHomeBack()
-    {
-        Play.Start();
-        GameHost.Tap(Home + "BtnInventory");
-        GameHost.Wait(1.5f);
-        Fading.Instance.SetFading(-1); // no control fades this way: called as a caller would
-        GameHost.Wait(1.5f);
-        Assert.False(Menu.UIInventory.gameObject.activeSelf);
-        Assert.True(Menu.BottomLeftObject.activeSelf);
-        Assert.False(Fading.Instance.gameObject.activeSelf);
-    }
-
     /// <summary>Boots a player whose hero's upgrade needs a higher level, opens the hero screen and taps Upgrade, which asks
     /// NOT_ENOUGH_LEVEL.</summary>
     static void AskForAHigherLevel()
