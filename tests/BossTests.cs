@@ -90,8 +90,6 @@ public class BossTests
         Assert.True(PlayLevel.Fight(() => anubis.hp < hp, 5));
     }
 
-    static bool Shown(string name) { return Object.FindObjectsOfType<Transform>().Any(t => t.name == name + "(Clone)" && t.gameObject.activeInHierarchy); }
-
     [Fact]
     public void AnubisKeepsCastingAtLowHpAndStrikesTheHerosPlaceWithSkill5()
     {
@@ -99,13 +97,13 @@ public class BossTests
         var hero = EnterBossCamp(43, "Boss3", PlayLevel.Hero("Ashe", new { HP = 100000, MinDmg = 600, MaxDmg = 600 }));
         GameHost.Wait(2);
         var anubis = Object.FindObjectOfType<BossAnubis>();
-        for (float t = 0; t < 30 && !Shown("Skill5Bullet"); t += 0.2f)
+        for (float t = 0; t < 30 && PlayLevel.Shown("Skill5Bullet").Count == 0; t += 0.2f)
         {
             var way = (anubis.transform.position - hero.transform.position).normalized * 100;
             if (Vector3.Distance(anubis.transform.position, hero.transform.position) > 1.5f) GameHost.Drag(PlayLevel.Joystick, way.x, way.y, 0.2f);
             else { GameHost.Tap(PlayLevel.Attack); GameHost.Wait(0.2f); }
         }
-        var strike = Object.FindObjectsOfType<Transform>().Single(t => t.name == "Skill5Bullet(Clone)" && t.gameObject.activeInHierarchy);
+        var strike = PlayLevel.Shown("Skill5Bullet").Single();
         Assert.True(Vector3.Distance(strike.position, hero.transform.position) < 2);
         // Its skill 4, cast again while the last one still stands on its track, shoots each time.
         int volleys = 0, shots = 0;

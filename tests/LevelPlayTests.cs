@@ -194,8 +194,6 @@ public class LevelPlayTests
         };
     }
 
-    static int Shown(string effect) { return Object.FindObjectsOfType<Transform>().Count(t => t.name == effect + "(Clone)" && t.gameObject.activeInHierarchy); }
-
     [Fact]
     public void AshesAgilityBuffsAddTheirOwnDataOnceWhileTheyLastWithOneEffectEach()
     {
@@ -210,11 +208,11 @@ public class LevelPlayTests
         Assert.Equal(mana - 15, hero.OnGetCurrentMana(), 0);
         Assert.Equal(130, hero.heroUsingModel.heroParameter.Agi);
         Assert.Equal(50, hero.AddedDamage);
-        Assert.Equal(1, Shown("showingSkillEffect4"));
+        Assert.Equal(1, PlayLevel.Shown("showingSkillEffect4").Count);
         GameHost.Wait(6);
         Assert.Equal(100, hero.heroUsingModel.heroParameter.Agi);
         Assert.Equal(0, hero.AddedDamage);
-        Assert.Equal(0, Shown("showingSkillEffect4") + Shown("showingSkillEffect5"));
+        Assert.Equal(0, PlayLevel.Shown("showingSkillEffect4").Count + PlayLevel.Shown("showingSkillEffect5").Count);
     }
 
     [Fact]
@@ -229,9 +227,9 @@ public class LevelPlayTests
         }
         Assert.Equal(50, hero.heroUsingModel.GetSkillModelDataById(SkillID.AsheSkill8).Damage);
         GameHost.Tap(Skill1);
-        Assert.Equal(1, Shown("skillEffect8"));
+        Assert.Equal(1, PlayLevel.Shown("skillEffect8").Count);
         GameHost.Wait(11);
-        Assert.Equal(0, Shown("skillEffect8"));
+        Assert.Equal(0, PlayLevel.Shown("skillEffect8").Count);
     }
 
     [Fact]
@@ -277,7 +275,7 @@ public class LevelPlayTests
         GameHost.Tap(Skill1);
         GameHost.Wait(3);
         Assert.Empty(Object.FindObjectsOfType<ExplosionTree>());
-        Assert.Equal(1, Shown("Explosion"));
+        Assert.Equal(1, PlayLevel.Shown("Explosion").Count);
     }
 
     [Fact]

@@ -71,6 +71,12 @@ public static class PlayLevel
 
     public static UIGamePlayController UI { get { return UIGamePlayController.Instance; } }
 
+    /// <summary>The active clones of the prefab `name` (bullets, effects) in the level.</summary>
+    public static System.Collections.Generic.List<Transform> Shown(string name)
+    {
+        return UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.name == name + "(Clone)" && t.gameObject.activeInHierarchy).ToList();
+    }
+
     public const string Joystick = "UIGamePlayController/BottomLeft/joystick", Attack = "UIGamePlayController/BottomRight/BtnAttack";
 
     /// <summary>The hero's hp as the HUD shows it.</summary>
