@@ -20,19 +20,19 @@ namespace GameSparks.Api.Responses
 		public GSEnumerable<_LeaderboardEntry_HIGHT_SCORE_LB> Data_HIGHT_SCORE_LB{
 			get{
 				// The lambda turns each raw list item into a typed entry.
-				return new GSEnumerable<_LeaderboardEntry_HIGHT_SCORE_LB>((List<object>)response.GetObjectList("data"), (data) => {return new _LeaderboardEntry_HIGHT_SCORE_LB(data);});
+				return new GSEnumerable<_LeaderboardEntry_HIGHT_SCORE_LB>(response.GetObjectList("data"), (data) => {return new _LeaderboardEntry_HIGHT_SCORE_LB(data);});
 			}
 		}
 		
 		public GSEnumerable<_LeaderboardEntry_HIGHT_SCORE_LB> First_HIGHT_SCORE_LB{
 			get{
-				return new GSEnumerable<_LeaderboardEntry_HIGHT_SCORE_LB>((List<object>)response.GetObjectList("first"), (data) => {return new _LeaderboardEntry_HIGHT_SCORE_LB(data);});
+				return new GSEnumerable<_LeaderboardEntry_HIGHT_SCORE_LB>(response.GetObjectList("first"), (data) => {return new _LeaderboardEntry_HIGHT_SCORE_LB(data);});
 			}
 		}
 		
 		public GSEnumerable<_LeaderboardEntry_HIGHT_SCORE_LB> Last_HIGHT_SCORE_LB{
 			get{
-				return new GSEnumerable<_LeaderboardEntry_HIGHT_SCORE_LB>((List<object>)response.GetObjectList("last"), (data) => {return new _LeaderboardEntry_HIGHT_SCORE_LB(data);});
+				return new GSEnumerable<_LeaderboardEntry_HIGHT_SCORE_LB>(response.GetObjectList("last"), (data) => {return new _LeaderboardEntry_HIGHT_SCORE_LB(data);});
 			}
 		}
         
