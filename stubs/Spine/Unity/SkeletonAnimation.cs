@@ -15,18 +15,18 @@ namespace Spine.Unity
 
         // The starting animation, played from Initialize; setting it plays it on track 0.
         public bool loop;
-        [SerializeField] string startingAnimation;
+        [SerializeField] string _animationName;
         public string AnimationName
         {
             get => Runtime.state.GetCurrent(0)?.animation.name;
-            set { startingAnimation = value; if (!string.IsNullOrEmpty(value)) Runtime.state.SetAnimation(0, value, loop); }
+            set { _animationName = value; if (!string.IsNullOrEmpty(value)) Runtime.state.SetAnimation(0, value, loop); }
         }
 
         public override void Initialize(bool overwrite)
         {
             bool fresh = overwrite || !SkeletonRuntime.Exists(this);
             base.Initialize(overwrite);
-            if (fresh && !string.IsNullOrEmpty(startingAnimation)) Runtime.state.SetAnimation(0, startingAnimation, loop);
+            if (fresh && !string.IsNullOrEmpty(_animationName)) Runtime.state.SetAnimation(0, _animationName, loop);
         }
 
         float ISkeletonPlayer.FrameDelta => (IgnoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime) * timeScale;

@@ -93,8 +93,7 @@ namespace UnityEngine
         }
         static Type StopType(Type t)
         {
-            return typeof(MonoBehaviour).IsAssignableFrom(t) && IsGameType(t) ? typeof(MonoBehaviour)
-                : typeof(Component).IsAssignableFrom(t) ? typeof(Object) : typeof(Object);
+            return typeof(MonoBehaviour).IsAssignableFrom(t) && IsGameType(t) ? typeof(MonoBehaviour) : typeof(Object);
         }
         // Game scripts copy their serialized fields; the engine's own components copy their whole state.
         static void CopyFields(object from, object to, Dictionary<object, object> map, bool component)

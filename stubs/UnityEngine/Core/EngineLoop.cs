@@ -1,6 +1,6 @@
-// Stand-in for the Unity player loop (not a Unity type): registry of live objects, the engine's messages by reflection,
-// frames on a simulated clock, destroy at end of frame, scenes that the host declares, Instantiate's cloning, and the
-// filling of unauthored scene content with placeholders.
+// Stand-in for the Unity player loop (not a Unity type), part one: registry of live objects, the engine's messages by
+// reflection, frames on a simulated clock, destroy at end of frame. Part two (EngineLoop.Content.cs) holds Instantiate's
+// cloning, the placeholders for unauthored scene content, and the scenes that the host declares.
 using System;
 using System.Collections;
 using System.Collections.Generic;
