@@ -8,7 +8,7 @@ public class TrapSpike : MonoBehaviour
 {
     SkeletonAnimation trapSpike;
 
-    private TRAPPIKETARGET tARGET;
+    private TRAPPIKETARGET targetType;
     private Collider2D target;
     private Collider2D cc2D;
 
@@ -43,14 +43,14 @@ public class TrapSpike : MonoBehaviour
         if (target.gameObject.tag == "Enemy")
         {
           
-            tARGET = TRAPPIKETARGET.Enemy;
+            targetType = TRAPPIKETARGET.Enemy;
             this.target = target;
         }
 
         if (target.gameObject.tag == "Player")
         {
            
-            tARGET = TRAPPIKETARGET.Player;
+            targetType = TRAPPIKETARGET.Player;
             this.target = target;
         }
 
@@ -76,7 +76,7 @@ public class TrapSpike : MonoBehaviour
     {
         if (target.gameObject.tag == "Enemy" || target.gameObject.tag == "Player")
         {
-            tARGET = TRAPPIKETARGET.None;
+            targetType = TRAPPIKETARGET.None;
         }
     }
 
@@ -88,7 +88,7 @@ public class TrapSpike : MonoBehaviour
         {
             case "on":
                 Onatk = true;
-                switch (tARGET)
+                switch (targetType)
                 {
                     case TRAPPIKETARGET.Enemy:
                         OnHit(target, TRAPPIKETARGET.Enemy);
@@ -106,9 +106,9 @@ public class TrapSpike : MonoBehaviour
         }
     }
 
-    public void OnHit(Collider2D target, TRAPPIKETARGET tRAPPIKETARGET)
+    public void OnHit(Collider2D target, TRAPPIKETARGET targetType)
     {
-        switch (tRAPPIKETARGET)
+        switch (targetType)
         {
             case TRAPPIKETARGET.None:
                 break;
