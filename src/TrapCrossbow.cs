@@ -95,17 +95,17 @@ public class TrapCrossbow : MonoBehaviour
 
         bullet.GetComponent<Bullet>().SetupBullet(DataManager.Instance.dataEnemyDefault.BulletTrapCrossBowDamage, 5f, DataManager.Instance.dataEnemyDefault.BulletTrapCrossBowVelocity, false);
     }
-    private void Attack(int temp, int AmountAttack, int NextAlpha, int Nexbone, int boneStart)
+    private void Attack(int startAngle, int AmountAttack, int NextAlpha, int Nexbone, int boneStart)
     {
-        int z = boneStart;
-        float y = temp;
+        int boneIndex = boneStart;
+        float angle = startAngle;
 
         for (int i = 0; i < AmountAttack; i++)
         {
-            y = y + NextAlpha;
-            z = z + Nexbone;
+            angle = angle + NextAlpha;
+            boneIndex = boneIndex + Nexbone;
 
-            ShootBullet(y, boneName[z]);
+            ShootBullet(angle, boneName[boneIndex]);
         }
     }
 
