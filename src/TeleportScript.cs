@@ -54,9 +54,9 @@ public class TeleportScript : MonoBehaviour {
         // Out ports only receive the hero, so their trigger collider is turned off and the player
         // can never set them off.
         if (type == TELEPORT_TYPE.type_out) {
-            BoxCollider2D a = gameObject.GetComponent<BoxCollider2D>();
-            if (a != null) {
-                a.enabled = false;
+            BoxCollider2D boxCollider = gameObject.GetComponent<BoxCollider2D>();
+            if (boxCollider != null) {
+                boxCollider.enabled = false;
             }
         }
     }
