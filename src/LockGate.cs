@@ -190,9 +190,9 @@ public class LockGate : MonoBehaviour, IActiveable
     }
     public void OnActive()
     {
-        Transform tr = UIGamePlayController.Instance.DoorKeyConten.Find(KeyPairID.ToString());
+        Transform keyIcon = UIGamePlayController.Instance.DoorKeyConten.Find(KeyPairID.ToString());
 
-        if (tr != null)
+        if (keyIcon != null)
         {
             UIGamePlayController.Instance.RemoveKeyIcon(KeyPairID);
             SoundController.Instance.PlaySound(AssetBundleController.Instance.LoadFromBundleSound("0_keyused"), false);
