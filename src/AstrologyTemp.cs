@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class AstrologyTemp : MonoBehaviour
 {
-    Spine.Unity.SkeletonAnimation SkeletonAnimation;
+    Spine.Unity.SkeletonAnimation skeletonAnimation;
     private const string active = "active";
     private const string idle_on = "idle_on";
     private const string idle_off = "idle_off";
@@ -24,8 +24,8 @@ public class AstrologyTemp : MonoBehaviour
     void Start()
     {
         countDownBar.GetComponent<SpriteRenderer>().sprite = DataManager.Instance.GamePlayResource.EnemyHP_bar;
-        this.SkeletonAnimation = this.gameObject.GetComponent<Spine.Unity.SkeletonAnimation>();
-        this.SkeletonAnimation.state.SetAnimation(0, idle_off, false);
+        this.skeletonAnimation = this.gameObject.GetComponent<Spine.Unity.SkeletonAnimation>();
+        this.skeletonAnimation.state.SetAnimation(0, idle_off, false);
         if (this.countDownBar.activeSelf)
         {
             this.countDownBar.SetActive(false);
@@ -58,7 +58,7 @@ public class AstrologyTemp : MonoBehaviour
             UIGamePlayController.Instance.ShowTextTempCount(MapAstrologyController.Instance.CountTempActive(), MapAstrologyController.Instance.listAstrologyTemp.Length);
             if (!isActive)
             {
-                this.SkeletonAnimation.state.SetAnimation(0, active, true);
+                this.skeletonAnimation.state.SetAnimation(0, active, true);
                 startcount = true;
                 this.countDownBar.SetActive(true);
                 countdown = 0;
@@ -96,7 +96,7 @@ public class AstrologyTemp : MonoBehaviour
             yourHere.SetActive(false);
             if (!isActive)
             {
-                this.SkeletonAnimation.state.SetAnimation(0, idle_off, false);
+                this.skeletonAnimation.state.SetAnimation(0, idle_off, false);
                 startcount = false;
                 this.countDownBar.SetActive(false);
                 countdown = 0;
@@ -120,7 +120,7 @@ public class AstrologyTemp : MonoBehaviour
             {
                 startcount = false;
 
-                this.SkeletonAnimation.state.SetAnimation(0, idle_on, true);
+                this.skeletonAnimation.state.SetAnimation(0, idle_on, true);
                 isActive = true;
                 this.countDownBar.SetActive(false);
                 MapAstrologyController.Instance.CheckAllActive();

@@ -8,7 +8,7 @@ public class ExplosionTree : MonoBehaviour, IDamage,IShowHP
     public float Hp = 200;
     public GameObject Explosion;
     SkeletonAnimation skeletonAnimation;
-    private Collider2D Collider2D;
+    private Collider2D treeCollider;
     public GameObject BurnEffect30;
     public GameObject BurnEffect60;
     private float MaxHp;
@@ -17,7 +17,7 @@ public class ExplosionTree : MonoBehaviour, IDamage,IShowHP
     void Start()
     {
         skeletonAnimation = GetComponentInChildren<SkeletonAnimation>();
-        Collider2D = GetComponentInChildren<Collider2D>();
+        treeCollider = GetComponentInChildren<Collider2D>();
         MaxHp = Hp;
     }
     public void OnFrozened(float time)
@@ -31,7 +31,7 @@ public class ExplosionTree : MonoBehaviour, IDamage,IShowHP
         if (Hp <= 0)
         {
             Hp = 0;
-            Collider2D.enabled = false;
+            treeCollider.enabled = false;
             Instantiate(Explosion, gameObject.transform.position, Quaternion.identity);
 
             skeletonAnimation.state.SetAnimation(0, "blow", false);

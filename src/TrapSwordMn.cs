@@ -2,17 +2,17 @@ using UnityEngine;
 using Spine.Unity;
 public class TrapSwordMn : MonoBehaviour
 {
-    private SkeletonAnimation SkeletonAnimation;
+    private SkeletonAnimation skeletonAnimation;
 
     private void Awake()
     {
-        this.SkeletonAnimation = this.gameObject.GetComponent<SkeletonAnimation>();
-        this.SkeletonAnimation.enabled = false;
+        this.skeletonAnimation = this.gameObject.GetComponent<SkeletonAnimation>();
+        this.skeletonAnimation.enabled = false;
     }
 
     private void OnBecameInvisible()
     {
-        this.SkeletonAnimation.enabled = false;
+        this.skeletonAnimation.enabled = false;
 
         foreach (Transform item in transform)
         {
@@ -27,7 +27,7 @@ public class TrapSwordMn : MonoBehaviour
 
     private void OnBecameVisible()
     {
-        this.SkeletonAnimation.enabled = true;
+        this.skeletonAnimation.enabled = true;
 
         foreach (Transform item in transform)
         {
