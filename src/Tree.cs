@@ -2,13 +2,13 @@ using UnityEngine;
 
 public class Tree : MonoBehaviour
 {
-    private Animator _grassanim;
+    private Animator _treeanim;
     private bool _touchtree;
 
     // Use this for initialization
     private void Start()
     {
-        _grassanim = GetComponent<Animator>();
+        _treeanim = GetComponent<Animator>();
     }
 
     //撞到玩家树抖动
@@ -18,8 +18,8 @@ public class Tree : MonoBehaviour
         if (target.gameObject.tag == "Player")
         {
 
-            _grassanim.enabled = true;
-            _grassanim.SetTrigger("treevibrate");
+            _treeanim.enabled = true;
+            _treeanim.SetTrigger("treevibrate");
             _touchtree = true;
         }
     }
@@ -34,8 +34,8 @@ public class Tree : MonoBehaviour
     }
     void DelayEnabl()
     {
-        _grassanim.SetTrigger("idle");
-        _grassanim.enabled = false;
+        _treeanim.SetTrigger("idle");
+        _treeanim.enabled = false;
         transform.localScale = new Vector3(1f, 1f, 1f);
         _touchtree = false;
     }
