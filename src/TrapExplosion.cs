@@ -26,8 +26,8 @@ public class TrapExplosion : MonoBehaviour, IExplosion
         ExplosionAniamtion(EXPLOSION.Idle);
 
         explosionBone.state.Complete += SetStateBrack;
-        MeshRenderer skin = explosionBone.gameObject.GetComponent<MeshRenderer>();
-            skin.sortingOrder = (int)((10000 - gameObject.transform.position.y) * 100);
+        MeshRenderer meshRenderer = explosionBone.gameObject.GetComponent<MeshRenderer>();
+            meshRenderer.sortingOrder = (int)((10000 - gameObject.transform.position.y) * 100);
     }
 
     public void ExplosionAniamtion(EXPLOSION explosion)
