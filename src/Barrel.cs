@@ -72,9 +72,9 @@ public class Barrel : MonoBehaviour, IExplosion
                             if (hero != null)
                             {
                                 hero.OnHit(DataManager.Instance.dataEnemyDefault.BulletTrapExplosionDamage, false);
-                                Vector3 v = hero.gameObject.transform.position - gameObject.transform.position;
-                                v.Normalize();
-                                hero.OnKnockBack(-v);
+                                Vector3 direction = hero.gameObject.transform.position - gameObject.transform.position;
+                                direction.Normalize();
+                                hero.OnKnockBack(-direction);
                             }
                         }
                     }
@@ -84,10 +84,10 @@ public class Barrel : MonoBehaviour, IExplosion
                     {
                         foreach (Collider2D trapTrigger in trapTriggers)
                         {
-                            IExplosion exp = trapTrigger.GetComponent<IExplosion>();
-                            if (exp != null)
+                            IExplosion explosive = trapTrigger.GetComponent<IExplosion>();
+                            if (explosive != null)
                             {
-                                exp.ForcedExplosion();
+                                explosive.ForcedExplosion();
                             }
                         }
                     }
