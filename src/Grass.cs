@@ -14,9 +14,9 @@ public class Grass : MonoBehaviour
         _spgrasss = GetComponent<SpriteRenderer>();
     }
 
-    public void SetActiveBoxCollider2D(bool b)
+    public void SetActiveBoxCollider2D(bool active)
     {
-        bc2D.enabled = b;
+        bc2D.enabled = active;
     }
 
     public void SetAlpha()

@@ -58,8 +58,8 @@ public class TargetPosition : MonoBehaviour
 
         }
     }
-    public void ActiveItself(bool b)
+    public void ActiveItself(bool active)
     {
-        gameObject.SetActive(b);
+        gameObject.SetActive(active);
     }
 }
