@@ -14,9 +14,9 @@ public class Grassparent : MonoBehaviour {
             foreach (Transform child in transform)
             {
                 child.gameObject.GetComponent<BoxCollider2D>().enabled = true;
-                Grass grs = child.gameObject.GetComponent<Grass>();
-                if (!grs.isActiveAndEnabled) grs.enabled = true;
-                grs.SetAlpha();
+                Grass grass = child.gameObject.GetComponent<Grass>();
+                if (!grass.isActiveAndEnabled) grass.enabled = true;
+                grass.SetAlpha();
             }
         }
     }
@@ -27,11 +27,11 @@ public class Grassparent : MonoBehaviour {
             foreach (Transform child in transform)
             {
                 child.gameObject.GetComponent<BoxCollider2D>().enabled = false;
-                Grass grs = child.gameObject.GetComponent<Grass>();
-                grs.ReturnAlpha();
-                if (grs.isActiveAndEnabled)
+                Grass grass = child.gameObject.GetComponent<Grass>();
+                grass.ReturnAlpha();
+                if (grass.isActiveAndEnabled)
                 {
-                    grs.enabled = false;
+                    grass.enabled = false;
                 }
             }
         }
