@@ -8,12 +8,12 @@ public class TrapPikeMn : MonoBehaviour
         gameObject.GetComponent<SkeletonAnimation>().enabled = false;
         gameObject.GetComponent<BoxCollider2D>().enabled = false;
 
-        Transform[] child = GetComponentsInChildren<Transform>();
-        foreach (Transform c in child)
+        Transform[] children = GetComponentsInChildren<Transform>();
+        foreach (Transform child in children)
         {
-            c.gameObject.GetComponent<TrapSpike>().enabled = false;
-            c.gameObject.GetComponent<SkeletonAnimation>().enabled = false;
-            c.gameObject.GetComponent<BoxCollider2D>().enabled = false;
+            child.gameObject.GetComponent<TrapSpike>().enabled = false;
+            child.gameObject.GetComponent<SkeletonAnimation>().enabled = false;
+            child.gameObject.GetComponent<BoxCollider2D>().enabled = false;
         }
     }
 
@@ -23,12 +23,12 @@ public class TrapPikeMn : MonoBehaviour
         gameObject.GetComponent<SkeletonAnimation>().enabled = true;
         gameObject.GetComponent<BoxCollider2D>().enabled = true;
 
-        Transform[] child = GetComponentsInChildren<Transform>();
-        foreach (Transform c in child)
+        Transform[] children = GetComponentsInChildren<Transform>();
+        foreach (Transform child in children)
         {
-            c.gameObject.GetComponent<TrapSpike>().enabled = true;
-            c.gameObject.GetComponent<SkeletonAnimation>().enabled = true;
-            c.gameObject.GetComponent<BoxCollider2D>().enabled = true;
+            child.gameObject.GetComponent<TrapSpike>().enabled = true;
+            child.gameObject.GetComponent<SkeletonAnimation>().enabled = true;
+            child.gameObject.GetComponent<BoxCollider2D>().enabled = true;
         }
     }
 
