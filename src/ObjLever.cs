@@ -22,9 +22,9 @@ public class ObjLever : MonoBehaviour, IActiveable
 
         animLever = gameObject.GetComponent<SkeletonAnimation>();
 
-        foreach (Transform m in transform)
+        foreach (Transform child in transform)
         {
-            m.gameObject.GetComponent<MobileBridge>().Loop = false;
+            child.gameObject.GetComponent<MobileBridge>().Loop = false;
         }
 
         switch (Direction)
@@ -62,11 +62,11 @@ public class ObjLever : MonoBehaviour, IActiveable
                         }
                         break;
                     case LeverType.LockGate:
-                        foreach (Transform m in transform)
+                        foreach (Transform child in transform)
                         {
-                            if (m.GetComponent<LockGate>())
+                            if (child.GetComponent<LockGate>())
                             {
-                                m.GetComponent<LockGate>().Status = LOckGateType.Unlocked;
+                                child.GetComponent<LockGate>().Status = LOckGateType.Unlocked;
                                 switch (Direction)
                                 {
                                     case LeverState.Left:
@@ -121,21 +121,21 @@ public class ObjLever : MonoBehaviour, IActiveable
 
     private void SetChild(int index)
     {
-        foreach (Transform m in transform)
+        foreach (Transform child in transform)
         {
             if (index == 0)
             {
-                m.transform.GetChild(index).SetSiblingIndex(1);
+                child.transform.GetChild(index).SetSiblingIndex(1);
             }
             if (index == 1)
             {
-                m.transform.GetChild(index).SetSiblingIndex(0);
+                child.transform.GetChild(index).SetSiblingIndex(0);
             }
 
-            m.gameObject.GetComponent<MobileBridge>().posBegin = m.gameObject.GetComponent<MobileBridge>().gameObject.transform.GetChild(0).transform;
-            m.gameObject.GetComponent<MobileBridge>().posEnd = m.gameObject.GetComponent<MobileBridge>().gameObject.transform.GetChild(1).transform;
-            m.gameObject.GetComponent<MobileBridge>().mobilebridge = m.gameObject.GetComponent<MobileBridge>().gameObject.transform.GetChild(2).transform;
-            m.gameObject.GetComponent<MobileBridge>().brickMove = true;
+            child.gameObject.GetComponent<MobileBridge>().posBegin = child.gameObject.GetComponent<MobileBridge>().gameObject.transform.GetChild(0).transform;
+            child.gameObject.GetComponent<MobileBridge>().posEnd = child.gameObject.GetComponent<MobileBridge>().gameObject.transform.GetChild(1).transform;
+            child.gameObject.GetComponent<MobileBridge>().mobilebridge = child.gameObject.GetComponent<MobileBridge>().gameObject.transform.GetChild(2).transform;
+            child.gameObject.GetComponent<MobileBridge>().brickMove = true;
 
             switch (index)
             {
@@ -170,12 +170,12 @@ public class ObjLever : MonoBehaviour, IActiveable
                 }
                 break;
             case LeverType.LockGate:
-                foreach (Transform m in transform)
+                foreach (Transform child in transform)
                 {
-                    if (m.GetComponent<LockGate>())
+                    if (child.GetComponent<LockGate>())
                     {
-                        m.GetComponent<LockGate>().Status = LOckGateType.Unlocked;
-                        m.GetComponent<LockGate>().CheckDirectionOpent();
+                        child.GetComponent<LockGate>().Status = LOckGateType.Unlocked;
+                        child.GetComponent<LockGate>().CheckDirectionOpent();
                         switch (Direction)
                         {
                             case LeverState.Left:
