@@ -21,12 +21,12 @@ public class TrapCannonMini : MonoBehaviour {
     GameObject go;
     public TRAPCANNONMINI trapCannonMini;
     Quaternion bulletQuaternion;
-    Bone b;
+    Bone shootBone;
     public float DelayTime = 2f;
     private void Awake()
     {
         trapCannonBone = gameObject.GetComponent<SkeletonAnimation>();
-        b = OnGetBoneByName("bone7");
+        shootBone = OnGetBoneByName("bone7");
         trapCannonBone.state.Event += HandleEvent;
         trapCannonBone.state.Complete += OnComplete;
         switch (trapCannonMini)
@@ -87,19 +87,19 @@ public class TrapCannonMini : MonoBehaviour {
                     switch (trapCannonMini)
                     {
                         case TRAPCANNONMINI.UpAtk:
-                            go = SmartPool.Instance.Spawn(bullet, transform.TransformPoint(b.WorldX, b.WorldY, 0), bullet.gameObject.transform.rotation);
+                            go = SmartPool.Instance.Spawn(bullet, transform.TransformPoint(shootBone.WorldX, shootBone.WorldY, 0), bullet.gameObject.transform.rotation);
                             go.GetComponent<Bullet>().SetupBullet(DataManager.Instance.dataEnemyDefault.BulletTrapCanonDamage, 5, DataManager.Instance.dataEnemyDefault.BulletTrapCanonVelocity, false);
                             break;
                         case TRAPCANNONMINI.RightAtk:
-                            go = SmartPool.Instance.Spawn(bullet, transform.TransformPoint(b.WorldX, b.WorldY, 0), Quaternion.Euler(0, 0, bulletQuaternion.eulerAngles.z - 90));
+                            go = SmartPool.Instance.Spawn(bullet, transform.TransformPoint(shootBone.WorldX, shootBone.WorldY, 0), Quaternion.Euler(0, 0, bulletQuaternion.eulerAngles.z - 90));
                             go.GetComponent<Bullet>().SetupBullet(DataManager.Instance.dataEnemyDefault.BulletTrapCanonDamage, 5, DataManager.Instance.dataEnemyDefault.BulletTrapCanonVelocity, false);
                             break;
                         case TRAPCANNONMINI.BotAtk:
-                            go = SmartPool.Instance.Spawn(bullet, transform.TransformPoint(b.WorldX, b.WorldY, 0), Quaternion.Euler(0, 0, bulletQuaternion.eulerAngles.z - 180));
+                            go = SmartPool.Instance.Spawn(bullet, transform.TransformPoint(shootBone.WorldX, shootBone.WorldY, 0), Quaternion.Euler(0, 0, bulletQuaternion.eulerAngles.z - 180));
                             go.GetComponent<Bullet>().SetupBullet(DataManager.Instance.dataEnemyDefault.BulletTrapCanonDamage, 5, DataManager.Instance.dataEnemyDefault.BulletTrapCanonVelocity, false);
                             break;
                         case TRAPCANNONMINI.LeftAtk:
-                            go = SmartPool.Instance.Spawn(bullet, transform.TransformPoint(b.WorldX, b.WorldY, 0), Quaternion.Euler(0, 0, bulletQuaternion.eulerAngles.z - 270));
+                            go = SmartPool.Instance.Spawn(bullet, transform.TransformPoint(shootBone.WorldX, shootBone.WorldY, 0), Quaternion.Euler(0, 0, bulletQuaternion.eulerAngles.z - 270));
                             go.GetComponent<Bullet>().SetupBullet(DataManager.Instance.dataEnemyDefault.BulletTrapCanonDamage, 5, DataManager.Instance.dataEnemyDefault.BulletTrapCanonVelocity, false);
                             break;
                         default:
