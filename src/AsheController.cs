@@ -30,10 +30,10 @@ public class AsheController : HeroController
     #endregion
     private Vector3 targetPos = new Vector3();
     private List<Tween> ListTweens = new List<Tween>();
-    Tween currentTween1;
-    Tween currentTween2;
-    Tween currentTween3;
-    Tween currentTween4;
+    Tween skill1Tween;
+    Tween skill4Tween;
+    Tween skill5Tween;
+    Tween skill8Tween;
     int countNomarlAttackCombo;
     float timeNomarlAttackCombo;
     public AudioClip acAsheActiveSkill1;
@@ -170,11 +170,11 @@ public class AsheController : HeroController
             GamePlayController.Instance.OnShakeCmaera();
             UIGamePlayController.Instance.ShowBuffIcon(skill.Duration, DataManager.Instance.GamePlayResource.OnGetSkillBuffIcon(SkillID.AsheSkill1));
             
-            if (currentTween1 != null)
-                currentTween1.Kill();
-            currentTween1 = DOVirtual.DelayedCall(skill.Duration, () => {
+            if (skill1Tween != null)
+                skill1Tween.Kill();
+            skill1Tween = DOVirtual.DelayedCall(skill.Duration, () => {
                 isOnUsingSkill1 = false;
-                currentTween1 = null;
+                skill1Tween = null;
                 UIGamePlayController.Instance.ActiveHighLightBtnAttack(false);
             });
             SoundController.Instance.PlaySound(acAsheActiveSkill1);
@@ -241,9 +241,9 @@ public class AsheController : HeroController
             AddCurrentMana(-skill.ManaCost);
             GamePlayController.Instance.OnShakeCmaera();
             UIGamePlayController.Instance.ShowBuffIcon(skill.Duration, DataManager.Instance.GamePlayResource.OnGetSkillBuffIcon(SkillID.AsheSkill4));
-            if (currentTween2 != null)
+            if (skill4Tween != null)
             {
-                currentTween2.Kill();
+                skill4Tween.Kill();
                 SmartPool.Instance.Despawn(goSkillEffect4);
             }
             else
@@ -251,12 +251,12 @@ public class AsheController : HeroController
                 heroUsingModel.heroParameter.Agi += skill.AddParameter.Agi;
                 _movespeed = heroUsingModel.heroParameter.Speed;
             }
-            currentTween2 = DOVirtual.DelayedCall(skill.Duration, () =>
+            skill4Tween = DOVirtual.DelayedCall(skill.Duration, () =>
             {
                 heroUsingModel.heroParameter.Agi -= skill.AddParameter.Agi;
                 _movespeed = heroUsingModel.heroParameter.Speed;
                 SmartPool.Instance.Despawn(goSkillEffect4);
-                currentTween2 = null;
+                skill4Tween = null;
             });
             SoundController.Instance.PlaySound(acAsheActiveSkill1);
 
@@ -288,9 +288,9 @@ public class AsheController : HeroController
             AddCurrentMana(-skill.ManaCost);
             GamePlayController.Instance.OnShakeCmaera();
             UIGamePlayController.Instance.ShowBuffIcon(skill.Duration, DataManager.Instance.GamePlayResource.OnGetSkillBuffIcon(SkillID.AsheSkill5));
-            if (currentTween3 != null)
+            if (skill5Tween != null)
             {
-                currentTween3.Kill();
+                skill5Tween.Kill();
                 SmartPool.Instance.Despawn(goSkillEffect5);
             }
             else
@@ -298,12 +298,12 @@ public class AsheController : HeroController
                 heroUsingModel.heroParameter.Agi += skill.AddParameter.Agi;
             }
             AddedDamage = skill.Damage;
-            currentTween3 = DOVirtual.DelayedCall(skill.Duration, () =>
+            skill5Tween = DOVirtual.DelayedCall(skill.Duration, () =>
             {
                 heroUsingModel.heroParameter.Agi -= skill.AddParameter.Agi;
                 AddedDamage = 0;
                 SmartPool.Instance.Despawn(goSkillEffect5);
-                currentTween3 = null;
+                skill5Tween = null;
             });
             SoundController.Instance.PlaySound(acAsheActiveSkill1);
 
@@ -378,14 +378,14 @@ public class AsheController : HeroController
             AddCurrentMana(-skill.ManaCost);
             GamePlayController.Instance.OnShakeCmaera();
             UIGamePlayController.Instance.ShowBuffIcon(skill.Duration, DataManager.Instance.GamePlayResource.OnGetSkillBuffIcon(SkillID.AsheSkill8));
-            if (currentTween4 != null)
+            if (skill8Tween != null)
             {
-                currentTween4.Kill();
+                skill8Tween.Kill();
                 SmartPool.Instance.Despawn(goSkillEffect8);
             }
-            currentTween4 = DOVirtual.DelayedCall(skill.Duration, () => {
+            skill8Tween = DOVirtual.DelayedCall(skill.Duration, () => {
                 isOnUsingSkill8 = false;
-                currentTween4 = null;
+                skill8Tween = null;
                 SmartPool.Instance.Despawn(goSkillEffect8);
             });
             SoundController.Instance.PlaySound(acAsheActiveSkill1);
@@ -1153,22 +1153,22 @@ public class AsheController : HeroController
     private void ShowSkillEffect()
     {
         var boneLeftHand = OnGetBoneByName("hand_L");
-        GameObject skil;
+        GameObject effect;
         switch (heroState)
         {
             case HERO_STATE.skill4:
                 SoundController.Instance.PlaySound(AssetBundleController.Instance.LoadFromBundleSound("0_AsheSkill4"), 1, false);
-                skil = SmartPool.Instance.Spawn(skillEffect4, transform.TransformPoint(boneLeftHand.WorldX, boneLeftHand.WorldY, 0), Quaternion.identity);
-                skil.transform.parent = gameObject.transform;
+                effect = SmartPool.Instance.Spawn(skillEffect4, transform.TransformPoint(boneLeftHand.WorldX, boneLeftHand.WorldY, 0), Quaternion.identity);
+                effect.transform.parent = gameObject.transform;
                 break;
             case HERO_STATE.skill5:
                 SoundController.Instance.PlaySound(AssetBundleController.Instance.LoadFromBundleSound("0_AsheSkill5"), 1, false);
-                skil = SmartPool.Instance.Spawn(skillEffect5, transform.TransformPoint(boneLeftHand.WorldX, boneLeftHand.WorldY, 0), Quaternion.identity);
-                skil.transform.parent = gameObject.transform;
+                effect = SmartPool.Instance.Spawn(skillEffect5, transform.TransformPoint(boneLeftHand.WorldX, boneLeftHand.WorldY, 0), Quaternion.identity);
+                effect.transform.parent = gameObject.transform;
                 break;
             case HERO_STATE.skill6:
-                skil = SmartPool.Instance.Spawn(skillEffect6, transform.TransformPoint(boneLeftHand.WorldX, boneLeftHand.WorldY, 0), Quaternion.identity);
-                skil.transform.parent = gameObject.transform;
+                effect = SmartPool.Instance.Spawn(skillEffect6, transform.TransformPoint(boneLeftHand.WorldX, boneLeftHand.WorldY, 0), Quaternion.identity);
+                effect.transform.parent = gameObject.transform;
                 break;
             case HERO_STATE.skill8:
                 goSkillEffect8 = SmartPool.Instance.Spawn(skillEffect8, transform.TransformPoint(boneLeftHand.WorldX, boneLeftHand.WorldY, 0), Quaternion.identity);
@@ -1177,12 +1177,12 @@ public class AsheController : HeroController
                 goSkillEffect8.gameObject.GetComponent<BoneFollower>().SetBone("hand_L");
                 break;
             case HERO_STATE.skill9:
-                skil = SmartPool.Instance.Spawn(skillEffect9, transform.TransformPoint(boneLeftHand.WorldX, boneLeftHand.WorldY, 0), Quaternion.identity);
-                skil.transform.parent = gameObject.transform;
+                effect = SmartPool.Instance.Spawn(skillEffect9, transform.TransformPoint(boneLeftHand.WorldX, boneLeftHand.WorldY, 0), Quaternion.identity);
+                effect.transform.parent = gameObject.transform;
                 break;
             default:
-                skil = SmartPool.Instance.Spawn(skillEffect, transform.TransformPoint(boneLeftHand.WorldX, boneLeftHand.WorldY, 0), Quaternion.identity);
-                skil.transform.parent = gameObject.transform;
+                effect = SmartPool.Instance.Spawn(skillEffect, transform.TransformPoint(boneLeftHand.WorldX, boneLeftHand.WorldY, 0), Quaternion.identity);
+                effect.transform.parent = gameObject.transform;
                 break;
         }
 
