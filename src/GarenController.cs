@@ -528,9 +528,9 @@ public class GarenController : HeroController
 	
 	void ShowSkillEffect(){
         Bone bone = OnGetBoneByName("wp");
-        GameObject g = SmartPool.Instance.Spawn(skillEffect, transform.TransformPoint(bone.WorldX, bone.WorldY, 0), Quaternion.identity);
-        g.transform.parent = transform;
-        g.transform.localPosition = Vector3.zero;
+        GameObject effect = SmartPool.Instance.Spawn(skillEffect, transform.TransformPoint(bone.WorldX, bone.WorldY, 0), Quaternion.identity);
+        effect.transform.parent = transform;
+        effect.transform.localPosition = Vector3.zero;
     }
 	#endregion
 	

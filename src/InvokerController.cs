@@ -100,12 +100,12 @@ public class InvokerController : HeroController
 
     public bool OnSkill1()
     {
-        var _skill = heroUsingModel.GetSkillModelDataById(SkillID.InvokerSkill1);
+        var skill = heroUsingModel.GetSkillModelDataById(SkillID.InvokerSkill1);
 
-        if (currentHeroParameter.Mana >= _skill.ManaCost && CanDoSkill())
+        if (currentHeroParameter.Mana >= skill.ManaCost && CanDoSkill())
         {
             ShowSkillEffect();
-            AddCurrentMana(-_skill.ManaCost);
+            AddCurrentMana(-skill.ManaCost);
 
             ignoreJoystick = true;
             targetPos = Spell_DragTarget.position;
@@ -119,12 +119,12 @@ public class InvokerController : HeroController
 
     public bool OnSkill2()
     {
-        var _skill = heroUsingModel.GetSkillModelDataById(SkillID.InvokerSkill2);
+        var skill = heroUsingModel.GetSkillModelDataById(SkillID.InvokerSkill2);
 
-        if (currentHeroParameter.Mana >= _skill.ManaCost && CanDoSkill())
+        if (currentHeroParameter.Mana >= skill.ManaCost && CanDoSkill())
         {
             ShowSkillEffect();
-            AddCurrentMana(-_skill.ManaCost);
+            AddCurrentMana(-skill.ManaCost);
 
             ignoreJoystick = true;
 
@@ -138,12 +138,12 @@ public class InvokerController : HeroController
 
     public bool OnSkill3()
     {
-        var _skill = heroUsingModel.GetSkillModelDataById(SkillID.InvokerSkill3);
+        var skill = heroUsingModel.GetSkillModelDataById(SkillID.InvokerSkill3);
 
-        if (currentHeroParameter.Mana >= _skill.ManaCost && CanDoSkill())
+        if (currentHeroParameter.Mana >= skill.ManaCost && CanDoSkill())
         {
             ShowSkillEffect();
-            AddCurrentMana(-_skill.ManaCost);
+            AddCurrentMana(-skill.ManaCost);
 
             ignoreJoystick = true;
 
@@ -158,18 +158,18 @@ public class InvokerController : HeroController
     public bool OnAutoCastSkill1()
     {
         Debug.Log("OnAutoCastSkill1");
-        var _skill = heroUsingModel.GetSkillModelDataById(SkillID.InvokerSkill1);
+        var skill = heroUsingModel.GetSkillModelDataById(SkillID.InvokerSkill1);
 
-        if (currentHeroParameter.Mana >= _skill.ManaCost && CanDoSkill())
+        if (currentHeroParameter.Mana >= skill.ManaCost && CanDoSkill())
         {
             ShowSkillEffect();
-            AddCurrentMana(-_skill.ManaCost);
+            AddCurrentMana(-skill.ManaCost);
 
             ignoreJoystick = true;
             targetPos = OnGetClosestTarget();
             if (targetPos.x == Mathf.Infinity)
             {
-                targetPos = this.gameObject.transform.position + this.gameObject.transform.up * _skill.Range;
+                targetPos = this.gameObject.transform.position + this.gameObject.transform.up * skill.Range;
             }
 
             OnSetHeroAnimation(HERO_STATE.skill1, false);
@@ -182,17 +182,17 @@ public class InvokerController : HeroController
     private void ShowSkillEffect()
     {
         var bone = OnGetBoneByName("hand_R");
-        GameObject go = SmartPool.Instance.Spawn(skillEffect, transform.TransformPoint(bone.WorldX, bone.WorldY, 0), Quaternion.identity);
-        go.transform.parent = this.gameObject.transform;
+        GameObject effect = SmartPool.Instance.Spawn(skillEffect, transform.TransformPoint(bone.WorldX, bone.WorldY, 0), Quaternion.identity);
+        effect.transform.parent = this.gameObject.transform;
     }
     public bool OnAutoCastSkill2()
     {
-        var _skill = heroUsingModel.GetSkillModelDataById(SkillID.InvokerSkill2);
+        var skill = heroUsingModel.GetSkillModelDataById(SkillID.InvokerSkill2);
 
-        if (currentHeroParameter.Mana >= _skill.ManaCost && CanDoSkill())
+        if (currentHeroParameter.Mana >= skill.ManaCost && CanDoSkill())
         {
             ShowSkillEffect();
-            AddCurrentMana(-_skill.ManaCost);
+            AddCurrentMana(-skill.ManaCost);
 
             ignoreJoystick = true;
 
@@ -207,12 +207,12 @@ public class InvokerController : HeroController
 
     public bool OnAutoCastSkill3()
     {
-        var _skill = heroUsingModel.GetSkillModelDataById(SkillID.InvokerSkill3);
+        var skill = heroUsingModel.GetSkillModelDataById(SkillID.InvokerSkill3);
 
-        if (currentHeroParameter.Mana >= _skill.ManaCost && CanDoSkill())
+        if (currentHeroParameter.Mana >= skill.ManaCost && CanDoSkill())
         {
             ShowSkillEffect();
-            AddCurrentMana(-_skill.ManaCost);
+            AddCurrentMana(-skill.ManaCost);
 
             ignoreJoystick = true;
 
@@ -411,35 +411,35 @@ public class InvokerController : HeroController
 
     private void ExecuteAttack()
     {
-        var _bullet = SmartPool.Instance.Spawn(this._bullet, pointShoot.position, transform.rotation);
+        var bullet = SmartPool.Instance.Spawn(this._bullet, pointShoot.position, transform.rotation);
 
-        _bullet.GetComponent<NormalHeroBullet>().SetupBullet(GetDame(), 1,
+        bullet.GetComponent<NormalHeroBullet>().SetupBullet(GetDame(), 1,
             this.heroUsingModel.heroParameter.BulletSpeed, false);
     }
 
     private void ExecuteSkill1()
     {
-        var _skill = heroUsingModel.GetSkillModelDataById(SkillID.InvokerSkill1);
-        var _bullet = SmartPool.Instance.Spawn(this._bulletSkill1, targetPos, transform.rotation);
-        _bullet.GetComponentInChildren<BulletInvokerSkill1>().SetUpSkillData(_skill);
+        var skill = heroUsingModel.GetSkillModelDataById(SkillID.InvokerSkill1);
+        var bullet = SmartPool.Instance.Spawn(this._bulletSkill1, targetPos, transform.rotation);
+        bullet.GetComponentInChildren<BulletInvokerSkill1>().SetUpSkillData(skill);
     }
 
     private void ExecuteSkill2()
     {
-        var _skill = heroUsingModel.GetSkillModelDataById(SkillID.InvokerSkill2);
+        var skill = heroUsingModel.GetSkillModelDataById(SkillID.InvokerSkill2);
 
         for (int i = 0; i < 8; i++)
         {
-            var _bullet = SmartPool.Instance.Spawn(this._bulletSkill2, pointShoot.position, Quaternion.Euler(0, 0, transform.rotation.eulerAngles.z - 45 * (i + 1)));
-            _bullet.GetComponentInChildren<BulletInvokerSkill2>().SetUpSkillData(_skill);
+            var bullet = SmartPool.Instance.Spawn(this._bulletSkill2, pointShoot.position, Quaternion.Euler(0, 0, transform.rotation.eulerAngles.z - 45 * (i + 1)));
+            bullet.GetComponentInChildren<BulletInvokerSkill2>().SetUpSkillData(skill);
         }
     }
     private void ExecuteSkill3()
     {
-        var _skill = heroUsingModel.GetSkillModelDataById(SkillID.InvokerSkill3);
-        var _bullet = SmartPool.Instance.Spawn(this._bulletSkill3, this.gameObject.transform.position, transform.rotation);
-        _bullet.transform.SetParent(transform);
-        _bullet.transform.localPosition = Vector3.zero;
-        _bullet.GetComponentInChildren<BulletInvokerSkill3>().SetUpSkillData(_skill);
+        var skill = heroUsingModel.GetSkillModelDataById(SkillID.InvokerSkill3);
+        var bullet = SmartPool.Instance.Spawn(this._bulletSkill3, this.gameObject.transform.position, transform.rotation);
+        bullet.transform.SetParent(transform);
+        bullet.transform.localPosition = Vector3.zero;
+        bullet.GetComponentInChildren<BulletInvokerSkill3>().SetUpSkillData(skill);
     }
 }
