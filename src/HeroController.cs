@@ -55,8 +55,8 @@ public class HeroController : MonoBehaviour
 	private Vector3 moveTarget = Vector3.zero;
 	private float dashDistance = 4.0f;
 
-	private Collider2D[] tmparr = new Collider2D[2];
-	private int tmpint;
+	private Collider2D[] groundHits = new Collider2D[2];
+	private int groundHitCount;
 	private Vector3 tempDirection = Vector3.zero;
 	public Vector3 VectorVelocity{
 		get{
@@ -67,7 +67,7 @@ public class HeroController : MonoBehaviour
 	private bool _ignoreJoystick;
 
 	private GameObject HealingEffect;
-	private float count;
+	private float skippedGroundChecks;
 
 	public bool ignoreJoystick{
 		get{
@@ -624,17 +624,17 @@ public class HeroController : MonoBehaviour
 
 	void LateUpdate()
 	{
-		if (heroState != HERO_STATE.dash && heroState != HERO_STATE.fallIntoWater && count > 200f) {
-			tmpint = Physics2D.OverlapCircleNonAlloc(transform.position, 0.25f, tmparr, layerWaterAbyssBridge);	
+		if (heroState != HERO_STATE.dash && heroState != HERO_STATE.fallIntoWater && skippedGroundChecks > 200f) {
+			groundHitCount = Physics2D.OverlapCircleNonAlloc(transform.position, 0.25f, groundHits, layerWaterAbyssBridge);	
 				
 			// A bridge over the water or the pit holds the hero up, whichever of the two the query found first.
-			for (int i = 1; i < tmpint; i++) {
-				if (tmparr [i].gameObject.layer == LayerMask.NameToLayer ("Bridge")) {
-					tmparr [0] = tmparr [i];
+			for (int i = 1; i < groundHitCount; i++) {
+				if (groundHits [i].gameObject.layer == LayerMask.NameToLayer ("Bridge")) {
+					groundHits [0] = groundHits [i];
 				}
 			}
-			if (tmpint > 0) {
-				if (tmparr [0].gameObject.tag == "Water") {
+			if (groundHitCount > 0) {
+				if (groundHits [0].gameObject.tag == "Water") {
 					heroState = HERO_STATE.fallIntoWater;
 					GamePlayController.Instance.ShowDropInWaterEffect (transform.position);
 					gameObject.SetActive (false);
@@ -651,13 +651,13 @@ public class HeroController : MonoBehaviour
 						OnResetAllFlag ();
 
 					}, false);
-				} else if (tmparr [0].gameObject.tag == "Pit") {
+				} else if (groundHits [0].gameObject.tag == "Pit") {
 					GamePlayController.Instance.DieInWatterOrAby = true;
 					OnSetHeroAnimation (HERO_STATE.fall, false);
 				}
 			}
 		} else {
-			count++;
+			skippedGroundChecks++;
 		}
 	}
 
@@ -869,7 +869,7 @@ public class HeroController : MonoBehaviour
 		Vector3 relative = target - transform.position;
 		relative = transform.InverseTransformDirection (relative);
 		float angle = Mathf.Atan2 (relative.y, relative.x) * Mathf.Rad2Deg;
-		Quaternion newDction = Quaternion.Euler (0, 0, angle - 90);
-		transform.rotation = newDction * transform.rotation;
+		Quaternion turn = Quaternion.Euler (0, 0, angle - 90);
+		transform.rotation = turn * transform.rotation;
 	}
 }
