@@ -61,14 +61,14 @@ public class Bullet : MonoBehaviour
     public virtual void ExcuteDamage(Collider2D target)
     {
         EnemyController controller = target.gameObject.GetComponent<EnemyController>();
-        BossController Bcontroller = target.gameObject.GetComponent<BossController>();
+        BossController bossController = target.gameObject.GetComponent<BossController>();
         if (controller != null)
         {
             controller.Onhit(Damage, true);
         }
-        if (Bcontroller != null)
+        if (bossController != null)
         {
-            Bcontroller.Onhit(Damage, true);
+            bossController.Onhit(Damage, true);
         }
 
         if (!ThroughEverything)

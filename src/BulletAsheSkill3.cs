@@ -3,28 +3,28 @@ using UnityEngine;
 
 public class BulletAsheSkill3 : Bullet
 {
-    SkillModelData sp = new SkillModelData();
+    SkillModelData skill = new SkillModelData();
 
 
     public override void ExcuteDamage(Collider2D target)
     {
 
-        Collider2D[] targets = Physics2D.OverlapCircleAll(transform.position, sp.Range, 1 << LayerMask.NameToLayer("Enemy"));
+        Collider2D[] targets = Physics2D.OverlapCircleAll(transform.position, skill.Range, 1 << LayerMask.NameToLayer("Enemy"));
         if(targets.Length > 0)
         {
             foreach (Collider2D item in targets)
             {
-                IDamage target2 = item.GetComponent<IDamage>();
-                if (target2 != null && target2.Onhit(sp.Damage * GamePlayController.Instance.CurrentHero.GetDame(), true)) 
+                IDamage enemy = item.GetComponent<IDamage>();
+                if (enemy != null && enemy.Onhit(skill.Damage * GamePlayController.Instance.CurrentHero.GetDame(), true)) 
                 {
-                    target2.OnStuned(sp.Duration);
+                    enemy.OnStuned(skill.Duration);
                 }
             }
         }
-        IDamage target3 = target.gameObject.GetComponent<IDamage>();
-        if (target3 != null)
+        IDamage hitTarget = target.gameObject.GetComponent<IDamage>();
+        if (hitTarget != null)
         {
-            target3.Onhit(sp.Damage, true);
+            hitTarget.Onhit(skill.Damage, true);
         }
 
 
@@ -42,10 +42,10 @@ public class BulletAsheSkill3 : Bullet
         }
     }
 
-    public void SetUpSkillData(SkillModelData sp)
+    public void SetUpSkillData(SkillModelData skill)
     {
-        this.sp = ToolsHelper.Clone(sp);
-        _bulletspeed = sp.BulletSpeed;
+        this.skill = ToolsHelper.Clone(skill);
+        _bulletspeed = skill.BulletSpeed;
         TimeLive = 5;
         _bulletrb.AddForce(transform.up * _bulletspeed, ForceMode2D.Force);
         StartCoroutine(DelayDestroy());

@@ -6,15 +6,15 @@ using UnityEngine;
 public class BulletAsheSkill6 : MonoBehaviour
 {
     private float TimeLive;
-    private SkillModelData sp = new SkillModelData();
+    private SkillModelData skill = new SkillModelData();
 
     Dictionary<IDamage, float> listTarget = new Dictionary<IDamage, float>();
     GameObject soundEffect;
-    public void SetUpSkillData(SkillModelData sp)
+    public void SetUpSkillData(SkillModelData skill)
     {
         soundEffect = SoundController.Instance.PlaySound(AssetBundleController.Instance.LoadFromBundleSound("0_AsheSkill6_1"), true);
-        this.sp = ToolsHelper.Clone(sp);
-        TimeLive = sp.Duration;
+        this.skill = ToolsHelper.Clone(skill);
+        TimeLive = skill.Duration;
         StartCoroutine(DelayDestroy());
     }
 
@@ -59,7 +59,7 @@ public class BulletAsheSkill6 : MonoBehaviour
     {
         foreach (var item in new List<IDamage>(listTarget.Keys))
         {
-            listTarget[item] += (sp.Damage / sp.Duration) * Time.deltaTime;
+            listTarget[item] += (skill.Damage / skill.Duration) * Time.deltaTime;
             if(listTarget[item] > 15f)
             {
                 item.Onhit(listTarget[item], true);

@@ -15,11 +15,11 @@ public class BulletAsheSkill7 : MonoBehaviour
     private float turn = 2.5f;
     private Vector3 pos;
     private float lastTurn;
-    private SkillModelData sp = new SkillModelData();
+    private SkillModelData skill = new SkillModelData();
 
     private float countTime;
     private bool isReflect;
-    Collider2D c2D;
+    Collider2D targetCollider;
 
     public void Awake()
     {
@@ -27,8 +27,7 @@ public class BulletAsheSkill7 : MonoBehaviour
     }
     private void Start()
     {
-        Transform t = gameObject.transform.GetChild(0);
-        t.localPosition = Vector3.zero;
+        gameObject.transform.GetChild(0).localPosition = Vector3.zero;
     }
     public void OnTriggerEnter2D(Collider2D target)
     {
@@ -42,10 +41,10 @@ public class BulletAsheSkill7 : MonoBehaviour
     }
     public virtual void ExcuteDamage(Collider2D target)
     {
-        IDamage target2 = target.GetComponent<IDamage>();
-        if (target2 != null && target2.Onhit(sp.Damage* GamePlayController.Instance.CurrentHero.GetDame(), true))
+        IDamage hitTarget = target.GetComponent<IDamage>();
+        if (hitTarget != null && hitTarget.Onhit(skill.Damage* GamePlayController.Instance.CurrentHero.GetDame(), true))
         {
-            target2.OnStuned(2);
+            hitTarget.OnStuned(2);
         }
         SmartPool.Instance.Spawn(Explosion, target.gameObject.transform.position, Quaternion.identity);
         SmartPool.Instance.Despawn(gameObject);
@@ -60,10 +59,10 @@ public class BulletAsheSkill7 : MonoBehaviour
         StopAllCoroutines();
         target = GamePlayController.Instance.CurrentHero.gameObject.transform;
     }
-    public void SetUpSkillData(SkillModelData sp, Transform target = null)
+    public void SetUpSkillData(SkillModelData skill, Transform target = null)
     {
         this.target = target;
-        this.sp = sp;
+        this.skill = skill;
         TimeLive = 10;
         StartCoroutine(DelayDestroy());
         countTime = 0;
@@ -77,9 +76,9 @@ public class BulletAsheSkill7 : MonoBehaviour
                 _bulletrb.velocity = Vector2.zero;
             }
         });
-        _bulletrb.AddForce(transform.up * sp.BulletSpeed, ForceMode2D.Force);
+        _bulletrb.AddForce(transform.up * skill.BulletSpeed, ForceMode2D.Force);
         if (target != null)
-            c2D = target.GetComponent<Collider2D>();
+            targetCollider = target.GetComponent<Collider2D>();
     }
     private IEnumerator DelayDestroy()
     {
@@ -91,7 +90,7 @@ public class BulletAsheSkill7 : MonoBehaviour
     {
         if (!isReflect)
         {
-            if (target == null || !target.gameObject.activeSelf || !c2D.enabled)
+            if (target == null || !target.gameObject.activeSelf || !targetCollider.enabled)
             {
                 countTime = FollowTime;
             }
@@ -103,7 +102,7 @@ public class BulletAsheSkill7 : MonoBehaviour
                 targetRotation.x = 0;
                 targetRotation.y = 0;
                 transform.rotation = Quaternion.Slerp(transform.rotation, targetRotation, Time.deltaTime * turn);
-                _bulletrb.velocity = transform.up * sp.BulletSpeed;
+                _bulletrb.velocity = transform.up * skill.BulletSpeed;
                 if (turn < 40f)
 
                 {
@@ -116,7 +115,7 @@ public class BulletAsheSkill7 : MonoBehaviour
             }
             else
             {
-                _bulletrb.velocity = transform.up * sp.BulletSpeed;
+                _bulletrb.velocity = transform.up * skill.BulletSpeed;
             }
         }
     }

@@ -3,13 +3,12 @@ using UnityEngine;
 
 public class BulletAsheSkill8 : Bullet
 {
-    SkillModelData sp = new SkillModelData();
+    SkillModelData skill = new SkillModelData();
 
 
     private void Start()
     {
-        Transform t = gameObject.transform.GetChild(0);
-        t.localPosition = Vector3.zero;
+        gameObject.transform.GetChild(0).localPosition = Vector3.zero;
     }
     public override void OnEnable()
     {
@@ -31,18 +30,18 @@ public class BulletAsheSkill8 : Bullet
         EnemyController controller = target.GetComponent<EnemyController>();
         if (controller != null)
         {
-            if (controller.Onhit(sp.Damage, true))
+            if (controller.Onhit(skill.Damage, true))
             {
                 int rand = UnityEngine.Random.Range(0, 100);
                 if (controller.isMiniBoss)
                 {
                     if (rand < 40)
-                        controller.OnFrozened(sp.Duration);
+                        controller.OnFrozened(skill.Duration);
                 }
                 else
                 {
                     if (rand < 80)
-                        controller.OnFrozened(sp.Duration);
+                        controller.OnFrozened(skill.Duration);
                 }
             }
         }
@@ -51,7 +50,7 @@ public class BulletAsheSkill8 : Bullet
             IDamage boss = target.gameObject.GetComponent<IDamage>();
             if (boss != null)
             {
-                boss.Onhit(sp.Damage, true);
+                boss.Onhit(skill.Damage, true);
             }
         }
         SmartPool.Instance.Spawn(ExplosionEffect, target.gameObject.transform.position, Quaternion.identity);
@@ -73,10 +72,10 @@ public class BulletAsheSkill8 : Bullet
         }
     }
 
-    public void SetUpSkillData(SkillModelData sp)
+    public void SetUpSkillData(SkillModelData skill)
     {
-        this.sp = ToolsHelper.Clone(sp);
-        _bulletspeed = sp.BulletSpeed;
+        this.skill = ToolsHelper.Clone(skill);
+        _bulletspeed = skill.BulletSpeed;
         TimeLive = 5;
         _bulletrb.AddForce(transform.up * _bulletspeed, ForceMode2D.Force);
         StartCoroutine(DelayDestroy());

@@ -7,7 +7,7 @@ public class BulletGravesSkill3 : MonoBehaviour
     protected Rigidbody2D _bulletrb;
     protected float _bulletspeed = 50f;
     public SkeletonAnimation skeletonAnimation;
-    SkillModelData sp = new SkillModelData();
+    SkillModelData skill = new SkillModelData();
     private void OnTriggerEnter2D(Collider2D target)
     {
         if (target.tag == "Enemy")
@@ -30,8 +30,8 @@ public class BulletGravesSkill3 : MonoBehaviour
     {
         skeletonAnimation.AnimationState.SetAnimation(0, "skill3_start", true);
     }
-    public void SetUpSkillData(SkillModelData sp)
+    public void SetUpSkillData(SkillModelData skill)
     {
-        this.sp = ToolsHelper.Clone(sp);
+        this.skill = ToolsHelper.Clone(skill);
     }
 }

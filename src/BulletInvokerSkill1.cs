@@ -8,18 +8,18 @@ using UnityEngine;
 
 public class BulletInvokerSkill1 : MonoBehaviour
 {
-    private SkillModelData sp = new SkillModelData();
+    private SkillModelData skill = new SkillModelData();
 
-    public void SetUpSkillData(SkillModelData sp)
+    public void SetUpSkillData(SkillModelData skill)
     {
-        this.sp = ToolsHelper.Clone(sp);
-        Collider2D[] targets = Physics2D.OverlapCircleAll(transform.position, this.sp.Range, 1 << LayerMask.NameToLayer("Enemy"));
+        this.skill = ToolsHelper.Clone(skill);
+        Collider2D[] targets = Physics2D.OverlapCircleAll(transform.position, this.skill.Range, 1 << LayerMask.NameToLayer("Enemy"));
         foreach (Collider2D item in targets)
         {
             IDamage target = item.GetComponent<IDamage>();
             if (target != null)
             {
-                target.Onhit(this.sp.Damage * GamePlayController.Instance.CurrentHero.GetDame(), true);
+                target.Onhit(this.skill.Damage * GamePlayController.Instance.CurrentHero.GetDame(), true);
             }
         }
         StartCoroutine(DelayDestroy());
@@ -27,7 +27,7 @@ public class BulletInvokerSkill1 : MonoBehaviour
 
     private IEnumerator DelayDestroy()
     {
-        yield return new WaitForSeconds(sp.Duration);
+        yield return new WaitForSeconds(skill.Duration);
         SmartPool.Instance.Despawn(gameObject);
     }
 }

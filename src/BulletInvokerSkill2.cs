@@ -6,9 +6,9 @@ using UnityEngine;
 
 public class BulletInvokerSkill2 : Bullet
 {
-    public void SetUpSkillData(SkillModelData sp)
+    public void SetUpSkillData(SkillModelData skill)
     {
-        SetupBullet(sp.Damage * GamePlayController.Instance.CurrentHero.GetDame(), 5, sp.BulletSpeed, false);
+        SetupBullet(skill.Damage * GamePlayController.Instance.CurrentHero.GetDame(), 5, skill.BulletSpeed, false);
     }
 
     public void OnTriggerEnter2D(Collider2D target)

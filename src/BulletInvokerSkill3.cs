@@ -8,20 +8,20 @@ using UnityEngine;
 
 public class BulletInvokerSkill3 : MonoBehaviour
 {
-    private SkillModelData sp = new SkillModelData();
+    private SkillModelData skill = new SkillModelData();
     private List<IDamage> listTarget = new List<IDamage>();
     private float tick;
 
-    public void SetUpSkillData(SkillModelData sp)
+    public void SetUpSkillData(SkillModelData skill)
     {
-        this.sp = ToolsHelper.Clone(sp);
+        this.skill = ToolsHelper.Clone(skill);
         tick = 0;
         StartCoroutine(DelayDestroy());
     }
 
     private IEnumerator DelayDestroy()
     {
-        yield return new WaitForSeconds(sp.Duration);
+        yield return new WaitForSeconds(skill.Duration);
         listTarget.Clear();
         SmartPool.Instance.Despawn(gameObject);
     }
@@ -50,7 +50,7 @@ public class BulletInvokerSkill3 : MonoBehaviour
         tick -= 1f;
         foreach (IDamage item in listTarget.ToArray())
         {
-            item.Onhit(sp.Damage * GamePlayController.Instance.CurrentHero.GetDame(), true);
+            item.Onhit(skill.Damage * GamePlayController.Instance.CurrentHero.GetDame(), true);
         }
     }
 }
