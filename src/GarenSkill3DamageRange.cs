@@ -3,11 +3,11 @@ using UnityEngine;
 using DG.Tweening;
 
 public class GarenSkill3DamageRange : MonoBehaviour {
-	private CircleCollider2D boxCollider2D;
+	private CircleCollider2D circleCollider2D;
 
 	private	List<int> listTarget = new List<int> ();
 	void Awake () {
-		boxCollider2D = GetComponent<CircleCollider2D> ();
+		circleCollider2D = GetComponent<CircleCollider2D> ();
 	}
 
 	void OnEnable () {
@@ -36,7 +36,7 @@ public class GarenSkill3DamageRange : MonoBehaviour {
 	}
 
 	public void OnActiveBoxCollider(bool active){
-		boxCollider2D.enabled = active;
+		circleCollider2D.enabled = active;
 		listTarget.Clear();
 	}
 }
