@@ -24,7 +24,7 @@ public class Joystick : MonoBehaviour, IDragHandler, IPointerUpHandler, IPointer
 
     public bool canTouch;
 
-    Vector2 poss = Vector2.zero;
+    Vector2 dragPoint = Vector2.zero;
 
     /// <summary>
     /// Stick components lie in -1..1 after clamping, so the result ranges from -4 to 4.
@@ -123,14 +123,14 @@ public class Joystick : MonoBehaviour, IDragHandler, IPointerUpHandler, IPointer
     {
         if (GamePlayController.Instance.CurrentHero != null && !GamePlayController.Instance.CurrentHero.ignoreJoystick)
         {
-            if (RectTransformUtility.ScreenPointToLocalPointInRectangle(this._bgjtimager.rectTransform, Point.position, Point.pressEventCamera, out poss))
+            if (RectTransformUtility.ScreenPointToLocalPointInRectangle(this._bgjtimager.rectTransform, Point.position, Point.pressEventCamera, out dragPoint))
             {
                 // Dividing by the background size gives the offset from its pivot in background
                 // widths, e.g. 100 px to the right on a 200 px background gives 0.5, so Horizontal
                 // returns 2 and the handle sits 50 px to the right.
-                poss.x = poss.x / this._bgjtimager.rectTransform.sizeDelta.x;
-                poss.y = poss.y / this._bgjtimager.rectTransform.sizeDelta.y;
-                _inputvector = new Vector3(poss.x, 0, poss.y);
+                dragPoint.x = dragPoint.x / this._bgjtimager.rectTransform.sizeDelta.x;
+                dragPoint.y = dragPoint.y / this._bgjtimager.rectTransform.sizeDelta.y;
+                _inputvector = new Vector3(dragPoint.x, 0, dragPoint.y);
                 // Vectors longer than 1 are normalized, which keeps the handle within half the
                 // background size.
                 _inputvector = (_inputvector.magnitude > 1.0f) ? _inputvector.normalized : _inputvector;
@@ -149,7 +149,7 @@ public class Joystick : MonoBehaviour, IDragHandler, IPointerUpHandler, IPointer
         if (!_isRotation)
         {
             
-            Vector2 dir = ((RectTransform)this._jtimager.rectTransform.transform).localPosition.normalized;
+            Vector2 dir = this._jtimager.rectTransform.transform.localPosition.normalized;
             float angle = ToolsHelper.CalculateAngle(dir);
             GamePlayController.Instance.CurrentHero.RotatePlayerByJoystick(angle);
             
