@@ -117,7 +117,7 @@ public class HeroParameter
     {
         get
         {
-            return Mathf.Pow(0.999f, (float)Agi);
+            return Mathf.Pow(0.999f, Agi);
         }
     }
 
@@ -126,10 +126,10 @@ public class HeroParameter
         get
         {
             if (_speed != int.MaxValue) return _speed;
-            float agi = ((float)(Agi - 100)) * 0.2f / 100;
+            float agi = (Agi - 100) * 0.2f / 100;
             if (Agi <= 100)
             {
-                agi = -((float)(100 - Agi)) * 0.1f / 100;
+                agi = -(100 - Agi) * 0.1f / 100;
             }
             return 4 + agi;
         }
@@ -143,7 +143,7 @@ public class HeroParameter
     {
         get
         {
-            return 1 - Mathf.Pow(0.999f, (float)Agi);
+            return 1 - Mathf.Pow(0.999f, Agi);
         }
     }
 
@@ -159,6 +159,6 @@ public class HeroParameter
     }
     public float GetCritValue()
     {
-        return (float)Math.Round((1 - Mathf.Pow(0.999f, (float)Crit)), 2);
+        return (float)Math.Round((1 - Mathf.Pow(0.999f, Crit)), 2);
     }
 }
