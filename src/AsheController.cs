@@ -615,8 +615,7 @@ public class AsheController : HeroController
     }
     public override bool CanDoSkill()
     {
-        bool canDo = heroState == HERO_STATE.none || heroState == HERO_STATE.run || heroState == HERO_STATE.idle || heroState == HERO_STATE.skill1 || heroState == HERO_STATE.attack;
-        return canDo;
+        return heroState == HERO_STATE.none || heroState == HERO_STATE.run || heroState == HERO_STATE.idle || heroState == HERO_STATE.skill1 || heroState == HERO_STATE.attack;
     }
     protected override void OnAnimationComplete(TrackEntry trackEntry)
     {

@@ -298,8 +298,7 @@ public class GarenController : HeroController
 	}
 
 	protected override void OnAnimationComplete (TrackEntry trackEntry) {
-		var animationName = trackEntry.Animation.Name;
-		switch (animationName) {
+		switch (trackEntry.Animation.Name) {
 		case Animation_GarenAttack1:
 			if(activeItem != null){
 				OnActiveSwitch();

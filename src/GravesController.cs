@@ -102,8 +102,7 @@ public class GravesController : HeroController
 	}
 
 	protected override void OnAnimationComplete (TrackEntry trackEntry) {
-		var animationName = trackEntry.Animation.Name;
-		switch (animationName) {
+		switch (trackEntry.Animation.Name) {
 		case Animation_Attack:
 			if(activeItem != null){
 				OnActiveSwitch();

@@ -254,9 +254,7 @@ public class HeroController : MonoBehaviour
 
 	public virtual float GetDame()
 	{
-		float damage = UnityEngine.Random.Range(heroParameterDefault.MinDamage, heroParameterDefault.MaxDamage) + AddedDamage;
-
-		return damage;
+		return UnityEngine.Random.Range(heroParameterDefault.MinDamage, heroParameterDefault.MaxDamage) + AddedDamage;
 	}
 
 	public virtual void OnShowSkillDirection(SkillID SkillID, bool active)
@@ -580,9 +578,7 @@ public class HeroController : MonoBehaviour
 
 	public virtual bool CanDoSkill()
 	{
-		bool bCan = ((heroState == HERO_STATE.income) || (heroState == HERO_STATE.run) || (heroState == HERO_STATE.idle) || heroState == HERO_STATE.attack);
-
-		return bCan;
+		return ((heroState == HERO_STATE.income) || (heroState == HERO_STATE.run) || (heroState == HERO_STATE.idle) || heroState == HERO_STATE.attack);
 	}
 
 	void Update ()
