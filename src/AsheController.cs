@@ -1049,17 +1049,17 @@ public class AsheController : HeroController
         SoundController.Instance.PlaySound(AssetBundleController.Instance.LoadFromBundleSound("0_AsheSkill7"), 1, false);
         SkillModelData skill = heroUsingModel.GetSkillModelDataById(SkillID.AsheSkill7);
         skill.BulletSpeed = heroUsingModel.heroParameter.BulletSpeed * 0.7f;
-        float start = -60f + transform.localEulerAngles.z;
+        float angle = -60f + transform.localEulerAngles.z;
         Collider2D[] hitMonsters = Physics2D.OverlapCircleAll(transform.position, 5f, 1 << LayerMask.NameToLayer("Enemy"));
         GameObject bullet;
         for (int i = 0; i < 3; i++)
         {
-            start += 30;
+            angle += 30;
             if (hitMonsters.Length > 0)
             {
                 if (hitMonsters.Length == 1)
                 {
-                    bullet = SmartPool.Instance.Spawn(_bulletSkill7, pointShoot.position, Quaternion.Euler(0, 0, start));
+                    bullet = SmartPool.Instance.Spawn(_bulletSkill7, pointShoot.position, Quaternion.Euler(0, 0, angle));
                     bullet.GetComponent<BulletAsheSkill7>().SetUpSkillData(skill, hitMonsters[0].transform);
 
                 }
@@ -1067,13 +1067,13 @@ public class AsheController : HeroController
                 {
                     if (i < 2)
                     {
-                        bullet = SmartPool.Instance.Spawn(_bulletSkill7, pointShoot.position, Quaternion.Euler(0, 0, start));
+                        bullet = SmartPool.Instance.Spawn(_bulletSkill7, pointShoot.position, Quaternion.Euler(0, 0, angle));
                         bullet.GetComponent<BulletAsheSkill7>().SetUpSkillData(skill, hitMonsters[i].transform);
 
                     }
                     if (i == 2)
                     {
-                        bullet = SmartPool.Instance.Spawn(_bulletSkill7, pointShoot.position, Quaternion.Euler(0, 0, start));
+                        bullet = SmartPool.Instance.Spawn(_bulletSkill7, pointShoot.position, Quaternion.Euler(0, 0, angle));
                         bullet.GetComponent<BulletAsheSkill7>().SetUpSkillData(skill, hitMonsters[UnityEngine.Random.Range(0, 2)].transform);
 
                     }
@@ -1081,13 +1081,13 @@ public class AsheController : HeroController
                 }
                 else
                 {
-                    bullet = SmartPool.Instance.Spawn(_bulletSkill7, pointShoot.position, Quaternion.Euler(0, 0, start));
+                    bullet = SmartPool.Instance.Spawn(_bulletSkill7, pointShoot.position, Quaternion.Euler(0, 0, angle));
                     bullet.GetComponent<BulletAsheSkill7>().SetUpSkillData(skill, hitMonsters[i].transform);
                 }
             }
             else
             {
-                bullet = SmartPool.Instance.Spawn(_bulletSkill7, pointShoot.position, Quaternion.Euler(0, 0, start));
+                bullet = SmartPool.Instance.Spawn(_bulletSkill7, pointShoot.position, Quaternion.Euler(0, 0, angle));
                 bullet.GetComponent<BulletAsheSkill7>().SetUpSkillData(skill, null);
             }
 
@@ -1117,8 +1117,7 @@ public class AsheController : HeroController
             ListTweens.Add(DOVirtual.DelayedCall(timer, () =>
             {
                 Vector3 bulletStartPoint = pointShoot.position;
-                Quaternion quart = transform.rotation;
-                GameObject bullet = SmartPool.Instance.Spawn(_bulletSkill9, bulletStartPoint, Quaternion.Euler(0, 0, quart.eulerAngles.z - UnityEngine.Random.Range(-10f, 10f)));
+                GameObject bullet = SmartPool.Instance.Spawn(_bulletSkill9, bulletStartPoint, Quaternion.Euler(0, 0, transform.rotation.eulerAngles.z - UnityEngine.Random.Range(-10f, 10f)));
                 bullet.GetComponent<NormalHeroBullet>().SetupBullet(skill.Damage * GetDame(), 4f, skill.BulletSpeed, true);
 
             }));
