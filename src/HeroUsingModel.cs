@@ -174,12 +174,12 @@ public class HeroUsingModel
 			}
 		}
 
-		foreach (var item in listSetName.Keys)
+		foreach (var setName in listSetName.Keys)
 		{
 			List<BonusSetNameModel> listBonus = new List<BonusSetNameModel>();
 			for (int i = 0; i < DataManager.Instance.ListBonusSetNameModel.Count; i++)
 			{
-				if (DataManager.Instance.ListBonusSetNameModel[i].setName == item)
+				if (DataManager.Instance.ListBonusSetNameModel[i].setName == setName)
 				{
 					listBonus.Add(DataManager.Instance.ListBonusSetNameModel[i]);
 				}
@@ -187,7 +187,7 @@ public class HeroUsingModel
 
 			foreach (BonusSetNameModel itemBonus in listBonus)
 			{
-				if (itemBonus.number <= listSetName[item])
+				if (itemBonus.number <= listSetName[setName])
 				{
 					heroParameter.Agi += itemBonus.Agi;
 					heroParameter.Def += itemBonus.Def;
