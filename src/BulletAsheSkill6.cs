@@ -8,7 +8,7 @@ public class BulletAsheSkill6 : MonoBehaviour
     private float TimeLive;
     private SkillModelData skill = new SkillModelData();
 
-    Dictionary<IDamage, float> listTarget = new Dictionary<IDamage, float>();
+    Dictionary<IDamage, float> accumulatedDamage = new Dictionary<IDamage, float>();
     GameObject soundEffect;
     public void SetUpSkillData(SkillModelData skill)
     {
@@ -21,11 +21,11 @@ public class BulletAsheSkill6 : MonoBehaviour
     private IEnumerator DelayDestroy()
     {
         yield return new WaitForSeconds(TimeLive);
-        foreach (var item in listTarget.Keys)
+        foreach (var item in accumulatedDamage.Keys)
         {
             item.UnOnSlow(0.7f);
         }
-        listTarget.Clear();
+        accumulatedDamage.Clear();
         SmartPool.Instance.Despawn(gameObject);
         SmartPool.Instance.Despawn(soundEffect);
     }
@@ -35,9 +35,9 @@ public class BulletAsheSkill6 : MonoBehaviour
         if (target.gameObject.tag == "Enemy" && target.tag == "Enemy")
         {
             IDamage controller = target.gameObject.GetComponent<IDamage>();
-            if (controller != null && !listTarget.ContainsKey(controller))
+            if (controller != null && !accumulatedDamage.ContainsKey(controller))
             {
-                listTarget.Add(controller, 0);
+                accumulatedDamage.Add(controller, 0);
                 controller.OnSlow(0.7f);
             }
         }
@@ -48,22 +48,22 @@ public class BulletAsheSkill6 : MonoBehaviour
         if (target.tag == "Enemy")
         {
             IDamage controller = target.gameObject.GetComponent<IDamage>();
-            if (controller != null && listTarget.ContainsKey(controller))
+            if (controller != null && accumulatedDamage.ContainsKey(controller))
             {
-                listTarget.Remove(controller);
+                accumulatedDamage.Remove(controller);
                 controller.UnOnSlow(0.7f);
             }
         }
     }
     public void Update()
     {
-        foreach (var item in new List<IDamage>(listTarget.Keys))
+        foreach (var item in new List<IDamage>(accumulatedDamage.Keys))
         {
-            listTarget[item] += (skill.Damage / skill.Duration) * Time.deltaTime;
-            if(listTarget[item] > 15f)
+            accumulatedDamage[item] += (skill.Damage / skill.Duration) * Time.deltaTime;
+            if(accumulatedDamage[item] > 15f)
             {
-                item.Onhit(listTarget[item], true);
-                listTarget[item] = 0;
+                item.Onhit(accumulatedDamage[item], true);
+                accumulatedDamage[item] = 0;
             }    
         }
     }
