@@ -289,9 +289,9 @@ public class HeroController : MonoBehaviour
 		return false;
 	}
 
-	private void OnPickUpItem(InGameItemModel iim)
+	private void OnPickUpItem(InGameItemModel item)
 	{ 
-		switch(iim.ItemType)
+		switch(item.ItemType)
 		{
 			case INGAME_ITEM_TYPE.gold:
 			break;
@@ -719,10 +719,10 @@ public class HeroController : MonoBehaviour
 
 
 		if (target.collider.tag == "IngameItem") {
-			InGameItemController igic = target.gameObject.GetComponent<InGameItemController> ();
+			InGameItemController itemController = target.gameObject.GetComponent<InGameItemController> ();
 
-			OnPickUpItem (igic.igiModel);
-			igic.OnCollected ();	
+			OnPickUpItem (itemController.igiModel);
+			itemController.OnCollected ();	
 		}
 	}
 
