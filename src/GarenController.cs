@@ -298,8 +298,7 @@ public class GarenController : HeroController
 	}
 
 	protected override void OnAnimationComplete (TrackEntry trackEntry) {
-		var animationName = trackEntry.Animation.Name;
-		switch (animationName) {
+		switch (trackEntry.Animation.Name) {
 		case Animation_GarenAttack1:
 			if(activeItem != null){
 				OnActiveSwitch();
@@ -528,9 +527,9 @@ public class GarenController : HeroController
 	
 	void ShowSkillEffect(){
         Bone bone = OnGetBoneByName("wp");
-        GameObject g = SmartPool.Instance.Spawn(skillEffect, transform.TransformPoint(bone.WorldX, bone.WorldY, 0), Quaternion.identity);
-        g.transform.parent = transform;
-        g.transform.localPosition = Vector3.zero;
+        GameObject effect = SmartPool.Instance.Spawn(skillEffect, transform.TransformPoint(bone.WorldX, bone.WorldY, 0), Quaternion.identity);
+        effect.transform.parent = transform;
+        effect.transform.localPosition = Vector3.zero;
     }
 	#endregion
 	
