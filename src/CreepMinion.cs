@@ -153,14 +153,14 @@ public class CreepMinion : EnemyController, IMeleHero
 
 	private void ChasePlayer()
 	{
-		Vector3 val = GamePlayController.Instance.CurrentHero.transform.position - base.transform.position;
+		Vector3 direction = GamePlayController.Instance.CurrentHero.transform.position - base.transform.position;
 		if (!attacking)
 		{
-			if (val.magnitude > DeltaAttactDistance)
+			if (direction.magnitude > DeltaAttactDistance)
 			{
-				val.Normalize();
-				posPatrol.x = base.transform.position.x + val.x * Time.deltaTime * maxSpeed * 1.5f;
-				posPatrol.y = base.transform.position.y + val.y * Time.deltaTime * maxSpeed * 1.5f;
+				direction.Normalize();
+				posPatrol.x = base.transform.position.x + direction.x * Time.deltaTime * maxSpeed * 1.5f;
+				posPatrol.y = base.transform.position.y + direction.y * Time.deltaTime * maxSpeed * 1.5f;
 				posPatrol.z = 0f;
 				base.transform.position = Vector3.MoveTowards(base.transform.position, posPatrol, Time.deltaTime * maxSpeed * 1.5f);
 			}
@@ -173,11 +173,11 @@ public class CreepMinion : EnemyController, IMeleHero
 		if (Time.time - trackTime >= 0.25f)
 		{
 			trackTime = Time.time;
-			val = base.transform.InverseTransformDirection(val);
-			float num = Mathf.Atan2(val.y, val.x) * 57.29578f;
-			Quaternion val2 = Quaternion.Euler(0f, 0f, num - 90f);
-			val2 = Quaternion.RotateTowards(Quaternion.identity, val2, 25f);
-			base.transform.rotation = val2 * base.transform.rotation;
+			direction = base.transform.InverseTransformDirection(direction);
+			float angle = Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg;
+			Quaternion rotation = Quaternion.Euler(0f, 0f, angle - 90f);
+			rotation = Quaternion.RotateTowards(Quaternion.identity, rotation, 25f);
+			base.transform.rotation = rotation * base.transform.rotation;
 		}
 	}
 

@@ -150,14 +150,14 @@ public class Creepkobold : EnemyController, IMeleHero
 
 	private void ChasePlayer()
 	{
-		Vector3 val = GamePlayController.Instance.CurrentHero.transform.position - base.transform.position;
+		Vector3 direction = GamePlayController.Instance.CurrentHero.transform.position - base.transform.position;
 		if (!attacking)
 		{
-			if (val.magnitude > 0.8f)
+			if (direction.magnitude > 0.8f)
 			{
-				val.Normalize();
-				posPatrol.x = base.transform.position.x + val.x * Time.deltaTime * maxSpeed * 1.5f;
-				posPatrol.y = base.transform.position.y + val.y * Time.deltaTime * maxSpeed * 1.5f;
+				direction.Normalize();
+				posPatrol.x = base.transform.position.x + direction.x * Time.deltaTime * maxSpeed * 1.5f;
+				posPatrol.y = base.transform.position.y + direction.y * Time.deltaTime * maxSpeed * 1.5f;
 				posPatrol.z = 0f;
 				base.transform.position = Vector3.MoveTowards(base.transform.position, posPatrol, Time.deltaTime * maxSpeed * 1.5f);
 			}
@@ -168,11 +168,11 @@ public class Creepkobold : EnemyController, IMeleHero
 				OnPlayAnimation("atk_test", false);
 			}
 		}
-		val = base.transform.InverseTransformDirection(val);
-		float num = Mathf.Atan2(val.y, val.x) * 57.29578f;
-		Quaternion val2 = Quaternion.Euler(0f, 0f, num - 90f);
-		val2 = Quaternion.RotateTowards(Quaternion.identity, val2, 25f);
-		base.transform.rotation = val2 * base.transform.rotation;
+		direction = base.transform.InverseTransformDirection(direction);
+		float angle = Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg;
+		Quaternion rotation = Quaternion.Euler(0f, 0f, angle - 90f);
+		rotation = Quaternion.RotateTowards(Quaternion.identity, rotation, 25f);
+		base.transform.rotation = rotation * base.transform.rotation;
 	}
 
 	public void OnStopAttackPlayer()
