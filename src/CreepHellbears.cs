@@ -66,8 +66,7 @@ public class CreepHellbears : EnemyController, IMeleHero
 			{
 				OnPlayAnimation("skill_on", true);
 			}
-			string name = trackEntry.animation.Name;
-			if (name == atk)
+			if (trackEntry.animation.Name == atk)
 			{
 				onSkill = false;
 				OnStopAttackPlayer();

@@ -62,8 +62,7 @@ public class CreepMinion : EnemyController, IMeleHero
 			break;
 		case ENEMY_STATE.AttackPlayer:
 		{
-			string name = trackEntry.animation.Name;
-			if (name == atk)
+			if (trackEntry.animation.Name == atk)
 			{
 				attacking = false;
 				if (!isPlayerInSeekZone)
@@ -191,9 +190,9 @@ public class CreepMinion : EnemyController, IMeleHero
 	{
 		Sword.gameObject.SetActive(false);
 		skeletonAnimation.timeScale = 0f;
-		AutoDespawnAfterFinishAnimation component = GamePlayController.Instance.ShowEffectEnemyStun(base.transform.position, Quaternion.identity).GetComponent<AutoDespawnAfterFinishAnimation>();
-		component.delay = time;
-		component.PlayAnimation();
+		AutoDespawnAfterFinishAnimation stunEffect = GamePlayController.Instance.ShowEffectEnemyStun(base.transform.position, Quaternion.identity).GetComponent<AutoDespawnAfterFinishAnimation>();
+		stunEffect.delay = time;
+		stunEffect.PlayAnimation();
 		isStuned = true;
 		DOVirtual.DelayedCall(time, delegate
 		{

@@ -60,8 +60,7 @@ public class Creepkobold : EnemyController, IMeleHero
 			break;
 		case ENEMY_STATE.AttackPlayer:
 		{
-			string name = trackEntry.animation.Name;
-			if (name == "atk_test")
+			if (trackEntry.animation.Name == "atk_test")
 			{
 				attacking = false;
 				if (!isPlayerInSeekZone)
@@ -200,9 +199,9 @@ public class Creepkobold : EnemyController, IMeleHero
 	{
 		Sword.gameObject.SetActive(false);
 		skeletonAnimation.timeScale = 0f;
-		AutoDespawnAfterFinishAnimation component = GamePlayController.Instance.ShowEffectEnemyStun(base.transform.position, Quaternion.identity).GetComponent<AutoDespawnAfterFinishAnimation>();
-		component.delay = time;
-		component.PlayAnimation();
+		AutoDespawnAfterFinishAnimation stunEffect = GamePlayController.Instance.ShowEffectEnemyStun(base.transform.position, Quaternion.identity).GetComponent<AutoDespawnAfterFinishAnimation>();
+		stunEffect.delay = time;
+		stunEffect.PlayAnimation();
 		isStuned = true;
 		DOVirtual.DelayedCall(time, delegate
 		{

@@ -424,9 +424,9 @@ public class EnemyController : MonoBehaviour, IDamage, IShowHP
     private void Freeze(GameObject effect, float time)
     {
         skeletonAnimation.timeScale = 0f;
-        AutoDespawnAfterFinishAnimation component = effect.GetComponent<AutoDespawnAfterFinishAnimation>();
-        component.delay = time;
-        component.PlayAnimation();
+        AutoDespawnAfterFinishAnimation effectAnimation = effect.GetComponent<AutoDespawnAfterFinishAnimation>();
+        effectAnimation.delay = time;
+        effectAnimation.PlayAnimation();
         isStuned = true;
         DOVirtual.DelayedCall(time, delegate
         {
