@@ -53,10 +53,10 @@ public class CreepWarTroll : EnemyController
         }
     }
 
-    public override bool Onhit(float hp, bool showLostHp = true)
+    public override bool Onhit(float lostHp, bool showLostHp = true)
     {
         canRegen = true;
-        return base.Onhit(hp, showLostHp);
+        return base.Onhit(lostHp, showLostHp);
     }
 
     public override void AttackPlayer()

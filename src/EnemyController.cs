@@ -366,16 +366,16 @@ public class EnemyController : MonoBehaviour, IDamage, IShowHP
     /// Takes the damage; a negative one heals (WarTroll's regeneration). Returns true when the
     /// hit landed and the creep lives on, so that the caller may hurt, stun or freeze it.
     /// </summary>
-    public virtual bool Onhit(float hp, bool showLostHp = true)
+    public virtual bool Onhit(float lostHp, bool showLostHp = true)
     {
         if (EnemyState == ENEMY_STATE.Die)
         {
             return false;
         }
-        this.hp -= hp;
+        this.hp -= lostHp;
         if (showLostHp)
         {
-            GamePlayController.Instance.ShowLostHp(-hp, transform, Color.white);
+            GamePlayController.Instance.ShowLostHp(-lostHp, transform, Color.white);
         }
         if (this.hp <= 0)
         {
@@ -384,7 +384,7 @@ public class EnemyController : MonoBehaviour, IDamage, IShowHP
             PlaySoundOnDie();
             return false;
         }
-        if (hp > 0)
+        if (lostHp > 0)
         {
             PlaySoundOnHit();
             ehb.OnShow();
@@ -396,13 +396,13 @@ public class EnemyController : MonoBehaviour, IDamage, IShowHP
         return true;
     }
 
-    public bool OnhitCrit(float hp, bool showLostHp = true)
+    public bool OnhitCrit(float lostHp, bool showLostHp = true)
     {
         if (showLostHp && EnemyState != ENEMY_STATE.Die)
         {
-            GamePlayController.Instance.ShowCritLostHp(hp, transform, Color.red);
+            GamePlayController.Instance.ShowCritLostHp(lostHp, transform, Color.red);
         }
-        return Onhit(hp, false);
+        return Onhit(lostHp, false);
     }
 
     public virtual void EnemyHurt()
