@@ -77,8 +77,8 @@ public class CreepGreenTroll : EnemyController
 	private void Shoot()
 	{
 		SoundController.Instance.PlaySound(acAtk);
-		Bone boneByName = OnGetBoneByName("bullet");
-		GameObject gameObject = SmartPool.Instance.Spawn(bulletKobold, base.transform.TransformPoint(boneByName.WorldX, boneByName.WorldY, 0f), base.transform.rotation);
-		gameObject.GetComponent<BulletGreenTroll>().SetupBullet(damage, 10f, bulletSpeed, base.gameObject.transform);
+		Bone bone = OnGetBoneByName(boneShoot);
+		GameObject bullet = SmartPool.Instance.Spawn(bulletKobold, base.transform.TransformPoint(bone.WorldX, bone.WorldY, 0f), base.transform.rotation);
+		bullet.GetComponent<BulletGreenTroll>().SetupBullet(damage, 10f, bulletSpeed, base.gameObject.transform);
 	}
 }

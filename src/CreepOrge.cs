@@ -75,14 +75,14 @@ public class CreepOrge : EnemyController
 	private void ExecuteShoot()
 	{
 		SoundController.Instance.PlaySound(acAtk);
-		Bone boneByName = OnGetBoneByName("bone10");
+		Bone bone = OnGetBoneByName(boneShoot);
 		Quaternion rotation = base.transform.rotation;
-		GameObject gameObject = SmartPool.Instance.Spawn(bulletOrge, base.transform.TransformPoint(boneByName.WorldX, boneByName.WorldY, 0f), Quaternion.Euler(0f, 0f, rotation.eulerAngles.z));
-		gameObject.GetComponent<BulletEnemy>().SetupBullet(damage, 10f, bulletSpeed, false);
-		GameObject gameObject2 = SmartPool.Instance.Spawn(bulletOrge, base.transform.TransformPoint(boneByName.WorldX, boneByName.WorldY, 0f), Quaternion.Euler(0f, 0f, rotation.eulerAngles.z - 20f));
-		gameObject2.GetComponent<BulletEnemy>().SetupBullet(damage, 10f, bulletSpeed, false);
-		GameObject gameObject3 = SmartPool.Instance.Spawn(bulletOrge, base.transform.TransformPoint(boneByName.WorldX, boneByName.WorldY, 0f), Quaternion.Euler(0f, 0f, rotation.eulerAngles.z + 20f));
-		gameObject3.GetComponent<BulletEnemy>().SetupBullet(damage, 10f, bulletSpeed, false);
+		GameObject bullet = SmartPool.Instance.Spawn(bulletOrge, base.transform.TransformPoint(bone.WorldX, bone.WorldY, 0f), Quaternion.Euler(0f, 0f, rotation.eulerAngles.z));
+		bullet.GetComponent<BulletEnemy>().SetupBullet(damage, 10f, bulletSpeed, false);
+		GameObject bulletRight = SmartPool.Instance.Spawn(bulletOrge, base.transform.TransformPoint(bone.WorldX, bone.WorldY, 0f), Quaternion.Euler(0f, 0f, rotation.eulerAngles.z - 20f));
+		bulletRight.GetComponent<BulletEnemy>().SetupBullet(damage, 10f, bulletSpeed, false);
+		GameObject bulletLeft = SmartPool.Instance.Spawn(bulletOrge, base.transform.TransformPoint(bone.WorldX, bone.WorldY, 0f), Quaternion.Euler(0f, 0f, rotation.eulerAngles.z + 20f));
+		bulletLeft.GetComponent<BulletEnemy>().SetupBullet(damage, 10f, bulletSpeed, false);
 	}
 
 	public override void EnemyHurt()
