@@ -82,9 +82,8 @@ public class BossIcePhoenix : BossController
             case BOSS_STATE.SKILL1:
                 if (bossHP == BOSS_HP.HIGHTHP)
                 {
-                    int b;
-                    b = Random.Range(0, 2);
-                    if (b == 0)
+                    int choice = Random.Range(0, 2);
+                    if (choice == 0)
                     {
                         {
                             SetAnimation(idle, true, SKILL_USE.Skill2);
@@ -101,13 +100,13 @@ public class BossIcePhoenix : BossController
                 }
                 else if (bossHP == BOSS_HP.NOMARHP)
                 {
-                    int a = Random.Range(0, 3);
-                    if (a == 0)
+                    int choice = Random.Range(0, 3);
+                    if (choice == 0)
                     {
                         SetAnimation(idle, true, SKILL_USE.Skill2);
                         StartCoroutine(DoSkill2(Random.Range(2, 7)));
                     }
-                    else if (a == 1)
+                    else if (choice == 1)
                     {
                         SetAnimation(idle, true, SKILL_USE.Skill3);
                         StartCoroutine(DoSkill3(Random.Range(2, 7)));
@@ -120,13 +119,13 @@ public class BossIcePhoenix : BossController
                 }
                 else if (bossHP == BOSS_HP.LOWHP)
                 {
-                    int a = Random.Range(0, 3);
-                    if (a == 0)
+                    int choice = Random.Range(0, 3);
+                    if (choice == 0)
                     {
                         SetAnimation(idle, true, SKILL_USE.Skill5);
                         StartCoroutine(DoSkill5(Random.Range(2, 7)));
                     }
-                    else if (a == 1)
+                    else if (choice == 1)
                     {
                         SetAnimation(idle, true, SKILL_USE.Skill3);
                         StartCoroutine(DoSkill3(Random.Range(2, 7)));
@@ -141,8 +140,8 @@ public class BossIcePhoenix : BossController
             case BOSS_STATE.SKILL2:
                 if (bossHP == BOSS_HP.HIGHTHP)
                 {
-                    int a = Random.Range(0, 2);
-                    if (a == 0)
+                    int choice = Random.Range(0, 2);
+                    if (choice == 0)
                     {
                         SetAnimation(idle, true, SKILL_USE.Skill1);
                         StartCoroutine(DoSkill1(Random.Range(2, 7)));
@@ -155,8 +154,8 @@ public class BossIcePhoenix : BossController
                 }
                 else if (bossHP == BOSS_HP.NOMARHP)
                 {
-                    int a = Random.Range(0, 2);
-                    if (a == 0)
+                    int choice = Random.Range(0, 2);
+                    if (choice == 0)
                     {
                         SetAnimation(idle, true, SKILL_USE.Skill3);
                         StartCoroutine(DoSkill3(Random.Range(2, 7)));
@@ -169,13 +168,13 @@ public class BossIcePhoenix : BossController
                 }
                 else if (bossHP == BOSS_HP.LOWHP)
                 {
-                    int a = Random.Range(0, 3);
-                    if (a == 0)
+                    int choice = Random.Range(0, 3);
+                    if (choice == 0)
                     {
                         SetAnimation(idle, true, SKILL_USE.Skill5);
                         StartCoroutine(DoSkill5(Random.Range(2, 7)));
                     }
-                    else if (a == 1)
+                    else if (choice == 1)
                     {
                         SetAnimation(idle, true, SKILL_USE.Skill3);
                         StartCoroutine(DoSkill3(Random.Range(2, 7)));
@@ -190,8 +189,8 @@ public class BossIcePhoenix : BossController
             case BOSS_STATE.SKILL3:
                 if (bossHP == BOSS_HP.HIGHTHP)
                 {
-                    int a = Random.Range(0, 2);
-                    if (a == 0)
+                    int choice = Random.Range(0, 2);
+                    if (choice == 0)
                     {
                         SetAnimation(idle, true, SKILL_USE.Skill1);
                         StartCoroutine(DoSkill1(Random.Range(2, 7)));
@@ -204,8 +203,8 @@ public class BossIcePhoenix : BossController
                 }
                 else if (bossHP == BOSS_HP.NOMARHP)
                 {
-                    int a = Random.Range(0, 2);
-                    if (a == 0)
+                    int choice = Random.Range(0, 2);
+                    if (choice == 0)
                     {
                         SetAnimation(idle, true, SKILL_USE.Skill2);
                         StartCoroutine(DoSkill2(Random.Range(2, 7)));
@@ -218,13 +217,13 @@ public class BossIcePhoenix : BossController
                 }
                 else if (bossHP == BOSS_HP.LOWHP)
                 {
-                    int a = Random.Range(0, 2);
-                    if (a == 0)
+                    int choice = Random.Range(0, 2);
+                    if (choice == 0)
                     {
                         SetAnimation(idle, true, SKILL_USE.Skill5);
                         StartCoroutine(DoSkill5(Random.Range(2, 7)));
                     }
-                    else if (a == 1)
+                    else if (choice == 1)
                     {
                         SetAnimation(idle, true, SKILL_USE.Skill4);
                         StartCoroutine(DoSkill4(Random.Range(2, 7)));
@@ -234,8 +233,8 @@ public class BossIcePhoenix : BossController
             case BOSS_STATE.SKILL4:
                 if (bossHP == BOSS_HP.NOMARHP)
                 {
-                    int a = Random.Range(0, 2);
-                    if (a == 0)
+                    int choice = Random.Range(0, 2);
+                    if (choice == 0)
                     {
                         SetAnimation(idle, true, SKILL_USE.Skill2);
                         StartCoroutine(DoSkill2(Random.Range(0, 3)));
@@ -248,13 +247,13 @@ public class BossIcePhoenix : BossController
                 }
                 else if (bossHP == BOSS_HP.LOWHP)
                 {
-                    int a = Random.Range(0, 2);
-                    if (a == 0)
+                    int choice = Random.Range(0, 2);
+                    if (choice == 0)
                     {
                         SetAnimation(idle, true, SKILL_USE.Skill5);
                         StartCoroutine(DoSkill5(Random.Range(0, 3)));
                     }
-                    else if (a == 1)
+                    else if (choice == 1)
                     {
                         SetAnimation(idle, true, SKILL_USE.Skill3);
                         StartCoroutine(DoSkill3(Random.Range(0, 3)));
@@ -264,13 +263,13 @@ public class BossIcePhoenix : BossController
             case BOSS_STATE.SKILL5:
                 if (bossHP == BOSS_HP.LOWHP)
                 {
-                    int a = Random.Range(0, 2);
-                    if (a == 0)
+                    int choice = Random.Range(0, 2);
+                    if (choice == 0)
                     {
                         SetAnimation(idle, true, SKILL_USE.Skill4);
                         StartCoroutine(DoSkill4(Random.Range(2, 7)));
                     }
-                    else if (a == 1)
+                    else if (choice == 1)
                     {
                         SetAnimation(idle, true, SKILL_USE.Skill3);
                         StartCoroutine(DoSkill3(Random.Range(2, 7)));
@@ -362,9 +361,9 @@ public class BossIcePhoenix : BossController
         {
             DOVirtual.DelayedCall(Skill3DelayExplosion * i, () =>
             {
-                var exlpl = SmartPool.Instance.Spawn(Skill3Bullet, Skill3DelayTargetPos, Quaternion.identity);
-                var explS = exlpl.GetComponent<Boss2BulletSkill3>();
-                explS.SetUpdate(listBossSkills[2].DamageEffect, listBossSkills[2].TimeAlive);
+                var explosion = SmartPool.Instance.Spawn(Skill3Bullet, Skill3DelayTargetPos, Quaternion.identity);
+                var explosionArea = explosion.GetComponent<Boss2BulletSkill3>();
+                explosionArea.SetUpdate(listBossSkills[2].DamageEffect, listBossSkills[2].TimeAlive);
             }, false);
         }
 
@@ -388,15 +387,15 @@ public class BossIcePhoenix : BossController
 
     void ExecutedSkill4()
     {
-        GameObject go = SmartPool.Instance.Spawn(Skill4Bullet, this.transform.position, Quaternion.identity);
-        go.transform.SetParent(SmoothCamera2D.instance.mainCamera.transform);
-        go.transform.localPosition = new Vector3(0, 0, 0);
+        GameObject coldAir = SmartPool.Instance.Spawn(Skill4Bullet, this.transform.position, Quaternion.identity);
+        coldAir.transform.SetParent(SmoothCamera2D.instance.mainCamera.transform);
+        coldAir.transform.localPosition = new Vector3(0, 0, 0);
         
         GamePlayController.Instance.CurrentHero.OnSlowByPercent(listBossSkills[3].DamageEffect, listBossSkills[3].Duration);
 
         DOVirtual.DelayedCall(Skill4Duration, () =>
         {
-            SmartPool.Instance.Despawn(go);
+            SmartPool.Instance.Despawn(coldAir);
         }, false);
     }
 
