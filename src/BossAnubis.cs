@@ -156,10 +156,10 @@ public GameObject skillEffect2;
 
 	public void Face2FacePlayer()
 	{
-		Vector3 objectPos = GamePlayController.Instance.CurrentHero.transform.position - this.transform.position;
-		objectPos = transform.InverseTransformDirection(objectPos);
+		Vector3 direction = GamePlayController.Instance.CurrentHero.transform.position - this.transform.position;
+		direction = transform.InverseTransformDirection(direction);
 
-		float angle = Mathf.Atan2(objectPos.y, objectPos.x) * Mathf.Rad2Deg;
+		float angle = Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg;
 		Quaternion targetRoatation = Quaternion.Euler(0, 0, angle - 90);
 		targetRoatation = Quaternion.RotateTowards(Quaternion.identity, targetRoatation, 25);
 		transform.rotation = targetRoatation * transform.rotation;
@@ -277,9 +277,9 @@ public GameObject skillEffect2;
 
 	public void Rotation()
 	{
-		Vector3 move2 = velocityDirection;
-		move2 = transform.InverseTransformDirection(move2);
-		float angle = Mathf.Atan2(move2.y, move2.x) * Mathf.Rad2Deg;
+		Vector3 direction = velocityDirection;
+		direction = transform.InverseTransformDirection(direction);
+		float angle = Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg;
 		angle = angle - 90;
 		Quaternion targetRoatation = Quaternion.Euler(0, 0, angle);
 		targetRoatation = Quaternion.RotateTowards(Quaternion.identity, targetRoatation, 25);
@@ -353,7 +353,7 @@ public GameObject skillEffect2;
 	}
 	private IEnumerator DoSkill1(float delay)
 	{
-		InvokeRepeating("SaveSkill1DelayTargetPos", (float)Skill3DelayExplosion - 0.01f, (float)Skill3DelayExplosion - 0.01f);
+		InvokeRepeating("SaveSkill1DelayTargetPos", Skill3DelayExplosion - 0.01f, Skill3DelayExplosion - 0.01f);
 		yield return new WaitForSeconds(delay);
 		statePresent = BOSS_STATE.SKILL1;
 		SetAnimation(skill1, false, SKILL_USE.Skill1);
@@ -614,7 +614,7 @@ public GameObject skillEffect2;
 		Bone bone = OnGetBoneByName("wp");
 		if (bone != null)
 		{
-			GameObject skillPref = SmartPool.Instance.Spawn(skillEffect1, this.transform.TransformPoint(bone.WorldX, bone.WorldY, 0), Quaternion.identity);
+			SmartPool.Instance.Spawn(skillEffect1, this.transform.TransformPoint(bone.WorldX, bone.WorldY, 0), Quaternion.identity);
 		}
 	}
 	private void OnShowSkillEffectL()
@@ -622,7 +622,7 @@ public GameObject skillEffect2;
 		Bone bone = OnGetBoneByName("wp");
 		if (bone != null)
 		{
-			GameObject skillPref = SmartPool.Instance.Spawn(skillEffect2, this.transform.TransformPoint(bone.WorldX, bone.WorldY, 0), Quaternion.identity);
+			SmartPool.Instance.Spawn(skillEffect2, this.transform.TransformPoint(bone.WorldX, bone.WorldY, 0), Quaternion.identity);
 		}
 	}
 	private void OnShowSkillEffectR()
@@ -630,7 +630,7 @@ public GameObject skillEffect2;
 		Bone bone = OnGetBoneByName("e_skill_R");
 		if (bone != null)
 		{
-			GameObject skillPref = SmartPool.Instance.Spawn(skillEffect2, this.transform.TransformPoint(bone.WorldX, bone.WorldY, 0), Quaternion.identity);
+			SmartPool.Instance.Spawn(skillEffect2, this.transform.TransformPoint(bone.WorldX, bone.WorldY, 0), Quaternion.identity);
 		}
 	}
 	private void OnShowSkill5TargetWarning()
