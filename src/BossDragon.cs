@@ -147,13 +147,13 @@ public class BossDragon : BossController
 
     public void CallSkill1(float radian)
     {
-        float tmpRadian = -45;
+        float bulletAngle = -45;
         Spine.Bone bone = OnGetBoneByName(BoneHead);
         for (int i = 0; i < 8; i++)
         {
-            tmpRadian += 45f;
+            bulletAngle += 45f;
             SmartPool.Instance.Spawn(BulletSkill1.gameObject,
-                transform.TransformPoint(bone.WorldX, bone.WorldY, 0), Quaternion.Euler(0f, 0f, radian - tmpRadian))
+                transform.TransformPoint(bone.WorldX, bone.WorldY, 0), Quaternion.Euler(0f, 0f, radian - bulletAngle))
       .GetComponent<BossBullet>().SetupBullet(listBossSkills[1].DamageEffect, listBossSkills[1].TimeAlive,
           listBossSkills[1].Speed);
         }

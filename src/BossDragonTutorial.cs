@@ -121,7 +121,7 @@ public class BossDragonTutorial : BossController
 
     private void Update()
     {
-        if (stateLive != default(STATE_LIFE) && !isDIe)
+        if (stateLive != STATE_LIFE.None && !isDIe)
         {
             switch (stateLive)
             {
@@ -200,12 +200,12 @@ public class BossDragonTutorial : BossController
     /// <param name="radian">Radian.</param>
     public void CallSkill1(float radian)
     {
-        float rd = -45;
+        float bulletAngle = -45;
         var bone = OnGetBoneByName(BoneHead);
         for (var i = 0; i < 8; i++)
         {
-            rd += 45;
-            var bullet = SmartPool.Instance.Spawn(BulletSkill1.gameObject, transform.TransformPoint(bone.WorldX, bone.WorldY, 0), Quaternion.Euler(0, 0, radian - rd));
+            bulletAngle += 45;
+            var bullet = SmartPool.Instance.Spawn(BulletSkill1.gameObject, transform.TransformPoint(bone.WorldX, bone.WorldY, 0), Quaternion.Euler(0, 0, radian - bulletAngle));
             bullet.GetComponent<BossBullet>().SetupBullet(listBossSkills[1].DamageEffect, listBossSkills[1].TimeAlive, listBossSkills[1].Speed, false);
         }
     }

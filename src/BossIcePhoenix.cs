@@ -292,12 +292,12 @@ public class BossIcePhoenix : BossController
     void ExecutedSkill1()
     {
         var bulletPos = OnGetBoneByName("e_skill2");
-        float sumPos = -45;
+        float bulletAngle = -45;
         for (int i = 0; i < 8; i++)
         {
-            sumPos += 45;
+            bulletAngle += 45;
             var bulletGO = SmartPool.Instance.Spawn(Skill1Bullet, this.transform.TransformPoint(bulletPos.WorldX, bulletPos.WorldY, 0),
-                Quaternion.Euler(0, 0, UnityEngine.Random.Range(0, 20) - sumPos));
+                Quaternion.Euler(0, 0, UnityEngine.Random.Range(0, 20) - bulletAngle));
             var bullet = bulletGO.GetComponent<BulletNormal>();
             bullet.SetupBullet(listBossSkills[0].DamageEffect, listBossSkills[0].TimeAlive, listBossSkills[0].Speed);
         }
