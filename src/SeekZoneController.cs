@@ -16,19 +16,19 @@ public class SeekZoneController : MonoBehaviour {
 	private float timeOut;
 	private float TimeOutFindEnemy = 0.7f;
 	private Vector3 _postarget;
-	private bool _attack = false;
+	private bool isUsingSkill = false;
 	private int tutorialAttackFirstTime = 0;
-	private LayerMask layerWaterAbyssBridge;
+	private LayerMask layerBlockingSight;
 
 	public bool _isUsingSkill {
-		get => _attack;
-		set => _attack = value;
+		get => isUsingSkill;
+		set => isUsingSkill = value;
 	}
 
 	void Awake () {
 		// Bitmask of three layers; a raycast that hits any of them blocks that enemy from being
 		// chosen.
-		layerWaterAbyssBridge.value = 1 << LayerMask.NameToLayer ("Waters") |
+		layerBlockingSight.value = 1 << LayerMask.NameToLayer ("Waters") |
 			1 << LayerMask.NameToLayer ("Abyss") |
 			1 << LayerMask.NameToLayer ("Stone");
 	}
@@ -49,7 +49,7 @@ public class SeekZoneController : MonoBehaviour {
 				_postarget = targetEnemy.transform.position;
 				// While _isUsingSkill is true, neither the joystick lock nor the hero's facing is
 				// changed here.
-				if (!_attack) {
+				if (!isUsingSkill) {
 					GamePlayController.Instance.CurrentHero.lockRotateByJoystick = true;
 					GamePlayController.Instance.CurrentHero.RotatePlayerBySeekZone ();
 				}
@@ -74,19 +74,19 @@ public class SeekZoneController : MonoBehaviour {
 	void FindTarget () {
 		// Resetting the timer puts the next rescan 0.7 s later.
 		timeOut = 0;
-		float sqrMagnitudeko = Mathf.Infinity;
+		float nearestSqrMagnitude = Mathf.Infinity;
 		for (int i = 0; i < _enemy.Count; i++) {
 			if (_enemy[i] != null && _enemy[i].activeSelf) {
 				// The distance is measured from the hero, but the blocking ray is cast from the
 				// zone's own position.
 				Vector3 dir = _enemy[i].transform.position - GamePlayController.Instance.CurrentHero.gameObject.transform.position;
-				RaycastHit2D[] hits = Physics2D.RaycastAll (gameObject.transform.position, dir, dir.magnitude, layerWaterAbyssBridge);
+				RaycastHit2D[] hits = Physics2D.RaycastAll (gameObject.transform.position, dir, dir.magnitude, layerBlockingSight);
 				if (hits.Length > 0) {
 					continue;
 				}
 				float sqrMagnitude = dir.sqrMagnitude;
-				if (sqrMagnitude < sqrMagnitudeko) {
-					sqrMagnitudeko = sqrMagnitude;
+				if (sqrMagnitude < nearestSqrMagnitude) {
+					nearestSqrMagnitude = sqrMagnitude;
 					targetEnemy = _enemy[i];
 				}
 			} else {
@@ -97,7 +97,7 @@ public class SeekZoneController : MonoBehaviour {
 			}
 		}
 		// Every enemy was blocked or pruned, so no target is kept.
-		if (sqrMagnitudeko == Mathf.Infinity) {
+		if (nearestSqrMagnitude == Mathf.Infinity) {
 			targetEnemy = null;
 		}
 	}

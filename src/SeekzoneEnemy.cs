@@ -2,29 +2,29 @@ using UnityEngine;
 
 public class SeekzoneEnemy : MonoBehaviour
 {
-    private EnemyController ec;
-    private CircleCollider2D cc2D;
-    private LayerMask layerWaterAbyssBridge;
+    private EnemyController enemy;
+    private CircleCollider2D seekCollider;
+    private LayerMask layerBlockingSight;
 
     private float reSearch;
     // Use this for initialization
     void Awake()
     {
-        ec = transform.parent.gameObject.GetComponent<EnemyController>();
-        cc2D = this.GetComponent<CircleCollider2D>();
-        layerWaterAbyssBridge.value = 1 << LayerMask.NameToLayer("Waters") | 1 << LayerMask.NameToLayer("Abyss") | 1 << LayerMask.NameToLayer("Stone") | 1 << LayerMask.NameToLayer("Trap") | 1 << LayerMask.NameToLayer("Tree");
+        enemy = transform.parent.gameObject.GetComponent<EnemyController>();
+        seekCollider = this.GetComponent<CircleCollider2D>();
+        layerBlockingSight.value = 1 << LayerMask.NameToLayer("Waters") | 1 << LayerMask.NameToLayer("Abyss") | 1 << LayerMask.NameToLayer("Stone") | 1 << LayerMask.NameToLayer("Trap") | 1 << LayerMask.NameToLayer("Tree");
     }
 
     public void SetDistanceSeekZone(float radius)
     {
-        cc2D.radius = radius;
+        seekCollider.radius = radius;
     }
 
     void OnTriggerExit2D(Collider2D target)
     {
         if (target.tag == "Player")
         {
-            ec.OnPlayerOutSeekZone();
+            enemy.OnPlayerOutSeekZone();
         }
     }
     void OnTriggerEnter2D(Collider2D target)
@@ -32,15 +32,15 @@ public class SeekzoneEnemy : MonoBehaviour
         if (target.tag == "Player")
         {
             Vector3 direcRay = target.transform.position - gameObject.transform.position;
-            var hit = Physics2D.RaycastAll(gameObject.transform.position, direcRay, direcRay.magnitude, layerWaterAbyssBridge);
-            if (hit.Length > 0)
+            var hits = Physics2D.RaycastAll(gameObject.transform.position, direcRay, direcRay.magnitude, layerBlockingSight);
+            if (hits.Length > 0)
             {
                 reSearch = 0.5f;
-                ec.OnPlayerOutSeekZone();
+                enemy.OnPlayerOutSeekZone();
             }
             else
             {
-                ec.OnPlayerInSeekZone();
+                enemy.OnPlayerInSeekZone();
             }
         }
     }
@@ -57,15 +57,15 @@ public class SeekzoneEnemy : MonoBehaviour
             return;
         }
         Vector3 direcRay = target.transform.position - gameObject.transform.position;
-        var hit = Physics2D.RaycastAll(gameObject.transform.position, direcRay, direcRay.magnitude, layerWaterAbyssBridge);
-        if (hit.Length > 0)
+        var hits = Physics2D.RaycastAll(gameObject.transform.position, direcRay, direcRay.magnitude, layerBlockingSight);
+        if (hits.Length > 0)
         {
-            ec.OnPlayerOutSeekZone();
+            enemy.OnPlayerOutSeekZone();
             return;
         }
-        else if (ec.EnemyState != ENEMY_STATE.FindPlayer && ec.EnemyState != ENEMY_STATE.AttackPlayer)
+        else if (enemy.EnemyState != ENEMY_STATE.FindPlayer && enemy.EnemyState != ENEMY_STATE.AttackPlayer)
         {
-            ec.OnPlayerInSeekZone();
+            enemy.OnPlayerInSeekZone();
         }
         reSearch = 0.5f;
     }
