@@ -54,8 +54,8 @@ public class BossCamp : MonoBehaviour {
         DOVirtual.DelayedCall(1.667f,delegate {
 
             GameObject BossPrefab = AssetBundleController.Instance.LoadFromBundleBoss(Boss.ToString());
-            GameObject tmp = Instantiate(BossPrefab, SpawnPos.position, Quaternion.identity);
-            tmp.GetComponent<BossController>().SetupBossCamp(this);
+            GameObject boss = Instantiate(BossPrefab, SpawnPos.position, Quaternion.identity);
+            boss.GetComponent<BossController>().SetupBossCamp(this);
             Time.timeScale = 1f;
         });
     }

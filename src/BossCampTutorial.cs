@@ -49,7 +49,7 @@ public class BossCampTutorial : MonoBehaviour {
             Instantiate(AssetBundleController.Instance.LoadGameObjectFromBundleGameConfig("boss1_income"), SpawnPos.position, Quaternion.identity);
             DOVirtual.DelayedCall(0.5f, delegate {
                 GameObject BossPrefab = AssetBundleController.Instance.LoadFromBundleBoss("Boss1Tutorial");
-                GameObject tmp = Instantiate(BossPrefab, SpawnPos.position, Quaternion.Euler(0, 0, 180));
+                Instantiate(BossPrefab, SpawnPos.position, Quaternion.Euler(0, 0, 180));
             });
 
         });

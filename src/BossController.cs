@@ -111,9 +111,9 @@ public class BossController : MonoBehaviour, IDamage
         this.transform.rotation = rotation * this.transform.rotation;
     }
 
-    public void SetupBossCamp(BossCamp bc)
+    public void SetupBossCamp(BossCamp camp)
     {
-        this.bossCamp = bc;
+        this.bossCamp = camp;
     }
     
     #region action

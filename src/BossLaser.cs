@@ -28,8 +28,8 @@ public class BossLaser : MonoBehaviour {
                 var target = hit.collider;
                 if (target.gameObject.tag == "Player")
                 {
-                    var he = target.gameObject.GetComponent<HeroController>();
-                    he.OnHit(10f, false);
+                    var hero = target.gameObject.GetComponent<HeroController>();
+                    hero.OnHit(10f, false);
                 }
                 shoot = true;
             }

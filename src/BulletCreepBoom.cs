@@ -38,17 +38,17 @@ public class BulletCreepBoom : Bullet
 
     public void ExcuteDamage()
     {
-        Collider2D[] target = Physics2D.OverlapCircleAll(transform.position, 1, 1 << LayerMask.NameToLayer("Player"));
+        Collider2D[] hits = Physics2D.OverlapCircleAll(transform.position, 1, 1 << LayerMask.NameToLayer("Player"));
 
-        foreach (var item in target)
+        foreach (var hit in hits)
         {
-            HeroController controller = item.gameObject.GetComponent<HeroController>();
-            if (controller != null)
+            HeroController hero = hit.gameObject.GetComponent<HeroController>();
+            if (hero != null)
             {
-                controller.OnHit(Damage, false);
-                Vector3 dir = item.gameObject.transform.position - gameObject.transform.position;
+                hero.OnHit(Damage, false);
+                Vector3 dir = hit.gameObject.transform.position - gameObject.transform.position;
                 dir.Normalize();
-                controller.OnKnockBack(-dir);
+                hero.OnKnockBack(-dir);
 
             }
         }
