@@ -75,9 +75,9 @@ public class EnemySoul : MonoBehaviour
                 }
 
                
-            Vector2 vec = new Vector2(target.position.x - transform.position.x, target.position.y - transform.position.y);
+            Vector2 direction = new Vector2(target.position.x - transform.position.x, target.position.y - transform.position.y);
             _bulletspeed += Time.deltaTime * 5;
-            _bulletrb.velocity = vec.normalized * _bulletspeed;
+            _bulletrb.velocity = direction.normalized * _bulletspeed;
         }
         else
         {
@@ -105,8 +105,8 @@ public class EnemySoul : MonoBehaviour
         GamePlayController.Instance.ShowTextExp(exp, target.transform);
 
         SmartPool.Instance.Despawn(gameObject);
-        GameObject obj = SmartPool.Instance.Spawn(Explosion, target.transform.position, Quaternion.identity);
-        obj.transform.parent = target.transform;
+        GameObject explosion = SmartPool.Instance.Spawn(Explosion, target.transform.position, Quaternion.identity);
+        explosion.transform.parent = target.transform;
 
         SoundController.Instance.PlaySound(AssetBundleController.Instance.LoadFromBundleSound("0_GetEnemySoul"), 1, false);
     }

@@ -5,10 +5,10 @@ public class EnemySwordController : MonoBehaviour
 {
     private List<int> listTarget = new List<int>();
     private float Damage;
-    private IMeleHero imh;
+    private IMeleHero owner;
     void Awake()
     {
-        imh = transform.parent.gameObject.GetComponent<IMeleHero>();
+        owner = transform.parent.gameObject.GetComponent<IMeleHero>();
     }
 
     public GameObject sparkEffect;
@@ -18,7 +18,7 @@ public class EnemySwordController : MonoBehaviour
         {
             listTarget.Add(target.gameObject.GetHashCode());
             target.gameObject.GetComponent<HeroController>().OnHit(Damage, true);
-            imh.OnStopAttackPlayer();
+            owner.OnStopAttackPlayer();
             if (sparkEffect != null)
             {
                 SmartPool.Instance.Spawn(sparkEffect, transform.position, Quaternion.identity);

@@ -4,12 +4,12 @@ using Spine.Unity;
 
 public class IncomeEffect : MonoBehaviour
 {
-    SkeletonAnimation icomeeffect;
+    SkeletonAnimation skeletonAnimation;
     private void Start()
     {
-        icomeeffect = GetComponent<SkeletonAnimation>();
-        icomeeffect.state.SetAnimation(0, "income", false);
-        icomeeffect.state.Complete += EffectComplete;
+        skeletonAnimation = GetComponent<SkeletonAnimation>();
+        skeletonAnimation.state.SetAnimation(0, "income", false);
+        skeletonAnimation.state.Complete += EffectComplete;
     }
     private void EffectComplete(Spine.TrackEntry trackEntry)
     {

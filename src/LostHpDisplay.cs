@@ -6,14 +6,14 @@ public class LostHpDisplay : MonoBehaviour
     public TextMesh txt;
     public TextMesh txtShadow;
 
-    private Color color1;
-    private Color color2;
+    private Color textColor;
+    private Color shadowColor;
 
     private float time;
     private float timeAlive = 1f;
     private float speed = .5f;
 
-	Vector3 tmp = new Vector3 ();
+	Vector3 position = new Vector3 ();
 
 	public void SetUpdate(int hp, Transform target, Color txtcolor)
 	{
@@ -25,12 +25,12 @@ public class LostHpDisplay : MonoBehaviour
 		txt.text += hp.ToString();
         txtShadow.text = txt.text;
 
-		tmp = target.position;
+		position = target.position;
         
-        color1 = txtcolor;
-        color2 = Color.black;
-		txt.color = color2;
-        txtShadow.color = color2;
+        textColor = txtcolor;
+        shadowColor = Color.black;
+		txt.color = shadowColor;
+        txtShadow.color = shadowColor;
 		this.time = Time.time;
         StartCoroutine(FateAway(target));
 	}
@@ -39,12 +39,12 @@ public class LostHpDisplay : MonoBehaviour
         txt.text = text.ToString();
         txtShadow.text = txt.text;
 
-        tmp = target.position;
+        position = target.position;
 
-        color1 = txtcolor;
-        color2 = Color.black;
-        txt.color = color2;
-        txtShadow.color = color2;
+        textColor = txtcolor;
+        shadowColor = Color.black;
+        txt.color = shadowColor;
+        txtShadow.color = shadowColor;
         this.time = Time.time;
 
         StartCoroutine(FateAway(target));
@@ -54,20 +54,20 @@ public class LostHpDisplay : MonoBehaviour
         yield return new WaitForSeconds(Time.fixedDeltaTime);
         if (target != null)
         {
-            tmp.x = target.position.x;
-            tmp.y = target.position.y + .2f + speed * (Time.time - time);
+            position.x = target.position.x;
+            position.y = target.position.y + .2f + speed * (Time.time - time);
         }
         else
         {
             SmartPool.Instance.Despawn(gameObject);
         }
-        gameObject.transform.position = tmp;
+        gameObject.transform.position = position;
 
-        color1.a -= .02f * timeAlive;
-        color2.a -= .02f * timeAlive;
+        textColor.a -= .02f * timeAlive;
+        shadowColor.a -= .02f * timeAlive;
 
-        txt.color = color1;
-        txtShadow.color = color2;
+        txt.color = textColor;
+        txtShadow.color = shadowColor;
 
         if (txt.color.a > 0)
         {
