@@ -126,7 +126,7 @@ public class CreepTreant : EnemyController, IMeleHero
                     {
                         if (recheckPlayerVelocity)
                         {
-                            velocityDirection = RotateVector((Vector2)
+                            velocityDirection = RotateVector(
                                                              (GamePlayController.Instance.CurrentHero.gameObject.transform.position - gameObject.transform.position),
                                 Random.Range(-90, 90));
                             recheckPlayerVelocity = false;
@@ -137,7 +137,7 @@ public class CreepTreant : EnemyController, IMeleHero
                     {
                         if (recheckPlayerVelocity)
                         {
-                            velocityDirection = RotateVector((Vector2)GamePlayController.Instance.CurrentHero.VectorVelocity,
+                            velocityDirection = RotateVector(GamePlayController.Instance.CurrentHero.VectorVelocity,
                                 Random.Range(-90, 90));
                             recheckPlayerVelocity = false;
                             DOVirtual.DelayedCall(Random.Range(1f, 2f), () => recheckPlayerVelocity = true);
