@@ -36,8 +36,8 @@ public class Boss2BulletSkill2 : Bullet {
 		for (int i = 0; i < 12; i++) {
 			// Sub-bullets start at this object's position, which is still readable after the
 			// despawn calls above.
-			GameObject SubBullet = SmartPool.Instance.Spawn (subBullet, transform.position, Quaternion.Euler (0, 0, transform.rotation.eulerAngles.z - 30 * i));
-			SubBullet.GetComponentInChildren<BulletEnemy> ().SetupBullet (SplitDamage, 2, SplitSpeed, false);
+			GameObject splitShot = SmartPool.Instance.Spawn (subBullet, transform.position, Quaternion.Euler (0, 0, transform.rotation.eulerAngles.z - 30 * i));
+			splitShot.GetComponentInChildren<BulletEnemy> ().SetupBullet (SplitDamage, 2, SplitSpeed, false);
 		}
 	}
 
@@ -69,8 +69,8 @@ public class Boss2BulletSkill2 : Bullet {
 		for (int i = 0; i < 12; i++) {
 			// The offsets here run from -30 to -360, the same 12 directions as ExcuteDamage in a
 			// different order.
-			GameObject SubBullet = SmartPool.Instance.Spawn (subBullet, transform.position, Quaternion.Euler (0, 0, transform.rotation.eulerAngles.z - 30 * (i + 1)));
-			SubBullet.GetComponentInChildren<BulletEnemy> ().SetupBullet (SplitDamage, 2, SplitSpeed, false);
+			GameObject splitShot = SmartPool.Instance.Spawn (subBullet, transform.position, Quaternion.Euler (0, 0, transform.rotation.eulerAngles.z - 30 * (i + 1)));
+			splitShot.GetComponentInChildren<BulletEnemy> ().SetupBullet (SplitDamage, 2, SplitSpeed, false);
 		}
 	}
 }

@@ -8,22 +8,22 @@ using UnityEngine;
 using DG.Tweening;
 
 public class Boss2BulletSkill3 : MonoBehaviour {
-	private CircleCollider2D cc2D;
+	private CircleCollider2D damageArea;
 	private float Damage;
 	private float TimeLive;
 	private float DelayDamageTrigger = 0;
 
 	void Awake () {
-		cc2D = this.gameObject.GetComponent<CircleCollider2D> ();
+		damageArea = this.gameObject.GetComponent<CircleCollider2D> ();
 		// Starting disabled means the area can only hurt after a SetUpdate or SetUpdata call.
-		cc2D.enabled = false;
+		damageArea.enabled = false;
 	}
 
 	void OnTriggerEnter2D (Collider2D target) {
 		if (target.tag == "Player") {
 			target.GetComponent<HeroController> ().OnHit (Damage, false);
 			// Disabling the collider on the first hit limits damage to one hit per activation.
-			cc2D.enabled = false;
+			damageArea.enabled = false;
 		}
 	}
 
@@ -35,7 +35,7 @@ public class Boss2BulletSkill3 : MonoBehaviour {
 		// With a delay of 0, the collider turns on at the tween's first update; passing false
 		// makes the delay follow Time.timeScale.
 		DOVirtual.DelayedCall (DelayDamageTrigger, delegate () {
-			cc2D.enabled = true;
+			damageArea.enabled = true;
 		}, false);
 	}
 
@@ -45,7 +45,7 @@ public class Boss2BulletSkill3 : MonoBehaviour {
 		this.DelayDamageTrigger = DelayDamageTrigger;
 		StartCoroutine (DelayDestroy ());
 		DOVirtual.DelayedCall (DelayDamageTrigger, delegate () {
-			cc2D.enabled = true;
+			damageArea.enabled = true;
 		}, false);
 	}
 
@@ -53,7 +53,7 @@ public class Boss2BulletSkill3 : MonoBehaviour {
 		yield return new WaitForSeconds (TimeLive);
 		// Turned off before returning to the pool, so a reused instance stays harmless until it is
 		// set up again.
-		cc2D.enabled = false;
+		damageArea.enabled = false;
 		SmartPool.Instance.Despawn (gameObject);
 	}
 }

@@ -9,7 +9,7 @@ public class EnemySoul : MonoBehaviour
 
     protected Rigidbody2D _bulletrb;
 
-    protected CircleCollider2D cc2d;
+    protected CircleCollider2D soulCollider;
     /// <summary>
     /// The current player.
     /// </summary>
@@ -32,14 +32,14 @@ public class EnemySoul : MonoBehaviour
    
     public void Awake() {
         _bulletrb = GetComponent<Rigidbody2D>();
-        cc2d = GetComponent<CircleCollider2D>();
+        soulCollider = GetComponent<CircleCollider2D>();
     }
 
     void OnEnable()
     {
         _bulletspeed = 3.0f;
-        cc2d.enabled = true;
-        cc2d.radius = 2;
+        soulCollider.enabled = true;
+        soulCollider.radius = 2;
         this.StopAllCoroutines();  
     }
 
