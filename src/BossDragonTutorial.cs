@@ -81,7 +81,6 @@ public class BossDragonTutorial : BossController
 
     private bool isDIe;
     private bool isCallShowText;
-    static Dictionary<string, int> dic;
 
 
 
