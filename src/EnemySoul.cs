@@ -9,7 +9,7 @@ public class EnemySoul : MonoBehaviour
 
     protected Rigidbody2D _bulletrb;
 
-    protected CircleCollider2D cc2d;
+    protected CircleCollider2D soulCollider;
     /// <summary>
     /// The current player.
     /// </summary>
@@ -32,14 +32,14 @@ public class EnemySoul : MonoBehaviour
    
     public void Awake() {
         _bulletrb = GetComponent<Rigidbody2D>();
-        cc2d = GetComponent<CircleCollider2D>();
+        soulCollider = GetComponent<CircleCollider2D>();
     }
 
     void OnEnable()
     {
         _bulletspeed = 3.0f;
-        cc2d.enabled = true;
-        cc2d.radius = 2;
+        soulCollider.enabled = true;
+        soulCollider.radius = 2;
         this.StopAllCoroutines();  
     }
 
@@ -75,9 +75,9 @@ public class EnemySoul : MonoBehaviour
                 }
 
                
-            Vector2 vec = new Vector2(target.position.x - transform.position.x, target.position.y - transform.position.y);
+            Vector2 direction = new Vector2(target.position.x - transform.position.x, target.position.y - transform.position.y);
             _bulletspeed += Time.deltaTime * 5;
-            _bulletrb.velocity = vec.normalized * _bulletspeed;
+            _bulletrb.velocity = direction.normalized * _bulletspeed;
         }
         else
         {
@@ -105,8 +105,8 @@ public class EnemySoul : MonoBehaviour
         GamePlayController.Instance.ShowTextExp(exp, target.transform);
 
         SmartPool.Instance.Despawn(gameObject);
-        GameObject obj = SmartPool.Instance.Spawn(Explosion, target.transform.position, Quaternion.identity);
-        obj.transform.parent = target.transform;
+        GameObject explosion = SmartPool.Instance.Spawn(Explosion, target.transform.position, Quaternion.identity);
+        explosion.transform.parent = target.transform;
 
         SoundController.Instance.PlaySound(AssetBundleController.Instance.LoadFromBundleSound("0_GetEnemySoul"), 1, false);
     }
