@@ -749,7 +749,7 @@ public class GamePlayController : MonoBehaviour
     {
         // Waits one frame before building the request.
         yield return null;
-        SimpleJSON.JSONArray Array;
+        SimpleJSON.JSONArray unlockShow;
         // Sends the level, gold, the gathered items as JSON, and 1 or 0 for the result; the
         // reply's player data is then copied into DataManager.
         new LogEventRequest().SetEventKey("UPDATE_RESULT_ASTROLOGY")
@@ -769,10 +769,10 @@ public class GamePlayController : MonoBehaviour
                         {
                             showLevelUp = true;
                             // Unlock List
-                            Array = JSONObj["UnlockShow"].AsArray;
-                            for (int i = 0; i < Array.Count; i++)
+                            unlockShow = JSONObj["UnlockShow"].AsArray;
+                            for (int i = 0; i < unlockShow.Count; i++)
                             {
-                                ListUnlockLevelUp.Add(Array[i].Value);
+                                ListUnlockLevelUp.Add(unlockShow[i].Value);
                             }
                         }
                         // Energy is read before and after the server's stamina is applied, so the
@@ -949,10 +949,10 @@ public class GamePlayController : MonoBehaviour
                         var JSONObj = SimpleJSON.JSON.Parse(response.ScriptData.JSON);
                         //update running bar
                         UIGamePlayController.Instance.listRunningProcess.Clear();
-                        SimpleJSON.JSONArray p = JSONObj["process"].AsArray;
-                        for (int i = 0; i < p.Count; i++)
+                        SimpleJSON.JSONArray process = JSONObj["process"].AsArray;
+                        for (int i = 0; i < process.Count; i++)
                         {
-                            UIGamePlayController.Instance.listRunningProcess.Add(new RunningProcess(p[i]["startExp"].AsFloat, p[i]["level"].AsFloat, p[i]["enddExp"].AsFloat, p[i]["requiredExp"].AsFloat));
+                            UIGamePlayController.Instance.listRunningProcess.Add(new RunningProcess(process[i]["startExp"].AsFloat, process[i]["level"].AsFloat, process[i]["enddExp"].AsFloat, process[i]["requiredExp"].AsFloat));
                         }
                         if (DataManager.Instance.PlayerData.Level.get() < Mathf.RoundToInt(JSONObj["player_Data"]["Level"].AsFloat))
                         {
@@ -1009,26 +1009,26 @@ public class GamePlayController : MonoBehaviour
                             }
                             DataManager.Instance.ListDataMap[IDNextLevel].exp = JSONObj["nextLevel"]["exp"].AsInt;
                             DataManager.Instance.ListDataMap[IDNextLevel].MapStatus = MapStatus.Unlock;
-                            SimpleJSON.JSONArray Item = JSONObj["nextLevel"]["Item"].AsArray;
-                            for (int j = 0; j < Item.Count; j++)
+                            SimpleJSON.JSONArray dropItems = JSONObj["nextLevel"]["Item"].AsArray;
+                            for (int j = 0; j < dropItems.Count; j++)
                             {
                                 // Item strings are split on underscores. When the first part is a
                                 // rarity word, the first two parts form the item name and the
                                 // third is its value, so "rare_sword_10" gives ("rare_sword",
                                 // "10"). Otherwise "potion_5" gives ("potion", "5").
-                                var ABC = Item[j].Value.Trim().Split('_');
-                                if (ABC[0] == "common" || ABC[0] == "uncommon"
-                                   || ABC[0] == "rare" || ABC[0] == "epic"
-                                   || ABC[0] == "legendary" || ABC[0] == "divine")
+                                var parts = dropItems[j].Value.Trim().Split('_');
+                                if (parts[0] == "common" || parts[0] == "uncommon"
+                                   || parts[0] == "rare" || parts[0] == "epic"
+                                   || parts[0] == "legendary" || parts[0] == "divine")
                                 {
-                                    string item_score = "";
-                                    item_score += ABC[0];
-                                    item_score += "_";
-                                    item_score += ABC[1];
-                                    DataManager.Instance.ListDataMap[IDNextLevel].ListDropItem.Add(new DropItem(item_score, ABC[2]));
+                                    string itemName = "";
+                                    itemName += parts[0];
+                                    itemName += "_";
+                                    itemName += parts[1];
+                                    DataManager.Instance.ListDataMap[IDNextLevel].ListDropItem.Add(new DropItem(itemName, parts[2]));
                                 }
                                 else
-                                    DataManager.Instance.ListDataMap[IDNextLevel].ListDropItem.Add(new DropItem(ABC[0], ABC[1]));
+                                    DataManager.Instance.ListDataMap[IDNextLevel].ListDropItem.Add(new DropItem(parts[0], parts[1]));
                             }
                             DataManager.Instance.ListDataMap[IDNextLevel].Stamina = JSONObj["nextLevel"]["Stamina"].AsInt;
                             DataManager.Instance.ListDataMap[IDNextLevel - 1].isWin = 1;
@@ -1054,20 +1054,20 @@ public class GamePlayController : MonoBehaviour
                             {
                                 for (int j = 0; j < bonusBasic.Count; j++)
                                 {
-                                    var ABC = bonusBasic[j].Value.Trim().Split('_');
-                                    if (ABC[0] == "common" || ABC[0] == "uncommon"
-                                   || ABC[0] == "rare" || ABC[0] == "epic"
-                                   || ABC[0] == "legendary" || ABC[0] == "divine")
+                                    var parts = bonusBasic[j].Value.Trim().Split('_');
+                                    if (parts[0] == "common" || parts[0] == "uncommon"
+                                   || parts[0] == "rare" || parts[0] == "epic"
+                                   || parts[0] == "legendary" || parts[0] == "divine")
                                     {
-                                        string item_score = "";
-                                        item_score += ABC[0];
-                                        item_score += "_";
-                                        item_score += ABC[1];
-                                        DataManager.Instance.ListDataMap[IDNextLevel].ListBonusBasicItem.Add(new DropItem(item_score, ABC[2]));
+                                        string itemName = "";
+                                        itemName += parts[0];
+                                        itemName += "_";
+                                        itemName += parts[1];
+                                        DataManager.Instance.ListDataMap[IDNextLevel].ListBonusBasicItem.Add(new DropItem(itemName, parts[2]));
                                     }
                                     else
                                     {
-                                        DataManager.Instance.ListDataMap[IDNextLevel].ListBonusBasicItem.Add(new DropItem(ABC[0], ABC[1]));
+                                        DataManager.Instance.ListDataMap[IDNextLevel].ListBonusBasicItem.Add(new DropItem(parts[0], parts[1]));
                                     }
 
                                 }
@@ -1077,20 +1077,20 @@ public class GamePlayController : MonoBehaviour
                             {
                                 for (int j = 0; j < firstBonus.Count; j++)
                                 {
-                                    var ABC = firstBonus[j].Value.Trim().Split('_');
-                                    if (ABC[0] == "common" || ABC[0] == "uncommon"
-                                   || ABC[0] == "rare" || ABC[0] == "epic"
-                                   || ABC[0] == "legendary" || ABC[0] == "divine")
+                                    var parts = firstBonus[j].Value.Trim().Split('_');
+                                    if (parts[0] == "common" || parts[0] == "uncommon"
+                                   || parts[0] == "rare" || parts[0] == "epic"
+                                   || parts[0] == "legendary" || parts[0] == "divine")
                                     {
-                                        string item_score = "";
-                                        item_score += ABC[0];
-                                        item_score += "_";
-                                        item_score += ABC[1];
-                                        DataManager.Instance.ListDataMap[IDNextLevel].ListFirstBonusItem.Add(new DropItem(item_score, ABC[2]));
+                                        string itemName = "";
+                                        itemName += parts[0];
+                                        itemName += "_";
+                                        itemName += parts[1];
+                                        DataManager.Instance.ListDataMap[IDNextLevel].ListFirstBonusItem.Add(new DropItem(itemName, parts[2]));
                                     }
                                     else
                                     {
-                                        DataManager.Instance.ListDataMap[IDNextLevel].ListFirstBonusItem.Add(new DropItem(ABC[0], ABC[1]));
+                                        DataManager.Instance.ListDataMap[IDNextLevel].ListFirstBonusItem.Add(new DropItem(parts[0], parts[1]));
                                     }
                                 }
                             }
@@ -1262,8 +1262,8 @@ public class GamePlayController : MonoBehaviour
                             SimpleJSON.JSONArray BonusBasic = JSONObj["BonusBasic"].AsArray;
                             for (int j = 0; j < BonusBasic.Count; j++)
                             {
-                                var ABC = BonusBasic[j].Value.Trim().Split('_');
-                                ListBonus.Add(new ItemIngame(ABC[0], int.Parse(ABC[1])));
+                                var parts = BonusBasic[j].Value.Trim().Split('_');
+                                ListBonus.Add(new ItemIngame(parts[0], int.Parse(parts[1])));
                             }
                         }
                         else if (response1.ScriptData.JSON.Contains("FirstBonus"))
@@ -1271,8 +1271,8 @@ public class GamePlayController : MonoBehaviour
                             SimpleJSON.JSONArray FirstBonus = JSONObj["FirstBonus"].AsArray;
                             for (int j = 0; j < FirstBonus.Count; j++)
                             {
-                                var ABC = FirstBonus[j].Value.Trim().Split('_');
-                                ListBonus.Add(new ItemIngame(ABC[0], int.Parse(ABC[1])));
+                                var parts = FirstBonus[j].Value.Trim().Split('_');
+                                ListBonus.Add(new ItemIngame(parts[0], int.Parse(parts[1])));
                             }
                         }
                         countLoad++;
