@@ -233,23 +233,23 @@ public class GamePlayController : MonoBehaviour
     /// </summary>
     public void ShowEffectWeatherSnowStorm()
     {
-        GameObject Obj = SmartPool.Instance.Spawn(DataManager.Instance.GamePlayResource.PrefabEffectWeatherSnowStorm, Vector3.zero, Quaternion.identity);
-        Obj.name = "WeatherEffect";
-        Obj.transform.SetParent(SmoothCamera2D.instance.mainCamera.transform);
-        Obj.transform.localPosition = new Vector3(0, 0, 10);
-        Obj.transform.localScale = Vector3.one;
-        SoundController.Instance.PlaySound(AssetBundleController.Instance.LoadFromBundleSound("0_wind"), true).gameObject.transform.SetParent(Obj.transform);
+        GameObject effect = SmartPool.Instance.Spawn(DataManager.Instance.GamePlayResource.PrefabEffectWeatherSnowStorm, Vector3.zero, Quaternion.identity);
+        effect.name = "WeatherEffect";
+        effect.transform.SetParent(SmoothCamera2D.instance.mainCamera.transform);
+        effect.transform.localPosition = new Vector3(0, 0, 10);
+        effect.transform.localScale = Vector3.one;
+        SoundController.Instance.PlaySound(AssetBundleController.Instance.LoadFromBundleSound("0_wind"), true).gameObject.transform.SetParent(effect.transform);
     }
     /// <summary>
     /// Same setup as the snowstorm, but without a sound.
     /// </summary>
     public void ShowEffectWeatherSandStorm()
     {
-        GameObject Obj = SmartPool.Instance.Spawn(DataManager.Instance.GamePlayResource.PrefabEffectWeatherSandStorm, Vector3.zero, Quaternion.identity);
-        Obj.name = "WeatherEffect";
-        Obj.transform.SetParent(SmoothCamera2D.instance.mainCamera.transform);
-        Obj.transform.localPosition = new Vector3(0, 0, 10);
-        Obj.transform.localScale = Vector3.one;
+        GameObject effect = SmartPool.Instance.Spawn(DataManager.Instance.GamePlayResource.PrefabEffectWeatherSandStorm, Vector3.zero, Quaternion.identity);
+        effect.name = "WeatherEffect";
+        effect.transform.SetParent(SmoothCamera2D.instance.mainCamera.transform);
+        effect.transform.localPosition = new Vector3(0, 0, 10);
+        effect.transform.localScale = Vector3.one;
        
     }
     /// <summary>
@@ -257,12 +257,12 @@ public class GamePlayController : MonoBehaviour
     /// </summary>
     public void ShowEffectWeatherRain()
     {
-        GameObject Obj = SmartPool.Instance.Spawn(DataManager.Instance.GamePlayResource.PrefabEffectWeatherRain, Vector3.zero, Quaternion.identity);
-        Obj.transform.SetParent(SmoothCamera2D.instance.mainCamera.transform);
-        Obj.name = "WeatherEffect";
-        Obj.transform.localPosition = new Vector3(0, 0, 10);
-        Obj.transform.localScale = Vector3.one;
-        SoundController.Instance.PlaySound(AssetBundleController.Instance.LoadFromBundleSound("0_rain"), true).gameObject.transform.SetParent(Obj.transform);
+        GameObject effect = SmartPool.Instance.Spawn(DataManager.Instance.GamePlayResource.PrefabEffectWeatherRain, Vector3.zero, Quaternion.identity);
+        effect.transform.SetParent(SmoothCamera2D.instance.mainCamera.transform);
+        effect.name = "WeatherEffect";
+        effect.transform.localPosition = new Vector3(0, 0, 10);
+        effect.transform.localScale = Vector3.one;
+        SoundController.Instance.PlaySound(AssetBundleController.Instance.LoadFromBundleSound("0_rain"), true).gameObject.transform.SetParent(effect.transform);
     }
     /// <summary>
     /// Looks the weather effect up by the name the spawn methods give it and destroys the one
@@ -596,10 +596,10 @@ public class GamePlayController : MonoBehaviour
         // The mask is 1 shifted left by the "Enemy" layer index, so only colliders on that layer
         // are found, and a target marker is spawned at each one that has an EnemyController.
         // Markers pile up across calls until OnHideTargetInRange runs.
-        Collider2D[] Searcher = Physics2D.OverlapCircleAll(centerPos, range, 1 << LayerMask.NameToLayer("Enemy"));
-        if (Searcher.Length > 0)
+        Collider2D[] enemiesInRange = Physics2D.OverlapCircleAll(centerPos, range, 1 << LayerMask.NameToLayer("Enemy"));
+        if (enemiesInRange.Length > 0)
         {
-            foreach (Collider2D col in Searcher)
+            foreach (Collider2D col in enemiesInRange)
             {
                 {
                     if (col.GetComponent<EnemyController>() != null)
@@ -694,15 +694,15 @@ public class GamePlayController : MonoBehaviour
             SaveDataEnd.UserName = DataManager.Instance.PlayerData.PlayerName;
             if (PlayerPrefs.HasKey("PP_SAVE_DATA_END_GAME"))
             {
-                List<SaveDataEndgame> Data = JsonConvert.DeserializeObject<List<SaveDataEndgame>>(PlayerPrefs.GetString("PP_SAVE_DATA_END_GAME"));
-                Data.Add(SaveDataEnd);
-                PlayerPrefs.SetString("PP_SAVE_DATA_END_GAME", JsonConvert.SerializeObject(Data));
+                List<SaveDataEndgame> savedResults = JsonConvert.DeserializeObject<List<SaveDataEndgame>>(PlayerPrefs.GetString("PP_SAVE_DATA_END_GAME"));
+                savedResults.Add(SaveDataEnd);
+                PlayerPrefs.SetString("PP_SAVE_DATA_END_GAME", JsonConvert.SerializeObject(savedResults));
             }
             else
             {
-                List<SaveDataEndgame> Data = new List<SaveDataEndgame>();
-                Data.Add(SaveDataEnd);
-                PlayerPrefs.SetString("PP_SAVE_DATA_END_GAME", JsonConvert.SerializeObject(Data));
+                List<SaveDataEndgame> savedResults = new List<SaveDataEndgame>();
+                savedResults.Add(SaveDataEnd);
+                PlayerPrefs.SetString("PP_SAVE_DATA_END_GAME", JsonConvert.SerializeObject(savedResults));
             }
         }
         else
@@ -879,15 +879,15 @@ public class GamePlayController : MonoBehaviour
             SaveDataEnd.UserName = DataManager.Instance.PlayerData.PlayerName;
             if (PlayerPrefs.HasKey("PP_SAVE_DATA_END_GAME"))
             {
-                List<SaveDataEndgame> Data = JsonConvert.DeserializeObject<List<SaveDataEndgame>>(PlayerPrefs.GetString("PP_SAVE_DATA_END_GAME"));
-                Data.Add(SaveDataEnd);
-                PlayerPrefs.SetString("PP_SAVE_DATA_END_GAME", JsonConvert.SerializeObject(Data));
+                List<SaveDataEndgame> savedResults = JsonConvert.DeserializeObject<List<SaveDataEndgame>>(PlayerPrefs.GetString("PP_SAVE_DATA_END_GAME"));
+                savedResults.Add(SaveDataEnd);
+                PlayerPrefs.SetString("PP_SAVE_DATA_END_GAME", JsonConvert.SerializeObject(savedResults));
             }
             else
             {
-                List<SaveDataEndgame> Data = new List<SaveDataEndgame>();
-                Data.Add(SaveDataEnd);
-                PlayerPrefs.SetString("PP_SAVE_DATA_END_GAME", JsonConvert.SerializeObject(Data));
+                List<SaveDataEndgame> savedResults = new List<SaveDataEndgame>();
+                savedResults.Add(SaveDataEnd);
+                PlayerPrefs.SetString("PP_SAVE_DATA_END_GAME", JsonConvert.SerializeObject(savedResults));
             }
         }
         else
@@ -1251,13 +1251,13 @@ public class GamePlayController : MonoBehaviour
         // "potion_3" becomes type potion with count 3; int.Parse throws if the count is not a
         // number.
         new LogEventRequest().SetEventKey("UPDATE_BONUS_COMPLETE")
-                .SetEventAttribute("level", level).Send((response1) =>
+                .SetEventAttribute("level", level).Send((response) =>
                 {
-                    if (!response1.HasErrors)
+                    if (!response.HasErrors)
                     {
-                        var JSONObj = SimpleJSON.JSON.Parse(response1.ScriptData.JSON);
+                        var JSONObj = SimpleJSON.JSON.Parse(response.ScriptData.JSON);
                         ListBonus.Clear();
-                        if (response1.ScriptData.JSON.Contains("BonusBasic"))
+                        if (response.ScriptData.JSON.Contains("BonusBasic"))
                         {
                             SimpleJSON.JSONArray BonusBasic = JSONObj["BonusBasic"].AsArray;
                             for (int j = 0; j < BonusBasic.Count; j++)
@@ -1266,7 +1266,7 @@ public class GamePlayController : MonoBehaviour
                                 ListBonus.Add(new ItemIngame(parts[0], int.Parse(parts[1])));
                             }
                         }
-                        else if (response1.ScriptData.JSON.Contains("FirstBonus"))
+                        else if (response.ScriptData.JSON.Contains("FirstBonus"))
                         {
                             SimpleJSON.JSONArray FirstBonus = JSONObj["FirstBonus"].AsArray;
                             for (int j = 0; j < FirstBonus.Count; j++)
@@ -1279,7 +1279,7 @@ public class GamePlayController : MonoBehaviour
                     }
                     else
                     {
-                        Debug.LogError(response1.Errors.JSON);
+                        Debug.LogError(response.Errors.JSON);
                     }
                 });
     }
@@ -1307,12 +1307,12 @@ public class GamePlayController : MonoBehaviour
     {
         // Re-enables every bridge whose id matches currentBridgeCollapsedID, stopping its running
         // coroutines first.
-        foreach (BridgeCollapsed B in listBridgeCollapsed)
+        foreach (BridgeCollapsed bridge in listBridgeCollapsed)
         {
-            if (B.BridgeId == currentBridgeCollapsedID)
+            if (bridge.BridgeId == currentBridgeCollapsedID)
             {
-                B.StopAllCoroutines();
-                B.gameObject.SetActive(true);
+                bridge.StopAllCoroutines();
+                bridge.gameObject.SetActive(true);
             }
         }
     }
@@ -1350,7 +1350,7 @@ public class GamePlayController : MonoBehaviour
     /// <summary>
     ///Hàm xử lí spawn item  khi enemy chết
     /// </summary>
-    public void SpawnIngameItem(int lim, Vector3 pos)
+    public void SpawnIngameItem(int dropChance, Vector3 pos)
     {
         // No items drop in the tutorial.
         if (DataManager.Instance.TutorialChap != 0)
@@ -1359,23 +1359,23 @@ public class GamePlayController : MonoBehaviour
             // possible values.
             int random = UnityEngine.Random.Range(0, 100);
             int index = 0;
-            if (random < lim)
+            if (random < dropChance)
             {
                 // Picks the item by adding up Percent values until the sum exceeds a second roll.
                 // With Percents 30, 50 and 20 and a roll of 45, the sum reaches 30 and then 80, so
                 // the second item is chosen. If the sum never exceeds the roll, index stays 0 and
                 // the first item drops.
-                int r1 = UnityEngine.Random.Range(0, 100);
-                float r2 = 0;
+                int itemRoll = UnityEngine.Random.Range(0, 100);
+                float percentSum = 0;
                 switch (GlobalData.ModeGame)
                 {
                     case MODE_GAME.CAMPAIGN:
                         {
                             for (int i = 0; i < DataManager.Instance.ListDataMap[GameManager.Instance.CurrentSelectedMap].ListDropItem.Count; i++)
                             {
-                                r2 += DataManager.Instance.ListDataMap[GameManager.Instance.CurrentSelectedMap].ListDropItem[i].Percent;
+                                percentSum += DataManager.Instance.ListDataMap[GameManager.Instance.CurrentSelectedMap].ListDropItem[i].Percent;
 
-                                if (r2 > r1)
+                                if (percentSum > itemRoll)
                                 {
                                     index = i;
                                     break;
@@ -1389,9 +1389,9 @@ public class GamePlayController : MonoBehaviour
                             // Astrology looks the level up by its number.
                             for (int i = 0; i < DataManager.Instance.GetLevelAstrologyModelByID(GlobalData.IDLevelAstrology).ListItem.Count; i++)
                             {
-                                r2 += DataManager.Instance.GetLevelAstrologyModelByID(GlobalData.IDLevelAstrology).ListItem[i].Percent;
+                                percentSum += DataManager.Instance.GetLevelAstrologyModelByID(GlobalData.IDLevelAstrology).ListItem[i].Percent;
 
-                                if (r2 > r1)
+                                if (percentSum > itemRoll)
                                 {
                                     index = i;
                                     break;
