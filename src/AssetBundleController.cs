@@ -58,14 +58,14 @@ public class AssetBundleController : MonoBehaviour
     {
         if (srcOnline.assetsHeroLinks.Count > srcOffline.assetsHeroLinks.Count)
         {
-            int differenceLinks = srcOffline.assetsHeroLinks.Count;
-            for (int i = 0; i < srcOnline.assetsHeroLinks.Count - differenceLinks; i++)
+            int storedCount = srcOffline.assetsHeroLinks.Count;
+            for (int i = 0; i < srcOnline.assetsHeroLinks.Count - storedCount; i++)
             {
                 srcOffline.assetsHeroLinks.Add(string.Empty);
             }
 
-            differenceLinks = srcOffline.assetsHeroLinksVersion.Count;
-            for (int i = 0; i < srcOnline.assetsHeroLinks.Count - differenceLinks; i++)
+            storedCount = srcOffline.assetsHeroLinksVersion.Count;
+            for (int i = 0; i < srcOnline.assetsHeroLinks.Count - storedCount; i++)
             {
                 srcOffline.assetsHeroLinksVersion.Add(0);
             }
@@ -97,14 +97,14 @@ public class AssetBundleController : MonoBehaviour
     {
         if (srcOnline.assetsEnemyUrls.Count > srcOffline.assetsEnemyUrls.Count)
         {
-            int differenceLinks = srcOffline.assetsEnemyUrls.Count;
-            for (int i = 0; i < srcOnline.assetsEnemyUrls.Count - differenceLinks; i++)
+            int storedCount = srcOffline.assetsEnemyUrls.Count;
+            for (int i = 0; i < srcOnline.assetsEnemyUrls.Count - storedCount; i++)
             {
                 srcOffline.assetsEnemyUrls.Add(string.Empty);
             }
 
-            differenceLinks = srcOffline.assetsEnemyUrlsVersion.Count;
-            for (int i = 0; i < srcOnline.assetsEnemyUrls.Count - differenceLinks; i++)
+            storedCount = srcOffline.assetsEnemyUrlsVersion.Count;
+            for (int i = 0; i < srcOnline.assetsEnemyUrls.Count - storedCount; i++)
             {
                 srcOffline.assetsEnemyUrlsVersion.Add(0);
             }
@@ -146,14 +146,14 @@ public class AssetBundleController : MonoBehaviour
     {
         if (srcOnline.assetsBossUrls.Count > srcOffline.assetsBossUrls.Count)
         {
-            int differenceLinks = srcOffline.assetsBossUrls.Count;
-            for (int i = 0; i < srcOnline.assetsBossUrls.Count - differenceLinks; i++)
+            int storedCount = srcOffline.assetsBossUrls.Count;
+            for (int i = 0; i < srcOnline.assetsBossUrls.Count - storedCount; i++)
             {
                 srcOffline.assetsBossUrls.Add(string.Empty);
             }
 
-            differenceLinks = srcOffline.assetsBossUrlsVersion.Count;
-            for (int i = 0; i < srcOnline.assetsBossUrls.Count - differenceLinks; i++)
+            storedCount = srcOffline.assetsBossUrlsVersion.Count;
+            for (int i = 0; i < srcOnline.assetsBossUrls.Count - storedCount; i++)
             {
                 srcOffline.assetsBossUrlsVersion.Add(0);
             }
@@ -184,14 +184,14 @@ public class AssetBundleController : MonoBehaviour
     {
         if (srcOnline.assetsSound.Count > srcOffline.assetsSound.Count)
         {
-            int differenceLinks = srcOffline.assetsSound.Count;
-            for (int i = 0; i < srcOnline.assetsSound.Count - differenceLinks; i++)
+            int storedCount = srcOffline.assetsSound.Count;
+            for (int i = 0; i < srcOnline.assetsSound.Count - storedCount; i++)
             {
                 srcOffline.assetsSound.Add(string.Empty);
             }
 
-            differenceLinks = srcOffline.assetsSoundUrlsVersion.Count;
-            for (int i = 0; i < srcOnline.assetsSound.Count - differenceLinks; i++)
+            storedCount = srcOffline.assetsSoundUrlsVersion.Count;
+            for (int i = 0; i < srcOnline.assetsSound.Count - storedCount; i++)
             {
                 srcOffline.assetsSoundUrlsVersion.Add(0);
             }
@@ -304,14 +304,14 @@ public class AssetBundleController : MonoBehaviour
     {
         if (srcOnline.assetsAstrologyUrls.Count > srcOffline.assetsAstrologyUrls.Count)
         {
-            int differenceLinks = srcOffline.assetsAstrologyUrls.Count;
-            for (int i = 0; i < srcOnline.assetsAstrologyUrls.Count - differenceLinks; i++)
+            int storedCount = srcOffline.assetsAstrologyUrls.Count;
+            for (int i = 0; i < srcOnline.assetsAstrologyUrls.Count - storedCount; i++)
             {
                 srcOffline.assetsAstrologyUrls.Add(string.Empty);
             }
 
-            differenceLinks = srcOffline.assetsAstrologyUrlsVersion.Count;
-            for (int i = 0; i < srcOnline.assetsAstrologyUrls.Count - differenceLinks; i++)
+            storedCount = srcOffline.assetsAstrologyUrlsVersion.Count;
+            for (int i = 0; i < srcOnline.assetsAstrologyUrls.Count - storedCount; i++)
             {
                 srcOffline.assetsAstrologyUrlsVersion.Add(0);
             }
@@ -573,8 +573,7 @@ public class AssetBundleController : MonoBehaviour
             AssetBundleRequest request =
                 bundle.LoadAssetAsync(prefabName, typeof(GameObject));
             yield return request;
-            GameObject obj = request.asset as GameObject;
-            returnObject(obj);
+            returnObject(request.asset as GameObject);
         }
     }
 
@@ -589,8 +588,7 @@ public class AssetBundleController : MonoBehaviour
                     AssetBundleRequest request =
                         bundle[i].LoadAssetAsync(prefabName, typeof(GameObject));
                     yield return request;
-                    GameObject obj = request.asset as GameObject;
-                    returnObject(obj);
+                    returnObject(request.asset as GameObject);
                 }
             }
         }
@@ -598,8 +596,7 @@ public class AssetBundleController : MonoBehaviour
         {
             AssetBundleRequest request = bundle[0].LoadAssetAsync(prefabName, typeof(GameObject));
             yield return request;
-            GameObject obj = request.asset as GameObject;
-            returnObject(obj);
+            returnObject(request.asset as GameObject);
         }
     }
 
@@ -609,8 +606,7 @@ public class AssetBundleController : MonoBehaviour
         {
             if (bundleHero[i].Contains(prefabName))
             {
-                GameObject request = bundleHero[i].LoadAsset<GameObject>(prefabName);
-                return request;
+                return bundleHero[i].LoadAsset<GameObject>(prefabName);
             }
         }
 
@@ -625,8 +621,7 @@ public class AssetBundleController : MonoBehaviour
             index = int.Parse(prefabName.Split('_')[0]);
         }
 
-        GameObject request = bundleEnemy[index].LoadAsset<GameObject>(prefabName);
-        return request;
+        return bundleEnemy[index].LoadAsset<GameObject>(prefabName);
     }
 
     public GameObject LoadPrefabsEnemyByType(string prefabName)
@@ -637,13 +632,13 @@ public class AssetBundleController : MonoBehaviour
             index = int.Parse(prefabName.Split('_')[0]);
         }
 
-        GameObject request = bundleEnemy[index].LoadAsset<GameObject>(prefabName);
-        if (!DataManager.Instance.Enemy.Contains(request))
+        GameObject prefab = bundleEnemy[index].LoadAsset<GameObject>(prefabName);
+        if (!DataManager.Instance.Enemy.Contains(prefab))
         {
-            DataManager.Instance.Enemy.Add(request);
+            DataManager.Instance.Enemy.Add(prefab);
         }
 
-        return request;
+        return prefab;
     }
 
     public GameObject LoadFromBundleBoss(string prefabName)
@@ -654,11 +649,7 @@ public class AssetBundleController : MonoBehaviour
             index = int.Parse(prefabName.Split('_')[0]);
         }
 
-        GameObject request = bundleBoss[index].LoadAsset<GameObject>(prefabName);
-
-
-
-        return request;
+        return bundleBoss[index].LoadAsset<GameObject>(prefabName);
     }
 
     public AudioClip LoadFromBundleSound(string prefabName)
@@ -669,41 +660,34 @@ public class AssetBundleController : MonoBehaviour
             index = int.Parse(prefabName.Split('_')[0]);
         }
 
-        AudioClip request = bundleSound[index].LoadAsset<AudioClip>(prefabName);
-
-        return request;
+        return bundleSound[index].LoadAsset<AudioClip>(prefabName);
     }
 
     public DataBossDefault LoadDataBossDefault()
     {
-        DataBossDefault request = bundleGameConfig.LoadAsset<DataBossDefault>("DataBossDefault");
-        return request;
+        return bundleGameConfig.LoadAsset<DataBossDefault>("DataBossDefault");
     }
 
     public DataEnemyDefault LoadDataEnemyDefault()
     {
-        DataEnemyDefault request = bundleGameConfig.LoadAsset<DataEnemyDefault>("DataEnemyDefault");
-        return request;
+        return bundleGameConfig.LoadAsset<DataEnemyDefault>("DataEnemyDefault");
     }
 
     public GamePlayResource LoadDataGamePlayResource()
     {
-        GamePlayResource request = bundleGameConfig.LoadAsset<GamePlayResource>("GamePlayResource");
-        return request;
+        return bundleGameConfig.LoadAsset<GamePlayResource>("GamePlayResource");
     }
     
     public DataGameConfig LoadDataGameConfig()
     {
-        DataGameConfig request = bundleGameConfig.LoadAsset<DataGameConfig>("DataGameConfig");
-        return request;
+        return bundleGameConfig.LoadAsset<DataGameConfig>("DataGameConfig");
     }
 
     public Sprite LoadFromBundleGameConfig(string prefabName)
     {
         if (bundleGameConfig != null)
         {
-            Sprite request = bundleGameConfig.LoadAsset<Sprite>(prefabName);
-            return request;
+            return bundleGameConfig.LoadAsset<Sprite>(prefabName);
         }
 
         return null;
@@ -713,8 +697,7 @@ public class AssetBundleController : MonoBehaviour
     {
         if (bundleUI != null)
         {
-            Sprite request = bundleUI.LoadAsset<Sprite>(prefabName);
-            return request;
+            return bundleUI.LoadAsset<Sprite>(prefabName);
         }
 
         return null;
@@ -722,19 +705,18 @@ public class AssetBundleController : MonoBehaviour
 
     public Sprite LoadFromBundleItem(string prefabName)
     {
-        Sprite request = bundleGameItem.LoadAsset<Sprite>(prefabName);
-        return request;
+        return bundleGameItem.LoadAsset<Sprite>(prefabName);
     }
 
     public GameObject LoadGameObjectFromBundleItem(string prefabName)
     {
-        GameObject request = bundleGameItem.LoadAsset<GameObject>(prefabName);
-        if (request == null)
+        GameObject prefab = bundleGameItem.LoadAsset<GameObject>(prefabName);
+        if (prefab == null)
         {
-            request = bundleGameItem.LoadAsset<GameObject>("Hero_card");
+            prefab = bundleGameItem.LoadAsset<GameObject>("Hero_card");
         }
 
-        return request;
+        return prefab;
     }
 
 
@@ -746,10 +728,7 @@ public class AssetBundleController : MonoBehaviour
             index = int.Parse(type.ToString().Split('_')[0]);
         }
 
-        SkeletonDataAsset skeleton =
-            bundleHero[index].LoadAsset<SkeletonDataAsset>("da_" + type + skin);
-
-        return skeleton;
+        return bundleHero[index].LoadAsset<SkeletonDataAsset>("da_" + type + skin);
     }
 
     public SkeletonDataAsset OnGetSkeletonHeroDataAsset(HERO_TYPE type)
@@ -760,18 +739,13 @@ public class AssetBundleController : MonoBehaviour
             index = int.Parse(type.ToString().Split('_')[0]);
         }
 
-        SkeletonDataAsset skeleton =
-            bundleHero[index].LoadAsset<SkeletonDataAsset>("da_" + type);
-
-        return skeleton;
+        return bundleHero[index].LoadAsset<SkeletonDataAsset>("da_" + type);
     }
 
-    public SkeletonDataAsset OnGetSkeletonDataAsset(string str)
+    public SkeletonDataAsset OnGetSkeletonDataAsset(string assetName)
     {
         int index = 0;
-        SkeletonDataAsset skeleton =
-            bundleEnemy[index].LoadAsset<SkeletonDataAsset>(str);
-        return skeleton;
+        return bundleEnemy[index].LoadAsset<SkeletonDataAsset>(assetName);
     }
 
     public void PrepareEnemySkeletonDataAsset(int level)
@@ -812,31 +786,26 @@ public class AssetBundleController : MonoBehaviour
             index = int.Parse(type.ToString().Split('_')[0]);
         }
 
-        SkeletonDataAsset skeleton =
-            bundleEnemy[index].LoadAsset<SkeletonDataAsset>("da_" + type);
-
-
-        return skeleton;
+        return bundleEnemy[index].LoadAsset<SkeletonDataAsset>("da_" + type);
     }
 
     public GameObject LoadGameObjectFromBundleGameConfig(string prefabName)
     {
-        GameObject request = bundleGameConfig.LoadAsset<GameObject>(prefabName);
-        return request;
+        return bundleGameConfig.LoadAsset<GameObject>(prefabName);
     }
 
     public void UnloadAllInGame()
     {
-        foreach (var a in bundleBoss)
+        foreach (var bundle in bundleBoss)
         {
-            a.Unload(true);
+            bundle.Unload(true);
         }
 
         bundleBoss.Clear();
 
-        foreach (var a in bundleHero)
+        foreach (var bundle in bundleHero)
         {
-            a.Unload(true);
+            bundle.Unload(true);
         }
 
         bundleHero.Clear();
