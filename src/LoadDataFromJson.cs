@@ -185,20 +185,20 @@ public class LoadDataFromJson : MonoBehaviour
             {
                 Debug.Log(response.ScriptData.JSON);
                 JSONNode node = JSON.Parse(response.ScriptData.JSON);
-                JSONArray nodeArray = node["listUnlockHeroes"].AsArray;
+                JSONArray unlockHeroes = node["listUnlockHeroes"].AsArray;
 
                 DataManager.Instance.ListHeroUnlockModel = new List<HeroUnlockModel>();
-                for (int i = 0; i < nodeArray.Count; i++)
+                for (int i = 0; i < unlockHeroes.Count; i++)
                 {
-                    DataManager.Instance.ListHeroUnlockModel.Add(new HeroUnlockModel(nodeArray[i]));
+                    DataManager.Instance.ListHeroUnlockModel.Add(new HeroUnlockModel(unlockHeroes[i]));
                 }
 
-                JSONArray nodeArray1 = node["listLockHeroes"].AsArray;
+                JSONArray lockHeroes = node["listLockHeroes"].AsArray;
 
                 DataManager.Instance.ListHeroLockModel = new List<HeroModelData>();
-                for (int i = 0; i < nodeArray1.Count; i++)
+                for (int i = 0; i < lockHeroes.Count; i++)
                 {
-                    DataManager.Instance.ListHeroLockModel.Add(new HeroModelData(nodeArray1[i]));
+                    DataManager.Instance.ListHeroLockModel.Add(new HeroModelData(lockHeroes[i]));
                 }
 
                 var heroNode = node["detailUsingHero"].AsObject;
@@ -265,11 +265,11 @@ public class LoadDataFromJson : MonoBehaviour
             {
                 Debug.Log("LoadLevelCampaign " + response.ScriptData.JSON);
                 JSONNode node = JSON.Parse(response.ScriptData.JSON);
-                JSONNode nodeArray = node.AsObject;
-                int count = nodeArray.Count;
+                JSONNode levelNodes = node.AsObject;
+                int count = levelNodes.Count;
 
-                int totalLevel = nodeArray[0]["TotalLevel"].AsInt;
-                DataManager.Instance.TotalLevel = nodeArray[0]["TotalLevel"].AsInt;
+                int totalLevel = levelNodes[0]["TotalLevel"].AsInt;
+                DataManager.Instance.TotalLevel = levelNodes[0]["TotalLevel"].AsInt;
 
                 DataManager.Instance.ListDataMap = new List<DataMapModel>();
                 for (int i = 0; i < totalLevel; i++)
@@ -278,12 +278,12 @@ public class LoadDataFromJson : MonoBehaviour
                 }
                 for (int i = 0; i < count; i++)
                 {
-                    SetDataCampaign(nodeArray[i]);
+                    SetDataCampaign(levelNodes[i]);
                 }
 
                 if (count > 3)
                 {
-                    DataManager.Instance.TutorialChap = 2147483647;
+                    DataManager.Instance.TutorialChap = int.MaxValue;
                 }
 
                 CountFinishRequestAllData++;
