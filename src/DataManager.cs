@@ -317,8 +317,7 @@ public class DataManager : MonoBehaviour
     #region Data Game Config
     public static string GetProtectedString(object data)
     {
-        string data2 = TripleDES.Encrypt( JsonConvert.SerializeObject(data, Formatting.None),string.Empty);
-        return data2;
+        return TripleDES.Encrypt( JsonConvert.SerializeObject(data, Formatting.None),string.Empty);
 
     }
 
@@ -478,10 +477,10 @@ public class DataManager : MonoBehaviour
     #endregion
 
     #region Stamina
-    public void UpdateStamina(float tmp)
+    public void UpdateStamina(float amount)
     {
         new GameSparks.Api.Requests.LogEventRequest().SetEventKey("UPDATE_STAMINA")
-            .SetEventAttribute("stamina", tmp.ToString())
+            .SetEventAttribute("stamina", amount.ToString())
             .SetEventAttribute("autoIncrease",1)
             .Send((response) => {
             if (!response.HasErrors)
