@@ -36,20 +36,20 @@ public class ItemNormalTransmuteModel
 		ListItem = new List<MaterialNormal>();
 		for (int i = 0; i < itemIds.Count; i++)
 		{
-			string[] str = itemIds[i].Value.Split('_');
-			if (str.Length > 0)
+			string[] parts = itemIds[i].Value.Split('_');
+			if (parts.Length > 0)
 			{
-				if (str[0] == "common" || str[0] == "uncommon" || str[0] == "rare" || str[0] == "epic" || str[0] == "legendary" || str[0] == "divine" )
+				if (parts[0] == "common" || parts[0] == "uncommon" || parts[0] == "rare" || parts[0] == "epic" || parts[0] == "legendary" || parts[0] == "divine" )
 				{
-					 StringBuilder strtemp =  new StringBuilder();
-					 strtemp.Append(str[0]);
-					 strtemp.Append("_");
-					 strtemp.Append(str[1]);
-					ListItem.Add(new MaterialNormal(strtemp.ToString(), str[2]));
+					 StringBuilder itemName =  new StringBuilder();
+					 itemName.Append(parts[0]);
+					 itemName.Append("_");
+					 itemName.Append(parts[1]);
+					ListItem.Add(new MaterialNormal(itemName.ToString(), parts[2]));
 				}
 				else
 				{
-					ListItem.Add(new MaterialNormal(str[0], str[1]));
+					ListItem.Add(new MaterialNormal(parts[0], parts[1]));
 				}
 				
 			}

@@ -92,7 +92,7 @@ public class LevelAstrologyModel : IComparable<LevelAstrologyModel>
 
     private List<DropItem> SplitItem(JSONArray arr)
     {
-        List<DropItem> tempListItem = new List<DropItem>();
+        List<DropItem> items = new List<DropItem>();
         for (int i = 0; i < arr.Count; i++)
         {
             string[] parts = arr[i].Value.Split('_');
@@ -100,17 +100,17 @@ public class LevelAstrologyModel : IComparable<LevelAstrologyModel>
             if (parts[0] == "common" || parts[0] == "uncommon" || parts[0] == "rare" || parts[0] == "epic" || parts[0] == "legendary" || parts[0] == "divine")
             {
 
-                StringBuilder strtemp = new StringBuilder();
-                strtemp.Append(parts[0]);
-                strtemp.Append("_");
-                strtemp.Append(parts[1]);
-                tempListItem.Add(new DropItem(strtemp.ToString(), parts[2]));
+                StringBuilder itemName = new StringBuilder();
+                itemName.Append(parts[0]);
+                itemName.Append("_");
+                itemName.Append(parts[1]);
+                items.Add(new DropItem(itemName.ToString(), parts[2]));
             }
             else
             {
-                tempListItem.Add(new DropItem(parts[0], parts[1]));
+                items.Add(new DropItem(parts[0], parts[1]));
             }
         }
-        return tempListItem;
+        return items;
     }
 }
