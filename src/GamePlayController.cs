@@ -316,15 +316,14 @@ public class GamePlayController : MonoBehaviour
     /// </summary>
     public GameObject ShowEffectIncomeEnemy(Vector3 position, Quaternion quaternion)
     {
-        GameObject enemy = SmartPool.Instance.Spawn(DataManager.Instance.GamePlayResource.PrefabEffectIncomeEnemy, position, quaternion);
-        enemy.transform.rotation = Quaternion.Euler(new Vector3(-30, 0, 0));
+        GameObject effect = SmartPool.Instance.Spawn(DataManager.Instance.GamePlayResource.PrefabEffectIncomeEnemy, position, quaternion);
+        effect.transform.rotation = Quaternion.Euler(new Vector3(-30, 0, 0));
 
-        return enemy;
+        return effect;
     }
     public GameObject ShowEffectOutcomeHero(Vector3 position, Quaternion quaternion)
     {
-        GameObject hero = SmartPool.Instance.Spawn(DataManager.Instance.GamePlayResource.PrefabEffectOutcomeHero, position, quaternion);
-        return hero;
+        return SmartPool.Instance.Spawn(DataManager.Instance.GamePlayResource.PrefabEffectOutcomeHero, position, quaternion);
     }
     /// <summary>
     /// Plays the start-gate sound, then spawns the entry effect from GamePlayResource. When that
@@ -334,14 +333,14 @@ public class GamePlayController : MonoBehaviour
     public GameObject ShowEffectIncomeHero(Vector3 position, Quaternion quaternion)
     {
         SoundController.Instance.PlaySound(AssetBundleController.Instance.LoadFromBundleSound("0_StartGate"), 1f);
-        GameObject hero;
+        GameObject effect;
         if (DataManager.Instance.GamePlayResource.PrefabEffectIncomeHero != null)
-            hero = SmartPool.Instance.Spawn(DataManager.Instance.GamePlayResource.PrefabEffectIncomeHero, position, quaternion);
+            effect = SmartPool.Instance.Spawn(DataManager.Instance.GamePlayResource.PrefabEffectIncomeHero, position, quaternion);
         else
-            hero = SmartPool.Instance.Spawn(AssetBundleController.Instance.LoadGameObjectFromHero("income_hero"), position, quaternion);
+            effect = SmartPool.Instance.Spawn(AssetBundleController.Instance.LoadGameObjectFromHero("income_hero"), position, quaternion);
 
-        hero.transform.rotation = Quaternion.Euler(new Vector3(-50, 0, 0));
-        return hero;
+        effect.transform.rotation = Quaternion.Euler(new Vector3(-50, 0, 0));
+        return effect;
     }
     /// <summary>
     /// Show spine của hero khi  cho phép thực hiện hành động
