@@ -482,11 +482,11 @@ public class AssetBundleController : MonoBehaviour
     public IEnumerator PrepareAssetBundleTutorialMap()
     {
         yield return StartCoroutine(LoadPrefab("Ashe", bundleHero,
-            (GameObject obj) => { DataManager.Instance.CurrentHero = obj; }));
+            (GameObject prefab) => { DataManager.Instance.CurrentHero = prefab; }));
         yield return StartCoroutine(LoadPrefabSingleBundle("0_MapTutorial", bundleMap,
-            (GameObject obj) =>
+            (GameObject prefab) =>
             {
-                DataManager.Instance.CurrentMap = obj;
+                DataManager.Instance.CurrentMap = prefab;
                 Debug.LogError(DataManager.Instance.CurrentMap.ToString());
             }));
     }
@@ -516,17 +516,17 @@ public class AssetBundleController : MonoBehaviour
 
 
         yield return StartCoroutine(LoadPrefab(DataManager.Instance.GetStringNameSelectedHero(), bundleHero
-            , (GameObject obj) => { DataManager.Instance.CurrentHero = obj; }));
+            , (GameObject prefab) => { DataManager.Instance.CurrentHero = prefab; }));
         for (int i = 0;
             i < DataManager.Instance.ListDataMap[mapIndex].typesEnemy.Count;
             i++)
         {
             yield return StartCoroutine(LoadPrefab(DataManager.Instance.ListDataMap[mapIndex].typesEnemy[i].ToString(),
-                bundleEnemy, (GameObject obj) =>
+                bundleEnemy, (GameObject prefab) =>
                 {
-                    if (!DataManager.Instance.Enemy.Contains(obj))
+                    if (!DataManager.Instance.Enemy.Contains(prefab))
                     {
-                        DataManager.Instance.Enemy.Add(obj);
+                        DataManager.Instance.Enemy.Add(prefab);
                     }
                 }));
         }
@@ -535,10 +535,10 @@ public class AssetBundleController : MonoBehaviour
         {
             case MODE_GAME.ASTROLOGY:
                 yield return StartCoroutine(LoadPrefab("Astrology" + GlobalData.IDLevelAstrology, bundleAstrology,
-                    (GameObject obj) => { DataManager.Instance.CurrentMap = obj; }));
+                    (GameObject prefab) => { DataManager.Instance.CurrentMap = prefab; }));
                 break;
             case MODE_GAME.CAMPAIGN:
-                yield return StartCoroutine(LoadPrefabSingleBundle(ToolsHelper.GetMapBundleName(mapIndex), bundleMap, (GameObject obj) => { DataManager.Instance.CurrentMap = obj; }));
+                yield return StartCoroutine(LoadPrefabSingleBundle(ToolsHelper.GetMapBundleName(mapIndex), bundleMap, (GameObject prefab) => { DataManager.Instance.CurrentMap = prefab; }));
                 break;
         }
 
