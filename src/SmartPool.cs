@@ -50,48 +50,48 @@ public class SmartPool : MonoBehaviour
     public GameObject Spawn(GameObject prefab, Vector3 position, Quaternion rotation)
     {
         Stack<GameObject> pool = GetPool(prefab);
-        GameObject obj = null;
+        GameObject instance = null;
         // Skips instances destroyed while kept or while out under another parent.
-        while (obj == null && pool.Count > 0)
+        while (instance == null && pool.Count > 0)
         {
-            obj = pool.Pop();
+            instance = pool.Pop();
         }
-        if (obj == null)
+        if (instance == null)
         {
-            obj = Instantiate(prefab, position, rotation, transform);
-            made.Add(obj);
+            instance = Instantiate(prefab, position, rotation, transform);
+            made.Add(instance);
         }
         else
         {
-            obj.transform.position = position;
-            obj.transform.rotation = rotation;
+            instance.transform.position = position;
+            instance.transform.rotation = rotation;
         }
-        spawned[obj] = prefab;
-        obj.SetActive(true);
-        return obj;
+        spawned[instance] = prefab;
+        instance.SetActive(true);
+        return instance;
     }
 
     /// <summary>
     /// Despawning null or an instance already kept does nothing; an object the pool never made
     /// (placed in a map) is only deactivated.
     /// </summary>
-    public void Despawn(GameObject obj)
+    public void Despawn(GameObject instance)
     {
-        if (obj == null)
+        if (instance == null)
         {
             return;
         }
         GameObject prefab;
-        if (spawned.TryGetValue(obj, out prefab))
+        if (spawned.TryGetValue(instance, out prefab))
         {
-            spawned.Remove(obj);
-            obj.SetActive(false);
-            obj.transform.SetParent(transform);
-            GetPool(prefab).Push(obj);
+            spawned.Remove(instance);
+            instance.SetActive(false);
+            instance.transform.SetParent(transform);
+            GetPool(prefab).Push(instance);
         }
-        else if (!made.Contains(obj))
+        else if (!made.Contains(instance))
         {
-            obj.SetActive(false);
+            instance.SetActive(false);
         }
     }
 
@@ -100,10 +100,10 @@ public class SmartPool : MonoBehaviour
         Stack<GameObject> pool = GetPool(prefab);
         for (int i = 0; i < count; i++)
         {
-            GameObject obj = Instantiate(prefab, transform);
-            obj.SetActive(false);
-            made.Add(obj);
-            pool.Push(obj);
+            GameObject instance = Instantiate(prefab, transform);
+            instance.SetActive(false);
+            made.Add(instance);
+            pool.Push(instance);
         }
     }
 }
