@@ -51,21 +51,21 @@ public class LevelAstrologyDetail : MonoBehaviour
 
         if (DataManager.Instance.PlayerData.Chance.get() < 1)
         {
-            string text = Language.GetKey("NOT_ENOUGH_CHANCE");
+            string message = Language.GetKey("NOT_ENOUGH_CHANCE");
             requiredDiamond = levelAstrologyModel.PriceChance;
-            text = text.Replace("{0}", "<color=#00FF02FF><b>" + requiredDiamond + "</b></color>");
-            UIMainMenu.Instance.ShowPopupYesNo(text, CheckDiamond);
+            message = message.Replace("{0}", "<color=#00FF02FF><b>" + requiredDiamond + "</b></color>");
+            UIMainMenu.Instance.ShowPopupYesNo(message, CheckDiamond);
         }
         else if (haveStar < requiredStar)
         {
-            string text = Language.GetKey("NOT_ENOUGH_STAR");
+            string message = Language.GetKey("NOT_ENOUGH_STAR");
             starMiss = requiredStar - haveStar;
-            text = text.Replace("{0}", "<color=#00FF02FF><b>" + starMiss + "</b></color>");
+            message = message.Replace("{0}", "<color=#00FF02FF><b>" + starMiss + "</b></color>");
             requiredGold = starMiss * levelAstrologyModel.PriceStar;
-            text = text.Replace("{1}", "<color=#00FF02FF><b>" + ConvertMoney.FormatMoney(requiredGold) + "</b></color>");
+            message = message.Replace("{1}", "<color=#00FF02FF><b>" + ConvertMoney.FormatMoney(requiredGold) + "</b></color>");
 
 
-            UIMainMenu.Instance.ShowPopupYesNo(text, AddGold);
+            UIMainMenu.Instance.ShowPopupYesNo(message, AddGold);
         }
         else
         {
@@ -140,9 +140,9 @@ public class LevelAstrologyDetail : MonoBehaviour
     {
         if (DataManager.Instance.PlayerData.Gold.get() < requiredGold)
         {
-            string text = Language.GetKey("NOT_ENOUGH_GOLD");
+            string message = Language.GetKey("NOT_ENOUGH_GOLD");
            
-            UIMainMenu.Instance.ShowPopupYesNo(text, UIMainMenu.Instance.AddGold);
+            UIMainMenu.Instance.ShowPopupYesNo(message, UIMainMenu.Instance.AddGold);
         }
         else
         {

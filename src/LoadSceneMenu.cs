@@ -19,11 +19,11 @@ public class LoadSceneMenu : MonoBehaviour
 
     IEnumerator LoadsceneMenu()
     {
-        AsyncOperation async = SceneManager.LoadSceneAsync(1);
-        while(!async.isDone)
+        AsyncOperation loading = SceneManager.LoadSceneAsync(1);
+        while(!loading.isDone)
         {
             LoadingBar.SetActive(true);
-            float progess = Mathf.Clamp01(async.progress / 0.9f);
+            float progess = Mathf.Clamp01(loading.progress / 0.9f);
             LoadingText.text = (progess * 100) + "%";
             slider.value = progess;
             yield return null;
