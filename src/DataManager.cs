@@ -151,13 +151,13 @@ public class DataManager : MonoBehaviour
     public float GetPercentOfExp()
     {
         long exp = GetPlayerExp();
-        int newExp = 0;
+        int levelEndExp = 0;
         for (int i = 0; i < PlayerData.ExpEachLevel.Count; i++)
         {
-            newExp += PlayerData.ExpEachLevel[i];
-            if (exp < newExp)
+            levelEndExp += PlayerData.ExpEachLevel[i];
+            if (exp < levelEndExp)
             {
-                return (float)(PlayerData.ExpEachLevel[i] - newExp + exp)/ PlayerData.ExpEachLevel[i];
+                return (float)(PlayerData.ExpEachLevel[i] - levelEndExp + exp)/ PlayerData.ExpEachLevel[i];
             }
         }
         return 0;
@@ -167,13 +167,13 @@ public class DataManager : MonoBehaviour
     {
         string result = string.Empty;
         long exp = GetPlayerExp();
-        int newExp = 0;
+        int levelEndExp = 0;
         for (int i = 0; i < PlayerData.ExpEachLevel.Count; i++)
         {
-            newExp += PlayerData.ExpEachLevel[i];
-            if (exp < newExp)
+            levelEndExp += PlayerData.ExpEachLevel[i];
+            if (exp < levelEndExp)
             {
-                result = string.Format("{0}/{1}", PlayerData.ExpEachLevel[i] - newExp + exp, PlayerData.ExpEachLevel[i]);
+                result = string.Format("{0}/{1}", PlayerData.ExpEachLevel[i] - levelEndExp + exp, PlayerData.ExpEachLevel[i]);
                 break;
             }
         }
