@@ -616,9 +616,9 @@ public class GamePlayController : MonoBehaviour
     public void OnHideTargetInRange()
     {
         // Despawns every marker, then empties the list so the next show starts fresh.
-        foreach (GameObject g in listTargetIcon)
+        foreach (GameObject targetIcon in listTargetIcon)
         {
-            SmartPool.Instance.Despawn(g);
+            SmartPool.Instance.Despawn(targetIcon);
         }
         listTargetIcon.Clear();
     }
