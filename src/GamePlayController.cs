@@ -154,7 +154,7 @@ public class GamePlayController : MonoBehaviour
     /// Holds the pending step of the revive countdown; each step replaces it with the next delayed
     /// call, so killing it stops the countdown at whatever step it has reached.
     /// </summary>
-    private DG.Tweening.Tween CoroutineShowPopUpReborn;
+    private DG.Tweening.Tween rebornCountdown;
 
     #region functions show EFfect
     /// <summary>
@@ -1164,7 +1164,7 @@ public class GamePlayController : MonoBehaviour
     public void StopCoroutineShowPopUpReborn()
     {
         // Kills the pending countdown step, so the automatic game over never fires.
-        CoroutineShowPopUpReborn.Kill();
+        rebornCountdown.Kill();
     }
     /// <summary>
     /// show popup reborn
@@ -1195,19 +1195,19 @@ public class GamePlayController : MonoBehaviour
         // all. The true argument makes each delay ignore the time scale, so the countdown runs
         // even while the game is paused.
         UIGamePlayController.Instance.TxtDialogRebornCountTime.text = "5";
-        CoroutineShowPopUpReborn = DOVirtual.DelayedCall(1.0f, () =>
+        rebornCountdown = DOVirtual.DelayedCall(1.0f, () =>
         {
             UIGamePlayController.Instance.TxtDialogRebornCountTime.text = "4";
-            CoroutineShowPopUpReborn = DOVirtual.DelayedCall(1.1f, () =>
+            rebornCountdown = DOVirtual.DelayedCall(1.1f, () =>
             {
                 UIGamePlayController.Instance.TxtDialogRebornCountTime.text = "3";
-                CoroutineShowPopUpReborn = DOVirtual.DelayedCall(1.1f, () =>
+                rebornCountdown = DOVirtual.DelayedCall(1.1f, () =>
                 {
                     UIGamePlayController.Instance.TxtDialogRebornCountTime.text = "2";
-                    CoroutineShowPopUpReborn = DOVirtual.DelayedCall(1.1f, () =>
+                    rebornCountdown = DOVirtual.DelayedCall(1.1f, () =>
                     {
                         UIGamePlayController.Instance.TxtDialogRebornCountTime.text = "1";
-                        CoroutineShowPopUpReborn = DOVirtual.DelayedCall(1.1f, () =>
+                        rebornCountdown = DOVirtual.DelayedCall(1.1f, () =>
                         {
                             UIGamePlayController.Instance.HideDialogReBorn();
                             SetGameOver();
