@@ -154,7 +154,7 @@ public class GamePlayController : MonoBehaviour
     /// Holds the pending step of the revive countdown; each step replaces it with the next delayed
     /// call, so killing it stops the countdown at whatever step it has reached.
     /// </summary>
-    private DG.Tweening.Tween CoroutineShowPopUpReborn;
+    private DG.Tweening.Tween rebornCountdown;
 
     #region functions show EFfect
     /// <summary>
@@ -233,23 +233,23 @@ public class GamePlayController : MonoBehaviour
     /// </summary>
     public void ShowEffectWeatherSnowStorm()
     {
-        GameObject Obj = SmartPool.Instance.Spawn(DataManager.Instance.GamePlayResource.PrefabEffectWeatherSnowStorm, Vector3.zero, Quaternion.identity);
-        Obj.name = "WeatherEffect";
-        Obj.transform.SetParent(SmoothCamera2D.instance.mainCamera.transform);
-        Obj.transform.localPosition = new Vector3(0, 0, 10);
-        Obj.transform.localScale = Vector3.one;
-        SoundController.Instance.PlaySound(AssetBundleController.Instance.LoadFromBundleSound("0_wind"), true).gameObject.transform.SetParent(Obj.transform);
+        GameObject effect = SmartPool.Instance.Spawn(DataManager.Instance.GamePlayResource.PrefabEffectWeatherSnowStorm, Vector3.zero, Quaternion.identity);
+        effect.name = "WeatherEffect";
+        effect.transform.SetParent(SmoothCamera2D.instance.mainCamera.transform);
+        effect.transform.localPosition = new Vector3(0, 0, 10);
+        effect.transform.localScale = Vector3.one;
+        SoundController.Instance.PlaySound(AssetBundleController.Instance.LoadFromBundleSound("0_wind"), true).gameObject.transform.SetParent(effect.transform);
     }
     /// <summary>
     /// Same setup as the snowstorm, but without a sound.
     /// </summary>
     public void ShowEffectWeatherSandStorm()
     {
-        GameObject Obj = SmartPool.Instance.Spawn(DataManager.Instance.GamePlayResource.PrefabEffectWeatherSandStorm, Vector3.zero, Quaternion.identity);
-        Obj.name = "WeatherEffect";
-        Obj.transform.SetParent(SmoothCamera2D.instance.mainCamera.transform);
-        Obj.transform.localPosition = new Vector3(0, 0, 10);
-        Obj.transform.localScale = Vector3.one;
+        GameObject effect = SmartPool.Instance.Spawn(DataManager.Instance.GamePlayResource.PrefabEffectWeatherSandStorm, Vector3.zero, Quaternion.identity);
+        effect.name = "WeatherEffect";
+        effect.transform.SetParent(SmoothCamera2D.instance.mainCamera.transform);
+        effect.transform.localPosition = new Vector3(0, 0, 10);
+        effect.transform.localScale = Vector3.one;
        
     }
     /// <summary>
@@ -257,12 +257,12 @@ public class GamePlayController : MonoBehaviour
     /// </summary>
     public void ShowEffectWeatherRain()
     {
-        GameObject Obj = SmartPool.Instance.Spawn(DataManager.Instance.GamePlayResource.PrefabEffectWeatherRain, Vector3.zero, Quaternion.identity);
-        Obj.transform.SetParent(SmoothCamera2D.instance.mainCamera.transform);
-        Obj.name = "WeatherEffect";
-        Obj.transform.localPosition = new Vector3(0, 0, 10);
-        Obj.transform.localScale = Vector3.one;
-        SoundController.Instance.PlaySound(AssetBundleController.Instance.LoadFromBundleSound("0_rain"), true).gameObject.transform.SetParent(Obj.transform);
+        GameObject effect = SmartPool.Instance.Spawn(DataManager.Instance.GamePlayResource.PrefabEffectWeatherRain, Vector3.zero, Quaternion.identity);
+        effect.transform.SetParent(SmoothCamera2D.instance.mainCamera.transform);
+        effect.name = "WeatherEffect";
+        effect.transform.localPosition = new Vector3(0, 0, 10);
+        effect.transform.localScale = Vector3.one;
+        SoundController.Instance.PlaySound(AssetBundleController.Instance.LoadFromBundleSound("0_rain"), true).gameObject.transform.SetParent(effect.transform);
     }
     /// <summary>
     /// Looks the weather effect up by the name the spawn methods give it and destroys the one
@@ -316,15 +316,14 @@ public class GamePlayController : MonoBehaviour
     /// </summary>
     public GameObject ShowEffectIncomeEnemy(Vector3 position, Quaternion quaternion)
     {
-        GameObject enemy = SmartPool.Instance.Spawn(DataManager.Instance.GamePlayResource.PrefabEffectIncomeEnemy, position, quaternion);
-        enemy.transform.rotation = Quaternion.Euler(new Vector3(-30, 0, 0));
+        GameObject effect = SmartPool.Instance.Spawn(DataManager.Instance.GamePlayResource.PrefabEffectIncomeEnemy, position, quaternion);
+        effect.transform.rotation = Quaternion.Euler(new Vector3(-30, 0, 0));
 
-        return enemy;
+        return effect;
     }
     public GameObject ShowEffectOutcomeHero(Vector3 position, Quaternion quaternion)
     {
-        GameObject hero = SmartPool.Instance.Spawn(DataManager.Instance.GamePlayResource.PrefabEffectOutcomeHero, position, quaternion);
-        return hero;
+        return SmartPool.Instance.Spawn(DataManager.Instance.GamePlayResource.PrefabEffectOutcomeHero, position, quaternion);
     }
     /// <summary>
     /// Plays the start-gate sound, then spawns the entry effect from GamePlayResource. When that
@@ -334,14 +333,14 @@ public class GamePlayController : MonoBehaviour
     public GameObject ShowEffectIncomeHero(Vector3 position, Quaternion quaternion)
     {
         SoundController.Instance.PlaySound(AssetBundleController.Instance.LoadFromBundleSound("0_StartGate"), 1f);
-        GameObject hero;
+        GameObject effect;
         if (DataManager.Instance.GamePlayResource.PrefabEffectIncomeHero != null)
-            hero = SmartPool.Instance.Spawn(DataManager.Instance.GamePlayResource.PrefabEffectIncomeHero, position, quaternion);
+            effect = SmartPool.Instance.Spawn(DataManager.Instance.GamePlayResource.PrefabEffectIncomeHero, position, quaternion);
         else
-            hero = SmartPool.Instance.Spawn(AssetBundleController.Instance.LoadGameObjectFromHero("income_hero"), position, quaternion);
+            effect = SmartPool.Instance.Spawn(AssetBundleController.Instance.LoadGameObjectFromHero("income_hero"), position, quaternion);
 
-        hero.transform.rotation = Quaternion.Euler(new Vector3(-50, 0, 0));
-        return hero;
+        effect.transform.rotation = Quaternion.Euler(new Vector3(-50, 0, 0));
+        return effect;
     }
     /// <summary>
     /// Show spine của hero khi  cho phép thực hiện hành động
@@ -596,10 +595,10 @@ public class GamePlayController : MonoBehaviour
         // The mask is 1 shifted left by the "Enemy" layer index, so only colliders on that layer
         // are found, and a target marker is spawned at each one that has an EnemyController.
         // Markers pile up across calls until OnHideTargetInRange runs.
-        Collider2D[] Searcher = Physics2D.OverlapCircleAll(centerPos, range, 1 << LayerMask.NameToLayer("Enemy"));
-        if (Searcher.Length > 0)
+        Collider2D[] enemiesInRange = Physics2D.OverlapCircleAll(centerPos, range, 1 << LayerMask.NameToLayer("Enemy"));
+        if (enemiesInRange.Length > 0)
         {
-            foreach (Collider2D col in Searcher)
+            foreach (Collider2D col in enemiesInRange)
             {
                 {
                     if (col.GetComponent<EnemyController>() != null)
@@ -617,9 +616,9 @@ public class GamePlayController : MonoBehaviour
     public void OnHideTargetInRange()
     {
         // Despawns every marker, then empties the list so the next show starts fresh.
-        foreach (GameObject g in listTargetIcon)
+        foreach (GameObject targetIcon in listTargetIcon)
         {
-            SmartPool.Instance.Despawn(g);
+            SmartPool.Instance.Despawn(targetIcon);
         }
         listTargetIcon.Clear();
     }
@@ -694,15 +693,15 @@ public class GamePlayController : MonoBehaviour
             SaveDataEnd.UserName = DataManager.Instance.PlayerData.PlayerName;
             if (PlayerPrefs.HasKey("PP_SAVE_DATA_END_GAME"))
             {
-                List<SaveDataEndgame> Data = JsonConvert.DeserializeObject<List<SaveDataEndgame>>(PlayerPrefs.GetString("PP_SAVE_DATA_END_GAME"));
-                Data.Add(SaveDataEnd);
-                PlayerPrefs.SetString("PP_SAVE_DATA_END_GAME", JsonConvert.SerializeObject(Data));
+                List<SaveDataEndgame> savedResults = JsonConvert.DeserializeObject<List<SaveDataEndgame>>(PlayerPrefs.GetString("PP_SAVE_DATA_END_GAME"));
+                savedResults.Add(SaveDataEnd);
+                PlayerPrefs.SetString("PP_SAVE_DATA_END_GAME", JsonConvert.SerializeObject(savedResults));
             }
             else
             {
-                List<SaveDataEndgame> Data = new List<SaveDataEndgame>();
-                Data.Add(SaveDataEnd);
-                PlayerPrefs.SetString("PP_SAVE_DATA_END_GAME", JsonConvert.SerializeObject(Data));
+                List<SaveDataEndgame> savedResults = new List<SaveDataEndgame>();
+                savedResults.Add(SaveDataEnd);
+                PlayerPrefs.SetString("PP_SAVE_DATA_END_GAME", JsonConvert.SerializeObject(savedResults));
             }
         }
         else
@@ -749,7 +748,7 @@ public class GamePlayController : MonoBehaviour
     {
         // Waits one frame before building the request.
         yield return null;
-        SimpleJSON.JSONArray Array;
+        SimpleJSON.JSONArray unlockShow;
         // Sends the level, gold, the gathered items as JSON, and 1 or 0 for the result; the
         // reply's player data is then copied into DataManager.
         new LogEventRequest().SetEventKey("UPDATE_RESULT_ASTROLOGY")
@@ -769,10 +768,10 @@ public class GamePlayController : MonoBehaviour
                         {
                             showLevelUp = true;
                             // Unlock List
-                            Array = JSONObj["UnlockShow"].AsArray;
-                            for (int i = 0; i < Array.Count; i++)
+                            unlockShow = JSONObj["UnlockShow"].AsArray;
+                            for (int i = 0; i < unlockShow.Count; i++)
                             {
-                                ListUnlockLevelUp.Add(Array[i].Value);
+                                ListUnlockLevelUp.Add(unlockShow[i].Value);
                             }
                         }
                         // Energy is read before and after the server's stamina is applied, so the
@@ -879,15 +878,15 @@ public class GamePlayController : MonoBehaviour
             SaveDataEnd.UserName = DataManager.Instance.PlayerData.PlayerName;
             if (PlayerPrefs.HasKey("PP_SAVE_DATA_END_GAME"))
             {
-                List<SaveDataEndgame> Data = JsonConvert.DeserializeObject<List<SaveDataEndgame>>(PlayerPrefs.GetString("PP_SAVE_DATA_END_GAME"));
-                Data.Add(SaveDataEnd);
-                PlayerPrefs.SetString("PP_SAVE_DATA_END_GAME", JsonConvert.SerializeObject(Data));
+                List<SaveDataEndgame> savedResults = JsonConvert.DeserializeObject<List<SaveDataEndgame>>(PlayerPrefs.GetString("PP_SAVE_DATA_END_GAME"));
+                savedResults.Add(SaveDataEnd);
+                PlayerPrefs.SetString("PP_SAVE_DATA_END_GAME", JsonConvert.SerializeObject(savedResults));
             }
             else
             {
-                List<SaveDataEndgame> Data = new List<SaveDataEndgame>();
-                Data.Add(SaveDataEnd);
-                PlayerPrefs.SetString("PP_SAVE_DATA_END_GAME", JsonConvert.SerializeObject(Data));
+                List<SaveDataEndgame> savedResults = new List<SaveDataEndgame>();
+                savedResults.Add(SaveDataEnd);
+                PlayerPrefs.SetString("PP_SAVE_DATA_END_GAME", JsonConvert.SerializeObject(savedResults));
             }
         }
         else
@@ -949,10 +948,10 @@ public class GamePlayController : MonoBehaviour
                         var JSONObj = SimpleJSON.JSON.Parse(response.ScriptData.JSON);
                         //update running bar
                         UIGamePlayController.Instance.listRunningProcess.Clear();
-                        SimpleJSON.JSONArray p = JSONObj["process"].AsArray;
-                        for (int i = 0; i < p.Count; i++)
+                        SimpleJSON.JSONArray process = JSONObj["process"].AsArray;
+                        for (int i = 0; i < process.Count; i++)
                         {
-                            UIGamePlayController.Instance.listRunningProcess.Add(new RunningProcess(p[i]["startExp"].AsFloat, p[i]["level"].AsFloat, p[i]["enddExp"].AsFloat, p[i]["requiredExp"].AsFloat));
+                            UIGamePlayController.Instance.listRunningProcess.Add(new RunningProcess(process[i]["startExp"].AsFloat, process[i]["level"].AsFloat, process[i]["enddExp"].AsFloat, process[i]["requiredExp"].AsFloat));
                         }
                         if (DataManager.Instance.PlayerData.Level.get() < Mathf.RoundToInt(JSONObj["player_Data"]["Level"].AsFloat))
                         {
@@ -1009,26 +1008,26 @@ public class GamePlayController : MonoBehaviour
                             }
                             DataManager.Instance.ListDataMap[IDNextLevel].exp = JSONObj["nextLevel"]["exp"].AsInt;
                             DataManager.Instance.ListDataMap[IDNextLevel].MapStatus = MapStatus.Unlock;
-                            SimpleJSON.JSONArray Item = JSONObj["nextLevel"]["Item"].AsArray;
-                            for (int j = 0; j < Item.Count; j++)
+                            SimpleJSON.JSONArray dropItems = JSONObj["nextLevel"]["Item"].AsArray;
+                            for (int j = 0; j < dropItems.Count; j++)
                             {
                                 // Item strings are split on underscores. When the first part is a
                                 // rarity word, the first two parts form the item name and the
                                 // third is its value, so "rare_sword_10" gives ("rare_sword",
                                 // "10"). Otherwise "potion_5" gives ("potion", "5").
-                                var ABC = Item[j].Value.Trim().Split('_');
-                                if (ABC[0] == "common" || ABC[0] == "uncommon"
-                                   || ABC[0] == "rare" || ABC[0] == "epic"
-                                   || ABC[0] == "legendary" || ABC[0] == "divine")
+                                var parts = dropItems[j].Value.Trim().Split('_');
+                                if (parts[0] == "common" || parts[0] == "uncommon"
+                                   || parts[0] == "rare" || parts[0] == "epic"
+                                   || parts[0] == "legendary" || parts[0] == "divine")
                                 {
-                                    string item_score = "";
-                                    item_score += ABC[0];
-                                    item_score += "_";
-                                    item_score += ABC[1];
-                                    DataManager.Instance.ListDataMap[IDNextLevel].ListDropItem.Add(new DropItem(item_score, ABC[2]));
+                                    string itemName = "";
+                                    itemName += parts[0];
+                                    itemName += "_";
+                                    itemName += parts[1];
+                                    DataManager.Instance.ListDataMap[IDNextLevel].ListDropItem.Add(new DropItem(itemName, parts[2]));
                                 }
                                 else
-                                    DataManager.Instance.ListDataMap[IDNextLevel].ListDropItem.Add(new DropItem(ABC[0], ABC[1]));
+                                    DataManager.Instance.ListDataMap[IDNextLevel].ListDropItem.Add(new DropItem(parts[0], parts[1]));
                             }
                             DataManager.Instance.ListDataMap[IDNextLevel].Stamina = JSONObj["nextLevel"]["Stamina"].AsInt;
                             DataManager.Instance.ListDataMap[IDNextLevel - 1].isWin = 1;
@@ -1054,20 +1053,20 @@ public class GamePlayController : MonoBehaviour
                             {
                                 for (int j = 0; j < bonusBasic.Count; j++)
                                 {
-                                    var ABC = bonusBasic[j].Value.Trim().Split('_');
-                                    if (ABC[0] == "common" || ABC[0] == "uncommon"
-                                   || ABC[0] == "rare" || ABC[0] == "epic"
-                                   || ABC[0] == "legendary" || ABC[0] == "divine")
+                                    var parts = bonusBasic[j].Value.Trim().Split('_');
+                                    if (parts[0] == "common" || parts[0] == "uncommon"
+                                   || parts[0] == "rare" || parts[0] == "epic"
+                                   || parts[0] == "legendary" || parts[0] == "divine")
                                     {
-                                        string item_score = "";
-                                        item_score += ABC[0];
-                                        item_score += "_";
-                                        item_score += ABC[1];
-                                        DataManager.Instance.ListDataMap[IDNextLevel].ListBonusBasicItem.Add(new DropItem(item_score, ABC[2]));
+                                        string itemName = "";
+                                        itemName += parts[0];
+                                        itemName += "_";
+                                        itemName += parts[1];
+                                        DataManager.Instance.ListDataMap[IDNextLevel].ListBonusBasicItem.Add(new DropItem(itemName, parts[2]));
                                     }
                                     else
                                     {
-                                        DataManager.Instance.ListDataMap[IDNextLevel].ListBonusBasicItem.Add(new DropItem(ABC[0], ABC[1]));
+                                        DataManager.Instance.ListDataMap[IDNextLevel].ListBonusBasicItem.Add(new DropItem(parts[0], parts[1]));
                                     }
 
                                 }
@@ -1077,20 +1076,20 @@ public class GamePlayController : MonoBehaviour
                             {
                                 for (int j = 0; j < firstBonus.Count; j++)
                                 {
-                                    var ABC = firstBonus[j].Value.Trim().Split('_');
-                                    if (ABC[0] == "common" || ABC[0] == "uncommon"
-                                   || ABC[0] == "rare" || ABC[0] == "epic"
-                                   || ABC[0] == "legendary" || ABC[0] == "divine")
+                                    var parts = firstBonus[j].Value.Trim().Split('_');
+                                    if (parts[0] == "common" || parts[0] == "uncommon"
+                                   || parts[0] == "rare" || parts[0] == "epic"
+                                   || parts[0] == "legendary" || parts[0] == "divine")
                                     {
-                                        string item_score = "";
-                                        item_score += ABC[0];
-                                        item_score += "_";
-                                        item_score += ABC[1];
-                                        DataManager.Instance.ListDataMap[IDNextLevel].ListFirstBonusItem.Add(new DropItem(item_score, ABC[2]));
+                                        string itemName = "";
+                                        itemName += parts[0];
+                                        itemName += "_";
+                                        itemName += parts[1];
+                                        DataManager.Instance.ListDataMap[IDNextLevel].ListFirstBonusItem.Add(new DropItem(itemName, parts[2]));
                                     }
                                     else
                                     {
-                                        DataManager.Instance.ListDataMap[IDNextLevel].ListFirstBonusItem.Add(new DropItem(ABC[0], ABC[1]));
+                                        DataManager.Instance.ListDataMap[IDNextLevel].ListFirstBonusItem.Add(new DropItem(parts[0], parts[1]));
                                     }
                                 }
                             }
@@ -1165,7 +1164,7 @@ public class GamePlayController : MonoBehaviour
     public void StopCoroutineShowPopUpReborn()
     {
         // Kills the pending countdown step, so the automatic game over never fires.
-        CoroutineShowPopUpReborn.Kill();
+        rebornCountdown.Kill();
     }
     /// <summary>
     /// show popup reborn
@@ -1196,19 +1195,19 @@ public class GamePlayController : MonoBehaviour
         // all. The true argument makes each delay ignore the time scale, so the countdown runs
         // even while the game is paused.
         UIGamePlayController.Instance.TxtDialogRebornCountTime.text = "5";
-        CoroutineShowPopUpReborn = DOVirtual.DelayedCall(1.0f, () =>
+        rebornCountdown = DOVirtual.DelayedCall(1.0f, () =>
         {
             UIGamePlayController.Instance.TxtDialogRebornCountTime.text = "4";
-            CoroutineShowPopUpReborn = DOVirtual.DelayedCall(1.1f, () =>
+            rebornCountdown = DOVirtual.DelayedCall(1.1f, () =>
             {
                 UIGamePlayController.Instance.TxtDialogRebornCountTime.text = "3";
-                CoroutineShowPopUpReborn = DOVirtual.DelayedCall(1.1f, () =>
+                rebornCountdown = DOVirtual.DelayedCall(1.1f, () =>
                 {
                     UIGamePlayController.Instance.TxtDialogRebornCountTime.text = "2";
-                    CoroutineShowPopUpReborn = DOVirtual.DelayedCall(1.1f, () =>
+                    rebornCountdown = DOVirtual.DelayedCall(1.1f, () =>
                     {
                         UIGamePlayController.Instance.TxtDialogRebornCountTime.text = "1";
-                        CoroutineShowPopUpReborn = DOVirtual.DelayedCall(1.1f, () =>
+                        rebornCountdown = DOVirtual.DelayedCall(1.1f, () =>
                         {
                             UIGamePlayController.Instance.HideDialogReBorn();
                             SetGameOver();
@@ -1251,35 +1250,35 @@ public class GamePlayController : MonoBehaviour
         // "potion_3" becomes type potion with count 3; int.Parse throws if the count is not a
         // number.
         new LogEventRequest().SetEventKey("UPDATE_BONUS_COMPLETE")
-                .SetEventAttribute("level", level).Send((response1) =>
+                .SetEventAttribute("level", level).Send((response) =>
                 {
-                    if (!response1.HasErrors)
+                    if (!response.HasErrors)
                     {
-                        var JSONObj = SimpleJSON.JSON.Parse(response1.ScriptData.JSON);
+                        var JSONObj = SimpleJSON.JSON.Parse(response.ScriptData.JSON);
                         ListBonus.Clear();
-                        if (response1.ScriptData.JSON.Contains("BonusBasic"))
+                        if (response.ScriptData.JSON.Contains("BonusBasic"))
                         {
                             SimpleJSON.JSONArray BonusBasic = JSONObj["BonusBasic"].AsArray;
                             for (int j = 0; j < BonusBasic.Count; j++)
                             {
-                                var ABC = BonusBasic[j].Value.Trim().Split('_');
-                                ListBonus.Add(new ItemIngame(ABC[0], int.Parse(ABC[1])));
+                                var parts = BonusBasic[j].Value.Trim().Split('_');
+                                ListBonus.Add(new ItemIngame(parts[0], int.Parse(parts[1])));
                             }
                         }
-                        else if (response1.ScriptData.JSON.Contains("FirstBonus"))
+                        else if (response.ScriptData.JSON.Contains("FirstBonus"))
                         {
                             SimpleJSON.JSONArray FirstBonus = JSONObj["FirstBonus"].AsArray;
                             for (int j = 0; j < FirstBonus.Count; j++)
                             {
-                                var ABC = FirstBonus[j].Value.Trim().Split('_');
-                                ListBonus.Add(new ItemIngame(ABC[0], int.Parse(ABC[1])));
+                                var parts = FirstBonus[j].Value.Trim().Split('_');
+                                ListBonus.Add(new ItemIngame(parts[0], int.Parse(parts[1])));
                             }
                         }
                         countLoad++;
                     }
                     else
                     {
-                        Debug.LogError(response1.Errors.JSON);
+                        Debug.LogError(response.Errors.JSON);
                     }
                 });
     }
@@ -1307,12 +1306,12 @@ public class GamePlayController : MonoBehaviour
     {
         // Re-enables every bridge whose id matches currentBridgeCollapsedID, stopping its running
         // coroutines first.
-        foreach (BridgeCollapsed B in listBridgeCollapsed)
+        foreach (BridgeCollapsed bridge in listBridgeCollapsed)
         {
-            if (B.BridgeId == currentBridgeCollapsedID)
+            if (bridge.BridgeId == currentBridgeCollapsedID)
             {
-                B.StopAllCoroutines();
-                B.gameObject.SetActive(true);
+                bridge.StopAllCoroutines();
+                bridge.gameObject.SetActive(true);
             }
         }
     }
@@ -1350,7 +1349,7 @@ public class GamePlayController : MonoBehaviour
     /// <summary>
     ///Hàm xử lí spawn item  khi enemy chết
     /// </summary>
-    public void SpawnIngameItem(int lim, Vector3 pos)
+    public void SpawnIngameItem(int dropChance, Vector3 pos)
     {
         // No items drop in the tutorial.
         if (DataManager.Instance.TutorialChap != 0)
@@ -1359,23 +1358,23 @@ public class GamePlayController : MonoBehaviour
             // possible values.
             int random = UnityEngine.Random.Range(0, 100);
             int index = 0;
-            if (random < lim)
+            if (random < dropChance)
             {
                 // Picks the item by adding up Percent values until the sum exceeds a second roll.
                 // With Percents 30, 50 and 20 and a roll of 45, the sum reaches 30 and then 80, so
                 // the second item is chosen. If the sum never exceeds the roll, index stays 0 and
                 // the first item drops.
-                int r1 = UnityEngine.Random.Range(0, 100);
-                float r2 = 0;
+                int itemRoll = UnityEngine.Random.Range(0, 100);
+                float percentSum = 0;
                 switch (GlobalData.ModeGame)
                 {
                     case MODE_GAME.CAMPAIGN:
                         {
                             for (int i = 0; i < DataManager.Instance.ListDataMap[GameManager.Instance.CurrentSelectedMap].ListDropItem.Count; i++)
                             {
-                                r2 += DataManager.Instance.ListDataMap[GameManager.Instance.CurrentSelectedMap].ListDropItem[i].Percent;
+                                percentSum += DataManager.Instance.ListDataMap[GameManager.Instance.CurrentSelectedMap].ListDropItem[i].Percent;
 
-                                if (r2 > r1)
+                                if (percentSum > itemRoll)
                                 {
                                     index = i;
                                     break;
@@ -1389,9 +1388,9 @@ public class GamePlayController : MonoBehaviour
                             // Astrology looks the level up by its number.
                             for (int i = 0; i < DataManager.Instance.GetLevelAstrologyModelByID(GlobalData.IDLevelAstrology).ListItem.Count; i++)
                             {
-                                r2 += DataManager.Instance.GetLevelAstrologyModelByID(GlobalData.IDLevelAstrology).ListItem[i].Percent;
+                                percentSum += DataManager.Instance.GetLevelAstrologyModelByID(GlobalData.IDLevelAstrology).ListItem[i].Percent;
 
-                                if (r2 > r1)
+                                if (percentSum > itemRoll)
                                 {
                                     index = i;
                                     break;
