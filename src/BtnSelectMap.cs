@@ -168,10 +168,10 @@ public class BtnSelectMap : MonoBehaviour
         }
     }
 
-    public void UpdateStamina(int tmp, int numValue)
+    public void UpdateStamina(int staminaChange, int mapIndex)
     {
         new LogEventRequest().SetEventKey("UPDATE_STAMINA")
-                                            .SetEventAttribute("stamina", tmp)
+                                            .SetEventAttribute("stamina", staminaChange)
                                             .SetEventAttribute("autoIncrease", 0)
                                             .Send((response) =>
                                             {
@@ -179,9 +179,9 @@ public class BtnSelectMap : MonoBehaviour
                                                 {
                                                     if (parsed)
                                                     {
-                                                        if (DataManager.Instance.ListDataMap[numValue].MapStatus == MapStatus.Unlock)
+                                                        if (DataManager.Instance.ListDataMap[mapIndex].MapStatus == MapStatus.Unlock)
                                                         {
-                                                            buttonEvent.Invoke(numValue);
+                                                            buttonEvent.Invoke(mapIndex);
                                                             float stamina = DataManager.Instance.PlayerData.Energy.get();
                                                             DataManager.Instance.PlayerData.Energy.set(stamina - 6);
                                                         }

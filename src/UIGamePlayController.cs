@@ -222,7 +222,7 @@ public class UIGamePlayController : MonoBehaviour {
 
     /// <summary>
     /// Guards that keep only one flash coroutine per bar running; each one is cleared by the
-    /// callback passed to DoEffectHeroDefBar.
+    /// callback passed to DoEffectHeroBar.
     /// </summary>
     bool effectHeroHPBar = false;
     bool effectHeroManaBar = false;
@@ -512,19 +512,19 @@ public class UIGamePlayController : MonoBehaviour {
             // updates silently, while 0.50 to 0.65 flashes.
             if (HeroHPBar.fillAmount != GamePlayController.Instance.CurrentHero.OnGetPercentCurrentHP() && !effectHeroHPBar) {
                 effectHeroHPBar = true;
-                StartCoroutine(DoEffectHeroDefBar(HeroHPBar, DataManager.Instance.GamePlayResource.ImageHpNomarl, DataManager.Instance.GamePlayResource.ImageHpHighLight, () => {  effectHeroHPBar = false; } ));
+                StartCoroutine(DoEffectHeroBar(HeroHPBar, DataManager.Instance.GamePlayResource.ImageHpNomarl, DataManager.Instance.GamePlayResource.ImageHpHighLight, () => {  effectHeroHPBar = false; } ));
             }
             HeroHPBar.fillAmount = GamePlayController.Instance.CurrentHero.OnGetPercentCurrentHP();
 
             if (Mathf.Abs(HeroManaBar.fillAmount - GamePlayController.Instance.CurrentHero.OnGetPercentCurrentMana()) > 0.1f && !effectHeroManaBar) {
                 effectHeroManaBar = true;
-                StartCoroutine(DoEffectHeroDefBar(HeroManaBar, DataManager.Instance.GamePlayResource.ImageManaNomarl, DataManager.Instance.GamePlayResource.ImageManaHighLight, () => { effectHeroManaBar = false; } ));
+                StartCoroutine(DoEffectHeroBar(HeroManaBar, DataManager.Instance.GamePlayResource.ImageManaNomarl, DataManager.Instance.GamePlayResource.ImageManaHighLight, () => { effectHeroManaBar = false; } ));
             }
             HeroManaBar.fillAmount = GamePlayController.Instance.CurrentHero.OnGetPercentCurrentMana();
 
             if (Mathf.Abs(HeroDefBar.fillAmount - GamePlayController.Instance.CurrentHero.OnGetPercentCurrentDef()) > 0.1f && !effectHeroDefBar) {
                 effectHeroDefBar = true;
-                StartCoroutine(DoEffectHeroDefBar(HeroDefBar, DataManager.Instance.GamePlayResource.ImageDefNomarl, DataManager.Instance.GamePlayResource.ImageDefHighLight, () => { effectHeroDefBar = false; } ));
+                StartCoroutine(DoEffectHeroBar(HeroDefBar, DataManager.Instance.GamePlayResource.ImageDefNomarl, DataManager.Instance.GamePlayResource.ImageDefHighLight, () => { effectHeroDefBar = false; } ));
             }
             HeroDefBar.fillAmount = GamePlayController.Instance.CurrentHero.OnGetPercentCurrentDef();
 
@@ -578,7 +578,7 @@ public class UIGamePlayController : MonoBehaviour {
     /// normal sprites twice, 0.1 seconds apart, then calls action, which the callers use to clear
     /// their guard flag.
     /// </summary>
-    IEnumerator DoEffectHeroDefBar(Image source, Sprite normal, Sprite HighLight, System.Action action) {
+    IEnumerator DoEffectHeroBar(Image source, Sprite normal, Sprite HighLight, System.Action action) {
         yield return null;
         source.sprite = HighLight;
         yield return new WaitForSeconds(0.1f);
@@ -740,12 +740,12 @@ public class UIGamePlayController : MonoBehaviour {
     /// Spawns a key icon named after its number, so RemoveKeyIcon can find it by name later.
     /// </summary>
     public void ShowKeyIcon(int number) {
-        GameObject obj = SmartPool.Instance.Spawn(PrefabKeyUI, Vector3.zero, Quaternion.identity);
-        obj.transform.parent = DoorKeyConten;
-        obj.transform.localScale = Vector3.one;
-        obj.name = number.ToString();
+        GameObject keyIcon = SmartPool.Instance.Spawn(PrefabKeyUI, Vector3.zero, Quaternion.identity);
+        keyIcon.transform.parent = DoorKeyConten;
+        keyIcon.transform.localScale = Vector3.one;
+        keyIcon.name = number.ToString();
 
-        obj.GetComponentInChildren<Text>().text = number.ToString();
+        keyIcon.GetComponentInChildren<Text>().text = number.ToString();
     }
 
     /// <summary>
@@ -761,11 +761,11 @@ public class UIGamePlayController : MonoBehaviour {
     /// listBuffCoolDown.
     /// </summary>
     public void ShowBuffIcon(float cd, Sprite icon) {
-        var obj = SmartPool.Instance.Spawn(BuffCoolDown, Vector3.zero, Quaternion.identity);
-        obj.transform.SetParent(BuffCoolDownConten);
-        obj.transform.localScale = Vector3.one;
+        var buffIcon = SmartPool.Instance.Spawn(BuffCoolDown, Vector3.zero, Quaternion.identity);
+        buffIcon.transform.SetParent(BuffCoolDownConten);
+        buffIcon.transform.localScale = Vector3.one;
 
-        var control = obj.GetComponent<EffectCoolDownControl>();
+        var control = buffIcon.GetComponent<EffectCoolDownControl>();
         control.SetupData(cd, icon);
         listBuffCoolDown.Add(control);
     }
@@ -821,10 +821,10 @@ public class UIGamePlayController : MonoBehaviour {
     /// this canvas at unit scale.
     /// </summary>
     public void ShowWarningBoss(string txt) {
-        GameObject BossSpawn = Instantiate(AssetBundleController.Instance.LoadFromBundleBoss(txt), Vector3.zero, Quaternion.identity);
-        BossSpawn.transform.parent = gameObject.transform;
-        BossSpawn.transform.localPosition = Vector3.zero;
-        BossSpawn.transform.localScale = Vector3.one;
+        GameObject warning = Instantiate(AssetBundleController.Instance.LoadFromBundleBoss(txt), Vector3.zero, Quaternion.identity);
+        warning.transform.parent = gameObject.transform;
+        warning.transform.localPosition = Vector3.zero;
+        warning.transform.localScale = Vector3.one;
     }
 
     /// <summary>
@@ -1103,12 +1103,12 @@ public class UIGamePlayController : MonoBehaviour {
                     txtVictoryGold.text = GamePlayController.Instance.gold.ToString();
                 }
                 else {
-                    GameObject obj = SmartPool.Instance.Spawn(VictoryUIItem, Vector3.zero, Quaternion.identity);
-                    obj.transform.SetParent(VictoryUIItemContain.transform);
-                    obj.transform.localScale = Vector3.one;
-                    obj.GetComponent<VictoryUIItem>().SetUpData(new ItemIngame(DataManager.Instance.itemOngames[i].itemType, DataManager.Instance.itemOngames[i].itemTypeUse, DataManager.Instance.itemOngames[i].shortCode, DataManager.Instance.itemOngames[i].value));
-                    obj.GetComponentInChildren<ToolTipItem>().enabled = true;
-                    obj.GetComponentInChildren<ToolTipItem>().SetupData(DataManager.Instance.itemOngames[i].shortCode);
+                    GameObject rewardTile = SmartPool.Instance.Spawn(VictoryUIItem, Vector3.zero, Quaternion.identity);
+                    rewardTile.transform.SetParent(VictoryUIItemContain.transform);
+                    rewardTile.transform.localScale = Vector3.one;
+                    rewardTile.GetComponent<VictoryUIItem>().SetUpData(new ItemIngame(DataManager.Instance.itemOngames[i].itemType, DataManager.Instance.itemOngames[i].itemTypeUse, DataManager.Instance.itemOngames[i].shortCode, DataManager.Instance.itemOngames[i].value));
+                    rewardTile.GetComponentInChildren<ToolTipItem>().enabled = true;
+                    rewardTile.GetComponentInChildren<ToolTipItem>().SetupData(DataManager.Instance.itemOngames[i].shortCode);
                 }
 
                 // Any item type containing "_soulstone" is also reported to Firebase Analytics
@@ -1129,12 +1129,12 @@ public class UIGamePlayController : MonoBehaviour {
                     txtVictoryGold.text = GamePlayController.Instance.gold.ToString();
                 }
                 else {
-                    GameObject obj = SmartPool.Instance.Spawn(VictoryUIItem, Vector3.zero, Quaternion.identity);
-                    obj.transform.SetParent(VictoryUIItemContain.transform);
-                    obj.transform.localScale = Vector3.one;
-                    obj.GetComponent<VictoryUIItem>().SetUpData(GamePlayController.Instance.ListBonus[i]);
-                    obj.GetComponentInChildren<ToolTipItem>().enabled = true;
-                    obj.GetComponentInChildren<ToolTipItem>().SetupData(GamePlayController.Instance.ListBonus[i].shortCode);
+                    GameObject rewardTile = SmartPool.Instance.Spawn(VictoryUIItem, Vector3.zero, Quaternion.identity);
+                    rewardTile.transform.SetParent(VictoryUIItemContain.transform);
+                    rewardTile.transform.localScale = Vector3.one;
+                    rewardTile.GetComponent<VictoryUIItem>().SetUpData(GamePlayController.Instance.ListBonus[i]);
+                    rewardTile.GetComponentInChildren<ToolTipItem>().enabled = true;
+                    rewardTile.GetComponentInChildren<ToolTipItem>().SetupData(GamePlayController.Instance.ListBonus[i].shortCode);
                 }
             }
         }
@@ -1363,9 +1363,9 @@ public class UIGamePlayController : MonoBehaviour {
     /// Linear search of the hero UI resources; it returns null when no entry has the given type.
     /// </summary>
     public Sprite GetSpriteHero(HERO_TYPE type) {
-        foreach (var UiRe in DataManager.Instance.uiResource.ListUiHeroResources) {
-            if (UiRe.type == type)
-                return UiRe.HeroIcon;
+        foreach (var resource in DataManager.Instance.uiResource.ListUiHeroResources) {
+            if (resource.type == type)
+                return resource.HeroIcon;
         }
 
         return null;
@@ -1586,15 +1586,15 @@ public class UIGamePlayController : MonoBehaviour {
     }
 
     /// <summary>
-    /// Sends UPDATE_STAMINA to GameSparks with tmp as the change. On success it stores the returned
-    /// stamina, restores timeScale and loads scene 2, but only while map numValue is unlocked.
+    /// Sends UPDATE_STAMINA to GameSparks with staminaChange. On success it stores the returned
+    /// stamina, restores timeScale and loads scene 2, but only while the map at mapIndex is unlocked.
     /// </summary>
-    public void UpdateStamina(int tmp, int numValue) {
-        new GameSparks.Api.Requests.LogEventRequest().SetEventKey("UPDATE_STAMINA").SetEventAttribute("stamina", tmp).SetEventAttribute("autoIncrease", 0).Send((GameSparks.Api.Responses.LogEventResponse response) => {
+    public void UpdateStamina(int staminaChange, int mapIndex) {
+        new GameSparks.Api.Requests.LogEventRequest().SetEventKey("UPDATE_STAMINA").SetEventAttribute("stamina", staminaChange).SetEventAttribute("autoIncrease", 0).Send((GameSparks.Api.Responses.LogEventResponse response) => {
             if (!response.HasErrors) {
                 JSONNode results = JSONNode.Parse(response.ScriptData.JSON);
 
-                if (DataManager.Instance.ListDataMap[numValue].MapStatus == MapStatus.Unlock) {
+                if (DataManager.Instance.ListDataMap[mapIndex].MapStatus == MapStatus.Unlock) {
                     DataManager.Instance.PlayerData.SetPlayerStamina(results["Stamina"].AsFloat);
                     Time.timeScale = 1f;
                     LoadingSceneController.OnShow(ToolsHelper.GetMapChapter(GameManager.Instance.CurrentSelectedMap));

@@ -147,19 +147,19 @@ public class UILevelDetail : MonoBehaviour
         }
     }
 
-    public void UpdateStamina(int tmp, int numValue)
+    public void UpdateStamina(int staminaChange, int mapIndex)
     {
         new LogEventRequest().SetEventKey("UPDATE_STAMINA")
-                                             .SetEventAttribute("stamina", tmp)
+                                             .SetEventAttribute("stamina", staminaChange)
                                              .SetEventAttribute("autoIncrease", 0)
                                              .Send((response) =>
                                              {
                                                  if (!response.HasErrors)
                                                  {
 
-                                                     if (DataManager.Instance.ListDataMap[numValue].MapStatus == MapStatus.Unlock)
+                                                     if (DataManager.Instance.ListDataMap[mapIndex].MapStatus == MapStatus.Unlock)
                                                      {
-                                                        UIMainMenu.Instance.UICampaign.LoadMap(numValue);
+                                                        UIMainMenu.Instance.UICampaign.LoadMap(mapIndex);
                                                          float stamina = DataManager.Instance.PlayerData.Energy.get();
                                                          DataManager.Instance.PlayerData.Energy.set(stamina - Stamina);
                                                      }
