@@ -58,9 +58,9 @@ public class UIEquipItemSlot : MonoBehaviour
                 GameObject equip = Instantiate(PrefabEquipItemSlot, EquipItemSlotContain);
                 equip.transform.localScale = Vector3.one;
                 equip.transform.localPosition = Vector3.zero;
-                EquipItemSlot equipIes = equip.GetComponent<EquipItemSlot>();
-                equipIes.SetupData(DataManager.Instance.ListTmpEquipItem[i],string.Empty);
-                listEquipItemSlot.Add(equipIes);
+                EquipItemSlot equipSlot = equip.GetComponent<EquipItemSlot>();
+                equipSlot.SetupData(DataManager.Instance.ListTmpEquipItem[i],string.Empty);
+                listEquipItemSlot.Add(equipSlot);
             }
         }
         // An item with a null shortCode stands for an empty slot. In that case currentEquip
@@ -77,12 +77,12 @@ public class UIEquipItemSlot : MonoBehaviour
             if (DataManager.Instance.TutorialChap == 14)
             {
                 Vector3 position = Vector3.one;
-                foreach (var i in listEquipItemSlot)
+                foreach (var slot in listEquipItemSlot)
                 {
-                    if (i.heim.shortCode == "common_novicesword")
+                    if (slot.heim.shortCode == "common_novicesword")
                     {
                         UIMainMenu.Instance.uiTutorial.SHowHandOnPotision(position);
-                        UIMainMenu.Instance.uiTutorial.SetUIHandAction(i.OnBtnClick);
+                        UIMainMenu.Instance.uiTutorial.SetUIHandAction(slot.OnBtnClick);
                     }
                 }
                
@@ -104,9 +104,9 @@ public class UIEquipItemSlot : MonoBehaviour
         GameObject equip = Instantiate(PrefabEquipItemSlot, EquipItemSlotContain);
         equip.transform.localScale = Vector3.one;
         equip.transform.localPosition = Vector3.zero;
-        EquipItemSlot equipIes = equip.GetComponent<EquipItemSlot>();
-        equipIes.SetupData(oldEquip,string.Empty);
-        listEquipItemSlot.Add(equipIes);
+        EquipItemSlot equipSlot = equip.GetComponent<EquipItemSlot>();
+        equipSlot.SetupData(oldEquip,string.Empty);
+        listEquipItemSlot.Add(equipSlot);
         // The Contains check keeps ListTmpEquipItem free of duplicates when the same item is
         // unequipped again.
         if (!DataManager.Instance.ListTmpEquipItem.Contains(oldEquip))
@@ -130,13 +130,13 @@ public class UIEquipItemSlot : MonoBehaviour
         {
             if (listEquipItemSlot.Count > 0)
             {
-                foreach(var i in listEquipItemSlot)
+                foreach(var slot in listEquipItemSlot)
                 {
-                    if(i.heim.idItem == newEquip.idItem)
+                    if(slot.heim.idItem == newEquip.idItem)
                     {
                         // Reads currentEquip before the next line overwrites it, which is how the
                         // old item ends up in the list entry.
-                        i.SetupData(currentEquip,string.Empty);
+                        slot.SetupData(currentEquip,string.Empty);
                     }
                 }
             }
@@ -148,12 +148,12 @@ public class UIEquipItemSlot : MonoBehaviour
             {
                 // Iterates a copy made by ToArray, because entries are removed from
                 // listEquipItemSlot inside the loop.
-                foreach (var i in listEquipItemSlot.ToArray())
+                foreach (var slot in listEquipItemSlot.ToArray())
                 {
-                    if (i.heim.idItem == newEquip.idItem)
+                    if (slot.heim.idItem == newEquip.idItem)
                     {
-                        i.gameObject.SetActive(false);
-                        listEquipItemSlot.Remove(i);
+                        slot.gameObject.SetActive(false);
+                        listEquipItemSlot.Remove(slot);
                     }
                 }
             }
@@ -213,9 +213,9 @@ public class UIEquipItemSlot : MonoBehaviour
     {
         if (listEquipItemSlot.Count > 0)
         {
-            foreach (var i in listEquipItemSlot)
+            foreach (var slot in listEquipItemSlot)
             {
-                Destroy(i.gameObject);
+                Destroy(slot.gameObject);
             }
         }
         listEquipItemSlot.Clear();
@@ -228,11 +228,11 @@ public class UIEquipItemSlot : MonoBehaviour
     {
         if (currentSelected != null)
         {
-            foreach (var i in listEquipItemSlot)
+            foreach (var slot in listEquipItemSlot)
             {
-                if (i != currentSelected)
+                if (slot != currentSelected)
                 {
-                    i.HideBtnEquip();
+                    slot.HideBtnEquip();
                 }
             }
         }
