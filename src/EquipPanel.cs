@@ -152,8 +152,8 @@ public class EquipPanel : MonoBehaviour
 
 	public void EquipOnclick ()
 	{
-		int hero__level = 0;
-		if (hero__level >= itemModel.requiredLevel) {
+		int heroLevel = 0;
+		if (heroLevel >= itemModel.requiredLevel) {
 			RequestData.Instance.EquipItem (DataManager.Instance.currentHeroSelected, itemModel);	
 		} else {
 			UIMainMenu.Instance.ShowDialogOk (Language.GetKey ("NOT_ENOUGH_LEVEL_REQUIRED"), UIMainMenu.Instance.HideDialogOk);

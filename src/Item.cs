@@ -119,22 +119,22 @@ public class Item : MonoBehaviour
 
     public void CollectItem()
     {
-        int ic = int.MaxValue;
+        int index = int.MaxValue;
         if (DataManager.Instance.itemOngames.Count > 0)
         {
             for (int i = 0; i < DataManager.Instance.itemOngames.Count; i++)
             {
                 if (DataManager.Instance.itemOngames[i].itemType == item.itemType)
                 {
-                    ic = i;
+                    index = i;
                     break;
                 }
             }
         }
 
-        if (ic != int.MaxValue)
+        if (index != int.MaxValue)
         {
-            DataManager.Instance.itemOngames[ic].value += item.value;
+            DataManager.Instance.itemOngames[index].value += item.value;
         }
         else
         {

@@ -61,8 +61,8 @@ public class ItemEquipment : MonoBehaviour
 
 	public void DoubleClick ()
 	{
-		int hero__level = 0;
-		if (hero__level >= inventoryModel.requiredLevel) {
+		int heroLevel = 0;
+		if (heroLevel >= inventoryModel.requiredLevel) {
 			RequestData.Instance.EquipItem (DataManager.Instance.currentHeroSelected, inventoryModel);	
 		} else {
 			isDoubleClick = false;

@@ -34,12 +34,12 @@ public class MDContainTab : MonoBehaviour {
 		Count.text = "("+map.Count+")";
 
 		for (int i = 0; i < map.Count; i++) {
-			GameObject Object = SmartPool.Instance.Spawn (UITransmute.Instance.materialDetail.MapNavigate,Vector3.zero,Quaternion.identity);
-			Object.transform.SetParent (contain);
-			Object.transform.localScale = Vector3.one;
-			MDMapNavigate mdmn = Object.GetComponent<MDMapNavigate> ();
+			GameObject navigate = SmartPool.Instance.Spawn (UITransmute.Instance.materialDetail.MapNavigate,Vector3.zero,Quaternion.identity);
+			navigate.transform.SetParent (contain);
+			navigate.transform.localScale = Vector3.one;
+			MDMapNavigate mdmn = navigate.GetComponent<MDMapNavigate> ();
 			listItem.Add (mdmn);
-			Object.SetActive (false);
+			navigate.SetActive (false);
 			mdmn.SetUpData (map[i], chapter);
 		}
 

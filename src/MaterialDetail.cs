@@ -65,11 +65,11 @@ public class MaterialDetail : MonoBehaviour {
 		mapSortKeys.Sort();
 
 		for (int i = 0; i < mapSortKeys.Count; i++) {
-			GameObject Object = SmartPool.Instance.Spawn (TopTabNavigate,Vector3.zero,Quaternion.identity);
-			Object.transform.SetParent (Contain);
-			Object.transform.localScale = Vector3.one;
+			GameObject tab = SmartPool.Instance.Spawn (TopTabNavigate,Vector3.zero,Quaternion.identity);
+			tab.transform.SetParent (Contain);
+			tab.transform.localScale = Vector3.one;
 
-			MDContainTab mdct = Object.GetComponent<MDContainTab>();
+			MDContainTab mdct = tab.GetComponent<MDContainTab>();
 			listMDContainTabs.Add (mdct);
 
 			mdct.SetUpdata (mapSortKeys[i], mapSortDic[mapSortKeys[i]],Contain);

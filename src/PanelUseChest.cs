@@ -213,14 +213,14 @@ public class PanelUseChest : MonoBehaviour
 
         if (listDrop.Count > 0)
         {
-            ItemIngame a = new ItemIngame(ListItemChestRate[index].shortCode, ItemTypeUse.Collect, ListItemChestRate[index].shortCode, 1f);
+            ItemIngame drop = new ItemIngame(ListItemChestRate[index].shortCode, ItemTypeUse.Collect, ListItemChestRate[index].shortCode, 1f);
 
             int indexDrop = int.MaxValue;
             if (listDrop.Count > 0)
             {
                 for (int i = 0; i < listDrop.Count; i++)
                 {
-                    if (listDrop[i].itemType == a.itemType)
+                    if (listDrop[i].itemType == drop.itemType)
                     {
                         indexDrop = i;
                         break;
@@ -230,20 +230,20 @@ public class PanelUseChest : MonoBehaviour
 
             if (indexDrop != int.MaxValue)
             {
-                listDrop[indexDrop].value += a.value;
+                listDrop[indexDrop].value += drop.value;
             }
             else
             {
-                listDrop.Add(new ItemIngame(a.itemType, a.itemTypeUse, a.shortCode, a.value));
+                listDrop.Add(new ItemIngame(drop.itemType, drop.itemTypeUse, drop.shortCode, drop.value));
 
             }
-            Debug.Log(a.value);
+            Debug.Log(drop.value);
 
         }
         else
         {
-            ItemIngame a = new ItemIngame(ListItemChestRate[index].shortCode, ItemTypeUse.Collect, ListItemChestRate[index].shortCode, 1f);
-            listDrop.Add(a);
+            ItemIngame drop = new ItemIngame(ListItemChestRate[index].shortCode, ItemTypeUse.Collect, ListItemChestRate[index].shortCode, 1f);
+            listDrop.Add(drop);
         }
     }
 

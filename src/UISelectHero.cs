@@ -238,15 +238,15 @@ public class UISelectHero : UIControler
 	public void InstantiateListHero ()
 	{
 		DataManager.Instance.ListHeroUnlockModel.Sort ();
-		foreach (HeroUnlockModel matu in DataManager.Instance.ListHeroUnlockModel) {
+		foreach (HeroUnlockModel heroUnlock in DataManager.Instance.ListHeroUnlockModel) {
 			GameObject go = (GameObject)Instantiate (PrefabUiHero);
 			go.transform.SetParent (ParentListHero.gameObject.transform);
 			go.transform.localScale = new Vector3 (1, 1, 1);
 			go.transform.localPosition = Vector3.zero;
-			go.GetComponent<BtnSelectHero> ().SetUpDataHero (true, matu);
+			go.GetComponent<BtnSelectHero> ().SetUpDataHero (true, heroUnlock);
 
 			listHero.Add (go.GetComponent<BtnSelectHero> ());
-			if (matu.equiped == 1) {
+			if (heroUnlock.equiped == 1) {
 				go.GetComponent<BtnSelectHero> ().bgSelected.gameObject.SetActive (true);
 				go.GetComponent<UIButton> ().enabled = false;
 			} else {
@@ -304,25 +304,25 @@ public class UISelectHero : UIControler
 		float percent = (float)hero.currentExp / (float)hero.requiredExp;
 		HeroPercent.text = string.Format ("{0}/{1}", hero.currentExp, hero.requiredExp);
 		HeroPercentFill.fillAmount = percent;
-		int indx = 0;
+		int starSprite = 0;
 		switch (hero.levelPromote) {
 		case 1:
 		case 2:
 		case 3:
-			indx = 0;
+			starSprite = 0;
 			break;
 		case 4:
-			indx = 1;
+			starSprite = 1;
 			break;
 		case 5:
-			indx = 2;
+			starSprite = 2;
 			break;
 		case 6:
-			indx = 3;
+			starSprite = 3;
 			break;
 		}
 		for (int i = 0; i < ListStar.Length; i++) {
-			ListStar [i].sprite = ListStarSprire [indx];
+			ListStar [i].sprite = ListStarSprire [starSprite];
 			if (i < hero.levelPromote)
 				ListStar [i].gameObject.SetActive (true);
 			else
