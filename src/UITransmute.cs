@@ -46,7 +46,7 @@ public class UITransmute : UIControler
     public Sprite[] OnOfBg;
     public string currentShortCode;
     public HeroEquipItemModel SelectedItem;
-    private GameObject _goLevel;
+    private GameObject _goItem;
     public bool finnishInnit;
     private Vector3 resetPosAdvance;
     void Awake()
@@ -283,16 +283,16 @@ public class UITransmute : UIControler
 
         for (int i = 0; i < number; i++)
         {
-            _goLevel = Instantiate(itemNormalTransmutePrf, Vector3.zero, default(Quaternion));
-            _goLevel.transform.SetParent(NormalTransmuteParent);
-            _goLevel.name = DataManager.Instance.ListItemNormalTransmuteModel[i].shortCode;
-            _goLevel.transform.localScale = Vector3.one;
-            _goLevel.GetComponent<ItemNormal>().SetData(DataManager.Instance.ListItemNormalTransmuteModel[i]);
-            ListItemNormal.Add(_goLevel.GetComponent<ItemNormal>());
+            _goItem = Instantiate(itemNormalTransmutePrf, Vector3.zero, default(Quaternion));
+            _goItem.transform.SetParent(NormalTransmuteParent);
+            _goItem.name = DataManager.Instance.ListItemNormalTransmuteModel[i].shortCode;
+            _goItem.transform.localScale = Vector3.one;
+            _goItem.GetComponent<ItemNormal>().SetData(DataManager.Instance.ListItemNormalTransmuteModel[i]);
+            ListItemNormal.Add(_goItem.GetComponent<ItemNormal>());
         }
-        if ((int)(number / 4) > 4)
+        if ((number / 4) > 4)
         {
-            float sizeItem = (Mathf.RoundToInt((float)(number / 4)) + 1) * 150;
+            float sizeItem = (Mathf.RoundToInt(number / 4) + 1) * 150;
             NormalTransmuteParent.GetComponent<RectTransform>().sizeDelta = new Vector2(788, sizeItem);
             NormalTransmuteParent.localPosition = new Vector3(0, -sizeItem / 2, 0);
         }
@@ -382,7 +382,7 @@ public class UITransmute : UIControler
 
         if ((Number / 4) > 4)
         {
-            float sizeItem = (Mathf.RoundToInt((float)(Number / 4)) + 1) * 150;
+            float sizeItem = (Mathf.RoundToInt(Number / 4) + 1) * 150;
             NormalTransmuteParent.GetComponent<RectTransform>().sizeDelta = new Vector2(788, sizeItem);
             NormalTransmuteParent.localPosition = new Vector3(0, -sizeItem / 2, 0);
         }
@@ -426,7 +426,7 @@ public class UITransmute : UIControler
 
         if ((Number / 4) > 4)
         {
-            float sizeItem = (Mathf.RoundToInt((float)(Number / 4)) + 1) * 150;
+            float sizeItem = (Mathf.RoundToInt(Number / 4) + 1) * 150;
             NormalTransmuteParent.GetComponent<RectTransform>().sizeDelta = new Vector2(788, sizeItem);
             NormalTransmuteParent.localPosition = new Vector3(0, -sizeItem / 2, 0);
         }
