@@ -263,7 +263,7 @@ public class ToolTipItem : MonoBehaviour, UnityEngine.EventSystems.IPointerEnter
             }
         }
         var SortListBonusSetNameModel = ListBonusSetNameModel.OrderBy(o => o.number).ToList();
-        int soLuogSetIten = DataManager.Instance.HeroSelected.CountItemInset(SetName);
+        int itemsInSet = DataManager.Instance.HeroSelected.CountItemInset(SetName);
         for (int i = 0; i < listText.Count; i++)
         {
             listText[i].transform.parent.gameObject.SetActive(false);
@@ -273,7 +273,7 @@ public class ToolTipItem : MonoBehaviour, UnityEngine.EventSystems.IPointerEnter
             listText[i].transform.parent.gameObject.SetActive(true);
             listText[i].text = SortListBonusSetNameModel[i].GetBunusSetString();
             listTextValue[i].text = SortListBonusSetNameModel[i].GetBunusSetValue();
-            if(soLuogSetIten >= SortListBonusSetNameModel[i].number)
+            if(itemsInSet >= SortListBonusSetNameModel[i].number)
             {
                 Color newCol;
                 if (ColorUtility.TryParseHtmlString("#3CE210FF", out newCol))

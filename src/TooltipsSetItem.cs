@@ -21,7 +21,7 @@ public class TooltipsSetItem : MonoBehaviour,IPointerEnterHandler,IPointerExitHa
 				listBonusSNillter.Add (DataManager.Instance.ListBonusSetNameModel [i]);
 		}
 		List<BonusSetNameModel> listBonusSNOrder =  (from o in listBonusSNillter orderby o.number select o).ToList ();
-		int countList = DataManager.Instance.HeroSelected.CountItemInset (SetName);
+		int itemsInSet = DataManager.Instance.HeroSelected.CountItemInset (SetName);
 		for (int i = 0; i <listText.Count ; i++) {
 			listText [i].transform.parent.gameObject.SetActive (false);
 		}
@@ -29,18 +29,18 @@ public class TooltipsSetItem : MonoBehaviour,IPointerEnterHandler,IPointerExitHa
 			listText [i].transform.parent.gameObject.SetActive (true);
 			listText [i].text = listBonusSNOrder [i].GetBunusSetString ();
 			listTextValue [i].text = listBonusSNOrder [i].GetBunusSetValue ();
-			if (countList >= listBonusSNOrder [i].number) {
-				Color colorNotEnoug;
-				if (ColorUtility.TryParseHtmlString("#3CE210FF", out colorNotEnoug)) {
+			if (itemsInSet >= listBonusSNOrder [i].number) {
+				Color color;
+				if (ColorUtility.TryParseHtmlString("#3CE210FF", out color)) {
 
 				} else {
-					colorNotEnoug = Color.green;
+					color = Color.green;
 				}
-				listText [i].color = colorNotEnoug;
-				if (ColorUtility.TryParseHtmlString("#FFDE78FF", out colorNotEnoug)) {
+				listText [i].color = color;
+				if (ColorUtility.TryParseHtmlString("#FFDE78FF", out color)) {
 					
 				} else {
-					colorNotEnoug = Color.yellow;
+					color = Color.yellow;
 				}
 				listTextValue [i].color = colorNotEnoug;
 			} else {
