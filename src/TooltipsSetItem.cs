@@ -42,7 +42,7 @@ public class TooltipsSetItem : MonoBehaviour,IPointerEnterHandler,IPointerExitHa
 				} else {
 					color = Color.yellow;
 				}
-				listTextValue [i].color = colorNotEnoug;
+				listTextValue [i].color = color;
 			} else {
 				Color colorNotEnoug = new Color (0.6431373f, 0.6627451f, 0.63529414f);
 				listText [i].color = colorNotEnoug;
