@@ -58,9 +58,9 @@ public class BtnSelectMap : MonoBehaviour
             
             if (!islock)
             {
-                GameObject prefab1 = Instantiate(UIMainMenu.Instance.UICampaign.prefabCampNumber, gameObject.transform) as GameObject;
-                prefab1.transform.localScale = Vector3.one;
-                prefab1.GetComponent<Text>().text = ToolsHelper.GetMapDisplayName(numValue);
+                GameObject mapNumber = Instantiate(UIMainMenu.Instance.UICampaign.prefabCampNumber, gameObject.transform) as GameObject;
+                mapNumber.transform.localScale = Vector3.one;
+                mapNumber.GetComponent<Text>().text = ToolsHelper.GetMapDisplayName(numValue);
             }
 
             if (DataManager.Instance.ListDataMap[numValue].MapStatus == MapStatus.Unlock)
@@ -85,14 +85,14 @@ public class BtnSelectMap : MonoBehaviour
                     effect.SetActive(false);
                 }
 
-                int numGlobal = GameManager.Instance.CurrentSelectedMap;
-                if(numGlobal == 0)
+                int selectedMap = GameManager.Instance.CurrentSelectedMap;
+                if(selectedMap == 0)
                 {
                     UICampaign.Instance.UpdateTabChapter(DataManager.Instance.ListDataMap[numValue].Chapter);
                 }
                 else
                 {
-                    UICampaign.Instance.UpdateTabChapter(DataManager.Instance.ListDataMap[numGlobal].Chapter);
+                    UICampaign.Instance.UpdateTabChapter(DataManager.Instance.ListDataMap[selectedMap].Chapter);
                 }
 
                 switch (DataManager.Instance.ListDataMap[numValue].Star)

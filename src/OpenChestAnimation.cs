@@ -68,17 +68,17 @@ public class OpenChestAnimation : MonoBehaviour
         switch (e.Data.Name)
         {
             case "e1":
-                GameObject go = SmartPool.Instance.Spawn(Effect1, Vector3.zero, Quaternion.identity);
-                go.transform.SetParent(gameObject.transform);
-                go.transform.localPosition = Vector3.zero;
+                GameObject firstEffect = SmartPool.Instance.Spawn(Effect1, Vector3.zero, Quaternion.identity);
+                firstEffect.transform.SetParent(gameObject.transform);
+                firstEffect.transform.localPosition = Vector3.zero;
                 break;
             case "e2":
-                var go1 = SmartPool.Instance.Spawn(Effect2, Vector3.zero, Quaternion.identity);
-                go1.transform.SetParent(gameObject.transform);
-                go1.transform.localPosition = Vector3.zero;
+                var secondEffect = SmartPool.Instance.Spawn(Effect2, Vector3.zero, Quaternion.identity);
+                secondEffect.transform.SetParent(gameObject.transform);
+                secondEffect.transform.localPosition = Vector3.zero;
                 DOVirtual.DelayedCall(0.7f, () =>
                 {
-                    SmartPool.Instance.Despawn(go1);
+                    SmartPool.Instance.Despawn(secondEffect);
                 });
                 break;
             case "e3":
