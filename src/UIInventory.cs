@@ -372,7 +372,7 @@ public class UIInventory : UIControler
 
     public void ChangeTab(string isMaterial)
     {
-        int lengIteamActive = 0;
+        int activeCount = 0;
         if (ListItem.Count > 0)
         {
             for (int i = 0; i < ListItem.Count; i++)
@@ -380,12 +380,12 @@ public class UIInventory : UIControler
                 if (ListItem[i].ItemInventortParameter.isMaterial.ToString() == isMaterial)
                 {
                     ListItem[i].gameObject.SetActive(true);
-                    if(lengIteamActive == 0)
+                    if(activeCount == 0)
                     {
                         FillDataItemDetail(DataManager.Instance.ListItemInventory[i]);
                         ListItem[i].IconBackground.sprite = OnOfBg[1];
                     }
-                    lengIteamActive += 1;
+                    activeCount += 1;
                 }
                 else
                 {
@@ -393,9 +393,9 @@ public class UIInventory : UIControler
                 }
             }
         }
-        if (lengIteamActive / 6 >  4)
+        if (activeCount / 6 >  4)
         {
-            float size = (Mathf.RoundToInt(lengIteamActive / 6) + 1) * 180;
+            float size = (Mathf.RoundToInt(activeCount / 6) + 1) * 180;
             ItemInventoryParent.GetComponent<RectTransform>().sizeDelta = new Vector2(1105, size);
             ItemInventoryParent.localPosition = new Vector3(0, -size / 2, 0);
         }

@@ -77,28 +77,28 @@ public class UILevelDetail : MonoBehaviour
             for (int a = 0; a < DataManager.Instance.ListDataMap[Level].ListFirstBonusItem.Count; a++)
             {
 
-                GameObject ListFirstBonusItems = SmartPool.Instance.Spawn(LevelDetailItem, Vector3.zero, Quaternion.identity);
-                ListFirstBonusItems.transform.SetParent(ListBonusItemContain.transform);
-                ListFirstBonusItems.transform.localPosition = Vector3.zero;
-                ListFirstBonusItems.transform.localScale = Vector3.one;
-                ListFirstBonusItems.GetComponent<Image>().enabled = true;
-                ListFirstBonusItems.transform.GetChild(0).GetComponent<Image>().sprite = AssetBundleController.Instance.LoadFromBundleItem("items_" + DataManager.Instance.ListDataMap[Level].ListFirstBonusItem[a].ItemType);
-                ListFirstBonusItems.GetComponentInChildren<ToolTipItem>().enabled = true;
-                ListFirstBonusItems.GetComponentInChildren<ToolTipItem>().SetupData(DataManager.Instance.ListDataMap[Level].ListFirstBonusItem[a].ItemType);
+                GameObject firstBonusItem = SmartPool.Instance.Spawn(LevelDetailItem, Vector3.zero, Quaternion.identity);
+                firstBonusItem.transform.SetParent(ListBonusItemContain.transform);
+                firstBonusItem.transform.localPosition = Vector3.zero;
+                firstBonusItem.transform.localScale = Vector3.one;
+                firstBonusItem.GetComponent<Image>().enabled = true;
+                firstBonusItem.transform.GetChild(0).GetComponent<Image>().sprite = AssetBundleController.Instance.LoadFromBundleItem("items_" + DataManager.Instance.ListDataMap[Level].ListFirstBonusItem[a].ItemType);
+                firstBonusItem.GetComponentInChildren<ToolTipItem>().enabled = true;
+                firstBonusItem.GetComponentInChildren<ToolTipItem>().SetupData(DataManager.Instance.ListDataMap[Level].ListFirstBonusItem[a].ItemType);
             }
         }
         else
         {
             for (int b = 0; b < DataManager.Instance.ListDataMap[Level].ListBonusBasicItem.Count; b++)
             {
-                GameObject ListBonusBasicItems = SmartPool.Instance.Spawn(LevelDetailItem, Vector3.zero, Quaternion.identity);
-                ListBonusBasicItems.transform.SetParent(ListBonusItemContain.transform);
-                ListBonusBasicItems.transform.localPosition = Vector3.zero;
-                ListBonusBasicItems.transform.localScale = Vector3.one;
-                ListBonusBasicItems.GetComponent<Image>().enabled = true;
-                ListBonusBasicItems.transform.GetChild(0).GetComponent<Image>().sprite = AssetBundleController.Instance.LoadFromBundleItem("items_" + DataManager.Instance.ListDataMap[Level].ListBonusBasicItem[b].ItemType);
-                ListBonusBasicItems.GetComponentInChildren<ToolTipItem>().enabled = true;
-                ListBonusBasicItems.GetComponentInChildren<ToolTipItem>().SetupData(DataManager.Instance.ListDataMap[Level].ListBonusBasicItem[b].ItemType);
+                GameObject bonusItem = SmartPool.Instance.Spawn(LevelDetailItem, Vector3.zero, Quaternion.identity);
+                bonusItem.transform.SetParent(ListBonusItemContain.transform);
+                bonusItem.transform.localPosition = Vector3.zero;
+                bonusItem.transform.localScale = Vector3.one;
+                bonusItem.GetComponent<Image>().enabled = true;
+                bonusItem.transform.GetChild(0).GetComponent<Image>().sprite = AssetBundleController.Instance.LoadFromBundleItem("items_" + DataManager.Instance.ListDataMap[Level].ListBonusBasicItem[b].ItemType);
+                bonusItem.GetComponentInChildren<ToolTipItem>().enabled = true;
+                bonusItem.GetComponentInChildren<ToolTipItem>().SetupData(DataManager.Instance.ListDataMap[Level].ListBonusBasicItem[b].ItemType);
             }
         }
         if(DataManager.Instance.TutorialChap == 0 || DataManager.Instance.TutorialChap == 2 || DataManager.Instance.TutorialChap ==14 ||DataManager.Instance.TutorialChap == 16)

@@ -250,15 +250,15 @@ public class AvatarData
         {
             for(int i = 0; i < DataManager.Instance.ListAvatarData.Count; i++)
             {
-                GameObject temp = SmartPool.Instance.Spawn(ChangeAvatarItem, Vector3.zero, Quaternion.identity);
-                var changeAvatarItem = temp.GetComponent<ChangeAvatarItem>();
+                GameObject avatarItem = SmartPool.Instance.Spawn(ChangeAvatarItem, Vector3.zero, Quaternion.identity);
+                var changeAvatarItem = avatarItem.GetComponent<ChangeAvatarItem>();
                 changeAvatarItem.SetUpdata(DataManager.Instance.ListAvatarData[i]);
 
                 ListChangeAvatarItems.Add(changeAvatarItem);
 
-                temp.transform.SetParent(ChangeAvatarContainer);
-                temp.transform.localPosition = Vector3.zero;
-                temp.transform.localScale = Vector3.one;
+                avatarItem.transform.SetParent(ChangeAvatarContainer);
+                avatarItem.transform.localPosition = Vector3.zero;
+                avatarItem.transform.localScale = Vector3.one;
             }
         }
         firstime = false;
