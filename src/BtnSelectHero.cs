@@ -70,31 +70,31 @@ public class BtnSelectHero : MonoBehaviour
                 bgLevelPromote.sprite = ListLevelPromote[heroUnlock.levelPromote - 1];
             }
 
-            int grayLevel = 0;
+            int starSprite = 0;
             switch (heroUnlock.levelPromote)
             {
                 case 1:
                 case 2:
                 case 3:
-                    grayLevel = 0;
+                    starSprite = 0;
                     layout.spacing = Vector2.zero;
                     break;
                 case 4:
-                    grayLevel = 1;
+                    starSprite = 1;
                     layout.spacing = new Vector2(0, -10);
                     break;
                 case 5:
-                    grayLevel = 2;
+                    starSprite = 2;
                     layout.spacing = new Vector2(0, -14);
                     break;
                 case 6:
-                    grayLevel = 3;
+                    starSprite = 3;
                     layout.spacing = new Vector2(0, -16);
                     break;
             }
             for (int i = 0; i < ListStar.Length; i++)
             {
-                ListStar[i].sprite = UIMainMenu.Instance.UISelectHero.ListStarSprire[grayLevel];
+                ListStar[i].sprite = UIMainMenu.Instance.UISelectHero.ListStarSprire[starSprite];
                 if (i < heroUnlock.levelPromote)
                 {
                     ListStar[i].gameObject.SetActive(true);

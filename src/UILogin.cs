@@ -43,7 +43,7 @@ public class UILogin : MonoBehaviour
 		Time.timeScale = 1f;
 		SoundController.Instance.PlayLoginMusic();
 		this.AnimationDragon();
-		this.BtnTouchToPlay.SetUpEvent(new UnityAction(this.TouchToPlay), false);
+		this.BtnTouchToPlay.SetUpEvent(this.TouchToPlay, false);
 		this.count = 0;
 	}
 
@@ -150,7 +150,7 @@ public class UILogin : MonoBehaviour
 			else
 			{
 				this.count = 0;
-				this.ShowNetworkError(new UnityAction(this.OnBtnNetworkErrorOkClick), true, "DISCONNECT");
+				this.ShowNetworkError(this.OnBtnNetworkErrorOkClick, true, "DISCONNECT");
 			}
 		}
 		yield break;
