@@ -80,8 +80,7 @@ public class UIEquipment : MonoBehaviour
         for (int i = 0; i < hero.listEquip.Count; i++)
         {
           
-            HeroEquipItemModel eqi = hero.listEquip[i];
-            IESetData(eqi);
+            SetDataBySlot(hero.listEquip[i]);
 
         }
     }
@@ -95,7 +94,7 @@ public class UIEquipment : MonoBehaviour
     }
     public void ResetUIAfterEquipItem(HeroEquipItemModel newEquip)
     {
-        IESetData(newEquip);
+        SetDataBySlot(newEquip);
     }
 
     /// <summary>
@@ -163,7 +162,7 @@ public class UIEquipment : MonoBehaviour
     /// Routes an item to its slot icon by stack. A stack that matches no case is ignored, so that
     /// item is never shown.
     /// </summary>
-    private void IESetData(HeroEquipItemModel item)
+    private void SetDataBySlot(HeroEquipItemModel item)
     {
         switch (item.stack)
         {
