@@ -11,23 +11,23 @@ public class LevelUpItemContent : MonoBehaviour
     public Text CurrentValue;
     public Text txtDes;
     public Text txtUnlock;
-    public void SetUpData(int Index, float Cvalue, float NValue,string text)
+    public void SetUpData(int Index, float current, float next,string description)
     {
         Background.SetActive(Index % 2 == 0);
 
-        if (Cvalue == 0 && NValue == 0)
+        if (current == 0 && next == 0)
         {
             Arrow.SetActive(false);
             txtUnlock.gameObject.SetActive(true);
-            txtUnlock.text = Language.GetKey(text);
+            txtUnlock.text = Language.GetKey(description);
         }
         else
         {
             Arrow.SetActive(true);
             txtUnlock.gameObject.SetActive(false);
-            NextValue.text = ((int)NValue).ToString();
-            CurrentValue.text = ((int)Cvalue).ToString();
-            txtDes.text = text;
+            NextValue.text = ((int)next).ToString();
+            CurrentValue.text = ((int)current).ToString();
+            txtDes.text = description;
         }
 
     }
