@@ -51,10 +51,10 @@ public class SkillOption : MonoBehaviour
         UIMainMenu.Instance.UISelectHero.SeletSkillEff(index);
     }
 
-    public void SetData(SkillModelData skillModelData, int i, bool isHeroUnlock = false)
+    public void SetData(SkillModelData skillModelData, int optionIndex, bool isHeroUnlock = false)
     {
         isHeroLock = isHeroUnlock;
-        index = i;
+        index = optionIndex;
         
         SkillModel = skillModelData;
         if (skillModelData.skillLock == 1) //mo khoa

@@ -54,23 +54,23 @@ public class UICampaign : UIControler
         base.OnHide();
     }
 
-    public void LoadMap(int i)
+    public void LoadMap(int mapIndex)
     {
         if (DataManager.Instance.TutorialChap == 0)
         {
             UIMainMenu.Instance.uiTutorial.HideTutorialOnSelectMap();
         }
-        GameManager.Instance.CurrentSelectedMap = i;
+        GameManager.Instance.CurrentSelectedMap = mapIndex;
         GlobalData.ModeGame = MODE_GAME.CAMPAIGN;
-        UIMainMenu.Instance.LoadingSceneController.OnShow(ToolsHelper.GetMapChapter(i));
+        UIMainMenu.Instance.LoadingSceneController.OnShow(ToolsHelper.GetMapChapter(mapIndex));
         UIMainMenu.Instance.LoadingSceneController.gameObject.transform.SetAsLastSibling();
         // Load scene here and get percent loaded
-        StartCoroutine(FadingScene(i));
+        StartCoroutine(FadingScene(mapIndex));
     }
 
-    IEnumerator FadingScene( int mapindext)
+    IEnumerator FadingScene( int mapIndex)
     {
-        yield return StartCoroutine(AssetBundleController.Instance.PrepareAssetBundle(mapindext));
+        yield return StartCoroutine(AssetBundleController.Instance.PrepareAssetBundle(mapIndex));
 
         AsyncOperation async = SceneManager.LoadSceneAsync(2);
         if(UIMainMenu.Instance.LoadingSceneController.Progress != 1)
