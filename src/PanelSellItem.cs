@@ -69,18 +69,18 @@ public class PanelSellItem : MonoBehaviour
         else
         {
             DataManager.Instance.isConnectingServer = true;
-            string item = string.Empty;
+            string kind = string.Empty;
             if (inventModel.isMaterial == 0 || inventModel.isMaterial == 1)
             {
-                item = "SellInventory";
+                kind = "SellInventory";
             }
 
             else if (inventModel.isMaterial == 2)
             {
-                item = "SellEquipment";
+                kind = "SellEquipment";
             }
 
-            RequestData.Instance.UpdateSellBuyItemInventory(inventModel.shortCode, -1*int.Parse(Number.text), int.Parse(Number.text) * inventModel.sellGold, 0L, item, inventModel.idItem);
+            RequestData.Instance.UpdateSellBuyItemInventory(inventModel.shortCode, -1*int.Parse(Number.text), int.Parse(Number.text) * inventModel.sellGold, 0L, kind, inventModel.idItem);
             OnHide();
         }
     }
