@@ -256,14 +256,14 @@ public class UIGamePlayController : MonoBehaviour {
 
     // Animation runing
 
-    public const string skae_run_0star = "run_0star";
-    public const string skae_run_1star = "run_1star";
-    public const string skae_run_2star = "run_2star";
-    public const string skae_run_3star = "run_3star";
-    public const string skae_victory_0star = "victory_0star";
-    public const string skae_victory_1star = "victory_1star";
-    public const string skae_victory_2star = "victory_2star";
-    public const string skae_victory_3star = "victory_3star";
+    public const string Animation_Run0Star = "run_0star";
+    public const string Animation_Run1Star = "run_1star";
+    public const string Animation_Run2Star = "run_2star";
+    public const string Animation_Run3Star = "run_3star";
+    public const string Animation_Victory0Star = "victory_0star";
+    public const string Animation_Victory1Star = "victory_1star";
+    public const string Animation_Victory2Star = "victory_2star";
+    public const string Animation_Victory3Star = "victory_3star";
 
     //end
 
@@ -464,17 +464,17 @@ public class UIGamePlayController : MonoBehaviour {
         // track 1 is followed by run_2star on track 2. A completed run loop matches no case and
         // only unsubscribes.
         switch (trackEntry.Animation.Name) {
-            case skae_victory_0star:
-                OnPlayAnimationBody(skae_run_0star, true, false);
+            case Animation_Victory0Star:
+                OnPlayAnimationBody(Animation_Run0Star, true, false);
                 break;
-            case skae_victory_1star:
-                OnPlayAnimationBody(skae_run_1star, true, false);
+            case Animation_Victory1Star:
+                OnPlayAnimationBody(Animation_Run1Star, true, false);
                 break;
-            case skae_victory_2star:
-                OnPlayAnimationBody(skae_run_2star, true, false);
+            case Animation_Victory2Star:
+                OnPlayAnimationBody(Animation_Run2Star, true, false);
                 break;
-            case skae_victory_3star:
-                OnPlayAnimationBody(skae_run_3star, true, false);
+            case Animation_Victory3Star:
+                OnPlayAnimationBody(Animation_Run3Star, true, false);
                 break;
         }
     }
@@ -1036,16 +1036,16 @@ public class UIGamePlayController : MonoBehaviour {
         // Only star counts 0 to 3 start an animation; any other value skips it.
         switch (GamePlayController.Instance.Star) {
             case 0:
-                OnPlayAnimationBody(skae_victory_0star, false, true);
+                OnPlayAnimationBody(Animation_Victory0Star, false, true);
                 break;
             case 1:
-                OnPlayAnimationBody(skae_victory_1star, false, true);
+                OnPlayAnimationBody(Animation_Victory1Star, false, true);
                 break;
             case 2:
-                OnPlayAnimationBody(skae_victory_2star, false, true);
+                OnPlayAnimationBody(Animation_Victory2Star, false, true);
                 break;
             case 3:
-                OnPlayAnimationBody(skae_victory_3star, false, true);
+                OnPlayAnimationBody(Animation_Victory3Star, false, true);
                 break;
         }
 
