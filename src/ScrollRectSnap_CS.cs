@@ -1,6 +1,6 @@
 /*
  * Keeps a horizontally sliding panel centered on one page at a time, tracked by the index
- * minButtonNum. OnEnable picks the starting index, swipes and the arrow buttons step it by one
+ * currentPage. OnEnable picks the starting index, swipes and the arrow buttons step it by one
  * within the page range, and Update eases the panel toward that page every frame it isn't
  * dragging.
  */
@@ -14,7 +14,7 @@ public class ScrollRectSnap_CS : MonoBehaviour {
 
 	private bool dragging = false;
 	private int bttnDistance;
-	private int minButtonNum = 0;
+	private int currentPage = 0;
 	public UIButton btnNext;
 	public UIButton btnPrev;
 	float prePos;
@@ -45,14 +45,14 @@ public class ScrollRectSnap_CS : MonoBehaviour {
 			{
 				if (DataManager.Instance.ListDataMap[i].isWin == 0)
 				{
-					minButtonNum = DataManager.Instance.ListDataMap[i].Chapter - 1;
+					currentPage = DataManager.Instance.ListDataMap[i].Chapter - 1;
 					break;
 				}
 			}
 		}
         else
         {
-			minButtonNum = DataManager.Instance.ListDataMap[selectedMap].Chapter - 1;
+			currentPage = DataManager.Instance.ListDataMap[selectedMap].Chapter - 1;
 		}
     }
 
@@ -68,30 +68,30 @@ public class ScrollRectSnap_CS : MonoBehaviour {
 			if (result > 2 )
 			{
 				dragging = false;
-                if (minButtonNum < bttn.Length - 1)
+                if (currentPage < bttn.Length - 1)
                 {
-					minButtonNum++;
+					currentPage++;
 				}
 			}
 
 			if (result < -2 )
 			{
 				dragging = false;
-				if (minButtonNum > 0)
+				if (currentPage > 0)
 				{
-					minButtonNum--;
+					currentPage--;
                 }
 			}
 		}
 		else
 		{
 			// Negating the page's x moves the panel so that page sits at the origin.
-			LerpToBttn(-bttn[minButtonNum].GetComponent<RectTransform>().anchoredPosition.x);
-			UICampaign.Instance.UpdateTabChapter(minButtonNum + 1);
+			LerpToBttn(-bttn[currentPage].GetComponent<RectTransform>().anchoredPosition.x);
+			UICampaign.Instance.UpdateTabChapter(currentPage + 1);
 		}
 
-		btnPrev.gameObject.SetActive(minButtonNum == 0 ? false : true);
-		btnNext.gameObject.SetActive(minButtonNum == bttn.Length - 1 ? false : true);
+		btnPrev.gameObject.SetActive(currentPage == 0 ? false : true);
+		btnNext.gameObject.SetActive(currentPage == bttn.Length - 1 ? false : true);
 	}
 
 	void LerpToBttn(float position)
@@ -119,18 +119,18 @@ public class ScrollRectSnap_CS : MonoBehaviour {
 	public void OnNextChapterClick()
 	{
         isStart = true;
-        if (minButtonNum < bttn.Length - 1)
+        if (currentPage < bttn.Length - 1)
         {
-			minButtonNum++;
+			currentPage++;
 		}
 	}
 
 	public void OnPrevClick()
 	{
         isStart = true;
-        if (minButtonNum > 0)
+        if (currentPage > 0)
         {
-			minButtonNum--;
+			currentPage--;
 		}
 	}
 }

@@ -817,11 +817,11 @@ public class UIGamePlayController : MonoBehaviour {
     }
 
     /// <summary>
-    /// Instantiates the boss warning prefab loaded from the bundle under the name txt, centred on
+    /// Instantiates the boss warning prefab named warningBoss from the bundle, centred on
     /// this canvas at unit scale.
     /// </summary>
-    public void ShowWarningBoss(string txt) {
-        GameObject warning = Instantiate(AssetBundleController.Instance.LoadFromBundleBoss(txt), Vector3.zero, Quaternion.identity);
+    public void ShowWarningBoss(string warningBoss) {
+        GameObject warning = Instantiate(AssetBundleController.Instance.LoadFromBundleBoss(warningBoss), Vector3.zero, Quaternion.identity);
         warning.transform.parent = gameObject.transform;
         warning.transform.localPosition = Vector3.zero;
         warning.transform.localScale = Vector3.one;
