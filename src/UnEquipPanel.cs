@@ -94,7 +94,7 @@ public class UnEquipPanel : MonoBehaviour {
         else goAtk.SetActive(true);
 
 		// Crit keeps two decimals instead, so 0.156 shows 0.16.
-		txtCrit.text = ((float)Math.Round((double)item.Crit, 2)).ToString();
+		txtCrit.text = ((float)Math.Round(item.Crit, 2)).ToString();
 		 if (item.Crit <= 0) goCrit.SetActive(false);
         else goCrit.SetActive(true);
 
