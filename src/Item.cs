@@ -7,7 +7,6 @@ using Spine.Unity;
 public class Item : MonoBehaviour
 {
     GameObject go;
-    static Dictionary<string, int> ais;
     public ItemIngame item = new ItemIngame();
 
     void Awake()

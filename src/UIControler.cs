@@ -9,8 +9,6 @@ public class UIControler : MonoBehaviour
     [Header("Button")]
     public UIButton btnBack;
 
-    static TweenCallback akk;
-
     public virtual void Start()
     {
         btnBack.SetUpEvent(OnHide, 1.5f);
