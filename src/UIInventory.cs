@@ -154,7 +154,7 @@ public class UIInventory : UIControler
                 }
             }
 
-            int keyItemConfig = 0;
+            int index = 0;
             int randomRate = UnityEngine.Random.Range(0, 100);
             float rateAdd = 0;
             for (int i = 0; i < listItemChestRateModel.Count; i++)
@@ -162,29 +162,29 @@ public class UIInventory : UIControler
                 rateAdd += listItemChestRateModel[i].Rate;
                 if (rateAdd > randomRate)
                 {
-                    keyItemConfig = i;
+                    index = i;
                     break;
                 }
             }
             if (listItem.Count > 0)
             {
-                ItemIngame item = new ItemIngame(listItemChestRateModel[keyItemConfig].shortCode, ItemTypeUse.Collect, listItemChestRateModel[keyItemConfig].shortCode, 1);
-                int key = int.MaxValue;
+                ItemIngame item = new ItemIngame(listItemChestRateModel[index].shortCode, ItemTypeUse.Collect, listItemChestRateModel[index].shortCode, 1);
+                int indexDrop = int.MaxValue;
                 if (listItem.Count > 0)
                 {
                     for (int j = 0; j < listItem.Count; j++)
                     {
                         if (listItem[j].itemType == item.itemType)
                         {
-                            key = j;
+                            indexDrop = j;
                             break;
                         }
                     }
                 }
 
-                if (key != int.MaxValue)
+                if (indexDrop != int.MaxValue)
                 {
-                    listItem[key].value += item.value;
+                    listItem[indexDrop].value += item.value;
                 }
                 else
                 {
@@ -194,7 +194,7 @@ public class UIInventory : UIControler
             }
             else
             {
-                ItemIngame item = new ItemIngame(listItemChestRateModel[keyItemConfig].shortCode, ItemTypeUse.Collect, listItemChestRateModel[keyItemConfig].shortCode, 1);
+                ItemIngame item = new ItemIngame(listItemChestRateModel[index].shortCode, ItemTypeUse.Collect, listItemChestRateModel[index].shortCode, 1);
                 listItem.Add(item);
             }
             RequestData.Instance.UpdateOpenChest(listItem, inventModel.shortCode, string.Empty, 1);
