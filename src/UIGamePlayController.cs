@@ -1253,18 +1253,18 @@ public class UIGamePlayController : MonoBehaviour {
     /// level, and the experience gained by the hero and by the player for the current map.
     /// </summary>
     public void SetUpVictoryDataHero() {
-        HeroUsingModel DataHeroIngame = DataManager.Instance.HeroUsed;
+        HeroUsingModel heroUsed = DataManager.Instance.HeroUsed;
 
-        VictoryHerobgNormal.sprite = VictoryListbgNormal[DataHeroIngame.color];
-        if (DataHeroIngame.levelColor == 0) {
+        VictoryHerobgNormal.sprite = VictoryListbgNormal[heroUsed.color];
+        if (heroUsed.levelColor == 0) {
             VictoryHerobgLevelPromote.gameObject.SetActive(false);
         }
         else {
             VictoryHerobgLevelPromote.gameObject.SetActive(true);
-            VictoryHerobgLevelPromote.sprite = VictoryListLevelPromote[DataHeroIngame.levelPromote - 1];
+            VictoryHerobgLevelPromote.sprite = VictoryListLevelPromote[heroUsed.levelPromote - 1];
         }
 
-        txtVictoryHeroLevel.text = DataHeroIngame.level.ToString();
+        txtVictoryHeroLevel.text = heroUsed.level.ToString();
         txtVictoryHeroAddedEXP.text = "EXP +" + GamePlayController.Instance.exp;
         txtVictoryPlayerAddedEXP.text =
             "EXP +" + DataManager.Instance.ListDataMap[GameManager.Instance.CurrentSelectedMap].exp;
@@ -1274,7 +1274,7 @@ public class UIGamePlayController : MonoBehaviour {
         // Promotion level picks the star sprite and how tightly the stars overlap: 1 to 3 use
         // sprite 0 with no spacing, 4 uses sprite 1 with -10, 5 uses sprite 2 with -14, and 6 uses
         // sprite 3 with -16. Other values keep sprite 0 and leave the spacing unchanged.
-        switch (DataHeroIngame.levelPromote) {
+        switch (heroUsed.levelPromote) {
             case 1:
             case 2:
             case 3:
@@ -1299,7 +1299,7 @@ public class UIGamePlayController : MonoBehaviour {
         // hides the rest.
         for (int i = 0; i < VictoryListStar.Length; i++) {
             VictoryListStar[i].sprite = ListStarSprire[starSprite];
-            if (i < DataHeroIngame.levelPromote) {
+            if (i < heroUsed.levelPromote) {
                 VictoryListStar[i].gameObject.SetActive(true);
             }
             else {
