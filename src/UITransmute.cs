@@ -342,7 +342,7 @@ public class UITransmute : UIControler
 
     public void ClassAndTypeFilter(string classItem, string TypeItem)
     {
-        var Number = 0;
+        var shownCount = 0;
         FillDataItemDetail();
         if (ListItemNormal.Count > 0)
         {
@@ -356,14 +356,14 @@ public class UITransmute : UIControler
                         if (classItem == "All")
                         {
                             ListItemNormal[i].gameObject.SetActive(true);
-                            Number++;
+                            shownCount++;
                         }
                         else
                         {
                             if (ListItemNormal[i].itemNormalModel.classItem == classItem)
                             {
                                 ListItemNormal[i].gameObject.SetActive(true);
-                                Number++;
+                                shownCount++;
                             }
                             else
                             {
@@ -380,9 +380,9 @@ public class UITransmute : UIControler
             }
         }
 
-        if ((Number / 4) > 4)
+        if ((shownCount / 4) > 4)
         {
-            float sizeItem = (Mathf.RoundToInt(Number / 4) + 1) * 150;
+            float sizeItem = (Mathf.RoundToInt(shownCount / 4) + 1) * 150;
             NormalTransmuteParent.GetComponent<RectTransform>().sizeDelta = new Vector2(788, sizeItem);
             NormalTransmuteParent.localPosition = new Vector3(0, -sizeItem / 2, 0);
         }
@@ -394,7 +394,7 @@ public class UITransmute : UIControler
     }
     public void StackAndTypeFilter(string stackItem, string TypeItem)
     {
-        var Number = 0;
+        var shownCount = 0;
         FillDataItemDetail();
         if (ListItemNormal.Count > 0)
         {
@@ -408,7 +408,7 @@ public class UITransmute : UIControler
                         if (ListItemNormal[i].itemNormalModel.stackItem == stackItem)
                         {
                             ListItemNormal[i].gameObject.SetActive(true);
-                            Number++;
+                            shownCount++;
                         }
                         else
                         {
@@ -424,9 +424,9 @@ public class UITransmute : UIControler
             }
         }
 
-        if ((Number / 4) > 4)
+        if ((shownCount / 4) > 4)
         {
-            float sizeItem = (Mathf.RoundToInt(Number / 4) + 1) * 150;
+            float sizeItem = (Mathf.RoundToInt(shownCount / 4) + 1) * 150;
             NormalTransmuteParent.GetComponent<RectTransform>().sizeDelta = new Vector2(788, sizeItem);
             NormalTransmuteParent.localPosition = new Vector3(0, -sizeItem / 2, 0);
         }
