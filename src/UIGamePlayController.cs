@@ -222,7 +222,7 @@ public class UIGamePlayController : MonoBehaviour {
 
     /// <summary>
     /// Guards that keep only one flash coroutine per bar running; each one is cleared by the
-    /// callback passed to DoEffectHeroDefBar.
+    /// callback passed to DoEffectHeroBar.
     /// </summary>
     bool effectHeroHPBar = false;
     bool effectHeroManaBar = false;
@@ -256,14 +256,14 @@ public class UIGamePlayController : MonoBehaviour {
 
     // Animation runing
 
-    public const string skae_run_0star = "run_0star";
-    public const string skae_run_1star = "run_1star";
-    public const string skae_run_2star = "run_2star";
-    public const string skae_run_3star = "run_3star";
-    public const string skae_victory_0star = "victory_0star";
-    public const string skae_victory_1star = "victory_1star";
-    public const string skae_victory_2star = "victory_2star";
-    public const string skae_victory_3star = "victory_3star";
+    public const string Animation_Run0Star = "run_0star";
+    public const string Animation_Run1Star = "run_1star";
+    public const string Animation_Run2Star = "run_2star";
+    public const string Animation_Run3Star = "run_3star";
+    public const string Animation_Victory0Star = "victory_0star";
+    public const string Animation_Victory1Star = "victory_1star";
+    public const string Animation_Victory2Star = "victory_2star";
+    public const string Animation_Victory3Star = "victory_3star";
 
     //end
 
@@ -464,17 +464,17 @@ public class UIGamePlayController : MonoBehaviour {
         // track 1 is followed by run_2star on track 2. A completed run loop matches no case and
         // only unsubscribes.
         switch (trackEntry.Animation.Name) {
-            case skae_victory_0star:
-                OnPlayAnimationBody(skae_run_0star, true, false);
+            case Animation_Victory0Star:
+                OnPlayAnimationBody(Animation_Run0Star, true, false);
                 break;
-            case skae_victory_1star:
-                OnPlayAnimationBody(skae_run_1star, true, false);
+            case Animation_Victory1Star:
+                OnPlayAnimationBody(Animation_Run1Star, true, false);
                 break;
-            case skae_victory_2star:
-                OnPlayAnimationBody(skae_run_2star, true, false);
+            case Animation_Victory2Star:
+                OnPlayAnimationBody(Animation_Run2Star, true, false);
                 break;
-            case skae_victory_3star:
-                OnPlayAnimationBody(skae_run_3star, true, false);
+            case Animation_Victory3Star:
+                OnPlayAnimationBody(Animation_Run3Star, true, false);
                 break;
         }
     }
@@ -512,19 +512,19 @@ public class UIGamePlayController : MonoBehaviour {
             // updates silently, while 0.50 to 0.65 flashes.
             if (HeroHPBar.fillAmount != GamePlayController.Instance.CurrentHero.OnGetPercentCurrentHP() && !effectHeroHPBar) {
                 effectHeroHPBar = true;
-                StartCoroutine(DoEffectHeroDefBar(HeroHPBar, DataManager.Instance.GamePlayResource.ImageHpNomarl, DataManager.Instance.GamePlayResource.ImageHpHighLight, () => {  effectHeroHPBar = false; } ));
+                StartCoroutine(DoEffectHeroBar(HeroHPBar, DataManager.Instance.GamePlayResource.ImageHpNomarl, DataManager.Instance.GamePlayResource.ImageHpHighLight, () => {  effectHeroHPBar = false; } ));
             }
             HeroHPBar.fillAmount = GamePlayController.Instance.CurrentHero.OnGetPercentCurrentHP();
 
             if (Mathf.Abs(HeroManaBar.fillAmount - GamePlayController.Instance.CurrentHero.OnGetPercentCurrentMana()) > 0.1f && !effectHeroManaBar) {
                 effectHeroManaBar = true;
-                StartCoroutine(DoEffectHeroDefBar(HeroManaBar, DataManager.Instance.GamePlayResource.ImageManaNomarl, DataManager.Instance.GamePlayResource.ImageManaHighLight, () => { effectHeroManaBar = false; } ));
+                StartCoroutine(DoEffectHeroBar(HeroManaBar, DataManager.Instance.GamePlayResource.ImageManaNomarl, DataManager.Instance.GamePlayResource.ImageManaHighLight, () => { effectHeroManaBar = false; } ));
             }
             HeroManaBar.fillAmount = GamePlayController.Instance.CurrentHero.OnGetPercentCurrentMana();
 
             if (Mathf.Abs(HeroDefBar.fillAmount - GamePlayController.Instance.CurrentHero.OnGetPercentCurrentDef()) > 0.1f && !effectHeroDefBar) {
                 effectHeroDefBar = true;
-                StartCoroutine(DoEffectHeroDefBar(HeroDefBar, DataManager.Instance.GamePlayResource.ImageDefNomarl, DataManager.Instance.GamePlayResource.ImageDefHighLight, () => { effectHeroDefBar = false; } ));
+                StartCoroutine(DoEffectHeroBar(HeroDefBar, DataManager.Instance.GamePlayResource.ImageDefNomarl, DataManager.Instance.GamePlayResource.ImageDefHighLight, () => { effectHeroDefBar = false; } ));
             }
             HeroDefBar.fillAmount = GamePlayController.Instance.CurrentHero.OnGetPercentCurrentDef();
 
@@ -578,7 +578,7 @@ public class UIGamePlayController : MonoBehaviour {
     /// normal sprites twice, 0.1 seconds apart, then calls action, which the callers use to clear
     /// their guard flag.
     /// </summary>
-    IEnumerator DoEffectHeroDefBar(Image source, Sprite normal, Sprite HighLight, System.Action action) {
+    IEnumerator DoEffectHeroBar(Image source, Sprite normal, Sprite HighLight, System.Action action) {
         yield return null;
         source.sprite = HighLight;
         yield return new WaitForSeconds(0.1f);
@@ -740,12 +740,12 @@ public class UIGamePlayController : MonoBehaviour {
     /// Spawns a key icon named after its number, so RemoveKeyIcon can find it by name later.
     /// </summary>
     public void ShowKeyIcon(int number) {
-        GameObject obj = SmartPool.Instance.Spawn(PrefabKeyUI, Vector3.zero, Quaternion.identity);
-        obj.transform.parent = DoorKeyConten;
-        obj.transform.localScale = Vector3.one;
-        obj.name = number.ToString();
+        GameObject keyIcon = SmartPool.Instance.Spawn(PrefabKeyUI, Vector3.zero, Quaternion.identity);
+        keyIcon.transform.parent = DoorKeyConten;
+        keyIcon.transform.localScale = Vector3.one;
+        keyIcon.name = number.ToString();
 
-        obj.GetComponentInChildren<Text>().text = number.ToString();
+        keyIcon.GetComponentInChildren<Text>().text = number.ToString();
     }
 
     /// <summary>
@@ -761,11 +761,11 @@ public class UIGamePlayController : MonoBehaviour {
     /// listBuffCoolDown.
     /// </summary>
     public void ShowBuffIcon(float cd, Sprite icon) {
-        var obj = SmartPool.Instance.Spawn(BuffCoolDown, Vector3.zero, Quaternion.identity);
-        obj.transform.SetParent(BuffCoolDownConten);
-        obj.transform.localScale = Vector3.one;
+        var buffIcon = SmartPool.Instance.Spawn(BuffCoolDown, Vector3.zero, Quaternion.identity);
+        buffIcon.transform.SetParent(BuffCoolDownConten);
+        buffIcon.transform.localScale = Vector3.one;
 
-        var control = obj.GetComponent<EffectCoolDownControl>();
+        var control = buffIcon.GetComponent<EffectCoolDownControl>();
         control.SetupData(cd, icon);
         listBuffCoolDown.Add(control);
     }
@@ -817,14 +817,14 @@ public class UIGamePlayController : MonoBehaviour {
     }
 
     /// <summary>
-    /// Instantiates the boss warning prefab loaded from the bundle under the name txt, centred on
+    /// Instantiates the boss warning prefab named warningBoss from the bundle, centred on
     /// this canvas at unit scale.
     /// </summary>
-    public void ShowWarningBoss(string txt) {
-        GameObject BossSpawn = Instantiate(AssetBundleController.Instance.LoadFromBundleBoss(txt), Vector3.zero, Quaternion.identity);
-        BossSpawn.transform.parent = gameObject.transform;
-        BossSpawn.transform.localPosition = Vector3.zero;
-        BossSpawn.transform.localScale = Vector3.one;
+    public void ShowWarningBoss(string warningBoss) {
+        GameObject warning = Instantiate(AssetBundleController.Instance.LoadFromBundleBoss(warningBoss), Vector3.zero, Quaternion.identity);
+        warning.transform.parent = gameObject.transform;
+        warning.transform.localPosition = Vector3.zero;
+        warning.transform.localScale = Vector3.one;
     }
 
     /// <summary>
@@ -1036,16 +1036,16 @@ public class UIGamePlayController : MonoBehaviour {
         // Only star counts 0 to 3 start an animation; any other value skips it.
         switch (GamePlayController.Instance.Star) {
             case 0:
-                OnPlayAnimationBody(skae_victory_0star, false, true);
+                OnPlayAnimationBody(Animation_Victory0Star, false, true);
                 break;
             case 1:
-                OnPlayAnimationBody(skae_victory_1star, false, true);
+                OnPlayAnimationBody(Animation_Victory1Star, false, true);
                 break;
             case 2:
-                OnPlayAnimationBody(skae_victory_2star, false, true);
+                OnPlayAnimationBody(Animation_Victory2Star, false, true);
                 break;
             case 3:
-                OnPlayAnimationBody(skae_victory_3star, false, true);
+                OnPlayAnimationBody(Animation_Victory3Star, false, true);
                 break;
         }
 
@@ -1103,12 +1103,12 @@ public class UIGamePlayController : MonoBehaviour {
                     txtVictoryGold.text = GamePlayController.Instance.gold.ToString();
                 }
                 else {
-                    GameObject obj = SmartPool.Instance.Spawn(VictoryUIItem, Vector3.zero, Quaternion.identity);
-                    obj.transform.SetParent(VictoryUIItemContain.transform);
-                    obj.transform.localScale = Vector3.one;
-                    obj.GetComponent<VictoryUIItem>().SetUpData(new ItemIngame(DataManager.Instance.itemOngames[i].itemType, DataManager.Instance.itemOngames[i].itemTypeUse, DataManager.Instance.itemOngames[i].shortCode, DataManager.Instance.itemOngames[i].value));
-                    obj.GetComponentInChildren<ToolTipItem>().enabled = true;
-                    obj.GetComponentInChildren<ToolTipItem>().SetupData(DataManager.Instance.itemOngames[i].shortCode);
+                    GameObject rewardTile = SmartPool.Instance.Spawn(VictoryUIItem, Vector3.zero, Quaternion.identity);
+                    rewardTile.transform.SetParent(VictoryUIItemContain.transform);
+                    rewardTile.transform.localScale = Vector3.one;
+                    rewardTile.GetComponent<VictoryUIItem>().SetUpData(new ItemIngame(DataManager.Instance.itemOngames[i].itemType, DataManager.Instance.itemOngames[i].itemTypeUse, DataManager.Instance.itemOngames[i].shortCode, DataManager.Instance.itemOngames[i].value));
+                    rewardTile.GetComponentInChildren<ToolTipItem>().enabled = true;
+                    rewardTile.GetComponentInChildren<ToolTipItem>().SetupData(DataManager.Instance.itemOngames[i].shortCode);
                 }
 
                 // Any item type containing "_soulstone" is also reported to Firebase Analytics
@@ -1129,12 +1129,12 @@ public class UIGamePlayController : MonoBehaviour {
                     txtVictoryGold.text = GamePlayController.Instance.gold.ToString();
                 }
                 else {
-                    GameObject obj = SmartPool.Instance.Spawn(VictoryUIItem, Vector3.zero, Quaternion.identity);
-                    obj.transform.SetParent(VictoryUIItemContain.transform);
-                    obj.transform.localScale = Vector3.one;
-                    obj.GetComponent<VictoryUIItem>().SetUpData(GamePlayController.Instance.ListBonus[i]);
-                    obj.GetComponentInChildren<ToolTipItem>().enabled = true;
-                    obj.GetComponentInChildren<ToolTipItem>().SetupData(GamePlayController.Instance.ListBonus[i].shortCode);
+                    GameObject rewardTile = SmartPool.Instance.Spawn(VictoryUIItem, Vector3.zero, Quaternion.identity);
+                    rewardTile.transform.SetParent(VictoryUIItemContain.transform);
+                    rewardTile.transform.localScale = Vector3.one;
+                    rewardTile.GetComponent<VictoryUIItem>().SetUpData(GamePlayController.Instance.ListBonus[i]);
+                    rewardTile.GetComponentInChildren<ToolTipItem>().enabled = true;
+                    rewardTile.GetComponentInChildren<ToolTipItem>().SetupData(GamePlayController.Instance.ListBonus[i].shortCode);
                 }
             }
         }
@@ -1253,18 +1253,18 @@ public class UIGamePlayController : MonoBehaviour {
     /// level, and the experience gained by the hero and by the player for the current map.
     /// </summary>
     public void SetUpVictoryDataHero() {
-        HeroUsingModel DataHeroIngame = DataManager.Instance.HeroUsed;
+        HeroUsingModel heroUsed = DataManager.Instance.HeroUsed;
 
-        VictoryHerobgNormal.sprite = VictoryListbgNormal[DataHeroIngame.color];
-        if (DataHeroIngame.levelColor == 0) {
+        VictoryHerobgNormal.sprite = VictoryListbgNormal[heroUsed.color];
+        if (heroUsed.levelColor == 0) {
             VictoryHerobgLevelPromote.gameObject.SetActive(false);
         }
         else {
             VictoryHerobgLevelPromote.gameObject.SetActive(true);
-            VictoryHerobgLevelPromote.sprite = VictoryListLevelPromote[DataHeroIngame.levelPromote - 1];
+            VictoryHerobgLevelPromote.sprite = VictoryListLevelPromote[heroUsed.levelPromote - 1];
         }
 
-        txtVictoryHeroLevel.text = DataHeroIngame.level.ToString();
+        txtVictoryHeroLevel.text = heroUsed.level.ToString();
         txtVictoryHeroAddedEXP.text = "EXP +" + GamePlayController.Instance.exp;
         txtVictoryPlayerAddedEXP.text =
             "EXP +" + DataManager.Instance.ListDataMap[GameManager.Instance.CurrentSelectedMap].exp;
@@ -1274,7 +1274,7 @@ public class UIGamePlayController : MonoBehaviour {
         // Promotion level picks the star sprite and how tightly the stars overlap: 1 to 3 use
         // sprite 0 with no spacing, 4 uses sprite 1 with -10, 5 uses sprite 2 with -14, and 6 uses
         // sprite 3 with -16. Other values keep sprite 0 and leave the spacing unchanged.
-        switch (DataHeroIngame.levelPromote) {
+        switch (heroUsed.levelPromote) {
             case 1:
             case 2:
             case 3:
@@ -1299,7 +1299,7 @@ public class UIGamePlayController : MonoBehaviour {
         // hides the rest.
         for (int i = 0; i < VictoryListStar.Length; i++) {
             VictoryListStar[i].sprite = ListStarSprire[starSprite];
-            if (i < DataHeroIngame.levelPromote) {
+            if (i < heroUsed.levelPromote) {
                 VictoryListStar[i].gameObject.SetActive(true);
             }
             else {
@@ -1363,9 +1363,9 @@ public class UIGamePlayController : MonoBehaviour {
     /// Linear search of the hero UI resources; it returns null when no entry has the given type.
     /// </summary>
     public Sprite GetSpriteHero(HERO_TYPE type) {
-        foreach (var UiRe in DataManager.Instance.uiResource.ListUiHeroResources) {
-            if (UiRe.type == type)
-                return UiRe.HeroIcon;
+        foreach (var resource in DataManager.Instance.uiResource.ListUiHeroResources) {
+            if (resource.type == type)
+                return resource.HeroIcon;
         }
 
         return null;
@@ -1586,15 +1586,15 @@ public class UIGamePlayController : MonoBehaviour {
     }
 
     /// <summary>
-    /// Sends UPDATE_STAMINA to GameSparks with tmp as the change. On success it stores the returned
-    /// stamina, restores timeScale and loads scene 2, but only while map numValue is unlocked.
+    /// Sends UPDATE_STAMINA to GameSparks with staminaChange. On success it stores the returned
+    /// stamina, restores timeScale and loads scene 2, but only while the map at mapIndex is unlocked.
     /// </summary>
-    public void UpdateStamina(int tmp, int numValue) {
-        new GameSparks.Api.Requests.LogEventRequest().SetEventKey("UPDATE_STAMINA").SetEventAttribute("stamina", tmp).SetEventAttribute("autoIncrease", 0).Send((GameSparks.Api.Responses.LogEventResponse response) => {
+    public void UpdateStamina(int staminaChange, int mapIndex) {
+        new GameSparks.Api.Requests.LogEventRequest().SetEventKey("UPDATE_STAMINA").SetEventAttribute("stamina", staminaChange).SetEventAttribute("autoIncrease", 0).Send((GameSparks.Api.Responses.LogEventResponse response) => {
             if (!response.HasErrors) {
                 JSONNode results = JSONNode.Parse(response.ScriptData.JSON);
 
-                if (DataManager.Instance.ListDataMap[numValue].MapStatus == MapStatus.Unlock) {
+                if (DataManager.Instance.ListDataMap[mapIndex].MapStatus == MapStatus.Unlock) {
                     DataManager.Instance.PlayerData.SetPlayerStamina(results["Stamina"].AsFloat);
                     Time.timeScale = 1f;
                     LoadingSceneController.OnShow(ToolsHelper.GetMapChapter(GameManager.Instance.CurrentSelectedMap));
