@@ -473,7 +473,6 @@ public class GamePlayController : MonoBehaviour
     }
     #endregion
 
-    private static System.Action afk;
     /// <summary>
     /// Sets the play state first. Outside the tutorial (TutorialChap not 0) it builds the hero
     /// here, so the hero exists before Start calls LoadHero; in the tutorial no hero is built here.
